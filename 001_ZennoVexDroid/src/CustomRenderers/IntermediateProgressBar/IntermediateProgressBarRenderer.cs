@@ -1,0 +1,33 @@
+#nullable enable
+
+using Xamarin.Forms.Platform.Android;
+using Android.Content;
+using AProgressBar = Android.Widget.ProgressBar;
+
+namespace ZennoVex.Droid.CustomRenderers.IntermediateProgressBar
+{
+    /// <summary>
+    /// Progress bar that always runs in indeterminate mode.
+    /// </summary>
+    public class IntermediateProgressBarRenderer : ProgressBarRenderer
+    {
+        #region Constructors
+
+        public IntermediateProgressBarRenderer(Context context) : base(context)
+        {
+        }
+
+        #endregion
+
+        #region Methods
+
+        protected override AProgressBar CreateNativeControl()
+        {
+            AProgressBar aProgressBar = base.CreateNativeControl();
+            aProgressBar.Indeterminate = true;
+            return aProgressBar;
+        }
+
+        #endregion
+    }
+}

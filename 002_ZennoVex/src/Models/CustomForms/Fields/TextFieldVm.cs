@@ -1,0 +1,11 @@
+using ZennoVex.Constants;
+
+namespace ZennoVex.Models.CustomForms.Fields
+{
+    /// <summary>
+    /// Adds nothing; all text behaviour comes from BaseFieldVm.
+    /// </summary>
+    public class TextFieldVm : BaseFieldVm
+    {
+    }
+}

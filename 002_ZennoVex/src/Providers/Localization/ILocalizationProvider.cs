@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace ZennoVex.Providers.Localization
+{
+    public interface ILocalizationProvider
+    {
+        CultureInfo GetCulture();
+        void SetCulture(CultureInfo cultureInfo);
+
+    }
+}

@@ -1,0 +1,95 @@
+using Newtonsoft.Json;
+
+namespace ZennoVex.Services.Api.Models.Tasks.TaskLists
+{
+	/// <summary>
+	/// Filter, sort and paging request for the advanced task list. Keys are PascalCase, unlike the
+	/// camelCase response models, and must match the server exactly.
+	/// </summary>
+	public class TaskListRequestDto
+	{
+		/// <summary>
+		/// Gets or sets the location identifier.
+		/// </summary>
+		[JsonProperty(PropertyName = "Location")]
+		public long Location { get; set; }
+
+		/// <summary>
+		/// Gets or sets the status.
+		/// </summary>
+		[JsonProperty(PropertyName = "Status")]
+		public int Status { get; set; }
+
+		/// <summary>
+		/// Gets or sets the task type.
+		/// </summary>
+		[JsonProperty(PropertyName = "Type")]
+		public int Type { get; set; }
+
+		/// <summary>
+		/// Gets or sets the owner.
+		/// </summary>
+		[JsonProperty(PropertyName = "Owner")]
+		public long Owner { get; set; }
+
+		/// <summary>
+		/// Gets or sets the assigned to.
+		/// </summary>
+		[JsonProperty(PropertyName = "AssignedTo")]
+		public long AssignedTo { get; set; }
+
+		/// <summary>
+		/// Gets or sets the assigned to.
+		/// </summary>
+		[JsonProperty(PropertyName = "AssignedToType")]
+		public int AssignedToType { get; set; }
+
+		/// <summary>
+		/// Gets or sets the role or staff department identifier.
+		/// </summary>
+		[JsonProperty(PropertyName = "CorpDepartment")]
+		public long CorpDepartment { get; set; }
+
+		/// <summary>
+		/// Gets or sets the location (store) department identifier.
+		/// </summary>
+		[JsonProperty(PropertyName = "Department")]
+		public long Department { get; set; }
+
+		/// <summary>
+		/// Gets or sets the category.
+		/// </summary>
+		[JsonProperty(PropertyName = "Category")]
+		public long Category { get; set; }
+
+		/// <summary>
+		/// Gets or sets the order by column.
+		/// </summary>
+		[JsonProperty(PropertyName = "OrderBy")]
+		public string OrderBy { get; set; }
+
+		/// <summary>
+		/// Gets or sets the value indicating whether to sort in descending order.
+		/// </summary>
+		[JsonProperty(PropertyName = "IsDesc")]
+		public bool IsDesc { get; set; }
+
+		/// <summary>
+		/// Gets or sets the skipping number.
+		/// </summary>
+		[JsonProperty(PropertyName = "Skip")]
+		public int Skip { get; set; }
+
+		/// <summary>
+		/// Gets or sets the take number.
+		/// </summary>
+		[JsonProperty(PropertyName = "Take")]
+		public int Take { get; set; }
+
+		/// <summary>
+		/// Gets or sets the search.
+		/// </summary>
+		[JsonProperty(PropertyName = "Search")]
+		public string Search { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+using ZennoVex.Extensions;
+using ZennoVex.Services.App.Misc;
+
+namespace ZennoVex.Services.App.Models.Common
+{
+}

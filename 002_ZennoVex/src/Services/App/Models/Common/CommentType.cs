@@ -1,0 +1,5 @@
+using ZennoVex.Extensions;
+
+namespace ZennoVex.Services.App.Models.Common
+{
+}

@@ -1,0 +1,5 @@
+using ZennoVex.Services.App.Misc;
+
+namespace ZennoVex.Services.App.Models.Common
+{
+}

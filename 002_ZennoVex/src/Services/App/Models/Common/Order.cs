@@ -1,0 +1,3 @@
+namespace ZennoVex.Services.App.Models.Common
+{
+}

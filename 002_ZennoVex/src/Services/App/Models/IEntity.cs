@@ -1,0 +1,7 @@
+namespace ZennoVex.Services.App.Models
+{
+	public interface IEntity
+	{
+		string Id { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZennoVex.Services.App.Models.UseBy
+{
+    public class ProductSubcategory : Entity
+    {
+        public string Name { get; set; }
+        public int OrderIndex { get; set; }
+    }
+}

@@ -1,0 +1,218 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Splat;
+using ZennoVex.Extensions;
+using ZennoVex.Services.App.Services.Account;
+using ZennoVex.Services.App.Services.UserProfiles;
+using ZennoVex.Services.App.Subscriptions;
+using ZennoVex.Services.Api.Core;
+using ZennoVex.Services.Api.Core.Contracts;
+using ZennoVex.Services.Api.Models;
+using ZennoVex.Services.Api.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using TextResource = Resources.Texts.Texts;
+ 
+namespace ZennoVex.Services.App.Services
+{
+    /// <summary>
+    /// Base for services that call the API: checks the session, connectivity and refresh token
+    /// first, then reports each call's ApiState to subscribers.
+    /// </summary>
+    internal abstract class NetworkingService : Service, INetworkingService, IApiStateHolder, ISender<OnApiStateChangedDelegate>
+    {
+        #region DI services
+
+        private IUserProfileService UserProfileService => Locator.Current.GetService<IUserProfileService>();
+
+        #endregion
+        #region Api state
+
+        public ApiState LastState
+        {
+            get
+            {
+                lock (_lostStateLocker)
+                {
+                    return _lastState;
+                }
+            }
+            set
+            {
+                lock (_lostStateLocker)
+                {
+                    _lastState = value;
+                }
+            }
+        }
+
+        private ApiState _lastState;
+
+        #endregion
+
+        protected IApiService ApiService { get; }
+
+        private readonly List<OnApiStateChangedDelegate> _apiStateHandlers = new List<OnApiStateChangedDelegate>();
+        private readonly object _lostStateLocker = new object();
+
+        protected NetworkingService(IApiService apiService)
+        {
+            ApiService = apiService;
+        }
+
+        public void Subscribe(OnApiStateChangedDelegate subscriber)
+        {
+            Console.WriteLine("Subscribe Service started - " + subscriber);
+            _apiStateHandlers.Add(subscriber);
+            Console.WriteLine("Subscribe Servie subscribed - " + subscriber);
+            // A stale connection error is cleared first so a new subscriber is not given an
+            // outdated offline state.
+            ResetInternetConnectionError();
+            if (LastState != null)
+            {
+                subscriber(this, LastState);
+            }
+            Console.WriteLine("Subscribe Servie Initial api state delivered - " + subscriber);
+        }
+
+        public void Unsubscribe(OnApiStateChangedDelegate subscriber)
+        {
+            _apiStateHandlers.Remove(subscriber);
+            // When the last subscriber leaves, all pending API requests are cancelled.
+            if (_apiStateHandlers?.Count == 0)
+            {
+                CancelAll();
+            }
+        }
+
+        protected virtual async Task<T> CallApiAsync<T>(Func<Task<ResponseMetaData<T>>> loadFromApiEntity,
+            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true)
+        {
+            return await RunAsync(() => CallApi(loadFromApiEntity, apiStateChanged, canExpire));
+        }
+
+        protected async Task<T> CallApi<T>(Func<Task<ResponseMetaData<T>>> loadFromApiEntity,
+            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true)
+        {
+            try
+            {
+                T newData = default(T);
+                var response = new ResponseMetaData<T>();
+                // An expired session returns the default value without reporting any state.
+                if (canExpire && UserProfileService.IsSessionExpired(true, false))
+                {
+                    return newData;
+                }
+
+                var hasInternet = Connectivity.NetworkAccess == NetworkAccess.Internet;
+                if (!hasInternet)
+                {
+                    response.ApiStateData.ApiErrorInfo = new ApiErrorInfo
+                    {
+                        ApiError = ApiError.InternetConnectionError
+                    };
+                }
+                // The token refresh runs only when no error is set yet, so no refresh is tried
+                // while offline.
+                if (canExpire && response.IsSuccess && (!await WebService.UpdateRefreshToken(false)))
+                {
+                    response.ApiStateData.ApiErrorInfo = new ApiErrorInfo
+                    {
+                        ApiError = ApiError.TokenExpiredError
+                    };
+                }
+                // The API is called only if every check passed; otherwise the prepared error
+                // response is reported instead.
+                if (response.IsSuccess)
+                {
+                    response = await loadFromApiEntity();
+                }
+
+                if (response == null)
+                {
+                    return newData;
+                }
+                if (response.ApiStateData.HasWarning) ApiWarningHandle(response.ApiStateData);
+                if (response.ApiStateData.Success)
+                {
+                    newData = response.Response;
+                }
+                ApiStateHandle(response.ApiStateData, apiStateChanged);
+                return newData;
+            }
+            catch (Exception e)
+            {
+                e.TrackError();
+                throw;
+            }
+        }
+
+        private void ApiWarningHandle(ApiState apiState)
+        {
+        }
+
+        private void ApiStateHandle(ApiState apiState, OnApiStateChangedDelegate apiStateChanged = null)
+        {
+            // A per-call handler that returns true prevents the broadcast to subscribers.
+            if (!(apiStateChanged?.Invoke(this, apiState) ?? false)) OnApiStateChanged(apiState);
+        }
+
+        public virtual void OnApiStateChanged(ApiState apiState)
+        {
+            // Handlers run on the main thread because subscribers may update UI.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    var handled = false;
+                    foreach (var apiStateHandler in _apiStateHandlers)
+                    {
+                        if (apiStateHandler.Invoke(this, apiState))
+                        {
+                            handled = true;
+                        }
+                    }
+
+                    Console.WriteLine("OnApiStateChanged - finished all");
+                    LastState = apiState;
+                    // The user is logged out on an expired token or unavailable service only when
+                    // no subscriber has handled the error.
+                    if (!handled && !apiState.Success)
+                    {
+                        switch (apiState.ApiErrorInfo.ApiError)
+                        {
+                            case ApiError.TokenExpiredError:
+                            case ApiError.ServiceUnavailable:
+                                await Locator.Current.GetService<IAccountService>().Logout(apiState.ApiErrorInfo.ApiError);
+                                break;
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                   e.TrackError();
+                   throw;
+                }
+            });
+        }
+
+        public void CancelAll()
+        {
+            ApiService?.CancelAll();
+        }
+
+        public void ResetApiState()
+        {
+            LastState = null;
+            _apiStateHandlers.Clear();
+        }
+
+        public void ResetInternetConnectionError()
+        {
+            if (LastState?.ApiErrorInfo?.ApiError == ApiError.InternetConnectionError && Connectivity.NetworkAccess == NetworkAccess.Internet)
+                LastState = null;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using ZennoVex.Extensions;
+using ZennoVex.Helpers;
+using ZennoVex.Resources;
+using ZennoVex.Services.App.Models.DeferredActions;
+using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
+using ZennoVex.Services.App.Resolver;
+using ZennoVex.Services.App.Services;
+using ZennoVex.Services.App.Services.Common;
+using ZennoVex.Services.App.Services.DeferredActions;
+using ZennoVex.Services.App.Services.DeferredActions.States;
+using ZennoVex.Services.App.Validators;
+using ZennoVex.Services.App.Validators.Common;
+using ZennoVex.Services.Data.Services.Core;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+
+namespace ZennoVex.Services.App.Strategies.Common
+{
+    /// <summary>
+    /// Runs after pending uploads for the same old owner are found, and repoints them so the copy
+    /// and those uploads land on the same new owner.
+    /// </summary>
+    [Matcher(typeof(AttachmentsActionStateMatcher))]
+    [RelatesOn(DeferredActionType.AttachmentsUpload, typeof(AttachmentsActionStateMatcher))]
+    public class AttachmentsCopyStrategy : DefaultDeferredActionStrategy<AttachmentsActionState, AttachmentsCopyActionErrors>
+    {
+        private IAttachmentService AttachmentService => ResolverContainer.Resolve<IAttachmentService>();
+
+        private IDeferredActionService DeferredActionService => ResolverContainer.Resolve<IDeferredActionService>();
+
+        protected override IValidator<AttachmentsActionState, AttachmentsCopyActionErrors> Validator => ResolverContainer.Resolve<IValidator<AttachmentsActionState, AttachmentsCopyActionErrors>>();
+        protected override IDeferrableService<AttachmentsActionState> DeferrableService => ResolverContainer.Resolve<IAttachmentsActionStateService>();
+
+        public AttachmentsCopyStrategy(DeferredActionType deferredActionType) : base(deferredActionType)
+        {
+        }
+
+        protected override void ShowErrorMessage(DeferredAction<AttachmentsActionState> action, string reason)
+        {
+        }
+
+        protected override string BuildDeferredActionTitle(DeferredAction<AttachmentsActionState> action)
+        {
+            return string.Empty;
+        }
+
+        protected override async Task PerformLocalAction(DeferredAction<AttachmentsActionState> action)
+        {
+            // Looks up the upload strategy's matcher by its strategy id, so pending uploads are
+            // found with the same rules that upload actions use for matching.
+            var strategy = ResolverContainer.Resolve<IDeferredActionTypeMatcher<AttachmentsActionState>>(DeferredActionType.AttachmentsUpload.ToStrategyId());
+            var matchingActionIds = await strategy.Match(action.OldState, DeferredActionType.AttachmentsUpload);
+            var matchingActions = await DeferredActionService.GetAllByActionIds<AttachmentsActionState>(matchingActionIds);
+
+            foreach (var matchingAction in matchingActions)
+            {
+                // Both states are repointed, so a later upload, or its undo, targets the new owner
+                // rather than the one being copied from.
+                matchingAction.OldState.Owner.UniqueGuid = action.NewState.Owner.UniqueGuid;
+                matchingAction.NewState.Owner.UniqueGuid = action.NewState.Owner.UniqueGuid;
+            }
+
+            // The repointed uploads are saved before the files move, so the queue already names
+            // the new owner when the local move completes.
+            await DeferredActionService.InsertAll(matchingActions);
+
+            await AttachmentService.MoveAttachmentsLocal(action.OldState, action.NewState);
+        }
+
+        protected override async Task UndoLocalAction(DeferredAction<AttachmentsActionState> action)
+        {
+            // Undo is the same move with the states swapped, from the new owner back to the old
+            // one.
+            await AttachmentService.MoveAttachmentsLocal(action.NewState, action.OldState);
+        }
+
+        protected override async Task PerformServerAction(DeferredAction<AttachmentsActionState> action,
+            OnApiStateChangedDelegate apiStateChangedDelegate)
+        {
+            // The server move is addressed only by owner guid and attachment type on each side,
+            // not by single attachments.
+            await AttachmentService.MoveAttachmentsRemote(
+                action.OldState.Owner.UniqueGuid,
+                action.OldState.Type,
+                action.NewState.Owner.UniqueGuid,
+                action.NewState.Type,
+                apiStateChangedDelegate
+                );
+
+            AttachmentService.SynchronizeAllAsync(action.NewState.Owner.UniqueGuid, action.NewState.Type);
+        }
+    }
+}

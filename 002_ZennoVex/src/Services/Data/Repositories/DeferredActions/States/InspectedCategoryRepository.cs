@@ -1,0 +1,11 @@
+using ZennoVex.Services.Data.Models.DeferredActions.States;
+
+namespace ZennoVex.Services.Data.Repositories.DeferredActions.States
+{
+    /// <summary>
+    /// Has only the members inherited from DeferrableRepository.
+    /// </summary>
+    internal class InspectedCategoryRepository : DeferrableRepository<InspectedCategoryData>, IInspectedCategoryRepository
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZennoVex.Services.Utilities.Error
+{
+    /// <summary>
+    /// Shows user-facing error alerts.
+    /// </summary>
+    public interface IErrorService
+    {
+        void BadConnectionErrorAlert();
+    }
+}

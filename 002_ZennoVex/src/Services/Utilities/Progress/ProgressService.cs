@@ -1,0 +1,120 @@
+using System;
+using System.Threading.Tasks;
+using ZennoVex.Extensions;
+using ZennoVex.Models.Common;
+using Xamarin.Forms;
+
+namespace ZennoVex.Services.Utilities.Progress {
+	public class ProgressService : BaseVm, IProgressService {
+
+		#region Private Fields
+
+		private volatile int _progressCount;
+		private readonly object _mutex = new object();
+		private Task _lastTask;
+
+		#endregion
+
+		#region Publically Available Events
+
+		public static event EventHandler<bool> OnProgressStateChanged;
+
+		#endregion
+
+		#region Calculated properties
+
+		public bool IsProgress {
+			get {
+				lock (_mutex) {
+					return _progressCount > 0;
+				}
+			}
+		}
+
+		#endregion
+
+		#region Constructor
+
+		public ProgressService() { }
+
+		#endregion
+
+		#region Logic
+
+		public void OnProgressStarted() {
+			lock (_mutex) {
+				_progressCount++;
+			}
+			InvalidateProgress();
+		}
+
+		/// <summary>
+		/// Only the 0→1 and 1→0 transitions post a change; deeper nesting returns early. Each post
+		/// waits 500 ms and is chained after the previous one, so show and hide events stay in
+		/// order.
+		/// </summary>
+		private async void InvalidateProgress() {
+			bool progressToPost;
+			lock (_mutex) {
+				switch (_progressCount) {
+					case 0:
+						progressToPost = false;
+						break;
+					case 1:
+						progressToPost = true;
+						break;
+					default:
+						return;
+				}
+			}
+
+			try {
+
+				// Awaiting the previous post keeps a quick start/finish pair from arriving as
+				// hide-then-show.
+				if (_lastTask != null) {
+					await _lastTask;
+				}
+
+				_lastTask = Task.Run(
+					async () => {
+						await Task.Delay(500);
+
+						Device.BeginInvokeOnMainThread(
+							() => {
+								OnProgressStateChanged?.Invoke(this, progressToPost);
+							});
+					});
+			} catch ( Exception e ) {
+				e.TrackError();
+			}
+		}
+
+		public void OnProgressFinished() {
+			lock (_mutex) {
+				// Clamped at zero so an extra finish cannot leave the count negative and block the
+				// next 0→1 transition.
+				_progressCount--;
+				if (_progressCount < 0) {
+					_progressCount = 0;
+				}
+			}
+			InvalidateProgress();
+		}
+
+		#endregion
+
+		#region Helpers and Utils
+
+		public void ResetProgress() {
+			lock ( _mutex ) {
+				_progressCount = 0;
+			}
+			// Raised directly on the calling thread with no delay, unlike InvalidateProgress.
+			OnProgressStateChanged?.Invoke( this, IsProgress );
+		}
+
+		#endregion
+
+	}
+}

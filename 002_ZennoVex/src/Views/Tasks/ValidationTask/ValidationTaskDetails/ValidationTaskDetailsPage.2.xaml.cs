@@ -1,0 +1,20 @@
+using Syncfusion.Data.Extensions;
+using ZennoVex.Controls.DropDownControl;
+using ZennoVex.Helpers;
+using ZennoVex.Interfaces;
+using ZennoVex.Models.Dtos;
+using ZennoVex.Models.Dtos.TaskDtos;
+using ZennoVex.Models.Enums;
+using ZennoVex.ViewModels.Tasks.ValidationTask;
+using ZennoVex.Views.BaseViews;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskDetails
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ValidationTaskDetailsPage : BasePage
+    {
+    }
+}
