@@ -1,0 +1,48 @@
+// Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity: it holds the loaded application and
+// passes the activity's lifecycle on to it, as the real one does.
+using System.Reflection;
+using AndroidX.AppCompat.App;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class FormsAppCompatActivity : AppCompatActivity
+    {
+        public static int TabLayoutResource { get; set; }
+
+        public static int ToolbarResource { get; set; }
+
+        private bool _paused;
+
+        public Application Application { get; private set; }
+
+        protected void LoadApplication(Application application)
+        {
+            Application = application;
+            Application.Current = application;
+            Send("SendStart");
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (_paused)
+            {
+                _paused = false;
+                Send("SendResume");
+            }
+        }
+
+        protected override void OnPause()
+        {
+            _paused = true;
+            Send("SendSleep");
+            base.OnPause();
+        }
+
+        private void Send(string lifecycle)
+        {
+            // Application's lifecycle calls are internal to Xamarin.Forms, so this stand-in reaches them by reflection.
+            typeof(Application).GetMethod(lifecycle, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(Application, null);
+        }
+    }
+}
