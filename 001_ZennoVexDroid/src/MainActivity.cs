@@ -1,0 +1,28 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Splat;
+using Xamarin.Forms.Platform.Android;
+using ZennoVex.Providers;
+
+namespace ZennoVex.Droid
+{
+    /// <summary>
+    /// Started by SplashScreen. Initialises Xamarin.Forms, registers the Android providers through
+    /// NativeDependencyContainer (DependencyContainer calls it before the shared registrations) and
+    /// loads the shared app.
+    /// </summary>
+    [Activity(Label = "ZennoVex", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    public class MainActivity : FormsAppCompatActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            Forms.Init(this, savedInstanceState);
+            Locator.CurrentMutable.RegisterConstant<INativeDependencyContainer>(new NativeDependencyContainer());
+
+            LoadApplication(new ZennoVexApp());
+        }
+    }
+}
