@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 
-using ZennoVex.Services.Api.Infrastructure;
 
-using ZennoVex.Services.Api.Interfaces;
 
 
 

@@ -4,9 +4,7 @@ using Newtonsoft.Json;
 
 using System.ComponentModel;
 
-using ZennoVex.Services.Api.Infrastructure;
 
-using ZennoVex.Services.Api.Interfaces;
 
 
 

@@ -15,7 +15,7 @@ namespace ZennoVex.Services.Api.Models.QuickWalks
         public string Description { get; set; }
         public DateTime? DueDate { get; set; }
 
-        public App.Models.Tasks.Priority Priority { get; set; }
+        public ZennoVex.Services.App.Models.Tasks.Priority Priority { get; set; }
         public string PriorityStr { get; set; }
         public bool IsAssignedToUser { get; set; }
         public bool NotifyRecieverOnTaskAssigned { get; set; }

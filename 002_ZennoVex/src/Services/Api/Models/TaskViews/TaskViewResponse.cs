@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ZennoVex.Api.Models;
-using ZennoVex.Api.Models.Common;
+using UserModel = ZennoVex.Services.Api.Models.ZennoVexApiModelsCommonUserModel;
+using RoleModel = ZennoVex.Services.Api.Models.ZennoVexApiModelsCommonRoleModel;
+using LocationModel = ZennoVex.Services.Api.Models.ZennoVexApiModelsLocationModel;
 using ZennoVex.Services.Api.Models.ElasticSearch;
 using SharedDateDto = ZennoVex.Services.Api.Models.Common.SharedDateDto;
 
@@ -346,7 +347,7 @@ namespace ZennoVex.Services.Api.Models.TaskViews
         /// Fully qualified because a different UserDto is in scope through the imports.
         /// </summary>
         [JsonProperty(PropertyName = "viewers")]
-        public IList<ZennoVex.Common.Core.UserDto> Viewers { set; get; }
+        public IList<ZennoVexCommonCoreUserDto> Viewers { set; get; }
         
         [JsonProperty(PropertyName = "updatedAt")]
         public SharedDateDto UpdatedAt { set; get; }

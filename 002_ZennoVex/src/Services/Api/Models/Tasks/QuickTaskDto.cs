@@ -575,7 +575,7 @@ namespace ZennoVex.Services.Api.Models.Tasks
     {
         public long Id { get; set; }
 
-        public App.Models.Tasks.Requirements.RequirementType Type { get; set; }
+        public ZennoVex.Services.App.Models.Tasks.Requirements.RequirementType Type { get; set; }
 
         public string Title { get; set; }
 

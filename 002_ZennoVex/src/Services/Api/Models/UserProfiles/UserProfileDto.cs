@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-using ZennoVex.Services.Api.Infrastructure;
 
-using ZennoVex.Services.Api.Interfaces;
 
 using ZennoVex.Services.Api.Models.Common;
 

@@ -6,7 +6,6 @@ using ZennoVex.Services.Api.Extensions;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.CustomForm;
 using ZennoVex.Services.Api.Networking;
-using ZennoVex.Services.Api.Services.CustomForms.Base;
 using ZennoVex.Services.App.Models.CustomForms;
 using ZennoVex.Services.App.Services.CustomForms;
 using ZennoVexApiModelsCustomFormsCustomFormModel = ZennoVex.Services.Api.Models.ZennoVexApiModelsCustomFormsCustomFormModel;

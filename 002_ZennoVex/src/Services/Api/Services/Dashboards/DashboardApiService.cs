@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ZennoVex.Enums;
 using ZennoVex.Extensions;
 using ZennoVex.Models.ActivityFeed;
 using ZennoVex.Models.Dashboard.Tools;
@@ -13,7 +12,6 @@ using ZennoVex.Services.Api.Models.ElasticSearch;
 using ZennoVex.Services.Api.Models.MobileDashboard;
 using ZennoVex.Services.Api.Models.TaskViews;
 using ZennoVex.Services.Api.Networking;
-using ZennoVex.Services.Api.Services.Dashboards.Base;
 using ZennoVex.Services.App.Models.Dashboards;
 
 namespace ZennoVex.Services.Api.Services.Dashboards

@@ -11,7 +11,6 @@ using ZennoVex.Services.Api.Networking;
 using ZennoVex.Services.App.Models.QuickWalks;
 using System.Collections.Generic;
 using System.Linq;
-using ZennoVex.Services.App.Models.Views.QuickWalks;
 
 namespace ZennoVex.Services.Api.Services.QuickWalks
 {

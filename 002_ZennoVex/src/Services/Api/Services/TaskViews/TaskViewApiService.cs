@@ -10,6 +10,7 @@ using ZennoVex.Services.Api.Networking;
 using ZennoVex.Services.App.Models.TaskViews;
 using ZennoVex.Services.App.Models.Tasks;
 using TaskView = ZennoVex.Services.App.Models.TaskViews.TaskView;
+using TaskViewResponse = ZennoVex.Services.Api.Models.TaskViews.TaskViewResponse;
 
 namespace ZennoVex.Services.Api.Services.TaskViews
 {

@@ -4,7 +4,6 @@ using System.Net;
 using System.Threading.Tasks;
 using ZennoVex.Extensions;
 using ZennoVex.Services.Api.Core;
-using ZennoVex.Services.Api.Infrastructure;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.Api.Models.Tasks;
@@ -15,6 +14,8 @@ using ZennoVex.Services.App.Models.Tasks;
 
 namespace ZennoVex.Services.Api.Services.Tasks
 {
+    using App = ZennoVex.Services.App;
+
     /// <summary>
     /// Client for company-wide (pre-distributed) tasks and recurring tasks. Task editor calls go
     /// through "tasks-api/api/v1/PreDistrTaskEditor", while distribution, nudge and recurring calls

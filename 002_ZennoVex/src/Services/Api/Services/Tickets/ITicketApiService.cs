@@ -67,7 +67,7 @@ namespace ZennoVex.Services.Api.Services.Tickets
 		/// </summary>
 		Task<ResponseMetaData<long>> Create(TicketTemplate ticketModel);
 
-		Task<ResponseMetaData<App.Models.Tickets.NewTicket.NewTicketSupportData>> GetNewTicketSupportData();
+		Task<ResponseMetaData<ZennoVex.Services.App.Models.Tickets.NewTicket.NewTicketSupportData>> GetNewTicketSupportData();
 
 		/// <summary>
 		/// searchName defaults to an empty string.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ZennoVex.Api.Models;
+using AttachmentModel = ZennoVex.Services.Api.Models.ZennoVexApiModelsAttachmentModel;
 using ZennoVex.Services.Api.Models.Common;
 
 namespace ZennoVex.Services.Api.Models.Tickets.Extended
