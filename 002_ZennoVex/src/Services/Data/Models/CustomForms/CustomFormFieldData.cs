@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Realms;
-using ZennoVex.Services.Common.Models.CustomForms;
 
 namespace ZennoVex.Services.Data.Models.CustomForms
 {

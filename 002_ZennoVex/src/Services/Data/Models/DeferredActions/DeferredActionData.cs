@@ -1,7 +1,6 @@
 using System;
 using Realms;
 using ZennoVex.Services.Data.DataSet;
-using ZennoVex.Services.Deferrable.Actions;
 
 namespace ZennoVex.Services.Data.Models.DeferredActions
 {

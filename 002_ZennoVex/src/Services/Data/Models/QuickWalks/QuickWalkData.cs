@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Realms;
 using Realms.Weaving;
-using static ZennoVex.CommonEnums.Enums;
 using System.Collections;
 using Newtonsoft.Json;
 using Realms.Schema;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Realms;
 using Realms.Weaving;
 using ZennoVex.Services.Data.DataSet;
-using ZennoVex.Services.Data.DataSet.Services;
-using ZennoVex.Services.Triggers.Services;
 
 namespace ZennoVex.Services.Data.Models.Tasks
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Realms;
 using ZennoVex.Services.Data.DataSet;
-using ZennoVex.Services.Data.Models.QA;
 
 namespace ZennoVex.Services.Data.Models.UseBy
 {

@@ -8,7 +8,6 @@ using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
 using ZennoVex.Services.Data.Repositories.Common;
-using ZennoVex.Services.Data.Services.DeferredActions.BroadcastData;
 using ZennoVex.Services.Mappers;
 
 namespace ZennoVex.Services.Data.Services.Common

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Realms;
-using ZennoVex.Interfaces;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
-using ZennoVex.Services.Data.Models.I18nText;
-using ZennoVex.Services.Deferrable.Strategies;
 
 namespace ZennoVex.Services.Data.Models.DeferredActions.States
 {

@@ -2,8 +2,6 @@ using AutoMapper;
 using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.CustomForms;
 using ZennoVex.Services.App.Models.DeferredActions;
-using ZennoVex.Services.App.Models.DeferredActions.Actions;
-using ZennoVex.Services.App.Models.DeferredActions.BroadcastData;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Repositories.DeferredActions.States;
