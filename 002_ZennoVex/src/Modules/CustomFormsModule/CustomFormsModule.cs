@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using ZennoVex.Managers;
 using ZennoVex.Modules.CustomFormsModule.Models;
 using ZennoVex.Services.Api.Core.WebService;
 using ZennoVex.Services.App.Services.UserProfiles;
@@ -10,10 +9,7 @@ using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.CustomForm;
 using ZennoVex.Models.CustomForms;
 using System.Collections.Generic;
-using ZennoVex.Models.Tasks.Categories;
-using ZennoVex.Services.App.Services.Localization;
 using Splat;
-using ZennoVex.Repository.Converters.Tasks.Subtasks.Categories;
 using XFEnvironment = Xamarin.Forms.Device;
 
 namespace ZennoVex.Modules.CustomFormsModule

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Splat;
 using ZennoVex.Models.Common;
 using ZennoVex.Services.Api.Core.WebService;
-using ZennoVex.Services.Api.Core.WebService.Extensions;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Common;
 

@@ -17,7 +17,6 @@ using ZennoVex.ViewModels.TaskViews;
 using ZennoVex.ViewModels.Tickets.TicketsList;
 using ZennoVex.ViewModels.UseBy.UseByInspection;
 using Splat;
-using ZennoVex.Model.Organizations.MobileModulesSettings;
 using ZennoVex.ViewModels.BaseViewModels;
 using Xamarin.Forms;
 

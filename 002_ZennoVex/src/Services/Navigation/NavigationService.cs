@@ -19,7 +19,6 @@ using ZennoVex.ViewModels.MainPage.StubPages;
 using ZennoVex.ViewModels.QuickWalks.QuickWalkList;
 using ZennoVex.ViewModels.StoreVisits.StoreVisitList;
 using ZennoVex.ViewModels.TaskViews;
-using ZennoVex.Views.Page.MainPage;
 using Splat;
 using Xamarin.Essentials;
 using Xamarin.Forms;

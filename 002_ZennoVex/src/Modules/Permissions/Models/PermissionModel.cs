@@ -1,4 +1,3 @@
-using ZennoVex.Services.Data.DataModels.Common;
 using ZennoVex.Modules.Permissions.Services;
 
 namespace ZennoVex.Modules.Permissions.Models

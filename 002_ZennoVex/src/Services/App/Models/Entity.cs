@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using ZennoVex.Services.App.Helpers;
 
 namespace ZennoVex.Services.App.Models
 {

@@ -8,19 +8,14 @@ using System.Threading.Tasks;
 using Realms;
 using Splat;
 using ZennoVex.Extensions;
-using ZennoVex.Services.App.Cache;
-using ZennoVex.Services.App.Dispatchers;
 using ZennoVex.Services.App.Models;
-using ZennoVex.Services.App.Services.Batches;
 using ZennoVex.Services.App.Services.DeferredActions;
-using ZennoVex.Services.App.Services.Documents;
 using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models;
 using ZennoVex.Services.Data.Services;
 using ZennoVex.Services.Api.Services;
 using ZennoVex.Services.Api.Models;
-using ZennoVex.Utilities;
 using Xamarin.Forms;
 
 namespace ZennoVex.Services.App.Services

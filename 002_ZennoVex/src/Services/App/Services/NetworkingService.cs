@@ -8,7 +8,6 @@ using ZennoVex.Services.App.Services.Account;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Api.Core;
-using ZennoVex.Services.Api.Core.Contracts;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Services;
 using Xamarin.Essentials;

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using ZennoVex.Model.Enums;
 using ZennoVex.Providers.DeviceInfo;
 using Splat;
 using Xamarin.Essentials;

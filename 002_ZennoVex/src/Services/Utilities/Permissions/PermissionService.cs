@@ -6,7 +6,6 @@ using Microsoft.Rest;
 using Microsoft.Rest.Serialization;
 using Newtonsoft.Json;
 using Splat;
-using ZennoVex.Services.App.Framework;
 using ZennoVex.Services.App.Services.UserProfiles;
 
 namespace ZennoVex.Services.Utilities.Permissions {

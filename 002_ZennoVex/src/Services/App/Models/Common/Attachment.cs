@@ -1,7 +1,6 @@
 using System;
 using ZennoVex.Providers.File;
 using ZennoVex.Services.App.Models.Common;
-using ZennoVex.Services.App.Models.SupportTicketAndKnowledgeBase;
 using Splat;
 
 namespace ZennoVex.Services.App.Models.Common

@@ -1,5 +1,4 @@
 using ZennoVex.Extensions;
-using ZennoVex.Services.App.Misc;
 
 namespace ZennoVex.Services.App.Models.Common
 {

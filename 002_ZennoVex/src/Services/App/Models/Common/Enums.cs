@@ -1,4 +1,3 @@
-using ZennoVex.Services.App.Misc;
 
 namespace ZennoVex.Services.App.Models.Common
 {

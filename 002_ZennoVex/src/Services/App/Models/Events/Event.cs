@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Dashboards;
-using ZennoVex.Services.App.Models.OperationReport;
 using ZennoVex.Services.App.Models.UserProfile;
 
 namespace ZennoVex.Services.App.Models.Events

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
-using ZennoVex.Services.App.Models.DeferredActions.CustomStates.Impl;
 using ZennoVex.Services.App.Models.Tasks.Status;
 
 namespace ZennoVex.Services.App.Models.Tasks

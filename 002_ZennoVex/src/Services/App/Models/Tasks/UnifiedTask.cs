@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
-using ZennoVex.Services.App.Models.DeferredActions.CustomStates.Impl.Tasks;
 
 namespace ZennoVex.Services.App.Models.Tasks
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Splat;
 using ZennoVex.Extensions;
-using ZennoVex.Providers.FileProvider;
 using ZennoVex.Providers.ImageService;
 using ZennoVex.Services.App.Models.UserProfile;
 using ZennoVex.Services.App.Models.Tasks;

@@ -3,9 +3,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using ZennoVex.Extensions;
-using ZennoVex.Enums;
 using ZennoVex.Providers.Analytics;
-using ZennoVex.Providers.Mapping;
 using ZennoVex.Providers.ToastNotifier;
 using ZennoVex.Resources;
 using ZennoVex.Services.Api.Models;
@@ -24,7 +22,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using static ZennoVex.Helpers.StringHelper;
 using ILocationService = ZennoVex.Services.App.Services.Common.ILocationService;
-using ZennoVex.Services.Logging.Service;
 
 namespace ZennoVex.Services.App.Services.App
 {

@@ -7,14 +7,12 @@ using AutoMapper;
 using Splat;
 using ZennoVex.Extensions;
 using ZennoVex.Services.Api.Models;
-using ZennoVex.Services.Api.Models.Calendar;
 using ZennoVex.Services.Api.Models.ElasticSearch;
 using ZennoVex.Services.Api.Services;
 using ZennoVex.Services.Api.Services.Calendar;
 using ZennoVex.Services.App.Models.Calendar;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.Common;
-using ZennoVex.Services.Core.Logger;
 
 namespace ZennoVex.Services.App.Services.Calendar
 {

@@ -7,7 +7,6 @@ using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Services.Common;
 using ZennoVex.Services.App.Extensions;
 using ZennoVex.Services.App.Models.Common;
-using ZennoVex.Services.App.Services.Abstract;
 using ZennoVex.Services.App.Services.Settings;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;

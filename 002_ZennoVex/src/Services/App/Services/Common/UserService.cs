@@ -8,7 +8,6 @@ using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.Api.Services.Common;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.Settings;
-using ZennoVex.Services.Core.Logger;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
 using ZennoVex.Services.Data.Services.Common;

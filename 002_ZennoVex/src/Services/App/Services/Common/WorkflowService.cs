@@ -5,7 +5,6 @@ using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.Api.Services;
 using ZennoVex.Services.Api.Services.Common;
 using ZennoVex.Services.App.Models.Common;
-using ZennoVex.Services.Core.Logger;
 using IApiService = ZennoVex.Services.Api.Services.IApiService;
 
 namespace ZennoVex.Services.App.Services.Common

@@ -13,7 +13,6 @@ using ZennoVex.Services.Api.Models.ElasticSearch;
 using ZennoVex.Services.Api.Models.MobileDashboard;
 using ZennoVex.Services.Api.Models.TaskViews;
 using ZennoVex.Services.Api.Services.Dashboards;
-using ZennoVex.Services.App.Mappers;
 using ZennoVex.Services.App.Models;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Dashboards;

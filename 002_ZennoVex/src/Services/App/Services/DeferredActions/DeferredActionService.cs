@@ -22,7 +22,6 @@ using ZennoVex.Models.DeferredActions.Common;
 using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.Services.Api.Core;
-using ZennoVex.Services.App.Controllers.Strategies;
 using ZennoVex.Services.App.Exceptions;
 using ZennoVex.Services.App.Models;
 using ZennoVex.Services.App.Models.Common;

@@ -3,14 +3,9 @@ using System.Threading.Tasks;
 using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.Settings;
 using ZennoVex.Services.App.Services.Account;
-using ZennoVex.Services.App.Services.Configuration;
-using ZennoVex.Services.App.Services.Sales;
-using ZennoVex.Services.App.Services.Scope;
 using ZennoVex.Services.App.Services.Settings;
 using ZennoVex.Services.Data.Models.Settings;
 using ZennoVex.Services.Data.Services.Settings;
-using ZennoVex.Services.Data.Services.Settings.Synchronization;
-using ZennoVex.Services.Network.Models.ElraLio;
 
 namespace ZennoVex.Services.App.Services.Settings
 {

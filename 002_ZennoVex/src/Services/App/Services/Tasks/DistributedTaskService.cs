@@ -19,7 +19,6 @@ using ZennoVex.Services.Data.Models.Tasks;
 using ZennoVex.Services.Data.Services.Tasks;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.Services.App.Services.QuickWalks;
-using ZennoVex.Services.App.Services.QuickWalks.QuickWalkCorporateTasks;
 using ZennoVex.Services.App.Services.Tasks;
 
 namespace ZennoVex.Services.App.Services.Tasks

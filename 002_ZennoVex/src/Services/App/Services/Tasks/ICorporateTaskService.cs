@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using ZennoVex.Services.App.Models.CustomForms;
 using System.Threading.Tasks;
 using ZennoVex.Models.Tasks.CorporateTasks;
-using ZennoVex.Services.App.Models.CustomForms.FormMetadata;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.Tasks;
-using ZennoVex.Services.App.Models.Tasks.AutoAssign;
 using IDataChangeListener = ZennoVex.Services.App.Subscriptions.IDataChangeListener;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 
 namespace ZennoVex.Services.App.Services.Tasks
 {

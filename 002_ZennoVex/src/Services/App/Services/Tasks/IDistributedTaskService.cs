@@ -5,7 +5,7 @@ using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.App.Models.StoreVisits;
 using IDataChangeListener = ZennoVex.Services.App.Subscriptions.IDataChangeListener;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Api.Models.Tasks;
 using ZennoVex.Services.Api.Models;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 
 namespace ZennoVex.Services.App.Services.Tasks
 {

@@ -12,11 +12,7 @@ using ZennoVex.Services.App.Services.QuickWalks;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Services.Tasks;
-using ZennoVex.Services.Data.Utils;
-using ZennoVex.Services.Data.Utils.LinqFilter;
-using ZennoVex.Services.Exceptions;
 using Splat;
-using ZennoVex.Services.App.Utils.Exceptions;
 
 namespace ZennoVex.Services.App.Services.Tasks
 {

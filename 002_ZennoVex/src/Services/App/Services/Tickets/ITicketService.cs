@@ -5,7 +5,7 @@ using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tickets;
 using ZennoVex.Services.App.Models.Tickets.NewTicket;
 using IDataChangeListener = ZennoVex.Services.App.Subscriptions.IDataChangeListener;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 
 namespace ZennoVex.Services.App.Services.Tickets
 {

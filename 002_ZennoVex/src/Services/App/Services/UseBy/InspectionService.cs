@@ -8,12 +8,10 @@ using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Services.UseBy;
 using ZennoVex.Services.App.Models.UseBy;
 using ZennoVex.Services.App.Services.DeferredActions;
-using ZennoVex.Services.App.Services.Products;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.UseBy;
 using ZennoVex.Services.Data.Services.UseBy;
-using ZennoVex.Services.Services.Api;
 
 namespace ZennoVex.Services.App.Services.UseBy
 {

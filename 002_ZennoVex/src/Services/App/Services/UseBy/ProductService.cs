@@ -6,7 +6,6 @@ using Splat;
 using ZennoVex.Extensions;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Services.UseBy;
-using ZennoVex.Services.App.Core;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.UseBy;
 using ZennoVex.Services.App.Subscriptions;

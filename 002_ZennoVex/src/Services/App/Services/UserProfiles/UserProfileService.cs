@@ -41,7 +41,6 @@ using ZennoVex.Services.Data.Models.UserProfiles;
 using ZennoVex.Services.Data.Services;
 using ZennoVex.Services.Data.Services.UserProfiles;
 using ZennoVex.Services.Utilities.Multilingual;
-using ZennoVex.Services.Utilities.NetworkingService;
 using ZennoVex.Services.Utilities.Permissions;
 using Xamarin.Forms;
 

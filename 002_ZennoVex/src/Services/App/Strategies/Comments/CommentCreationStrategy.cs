@@ -1,7 +1,6 @@
 using ZennoVex.Helpers;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
-using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.UserProfiles;

@@ -3,14 +3,12 @@ using ZennoVex.Helpers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
-using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.DeferredActions;
 using ZennoVex.Services.App.Services.DeferredActions.States;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Common;
-using ZennoVex.Services.Data.Services.Core;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 

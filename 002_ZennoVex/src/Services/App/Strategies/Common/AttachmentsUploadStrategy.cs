@@ -1,17 +1,14 @@
 using ZennoVex.Helpers;
-using ZennoVex.Models.Core;
 using ZennoVex.Resources;
 using ZennoVex.Services.Api.Core;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
-using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.DeferredActions.States;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Common;
-using ZennoVex.Services.Data.Services.Core;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;

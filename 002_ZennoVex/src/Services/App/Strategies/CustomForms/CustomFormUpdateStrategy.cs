@@ -20,7 +20,6 @@ using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.CustomForms;
-using ZennoVex.Services.Extensions;
 using Splat;
 
 namespace ZennoVex.Services.App.Strategies.CustomForms

@@ -10,7 +10,6 @@ using ZennoVex.Resources;
 using ZennoVex.Services.Api.Core;
 using ZennoVex.Services.Api.Extensions;
 using ZennoVex.Services.App.Extensions;
-using ZennoVex.Services.App.Matchers;
 using ZennoVex.Services.App.Models.CustomForms;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
@@ -22,7 +21,6 @@ using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.CustomForms;
-using ZennoVex.Services.Extensions;
 using Splat;
 
 namespace ZennoVex.Services.App.Strategies.CustomForms

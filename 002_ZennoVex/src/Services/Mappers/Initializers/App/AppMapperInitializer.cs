@@ -1,5 +1,4 @@
 using AutoMapper;
-using ZennoVex.Services.Api.Initializers;
 using ZennoVex.Services.App.Models.App;
 using ZennoVex.Services.App.Models.Common;
 

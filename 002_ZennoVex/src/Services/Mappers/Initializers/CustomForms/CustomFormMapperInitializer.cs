@@ -14,7 +14,6 @@ using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.CustomForms;
 using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.App.Services.Common;
-using ZennoVex.Services.Common;
 using ZennoVex.Services.Data.Models.CustomForms;
 using ZennoVex.Models.CustomForms;
 using ZennoVex.Models.CustomForms.Fields;

@@ -7,7 +7,6 @@ using ZennoVex.Models.Dashboard.Tools;
 using ZennoVex.Services.Api.Models.Activity;
 using ZennoVex.Services.Api.Models.MobileDashboard;
 using ZennoVex.Services.App.Models.Dashboards;
-using ZennoVex.Services.Mappers.Models.Initializers;
 
 namespace ZennoVex.Services.Mappers.Initializers.Dashboards
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZennoVex.Extensions;
-using ZennoVex.Interfaces.Mappers.Initializers;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.Data.Models.Tasks;

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
 using ZennoVex.Extensions;
-using ZennoVex.Interfaces;
 using ZennoVex.Models.UseBy;
 using ZennoVex.Services.Api.Models.UseBy;
 using ZennoVex.Services.App.Models.UseBy;
-using ZennoVex.Services.App.Models.UseBy.Base;
 using ZennoVex.Services.Data.Models.UseBy;
 
 namespace ZennoVex.Services.Mappers.Initializers.UseBy

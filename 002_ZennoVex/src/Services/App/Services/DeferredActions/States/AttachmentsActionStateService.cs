@@ -1,5 +1,3 @@
-using ZennoVex.Services.App.Mappers;
-using ZennoVex.Services.App.Models.Attachments;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
 using ZennoVex.Services.Data.Models.DeferredActions.States;
 using ZennoVex.Services.Data.Services.DeferredActions.States;

@@ -1,4 +1,3 @@
-using ZennoVex.Services.App.Mappers;
 using ZennoVex.Services.App.Models.UseBy;
 using ZennoVex.Services.App.Services.DeferredActions;
 using ZennoVex.Services.Data.Models.DeferredActions.States;

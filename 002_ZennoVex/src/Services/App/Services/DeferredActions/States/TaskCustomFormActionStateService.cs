@@ -1,9 +1,4 @@
-using ZennoVex.Services.App.Mappers;
-using ZennoVex.Services.App.Services.DeferredActions.CacheServices;
-using ZennoVex.Services.App.Services.DeferredActions.Records;
-using ZennoVex.Services.App.Services.ScheduledTasks.DataItems;
 using ZennoVex.Services.App.Subscriptions;
-using ZennoVex.Services.Data.Configurations;
 using ZennoVex.Services.Data.Services.DeferredActions;
 using ZennoVex.Services.Data.Services.DeferredActions.States;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;

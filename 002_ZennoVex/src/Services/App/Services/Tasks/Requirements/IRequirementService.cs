@@ -4,7 +4,7 @@ using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.Tasks.Requirements;
 using IDataChangeListener = ZennoVex.Services.App.Subscriptions.IDataChangeListener;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 using ZennoVex.Services.Data.DataSet;
 
 namespace ZennoVex.Services.App.Services.Tasks.Requirements

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks.TaskLists;
-using OnApiStateChangedDelegate = ZennoVex.Services.App.Subscriptions.OnApiStateChangedDelegate;
+using OnApiStateChangedDelegate = ZennoVex.Services.App.Services.OnApiStateChangedDelegate;
 
 namespace ZennoVex.Services.App.Services.Tasks.TaskLists
 {

@@ -2,7 +2,6 @@ using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
 using ZennoVex.Services.App.Models.UseBy;
 using ZennoVex.Services.Data.Models.DeferredActions.States;
-using ZennoVex.Services.Mappers.Models.Initializers;
 
 namespace ZennoVex.Services.Mappers.Initializers.DeferredActions.States
 {

@@ -1,0 +1,9 @@
+namespace ZennoVex.Services.App.Services
+{
+    /// <summary>
+    /// Marks an app service.
+    /// </summary>
+    public interface IService
+    {
+    }
+}
