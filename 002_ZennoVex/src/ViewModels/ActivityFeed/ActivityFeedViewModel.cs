@@ -22,7 +22,6 @@ using ZennoVex.ViewModels.MainPage.StubPages;
 using ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail;
-using ZennoVex.Services.App.Services.Accounts;
 
 namespace ZennoVex.ViewModels.ActivityFeed
 {

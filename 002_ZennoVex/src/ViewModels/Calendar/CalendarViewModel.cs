@@ -25,7 +25,6 @@ using ZennoVex.ViewModels.Calendar.EventCreate;
 using ZennoVex.ViewModels.Calendar.EventDetail;
 using ZennoVex.ViewModels.MainPage.StubPages;
 using ZennoVex.ViewModels.StoreVisits.Summary;
-using ZennoVex.ViewModels.TaskDetail;
 using ZennoVex.ViewModels.TaskViews;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfCalendar.XForms;

@@ -20,8 +20,6 @@ using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.TaskViews;
 using ZennoVex.Resources;
 using ZennoVex.Services.Api.Core;
-using ZennoVex.Services.App.Consts;
-using ZennoVex.Services.App.Events;
 using ZennoVex.Services.App.Models.Dashboards;
 using ZennoVex.Services.App.Models.UserProfile;
 using ZennoVex.Services.App.Services.Dashboards;
@@ -40,7 +38,6 @@ using ZennoVex.ViewModels.Popups.Selectors.Models;
 using ZennoVex.ViewModels.TaskViews;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using Xamarin.Forms;
-using TaskStatus = ZennoVex.Services.App.Consts.TaskStatus;
 
 namespace ZennoVex.ViewModels.Dashboard
 {

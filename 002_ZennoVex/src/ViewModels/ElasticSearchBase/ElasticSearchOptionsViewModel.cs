@@ -13,14 +13,11 @@ using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Templates.Panels;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.NewsFeed;
 using ZennoVex.ViewModels.Popups.Selectors;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider.Common;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
-using ZennoVex.Services.App.Models.EventFeedback;
-using ZennoVex.Services.App.Services.AppOld.Feed.Base;
 
 namespace ZennoVex.ViewModels.ElasticSearchBase
 {

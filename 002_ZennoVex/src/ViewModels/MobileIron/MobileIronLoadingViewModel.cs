@@ -1,6 +1,5 @@
 using Xamarin.Essentials;
 using ZennoVex.Resources;
-using ZennoVex.Services.App.Services.Sync;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
 using Splat;

@@ -4,7 +4,6 @@ using Microsoft.Rest;
 using ZennoVex.Services.App.Services.App;
 using ZennoVex.Services.App.Services.Account;
 using ZennoVex.Services.App.Services.UserProfiles;
-using ZennoVex.Services.Initialization.Services.User;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;

@@ -10,7 +10,6 @@ using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Models;
 using ZennoVex.Models.Common;
-using ZennoVex.Models.Enums.Tasks.ViewActions;
 using ZennoVex.Models.Tasks;
 using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.TaskViews;

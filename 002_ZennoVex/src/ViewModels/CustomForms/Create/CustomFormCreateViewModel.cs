@@ -8,7 +8,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Modules.CustomFormsModule;
 using ZennoVex.Models.CustomForms;
 using ZennoVex.Models.CustomForms.Fields;
-using ZennoVex.Models.CustomForms.Metadata;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Popups.Selectors;
 using Xamarin.Forms;

@@ -10,7 +10,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Models.CustomForms;
 using ZennoVex.Models.CustomForms.Fields;
 using ZennoVex.Services.App.Services.CustomForms;
-using ZennoVex.Services.App.Services.Media;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.CustomForms.FollowUpTask;

@@ -6,7 +6,6 @@ using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.App;
-using ZennoVex.Services.CrashAnalytics;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Login.Error;
 using ZennoVex.ViewModels.Login.SharedDeviceAuth;

@@ -5,7 +5,6 @@ using ZennoVex.Extensions;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.Services.App.Services.UserProfiles;
-using Coordinator = ZennoVex.Helpers.Coordinator;
 
 namespace ZennoVex.ViewModels.Login.SSOLogout
 {

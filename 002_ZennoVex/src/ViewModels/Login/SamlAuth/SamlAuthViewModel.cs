@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using FFImageLoading;
 using ZennoVex.Extensions;
-using ZennoVex.Messages.Alert;
-using ZennoVex.Models.App;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.App;
 using ZennoVex.ViewModels.BaseViewModels;

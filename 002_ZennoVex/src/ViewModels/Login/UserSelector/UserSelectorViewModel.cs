@@ -6,7 +6,6 @@ using ZennoVex.Resources;
 using ZennoVex.ViewModels.Login.SamlAuth;
 using ZennoVex.ViewModels.Login.SimpleAuth;
 using ZennoVex.Services.App.Models.App;
-using ZennoVex.Services.App.Services.Apps;
 
 namespace ZennoVex.ViewModels.Login.UserSelector
 {

@@ -15,7 +15,6 @@ using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider;
-using ZennoVex.ViewModels.Popups.Selectors.Interfaces;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using ZennoVex.Models.Common;
-using ZennoVex.ViewModels.Popups.Selectors.Interfaces;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
 

@@ -18,7 +18,6 @@ using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
-using ZennoVex.Models.Analytics;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.QuickWalks;
 using ZennoVex.Models.Tasks;

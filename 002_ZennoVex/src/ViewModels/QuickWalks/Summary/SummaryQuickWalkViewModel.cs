@@ -16,7 +16,6 @@ using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.Tasks.QuickWalkTasks;
 using ZennoVex.Providers.DeviceInfo;
 using ZennoVex.Providers.ToastNotifier;
-using ZennoVex.ReactiveExtensions;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.QuickWalks;

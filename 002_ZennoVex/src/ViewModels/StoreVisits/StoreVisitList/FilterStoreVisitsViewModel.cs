@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using ZennoVex.Annotations;
+using JetBrains.Annotations;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Models.Common;

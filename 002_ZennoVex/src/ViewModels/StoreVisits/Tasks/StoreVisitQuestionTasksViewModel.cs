@@ -1,18 +1,11 @@
 using Realms;
 using ZennoVex.Helpers;
-using ZennoVex.Helpers.API;
-using ZennoVex.Models.Filter;
 using ZennoVex.Models.Tasks;
-using ZennoVex.Models.Tasks.ProofOfPerformances;
 using ZennoVex.Models.Tasks.Requirements;
 using ZennoVex.Resources;
-using ZennoVex.Services.App.Constants;
 using ZennoVex.Services.App.Models.Tasks;
-using ZennoVex.Services.App.Models.Tenants;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.App.Services.Tasks;
-using ZennoVex.ViewModels.Tasks.RequirementsTask.QualityRatingTask;
-using ZennoVex.ViewModels.Tasks.RequirementsTask.RequirementsDataCollectTask;
 using Xamarin.Forms;
 
 namespace ZennoVex.ViewModels.StoreVisits.Tasks

@@ -26,7 +26,6 @@ using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.Common;
 using ZennoVex.ViewModels.Popups.DateSelector;
 using ZennoVex.ViewModels.Popups.Selectors;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider;

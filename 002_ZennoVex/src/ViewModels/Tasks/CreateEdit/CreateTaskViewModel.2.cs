@@ -26,7 +26,6 @@ using ZennoVex.Services.App.Models.UserProfile;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.Tasks.CreateEdit.MultiSelectTask;
 using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using Xamarin.Forms;
 

@@ -6,12 +6,10 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Acr.UserDialogs;
 using Plugin.Permissions.Abstractions;
-using ZennoVex.Exceptions;
 using ZennoVex.Extensions;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Subscriptions;
-using ZennoVex.Services.Utilities.Dialogs.Common;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Popups.Selectors;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider;
@@ -29,11 +27,9 @@ using ZennoVex.Services.App.Models.Tasks.TaskLists;
 using ZennoVex.Models.Tasks.Subtasks;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services;
-using ZennoVex.Services.App.Models.Tasks.Recurring;
 using ZennoVex.Helpers;
 using ZennoVex.ViewModels.Tasks.CreateEdit.RecurringSettings;
 using ZennoVex.ViewModels.Tasks.CreateEdit.Subtask;
-using ZennoVex.Services.Data.Notifications;
 
 namespace ZennoVex.ViewModels.Tasks.CreateEdit
 {

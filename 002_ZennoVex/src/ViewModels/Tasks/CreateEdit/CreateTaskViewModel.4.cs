@@ -15,7 +15,6 @@ using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.Settings;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.Utilities.Permissions;
-using ZennoVex.ViewModels.ApplicationUsers;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.CustomForms.Create;
 using ZennoVex.ViewModels.Popups.DateSelector;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Forms;
-using ZennoVex.Core.Services.Common.Enums.Task;
 using ZennoVex.Extensions;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.Tasks;

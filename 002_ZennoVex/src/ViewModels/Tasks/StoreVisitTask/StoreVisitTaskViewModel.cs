@@ -17,11 +17,9 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
 {
     using ZennoVex.Models.Tasks.DistributedTasks;
     using ZennoVex.Models.Tasks.StoreVisitTasks;
-    using ZennoVex.Services.App.Flow;
     using Models.StoreVisits;
     using Services.App.Models;
     using Services.Api.Models.Common;
-    using App;
     using Services.Api.Models.Tasks.StoreVisitTasks;
 
     /// <summary>

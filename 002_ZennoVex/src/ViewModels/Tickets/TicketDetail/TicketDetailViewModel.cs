@@ -11,7 +11,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Models.Tickets;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Common;
-using ZennoVex.Services.App.ModelValidators;
 using ZennoVex.Services.App.Models.Tickets;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.Tickets;

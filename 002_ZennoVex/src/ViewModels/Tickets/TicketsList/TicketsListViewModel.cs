@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
-using ZennoVex.Models.Login;
 using ZennoVex.Models.Tickets;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Tickets;

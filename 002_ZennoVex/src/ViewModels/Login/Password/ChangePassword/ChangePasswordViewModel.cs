@@ -6,7 +6,6 @@ using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Providers;
 using ZennoVex.Resources;
-using ZennoVex.Services.App.Services.UserProfile;
 using ZennoVex.Services.Utilities.Error;
 using ZennoVex.ViewModels.BaseViewModels;
 using Acr.UserDialogs;

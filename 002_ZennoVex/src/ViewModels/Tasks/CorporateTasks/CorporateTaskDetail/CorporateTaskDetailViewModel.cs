@@ -323,7 +323,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
         private bool _attachmentsSubscribed;
 
-        private IList<DistributedTasks.DistributedTaskVm> tasks;
+        private IList<DistributedTaskVm> tasks;
 
         public CorporateTaskDetailViewModel()
         {
@@ -527,7 +527,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 // the navigation id here because it is reassigned below.
                 if (_distributedTaskSubscriber == null && task.AssignedRole == null)
                 {
-                    _distributedTaskSubscriber = SubscribeOnList<DistributedTask, DistributedTasks.DistributedTaskVm>(DistributedTaskService,
+                    _distributedTaskSubscriber = SubscribeOnList<DistributedTask, DistributedTaskVm>(DistributedTaskService,
                         OnDistributedTasksChanged, _taskId, DistributedTaskService.DistributedTasksByParentTaskId);
                     DistributedTaskService.SynchronizeDistributedTasks(_taskId);
                 }
@@ -624,7 +624,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
         }
         
 
-        private void OnDistributedTasksChanged(IList<DistributedTasks.DistributedTaskVm> tasksParam)
+        private void OnDistributedTasksChanged(IList<DistributedTaskVm> tasksParam)
         {
             if (TaskData == null || tasksParam == null)
             {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using ZennoVex.ViewModels.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.Helpers;
 using Acr.UserDialogs;
@@ -13,9 +12,6 @@ using ZennoVex.Resources;
 using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Services.App.Models.Tasks.TaskLists;
 using ZennoVex.Extensions;
-using ZennoVex.Models.Profile;
-using ZennoVex.AppConstants;
-using ZennoVex.Services.Storage;
 using ZennoVex.Models.Common;
 using ZennoVex.ViewModels.Popups.DateSelector;
 

@@ -7,7 +7,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.Tasks.TaskLists;
 using ZennoVex.Services.App.Models.Common;
-using ZennoVex.Services.App.Models.Enumerations;
 using ZennoVex.Services.App.Models.Tasks.TaskLists;
 using ZennoVex.Services.Mappers;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
