@@ -153,6 +153,31 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList.Filtering
 	        return Mapper.Map<IList<AssigneeVm>>(assignToList);
         }
 
+        public override Task<IEnumerable<INameDataVm>> GetCorporateDepartmentOptions(object[] apiCallParams)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<IEnumerable<INameDataVm>> GetDistributionDepartmentOptions(object[] apiCallParams)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<IEnumerable<INameDataVm>> GetTaskCategoryOptions(object[] apiCallParams)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<IEnumerable<INameDataVm>> GetOwnerOptions(object[] apiCallParams)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<IEnumerable<INameDataVm>> GetLocationOptions(object[] apiCallParams)
+        {
+            throw new NotImplementedException();
+        }
+
         public override void SetCorporateDepartment(CorporateDepartmentVm department)
         {
         }
