@@ -8,12 +8,8 @@ using Xamarin.CommunityToolkit.Effects;
 
 using ZennoVex.Effects;
 
-using ZennoVex.Services.BarcodeScanner;
-using ZennoVex.Services.Storage;
-using ZennoVex.Services.User;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.Shared.DependencyInterfaces;
 
 namespace ZennoVex.Views.BaseViews
 {

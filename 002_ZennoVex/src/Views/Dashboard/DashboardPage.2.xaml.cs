@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using ZennoVex.Models.LocalDb;
 using ZennoVex.Resources;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;

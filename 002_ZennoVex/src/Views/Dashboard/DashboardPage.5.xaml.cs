@@ -4,8 +4,6 @@ namespace ZennoVex.Views.Dashboard
     using ZennoVex.Controls.ButtonRoundControl;
     using ZennoVex.Resources;
     using ZennoVex.Services.Navigation.Attributes;
-    using ZennoVex.Services.Settings;
-    using ZennoVex.Services.Translation;
     using ZennoVex.ViewModels.Dashboard;
     using ZennoVex.Views.BaseViews;
     using ZennoVex.Views.Tasks.TaskList;

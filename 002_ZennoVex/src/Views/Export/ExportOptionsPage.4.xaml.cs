@@ -1,11 +1,9 @@
 using System.Linq;
 using FFImageLoading.Forms;
 using ZennoVex.Controls.AttachmentPreviewImage;
-using ZennoVex.Controls.ListView;
 using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Models;
 using ZennoVex.Resources;
-using ZennoVex.ViewModels.ExportViewModels;
 using ZennoVex.Views.BaseViews;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;

@@ -7,11 +7,8 @@ using Syncfusion.SfPicker.XForms;
 using ZennoVex.Helpers;
 using ZennoVex.Views.BaseViews;
 using ZennoVex.ViewModels.Users;
-using ZennoVex.Services.Messages;
-using ZennoVex.Models.Dto.Responses;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
-using ZennoVex.ViewModels.Payments;
 
 namespace ZennoVex.Views.Users
 {

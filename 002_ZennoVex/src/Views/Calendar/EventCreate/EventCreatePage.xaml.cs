@@ -1,10 +1,8 @@
 namespace ZennoVex.Views.Calendar.EventCreate
 {
     using System.Reactive.Disposables;
-    using ZennoVex.Assembler;
     using ZennoVex.Controls.ChipsView;
     using ZennoVex.ViewModels.Calendar.EventCreate;
-    using ZennoVex.ViewModels.Calendar.EventView;
     using ZennoVex.Views.BaseViews;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 #if !__MOBILE__
-using ZennoVex.Views.Desktop.CustomForms.FollowUpTask;
 #endif
 
 namespace ZennoVex.Views.CustomForms.FollowUpTask

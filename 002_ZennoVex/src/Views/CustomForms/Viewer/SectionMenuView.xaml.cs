@@ -1,7 +1,6 @@
 using System;
 using ZennoVex.Controls.ButtonRoundControl;
 using ZennoVex.ViewModels.CustomForms.Viewer;
-using ZennoVex.ViewModels.Stores;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

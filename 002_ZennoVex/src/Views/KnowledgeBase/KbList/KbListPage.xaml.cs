@@ -2,7 +2,6 @@ using ZennoVex.Services.Navigation.Attributes;
 using ZennoVex.Services.Navigation;
 using Syncfusion.ListView.XForms;
 using ZennoVex.Resources;
-using ZennoVex.ViewModels.WorkOrder.WorkOrderList;
 using ZennoVex.ViewModels.KnowledgeBase.KbList;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZennoVex.Models.Popups;
 using ZennoVex.ViewModels.Popups.Selectors;
 
 namespace ZennoVex.Views.Popups.Selectors

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZennoVex.Controls.ChipsView;
 using ZennoVex.ViewModels.Popups.Selectors;
-using ZennoVex.Common.Extensions;
 
 namespace ZennoVex.Views.Popups.Selectors
 {

@@ -4,11 +4,7 @@ using ZennoVex.Controls.ButtonRoundControl;
 using ZennoVex.CustomViews;
 using ZennoVex.Effects;
 using ZennoVex.Resources;
-using ZennoVex.Services.PopUp;
 using ZennoVex.Views.BaseViews;
-using ZennoVex.Views.TimeSheets;
-using ZennoVex.Views.WorkOrders;
-using ZennoVex.ViewModels.WorkOrders.Summary;
 
 using Syncfusion.ListView.XForms;
 

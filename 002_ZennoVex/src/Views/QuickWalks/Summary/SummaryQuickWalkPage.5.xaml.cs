@@ -1,12 +1,8 @@
 using System.Linq;
-using ZennoVex.Bean;
 using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Resources;
-using ZennoVex.Resources.EventArgs;
-using ZennoVex.Services.Awss3;
 using ZennoVex.ViewModels.QuickWalks.Summary;
 using ZennoVex.Views.BaseViews;
-using ZennoVex.Views.ProjectReports.Piechart;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,19 +1,8 @@
-using ZennoVex.Controls.CustomEntry;
-using ZennoVex.ML;
-using ZennoVex.Models.Backend.Submission;
-using ZennoVex.Models.Local.Images;
-using ZennoVex.Models.Local.Persistent;
 using ZennoVex.Resources;
 using ZennoVex.Services;
-using ZennoVex.Services.LocalProcess;
-using ZennoVex.Services.LocalStorage;
-using ZennoVex.Services.WalkthroughServices;
 using ZennoVex.ViewModels.QuickWalks;
-using ZennoVex.ViewModels.QuickWalks.ItemOption.Answer.ListViewAnswers;
 using ZennoVex.ViewModels.QuickWalks.Summary;
 using ZennoVex.Views.BaseViews;
-using ZennoVex.Views.QuickWalks.ItemOption.Answer.ListViewAnswers;
-using ZennoVex.Views.Walkthroughs.Answer.ListViewAnswers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

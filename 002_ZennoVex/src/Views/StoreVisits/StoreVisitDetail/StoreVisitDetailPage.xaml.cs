@@ -3,9 +3,7 @@ using System.Collections.Specialized;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using ZennoVex.ViewModels.StoreVisits.StoreVisitDetail;
 using ZennoVex.Services.Navigation.Attributes;
-using ZennoVex.Models.Response;
 using ZennoVex.Resources;
 using ZennoVex.Controls.Popovers;
 using ZennoVex.Views.BaseViews;

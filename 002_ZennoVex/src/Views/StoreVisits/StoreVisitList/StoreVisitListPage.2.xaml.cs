@@ -1,9 +1,6 @@
-using ZennoVex.Controls.Popovers.PopoverMenu;
-using ZennoVex.Events;
 using ZennoVex.Resources;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
-using ZennoVex.ViewModels.Base;
 using ZennoVex.Views.BaseViews;
 
 using Xamarin.Forms;

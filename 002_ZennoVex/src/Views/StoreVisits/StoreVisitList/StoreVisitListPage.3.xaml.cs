@@ -4,17 +4,12 @@ using Syncfusion.ListView.XForms;
 
 using CarouselView.FormsPlugin.Abstractions;
 
-using ZennoVex.Controls.PullToRefreshLayout;
-using ZennoVex.Models.Response;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
-using ZennoVex.Services.ViewModelBase;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.Tasks.TaskList;
 using ZennoVex.ViewModels.StoreVisits.StoreVisitList;
 using ZennoVex.Resources;
 using ZennoVex.Controls.Popovers;
-using ZennoVex.Providers.Location;
 using ZennoVex.Views.BaseViews;
 
 namespace ZennoVex.Views.StoreVisits.StoreVisitList

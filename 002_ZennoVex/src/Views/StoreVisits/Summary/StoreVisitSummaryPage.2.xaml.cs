@@ -4,7 +4,6 @@ using FFImageLoading.Forms;
 using ZennoVex.Controls.ButtonRoundControl;
 using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Resources;
-using ZennoVex.Services.Constants;
 using ZennoVex.Templates.Panels;
 using ZennoVex.Templates.Views;
 using ZennoVex.ViewModels.StoreVisits.Summary;

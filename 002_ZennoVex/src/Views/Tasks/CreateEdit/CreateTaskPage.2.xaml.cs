@@ -1,7 +1,5 @@
 using CarouselView.FormsPlugin.Abstractions;
 using ZennoVex.Resources;
-using ZennoVex.Services.NavService;
-using ZennoVex.Utility;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.Views.BaseViews;

@@ -1,8 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ZennoVex.Interfaces;
-using ZennoVex.Resources.Localization;
-using ZennoVex.ViewModels.Base;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.Views.BaseViews;
 using ZennoVex.Views.Tasks.CreateEdit.Fragments;

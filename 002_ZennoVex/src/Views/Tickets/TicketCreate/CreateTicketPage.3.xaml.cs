@@ -3,21 +3,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZennoVex.Controls.PhotoCarouselView;
 using ZennoVex.Controls.ViewCells;
-using ZennoVex.DevelopmentSupport;
-using ZennoVex.Interfaces;
 using ZennoVex.Resources;
-using ZennoVex.Services.Localization;
-using ZennoVex.Services.Popovers;
-using ZennoVex.Services.Tickets;
-using ZennoVex.Services.Utils;
-using ZennoVex.Services.Tasks;
 using ZennoVex.ViewModels.Tickets;
 using ZennoVex.Views.BaseViews;
 using System;
 using System.Linq;
 using FilesApiClient = ZennoVex.Apis.Files.FilesApiClient;
 using ScaledCachedImage = ZennoVex.Controls.ScaledCachedImage.ScaledCachedImage;
-using ZennoVex.Custom;
 
 namespace ZennoVex.Views.Tickets.TicketCreate
 {

@@ -1,10 +1,8 @@
 using ZennoVex.ViewModels.Tickets.TicketFilter;
-using ZennoVex.Models.Action;
 using ZennoVex.Views.BaseViews;
 using ZennoVex.Resources;
 using ZennoVex.Controls.DropDownControl;
 using ZennoVex.Services;
-using ZennoVex.Models.DatabaseModels.WorkOrderModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZennoVex.Templates.Panels;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Syncfusion.ListView.XForms;
-using ZennoVex.Infrastructure.Enums;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
 using ZennoVex.Views.BaseViews;

@@ -1,9 +1,7 @@
 using System;
-using ZennoVex.Models.Sd;
 using ZennoVex.Models.UseBy;
 using ZennoVex.Views.BaseViews;
 using ZennoVex.Views.UseBy.UseByInspection;
-using ZennoVex.Views.Ums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using Syncfusion.ListView.XForms;
 using ZennoVex.Controls.Popovers;
 using ZennoVex.Controls.StackListControl;
-using ZennoVex.Managers;
 using ZennoVex.Models;
 using ZennoVex.Resources;
 using ZennoVex.Templates.Views;

@@ -1,19 +1,14 @@
 using ZennoVex.Controls.StackListControl;
 using System.Linq;
-using ZennoVex.Services.Barcode;
 using ZennoVex.Resources;
-using ZennoVex.Services.Sync;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZennoVex.Services.Reorder;
-using ZennoVex.Services.UserPrompts;
 using ZennoVex.Controls.ButtonRoundControl;
 using ZennoVex.Controls.DrawingControls;
 using ZennoVex.Controls.ScaledCachedImage;
 using FFImageLoading.Forms;
 using Color = Xamarin.Forms.Color;
-using ZennoVex.Views.UseBy.UseByItemDetails;
 
 namespace ZennoVex.Views.UseBy.UseByChecklist
 {

@@ -8,15 +8,11 @@ using ZennoVex.Controls.StackListControl;
 using ZennoVex.Resources;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
-using ZennoVex.Services.Navigation.Interfaces;
-using ZennoVex.Services.Utility.Interfaces;
-using ZennoVex.Services.UtilityServices.Interfaces;
 using ZennoVex.ViewModels.UseBy.UseByInspection;
 using ZennoVex.Views.BaseViews;
 using IView = ZennoVex.Services.UseByService.Interfaces.IView;
 using IViewFormTemplateService = SDK.FormHost.Services.Interfaces.IViewFormTemplateService;
 using System.Reactive.Subjects;
-using ZennoVex.Controls.ViewCells.UseByInspectionViewCell;
 
 #if __IOS__
 using CarouselView.FormsPlugin.Abstractions;

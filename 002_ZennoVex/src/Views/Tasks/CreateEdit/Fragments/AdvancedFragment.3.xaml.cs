@@ -1,14 +1,8 @@
 using System.Reactive.Linq;
 using Acr.UserDialogs;
-using ZennoVex.Interfaces.Databases;
-using ZennoVex.Models.Contents;
-using ZennoVex.Models.Enums;
-using ZennoVex.Models.Json;
 using ZennoVex.Resources;
 using ZennoVex.Services;
 using ZennoVex.Templates.Panels;
-using ZennoVex.Views.Contents;
-using ZennoVex.Views.Tasks.CreateEdit.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

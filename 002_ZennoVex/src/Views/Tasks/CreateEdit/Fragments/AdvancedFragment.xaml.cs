@@ -4,18 +4,11 @@
 
     using ZennoVex.Controls.DropDownControl;
     using Syncfusion.SfListView.XForms;
-    using ZennoVex.ViewModels.Task;
     using Xamarin.Essentials;
     using Syncfusion.SfRichTextEditor.XForms;
-    using ZennoVex.Controls.Task;
     using Syncfusion.SfCarousel.XForms;
     using ZennoVex.Models;
     using ZennoVex.Helpers;
-    using ZennoVex.Models.ErrorModels;
-    using ZennoVex.Resx;
-    using ZennoVex.Views.Lists;
-    using ZennoVex.Themes.Styles.OtherStyle;
-    using ZennoVex.Controls.Dialogs;
 
 namespace ZennoVex.Views.Tasks.CreateEdit.Fragments
 {

@@ -4,7 +4,6 @@ using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
 using ZennoVex.Controls.SfListViewExtension;
 using ZennoVex.Services.Utilities.Device;
-using ZennoVex.Services.Utilities.Resources;
 using ZennoVex.ViewModels.TaskViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

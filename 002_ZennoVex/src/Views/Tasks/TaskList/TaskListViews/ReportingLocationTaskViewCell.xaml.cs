@@ -1,5 +1,4 @@
 using ZennoVex.Resources;
-using ZennoVex.ViewModels.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

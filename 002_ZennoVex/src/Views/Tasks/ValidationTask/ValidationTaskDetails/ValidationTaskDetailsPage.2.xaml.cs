@@ -1,10 +1,6 @@
 using Syncfusion.Data.Extensions;
 using ZennoVex.Controls.DropDownControl;
 using ZennoVex.Helpers;
-using ZennoVex.Interfaces;
-using ZennoVex.Models.Dtos;
-using ZennoVex.Models.Dtos.TaskDtos;
-using ZennoVex.Models.Enums;
 using ZennoVex.ViewModels.Tasks.ValidationTask;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Essentials;

@@ -1,12 +1,10 @@
 using Syncfusion.SfListView.XForms;
 using ZennoVex.Helpers;
-using ZennoVex.Translations;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails;
 using ZennoVex.Converters;
-using ZennoVex.Models.HeolyBridge;
 
 namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskDetails
 {

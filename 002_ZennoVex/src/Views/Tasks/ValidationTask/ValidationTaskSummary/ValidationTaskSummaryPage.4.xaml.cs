@@ -1,12 +1,8 @@
 using Syncfusion.ListView.XForms;
-using ZennoVex.Managers;
-using ZennoVex.Models.DataModels;
 using ZennoVex.Resources;
 using ZennoVex.Services;
 using ZennoVex.ViewModels.Tasks.ValidationTask;
 using ZennoVex.Views.BaseViews;
-using ZennoVex.Views.Resources;
-using ZennoVex.Views.Templates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static ZennoVex.Resources.AppStrings;

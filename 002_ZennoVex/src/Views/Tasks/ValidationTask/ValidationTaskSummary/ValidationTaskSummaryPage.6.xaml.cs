@@ -1,7 +1,3 @@
-using ZennoVex.ApiClient;
-using ZennoVex.Core.BaseClasses;
-using ZennoVex.Core.Generics;
-using ZennoVex.DataManager.Models;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary;
 using ZennoVex.Views.BaseViews;

@@ -1,6 +1,5 @@
 using System;
 using System.Reactive.Disposables;
-using ZennoVex.Adapters;
 using ZennoVex.Controls.ViewCells;
 using ZennoVex.Views.BaseViews;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary;

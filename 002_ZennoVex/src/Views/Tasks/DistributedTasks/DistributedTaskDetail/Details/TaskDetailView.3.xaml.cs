@@ -2,12 +2,9 @@ using ZennoVex.Controls.DropDownControl;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetails.Details;
 using ZennoVex.Models.Tasks;
-using ZennoVex.Views.Tasks.DistributedTasks.DistributedTasksDetails;
 using Binding = Xamarin.Forms.Binding;
 using Label = Xamarin.Forms.Label;
-using ZennoVex.Resources.Strings;
 using static ZennoVex.Views.ProjectBranding.CreateProjectBranding;
 using ImageFile = ZennoVex.Resources.ImageResources.ImageFile;
 

@@ -1,11 +1,8 @@
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZennoVex.Mapper.Output;
 using ZennoVex.Models;
-using ZennoVex.Utilities;
 using ZennoVex.Controls.ButtonRoundControl;
-using ZennoVex.FlowsHandling.Handlers.Shared;
 using ZennoVex.Resources;
 using ZennoVex.Templates.Panels;
 
