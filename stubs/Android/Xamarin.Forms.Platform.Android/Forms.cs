@@ -34,6 +34,7 @@ namespace Xamarin.Forms.Platform.Android
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
             DependencyService.Register<IDeserializer, FolderDeserializer>();
+            Dialogs.Subscribe();
             IsInitialized = true;
         }
     }

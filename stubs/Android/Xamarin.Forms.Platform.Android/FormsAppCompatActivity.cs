@@ -39,6 +39,24 @@ namespace Xamarin.Forms.Platform.Android
             base.OnPause();
         }
 
+        public override void OnBackPressed()
+        {
+            // As on a phone: the top modal page, else the main page, handles the back button first.
+            var modal = Application?.MainPage?.Navigation.ModalStack;
+            if (modal != null && modal.Count > 0)
+            {
+                if (!modal[modal.Count - 1].SendBackButtonPressed())
+                {
+                    Application.MainPage.Navigation.PopModalAsync();
+                }
+                return;
+            }
+            if (Application?.MainPage?.SendBackButtonPressed() != true)
+            {
+                base.OnBackPressed();
+            }
+        }
+
         private void Send(string lifecycle)
         {
             // Application's lifecycle calls are internal to Xamarin.Forms, so this stand-in reaches them by reflection.
