@@ -293,3 +293,54 @@ namespace Xamarin.Essentials
         }
     }
 }
+
+namespace Xamarin.Essentials
+{
+    public enum PermissionStatus
+    {
+        Unknown = 0,
+        Denied = 1,
+        Disabled = 2,
+        Granted = 3,
+        Restricted = 4
+    }
+
+    /// <summary>The device stand-in grants what the app asks for.</summary>
+    public static class Permissions
+    {
+        public abstract class BasePermission
+        {
+            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
+
+            public virtual Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Granted);
+        }
+
+        public class Camera : BasePermission
+        {
+        }
+
+        public class Photos : BasePermission
+        {
+        }
+
+        public class StorageRead : BasePermission
+        {
+        }
+
+        public class StorageWrite : BasePermission
+        {
+        }
+
+        public static Task<PermissionStatus> CheckStatusAsync<TPermission>()
+            where TPermission : BasePermission, new()
+        {
+            return new TPermission().CheckStatusAsync();
+        }
+
+        public static Task<PermissionStatus> RequestAsync<TPermission>()
+            where TPermission : BasePermission, new()
+        {
+            return new TPermission().RequestAsync();
+        }
+    }
+}

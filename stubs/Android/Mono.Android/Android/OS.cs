@@ -19,6 +19,11 @@ namespace Android.OS
 
         public Thread Thread { get; private set; }
 
+        /// <summary>When the last message ran, and how many wait: the device stand-in waits for the app to settle.</summary>
+        public DateTime LastActivity { get; private set; } = DateTime.UtcNow;
+
+        public int Pending => _queue.Count;
+
         public static Looper MyLooper()
         {
             return MainLooper != null && MainLooper.Thread == Thread.CurrentThread ? MainLooper : null;
@@ -34,7 +39,14 @@ namespace Android.OS
         {
             foreach (var action in MainLooper._queue.GetConsumingEnumerable())
             {
-                action();
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    MainLooper.LastActivity = DateTime.UtcNow;
+                }
             }
         }
 

@@ -1,0 +1,78 @@
+// Stand-in for the phone: a console program that starts the app as Android would (MainApplication,
+// SplashScreen, then MainActivity), shows the current screen as text and takes commands from standard input.
+using System;
+using System.Threading;
+using Android.App;
+using Android.OS;
+using AndroidContext = Android.Content.Context;
+
+namespace ZennoVex.Device
+{
+    public static class Program
+    {
+        private const string Help = "commands: tap ID | type ID TEXT | toggle ID | answer CHOICE | back | screen | quit";
+
+        public static int Main(string[] args)
+        {
+            var data = "device-data";
+            for (var i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--data")
+                {
+                    data = args[i + 1];
+                }
+            }
+            AndroidContext.DataFolder = System.IO.Path.GetFullPath(data);
+            Console.WriteLine($"[device] storage: {AndroidContext.DataFolder}");
+            Console.WriteLine($"[device] {Help}");
+
+            var screen = new Screen();
+            Looper.PrepareMainLooper();
+            Looper.MainLooper.Post(() =>
+            {
+                Application.Start(typeof(Droid.MainActivity).Assembly);
+                Activity.Launch(typeof(Droid.SplashScreen));
+            });
+            screen.WatchPageChanges();
+
+            var input = new Thread(() => ReadCommands(screen)) { IsBackground = true };
+            input.Start();
+
+            while (true)
+            {
+                try
+                {
+                    Looper.Loop();
+                    return 0;
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine($"[device] the app failed: {ex}");
+                }
+            }
+        }
+
+        private static void ReadCommands(Screen screen)
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                if (line == "quit")
+                {
+                    break;
+                }
+                Console.WriteLine($"> {line}");
+                Looper.MainLooper.Post(() => Console.WriteLine(screen.Execute(line) ?? string.Empty));
+                screen.WaitUntilSettled();
+                Looper.MainLooper.Post(() => screen.Print(force: true));
+                screen.WaitUntilSettled();
+            }
+            Looper.MainLooper.Post(() => Looper.MainLooper.Quit());
+        }
+    }
+}

@@ -1,0 +1,348 @@
+// Part of the device stand-in: the current page as text, and the taps, typing and answers that a person gives it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Acr.UserDialogs;
+using Android.App;
+using Android.OS;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using XfApplication = Xamarin.Forms.Application;
+
+namespace ZennoVex.Device
+{
+    public class Screen
+    {
+        private readonly Dictionary<string, Element> _targets = new Dictionary<string, Element>();
+        private string _lastPrinted;
+        private Page _lastSeen;
+        private DateTime _seenAt;
+        private Timer _watch;
+
+        public static Page CurrentPage
+        {
+            get
+            {
+                var main = XfApplication.Current?.MainPage;
+                if (main == null)
+                {
+                    return null;
+                }
+                var modal = main.Navigation.ModalStack;
+                return Resolve(modal.Count > 0 ? modal[modal.Count - 1] : main);
+            }
+        }
+
+        private static Page Resolve(Page page)
+        {
+            switch (page)
+            {
+                case NavigationPage navigation when navigation.CurrentPage != null:
+                    return Resolve(navigation.CurrentPage);
+                case FlyoutPage flyout:
+                    return flyout.IsPresented ? flyout.Flyout : Resolve(flyout.Detail);
+#pragma warning disable CS0618
+                case MasterDetailPage masterDetail:
+                    return masterDetail.IsPresented ? masterDetail.Master : Resolve(masterDetail.Detail);
+#pragma warning restore CS0618
+                case TabbedPage tabbed when tabbed.CurrentPage != null:
+                    return Resolve(tabbed.CurrentPage);
+                default:
+                    return page;
+            }
+        }
+
+        /// <summary>Prints the screen when the page has changed and stayed for a moment.</summary>
+        public void WatchPageChanges()
+        {
+            _watch = new Timer(_ => Looper.MainLooper.Post(() =>
+            {
+                var page = CurrentPage;
+                if (page != _lastSeen)
+                {
+                    _lastSeen = page;
+                    _seenAt = DateTime.UtcNow;
+                }
+                else if (page != null && DateTime.UtcNow - _seenAt > TimeSpan.FromMilliseconds(800) && DateTime.UtcNow - _seenAt < TimeSpan.FromMilliseconds(1200))
+                {
+                    Print(force: false);
+                }
+            }), null, 300, 300);
+        }
+
+        public void WaitUntilSettled()
+        {
+            var end = DateTime.UtcNow.AddSeconds(20);
+            Thread.Sleep(100);
+            while (DateTime.UtcNow < end && (Looper.MainLooper.Pending > 0 || DateTime.UtcNow - Looper.MainLooper.LastActivity < TimeSpan.FromMilliseconds(700)))
+            {
+                Thread.Sleep(100);
+            }
+        }
+
+        public void Print(bool force)
+        {
+            var text = Render();
+            if (force || text != _lastPrinted)
+            {
+                _lastPrinted = text;
+                Console.WriteLine(text);
+            }
+        }
+
+        public string Render()
+        {
+            _targets.Clear();
+            var text = new StringBuilder();
+            var page = CurrentPage;
+            text.AppendLine($"=== {(string.IsNullOrEmpty(page?.Title) ? page?.GetType().Name ?? "(no page)" : page.Title)} [{page?.GetType().Name}] ===");
+            if (page != null)
+            {
+                foreach (var item in page.ToolbarItems)
+                {
+                    text.AppendLine($"toolbar {Name(item, item.Text)}: {item.Text}");
+                }
+                Walk(page, text, 0);
+            }
+            if (Dialogs.Open is Xamarin.Forms.Internals.AlertArguments alert)
+            {
+                text.AppendLine($"--- dialog: {alert.Title} | {alert.Message} | answer: {string.Join(" / ", Dialogs.Choices)}");
+            }
+            else if (Dialogs.Open is Xamarin.Forms.Internals.ActionSheetArguments sheet)
+            {
+                text.AppendLine($"--- dialog: {sheet.Title} | answer: {string.Join(" / ", Dialogs.Choices)}");
+            }
+            else if (Dialogs.Open is Xamarin.Forms.Internals.PromptArguments prompt)
+            {
+                text.AppendLine($"--- dialog: {prompt.Title} | {prompt.Message} | answer: TEXT / {string.Join(" / ", Dialogs.Choices)}");
+            }
+            if ((UserDialogs.Instance as UserDialogs)?.Current is UserDialog dialog)
+            {
+                text.AppendLine($"--- dialog ({dialog.Kind}): {dialog.Title} | {dialog.Message} | answer: {string.Join(" / ", dialog.Choices ?? new string[0])}");
+            }
+            return text.ToString().TrimEnd();
+        }
+
+        private void Walk(Element element, StringBuilder text, int depth)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return;
+            }
+            var pad = new string(' ', depth * 2);
+            switch (element)
+            {
+                case Label label:
+                    var shown = label.Text ?? label.FormattedText?.ToString();
+                    if (!string.IsNullOrWhiteSpace(shown) || label.GestureRecognizers.Count > 0)
+                    {
+                        text.AppendLine($"{pad}label {Name(label, shown)}: {shown}");
+                    }
+                    return;
+                case Entry entry:
+                    text.AppendLine($"{pad}entry {Name(entry, entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)} ({entry.Placeholder})");
+                    return;
+                case Editor editor:
+                    text.AppendLine($"{pad}editor {Name(editor, editor.Placeholder)}: {editor.Text} ({editor.Placeholder})");
+                    return;
+                case SearchBar search:
+                    text.AppendLine($"{pad}search {Name(search, search.Placeholder)}: {search.Text} ({search.Placeholder})");
+                    return;
+                case Button button:
+                    text.AppendLine($"{pad}button {Name(button, button.Text)}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
+                    return;
+                case ImageButton imageButton:
+                    text.AppendLine($"{pad}button {Name(imageButton, null)}");
+                    return;
+                case Switch toggle:
+                    text.AppendLine($"{pad}switch {Name(toggle, null)}: {(toggle.IsToggled ? "on" : "off")}");
+                    return;
+                case CheckBox check:
+                    text.AppendLine($"{pad}checkbox {Name(check, null)}: {(check.IsChecked ? "on" : "off")}");
+                    return;
+                case Picker picker:
+                    text.AppendLine($"{pad}picker {Name(picker, picker.Title)}: {picker.SelectedItem} ({string.Join(", ", picker.Items)})");
+                    return;
+                case ListView list:
+                    WalkItems(list, list.ItemsSource, list.ItemTemplate, text, depth);
+                    return;
+                case ItemsView items:
+                    WalkItems(items, items.ItemsSource, items.ItemTemplate, text, depth);
+                    return;
+            }
+            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            {
+                text.AppendLine($"{pad}tap {Name(view, null)}");
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                Walk(child, text, depth + (element is Layout ? 0 : 1));
+            }
+        }
+
+        private void WalkItems(Element owner, IEnumerable source, DataTemplate template, StringBuilder text, int depth)
+        {
+            var pad = new string(' ', depth * 2);
+            var index = 0;
+            foreach (var item in source ?? new object[0])
+            {
+                var id = $"{Name(owner, "list")}#{index}";
+                _targets[id] = new ItemTarget(owner, item, index);
+                var itemTemplate = template is DataTemplateSelector selector ? selector.SelectTemplate(item, owner) : template;
+                var content = itemTemplate?.CreateContent();
+                var view = content is ViewCell cell ? cell.View : content as View;
+                if (content is TextCell textCell)
+                {
+                    textCell.BindingContext = item;
+                    text.AppendLine($"{pad}item {id}: {textCell.Text} {textCell.Detail}");
+                }
+                else if (view != null)
+                {
+                    view.BindingContext = item;
+                    text.AppendLine($"{pad}item {id}:");
+                    Walk(view, text, depth + 1);
+                }
+                else
+                {
+                    text.AppendLine($"{pad}item {id}: {item}");
+                }
+                index++;
+            }
+        }
+
+        /// <summary>The name a person types to reach an element: its AutomationId, else its text.</summary>
+        private string Name(Element element, string fallback)
+        {
+            var name = !string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback?.Replace(' ', '_');
+            if (string.IsNullOrEmpty(name))
+            {
+                return string.Empty;
+            }
+            if (!_targets.ContainsKey(name))
+            {
+                _targets[name] = element;
+            }
+            return $"[{name}]";
+        }
+
+        public string Execute(string line)
+        {
+            var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var verb = parts[0];
+            var id = parts.Length > 1 ? parts[1] : null;
+            if (verb == "screen")
+            {
+                return null;
+            }
+            if (verb == "back")
+            {
+                Activity.Stack.LastOrDefault()?.OnBackPressed();
+                return null;
+            }
+            if (verb == "answer")
+            {
+                var choice = line.Substring("answer".Length).Trim();
+                if (Dialogs.Open != null)
+                {
+                    return Dialogs.Answer(choice) ? null : $"[device] no choice '{choice}'";
+                }
+                if (UserDialogs.Instance is UserDialogs dialogs && dialogs.Current != null)
+                {
+                    return dialogs.Answer(choice, choice) ? null : $"[device] no choice '{choice}'";
+                }
+                return "[device] no dialog is open";
+            }
+            Render();
+            if (id == null || !_targets.TryGetValue(id, out var target))
+            {
+                return $"[device] no '{id}' on this screen";
+            }
+            switch (verb)
+            {
+                case "tap":
+                    return Tap(target);
+                case "type":
+                    var value = parts.Length > 2 ? parts[2] : string.Empty;
+                    switch (target)
+                    {
+                        case Entry entry: entry.Text = value; ((IEntryController)entry).SendCompleted(); return null;
+                        case Editor editor: editor.Text = value; return null;
+                        case SearchBar search: search.Text = value; return null;
+                        case Picker picker: picker.SelectedItem = picker.Items.FirstOrDefault(i => i == value); return null;
+                        default: return $"[device] '{id}' takes no text";
+                    }
+                case "toggle":
+                    switch (target)
+                    {
+                        case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return null;
+                        case CheckBox check: check.IsChecked = !check.IsChecked; return null;
+                        default: return $"[device] '{id}' can't be toggled";
+                    }
+                default:
+                    return "[device] commands: tap ID | type ID TEXT | toggle ID | answer CHOICE | back | screen | quit";
+            }
+        }
+
+        private static string Tap(Element target)
+        {
+            switch (target)
+            {
+                case Button button when button.IsEnabled:
+                    ((IButtonController)button).SendClicked();
+                    return null;
+                case ImageButton imageButton when imageButton.IsEnabled:
+                    ((IButtonController)imageButton).SendClicked();
+                    return null;
+                case ToolbarItem item:
+                    ((IMenuItemController)item).Activate();
+                    return null;
+                case ItemTarget item:
+                    item.Select();
+                    return null;
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    {
+                        tap.SendTapped(view);
+                    }
+                    return null;
+                default:
+                    return "[device] nothing happens";
+            }
+        }
+
+        /// <summary>A list's item: tapping selects it as a finger on the row would.</summary>
+        private sealed class ItemTarget : Element
+        {
+            private readonly Element _owner;
+            private readonly object _item;
+            private readonly int _index;
+
+            public ItemTarget(Element owner, object item, int index)
+            {
+                _owner = owner;
+                _item = item;
+                _index = index;
+            }
+
+            public void Select()
+            {
+                switch (_owner)
+                {
+                    case ListView list:
+                        list.NotifyRowTapped(_index, null);
+                        break;
+                    case SelectableItemsView selectable:
+                        selectable.SelectedItem = _item;
+                        break;
+                    default:
+                        var tapped = _owner.GetType().GetMethod("RaiseItemTapped") ?? _owner.GetType().GetMethod("SelectItem");
+                        tapped?.Invoke(_owner, new[] { _item });
+                        break;
+                }
+            }
+        }
+    }
+}
