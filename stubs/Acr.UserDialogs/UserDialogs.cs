@@ -94,7 +94,7 @@ namespace Acr.UserDialogs
 
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
 
-        Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons);
+        Task<string> ActionSheetAsync(string title, string cancel, string destructive = null, CancellationToken? cancelToken = null, params string[] buttons);
 
         Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken cancellationToken = default, params string[] options);
 
@@ -160,7 +160,7 @@ namespace Acr.UserDialogs
         }
 
         /// <summary>Answers the chosen button's text; dismissing answers the cancel text.</summary>
-        public async Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
+        public async Task<string> ActionSheetAsync(string title, string cancel, string destructive = null, CancellationToken? cancelToken = null, params string[] buttons)
         {
             var choices = (buttons ?? new string[0]).Concat(new[] { destructive, cancel });
             return (await Open(new UserDialog("actionsheet", title, null, choices, cancel), cancelToken)).Choice;
