@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Realms
 {
@@ -37,7 +38,7 @@ namespace Realms
             }
 
             // A column never written holds its type's default, as a new row does.
-            var type = GetType().GetProperty(propertyName)?.PropertyType;
+            var type = GetType().GetProperties().FirstOrDefault(p => p.Name == propertyName)?.PropertyType;
             return type != null && type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : null;
         }
 
