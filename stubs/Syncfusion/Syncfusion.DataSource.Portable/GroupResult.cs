@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Syncfusion.DataSource.Extensions
@@ -33,5 +34,7 @@ namespace Syncfusion.DataSource.Extensions
         }
 
         public static List<T> ToList<T>(this IEnumerable source) => source?.Cast<T>().ToList();
+
+        public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source) => new ObservableCollection<T>(source);
     }
 }

@@ -55,6 +55,24 @@ namespace Syncfusion.SfCalendar.XForms
         public MonthViewSettings MonthViewSettings { get => (MonthViewSettings)GetValue(MonthViewSettingsProperty); set => SetValue(MonthViewSettingsProperty, value); }
         public YearViewSettings YearViewSettings { get => (YearViewSettings)GetValue(YearViewSettingsProperty); set => SetValue(YearViewSettingsProperty, value); }
 
+        /// <summary>Pages back: a month in the month view; the year view pages its own years.</summary>
+        public void Backward()
+        {
+            if (ViewMode == ViewMode.MonthView)
+            {
+                DisplayDate = DisplayDate.AddMonths(-1);
+            }
+        }
+
+        /// <summary>Pages forward: a month in the month view; the year view pages its own years.</summary>
+        public void Forward()
+        {
+            if (ViewMode == ViewMode.MonthView)
+            {
+                DisplayDate = DisplayDate.AddMonths(1);
+            }
+        }
+
         /// <summary>A tap on a day (the device stand-in's entry): selects it within MinDate/MaxDate and runs TapCommand.</summary>
         public void Tap(DateTime date)
         {

@@ -16,8 +16,11 @@ namespace Syncfusion.ListView.XForms
         public bool Handled { get; set; }
     }
 
-    public class ItemHoldingEventArgs : ItemTappedEventArgs
+    public class ItemHoldingEventArgs : EventArgs
     {
+        public object ItemData { get; set; }
+
+        public ItemType ItemType { get; set; }
     }
 
     public class ItemSelectionChangedEventArgs : EventArgs
@@ -33,16 +36,6 @@ namespace Syncfusion.ListView.XForms
         public IList<object> RemovedItems { get; }
     }
 
-    public class ItemSelectionChangingEventArgs : ItemSelectionChangedEventArgs
-    {
-        public ItemSelectionChangingEventArgs(IList<object> addedItems, IList<object> removedItems)
-            : base(addedItems, removedItems)
-        {
-        }
-
-        public bool Cancel { get; set; }
-    }
-
     public class ItemAppearingEventArgs : EventArgs
     {
         public ItemAppearingEventArgs(object itemData)
@@ -53,12 +46,14 @@ namespace Syncfusion.ListView.XForms
         public object ItemData { get; }
     }
 
-    public class ItemDisappearingEventArgs : ItemAppearingEventArgs
+    public class ItemDisappearingEventArgs : EventArgs
     {
         public ItemDisappearingEventArgs(object itemData)
-            : base(itemData)
         {
+            ItemData = itemData;
         }
+
+        public object ItemData { get; }
     }
 
     public class QueryItemSizeEventArgs : EventArgs
@@ -74,7 +69,6 @@ namespace Syncfusion.ListView.XForms
 
     public class ScrollStateChangedEventArgs : EventArgs
     {
-        public ScrollState ScrollState { get; set; }
     }
 
     public class SwipeStartedEventArgs : EventArgs

@@ -20,7 +20,6 @@ namespace Syncfusion.ListView.XForms
         public static readonly BindableProperty GroupHeaderTemplateProperty = BindableProperty.Create(nameof(GroupHeaderTemplate), typeof(DataTemplate), typeof(SfListView), null, propertyChanged: Rebuild);
         public static readonly BindableProperty LoadMoreTemplateProperty = BindableProperty.Create(nameof(LoadMoreTemplate), typeof(DataTemplate), typeof(SfListView), null);
         public static readonly BindableProperty RightSwipeTemplateProperty = BindableProperty.Create(nameof(RightSwipeTemplate), typeof(DataTemplate), typeof(SfListView), null);
-        public static readonly BindableProperty LeftSwipeTemplateProperty = BindableProperty.Create(nameof(LeftSwipeTemplate), typeof(DataTemplate), typeof(SfListView), null);
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SfListView), null, BindingMode.TwoWay);
         public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(SelectionMode), typeof(SfListView), SelectionMode.Single);
         public static readonly BindableProperty SelectionBackgroundColorProperty = BindableProperty.Create(nameof(SelectionBackgroundColor), typeof(Color), typeof(SfListView), Color.Default);
@@ -61,8 +60,6 @@ namespace Syncfusion.ListView.XForms
         }
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
-        public event EventHandler<ItemHoldingEventArgs> ItemHolding;
-        public event EventHandler<ItemSelectionChangingEventArgs> SelectionChanging;
         public event EventHandler<ItemSelectionChangedEventArgs> SelectionChanged;
         public event EventHandler<ItemAppearingEventArgs> ItemAppearing;
         public event EventHandler<ItemDisappearingEventArgs> ItemDisappearing;
@@ -77,7 +74,6 @@ namespace Syncfusion.ListView.XForms
         public DataTemplate GroupHeaderTemplate { get => (DataTemplate)GetValue(GroupHeaderTemplateProperty); set => SetValue(GroupHeaderTemplateProperty, value); }
         public DataTemplate LoadMoreTemplate { get => (DataTemplate)GetValue(LoadMoreTemplateProperty); set => SetValue(LoadMoreTemplateProperty, value); }
         public DataTemplate RightSwipeTemplate { get => (DataTemplate)GetValue(RightSwipeTemplateProperty); set => SetValue(RightSwipeTemplateProperty, value); }
-        public DataTemplate LeftSwipeTemplate { get => (DataTemplate)GetValue(LeftSwipeTemplateProperty); set => SetValue(LeftSwipeTemplateProperty, value); }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public ObservableCollection<object> SelectedItems { get; set; }
         public SelectionMode SelectionMode { get => (SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
@@ -115,16 +111,18 @@ namespace Syncfusion.ListView.XForms
         {
         }
 
-        public void ScrollTo(double offset, bool animated = false) => _scrollView.ScrollToAsync(0, offset, animated);
-
-        public void ScrollTo(object item, ScrollToPosition position = ScrollToPosition.Start, bool animated = false)
+        public void SelectItems(System.Collections.Generic.IEnumerable<object> items)
         {
-            var view = _itemsLayout.Children.FirstOrDefault(x => x.BindingContext == item);
-            if (view != null)
+            SelectedItems.Clear();
+            foreach (var item in items)
             {
-                _scrollView.ScrollToAsync(view, ToXamarinPosition(position), animated);
+                SelectedItems.Add(item);
             }
+
+            SelectedItem = SelectedItems.LastOrDefault();
         }
+
+        public void ScrollTo(double offset, bool animated = false) => _scrollView.ScrollToAsync(0, offset, animated);
 
         internal void ScrollToRow(int index, ScrollToPosition position, bool animated)
         {
@@ -290,8 +288,6 @@ namespace Syncfusion.ListView.XForms
                     added.Add(item);
                 }
 
-                var changing = new ItemSelectionChangingEventArgs(added, removed);
-                SelectionChanging?.Invoke(this, changing);
                 SelectedItem = SelectedItems.LastOrDefault();
                 SelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(added, removed));
             }
@@ -341,13 +337,5 @@ namespace Syncfusion.ListView.XForms
         Start,
         Center,
         End
-    }
-
-    public enum ScrollState
-    {
-        Idle,
-        Dragging,
-        Fling,
-        Programmatic
     }
 }

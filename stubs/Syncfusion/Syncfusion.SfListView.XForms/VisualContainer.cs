@@ -18,6 +18,9 @@ namespace Syncfusion.ListView.XForms.Control.Helpers
 
         /// <summary>The height of all rows: their laid-out heights, or the sizes they were given.</summary>
         public double TotalExtent => _rows.Children.Select((x, i) => x.Height > 0 ? x.Height : RowHeights[i]).Sum();
+
+        /// <summary>The container is as tall as its rows.</summary>
+        public double Height => TotalExtent;
     }
 
     public static class SfListViewHelper

@@ -14,7 +14,14 @@ namespace Syncfusion.XForms.RichTextEditor
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public string HtmlText { get => (string)GetValue(HtmlTextProperty); set => SetValue(HtmlTextProperty, value); }
         public bool ShowToolbar { get => (bool)GetValue(ShowToolbarProperty); set => SetValue(ShowToolbarProperty, value); }
+        [TypeConverter(typeof(ToolbarOptionsConverter))]
         public ToolbarOptions ToolbarOptions { get => (ToolbarOptions)GetValue(ToolbarOptionsProperty); set => SetValue(ToolbarOptionsProperty, value); }
+    }
+
+    /// <summary>Reads toolbar options written as a number or as names.</summary>
+    public class ToolbarOptionsConverter : TypeConverter
+    {
+        public override object ConvertFromInvariantString(string value) => Enum.Parse(typeof(ToolbarOptions), value);
     }
 
     /// <summary>The toolbar items, as flags; the XAML sets them as a number.</summary>
