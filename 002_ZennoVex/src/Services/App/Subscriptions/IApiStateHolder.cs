@@ -3,7 +3,7 @@ using ZennoVex.Services.App.Services;
 namespace ZennoVex.Services.App.Subscriptions
 {
     /// <summary>
-    /// A service whose API state changes can be subscribed to.
+    /// A service whose API state can be followed through OnApiStateChangedDelegate handlers.
     /// </summary>
     public interface IApiStateHolder : ISender<OnApiStateChangedDelegate>
     {
