@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Realms;
 using System.ComponentModel;
 using ZennoVex.Services.Data.DataSet;
-using Syncfusion.DataSource;
 
 namespace ZennoVex.Services.Data.Models.Tasks
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
-using Syncfusion.DataSource.Extensions;
-using Syncfusion.DataSource.Interfaces;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
