@@ -11,7 +11,7 @@ namespace ZennoVex.Services.Data.Repositories
     /// <summary>
     /// Data-access contract for one Realm record type keyed by a string id.
     /// </summary>
-    internal interface IRepository<T> where T : RealmObject, IData
+    public interface IRepository<T> where T : RealmObject, IData
     {
         /// <summary>
         /// Gets all items whose identifiers are not among the specified ids.
@@ -46,11 +46,11 @@ namespace ZennoVex.Services.Data.Repositories
         Task<int> Count();
 
         /// <summary>
-        /// Counts the specified items in repository.
+        /// Counts the specified items in repository. The predicate defaults to null, which counts all entities.
         /// </summary>
         /// <param name="predicate">The predicate.</param>
         /// <returns>Count of items matching given predicate.</returns>
-        Task<int> Count(Expression<Func<T, bool>> predicate);
+        Task<int> Count(Expression<Func<T, bool>> predicate = null);
 
         /// <summary>
         /// Adds the specified entity.
@@ -96,7 +96,7 @@ namespace ZennoVex.Services.Data.Repositories
         Task<IList<T>> GetAll(Expression<Func<T, bool>> predicate);
 
         /// <summary>
-        /// Replaces all.
+        /// Replaces the old entity set with the new one in a single call.
         /// </summary>
         /// <param name="oldEntities">Old entities.</param>
         /// <param name="newEntities">New entities.</param>

@@ -8,7 +8,7 @@ namespace ZennoVex.Services.Data.Repositories
     /// <summary>
     /// Repository whose records also carry a list of integer type codes.
     /// </summary>
-    internal interface ITypedDataRepository<T> : IRepository<T> where T : RealmObject, ITypedData
+    public interface ITypedDataRepository<T> : IRepository<T> where T : RealmObject, ITypedData
     {
         /// <summary>
         /// Gets records whose type list contains intType.
