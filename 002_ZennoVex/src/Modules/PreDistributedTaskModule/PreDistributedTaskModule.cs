@@ -6,6 +6,7 @@ using AutoMapper;
 using Splat;
 using ZennoVex.Services.Api;
 using ZennoVex.Services.Api.Core.WebService;
+using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.Mappers;

@@ -9,7 +9,6 @@ using ZennoVex.Services.Api;
 using ZennoVex.Services.Api.Core.WebService;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Common;
-using ZennoVex.Services.Api.Models.StoreVisits;
 using ZennoVex.Services.Api.Models.Tasks;
 using ZennoVex.Services.Api.Models.Tasks.StoreVisitTasks;
 using ZennoVex.Services.App.Models.StoreVisits;

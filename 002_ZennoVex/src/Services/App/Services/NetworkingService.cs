@@ -12,7 +12,6 @@ using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using TextResource = Resources.Texts.Texts;
  
 namespace ZennoVex.Services.App.Services
 {

@@ -4,6 +4,7 @@ using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Providers;
 using ZennoVex.Services.App.Services.App;
+using LogLevel = ZennoVex.Services.App.Services.App.LogLevel;
 using ZennoVex.Services.Utilities.Debug.Monitors;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -10,7 +10,7 @@ namespace ZennoVex.Services.App.Models.Tasks
     /// <summary>
     /// Base for every task kind; implements deferral and attachment ownership.
     /// </summary>
-    public class AbstractTask<TEnum> : StatusHolder<TEnum>, IDeferrableEntity, IAttachmentsOwner, ZennoVex.IAbstractTask where TEnum : struct
+    public class AbstractTask<TEnum> : StatusHolder<TEnum>, IDeferrableEntity, IAttachmentsOwner, IAbstractTask where TEnum : struct
     {
         private int _priorityInt;
 

@@ -8,7 +8,6 @@ using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.Utilities.Permissions;
 using Xamarin.Forms;
-using static ZennoVex.Extensions.ResourcesExtension;
 
 namespace ZennoVex.Services.App.Models.UserProfile
 {

@@ -30,13 +30,9 @@ using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Providers;
 using Xamarin.Forms.Internals;
-using static ZennoVex.Providers.ToastNotifier;
-using CustomFormApiDto = ZennoVex.Services.Api.Models.CustomForm.CustomForm;
-using CustomFormSectionApiDto = ZennoVex.Services.Api.Models.CustomForm.CustomFormSection;
+using ZennoVex.Providers.ToastNotifier;
 using DistributedTask = ZennoVex.Services.App.Models.Tasks.DistributedTask;
 using CustomFormConductFieldResponseApiDto = ZennoVex.Services.Api.Models.CustomForm.CustomFormConductFieldResponseDto;
-using CustomFormAttachmentSyncApiDto = ZennoVex.Services.Api.Models.CustomForm.CustomFormAttachmentSync;
-using static ZennoVex.Services.App.Models.CustomForms.Constants;
 
 namespace ZennoVex.Services.App.Services.CustomForms
 {

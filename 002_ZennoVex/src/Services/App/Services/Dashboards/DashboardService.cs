@@ -12,6 +12,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.Api.Models.ElasticSearch;
 using ZennoVex.Services.Api.Models.MobileDashboard;
 using ZennoVex.Services.Api.Models.TaskViews;
+using ZennoVex.Services.Api.Services;
 using ZennoVex.Services.Api.Services.Dashboards;
 using ZennoVex.Services.App.Models;
 using ZennoVex.Services.App.Models.Common;

@@ -60,7 +60,7 @@ namespace ZennoVex.Services.App.Services.TaskViews
             return items;
         }
 
-        public async Task<IList<App.Models.Tasks.TaskViewTask>> GetTasks()
+        public async Task<IList<ZennoVex.Services.App.Models.Tasks.TaskViewTask>> GetTasks()
         {
             var options = await GetOptions();
             var response = await CallApiAsync(async () => await ApiService.GetTasks(OptionsToElasticRequest(options)),
@@ -78,10 +78,10 @@ namespace ZennoVex.Services.App.Services.TaskViews
                 await UpdateFacets(options, facets);
             }
 
-            return ApiMapper.Map<IList<Api.Models.TaskViews.TaskViewTaskItemDto>, IList<App.Models.Tasks.TaskViewTask>>(response.Results);
+            return ApiMapper.Map<IList<Api.Models.TaskViews.TaskViewTaskItemDto>, IList<ZennoVex.Services.App.Models.Tasks.TaskViewTask>>(response.Results);
         }
 
-        public async Task<bool> TaskToggleFlag(App.Models.Tasks.TaskViewTask task, bool isFlagged)
+        public async Task<bool> TaskToggleFlag(ZennoVex.Services.App.Models.Tasks.TaskViewTask task, bool isFlagged)
         {
             // A null task returns false without any API call, the same result as a failed toggle.
             if (task == null)
@@ -108,7 +108,7 @@ namespace ZennoVex.Services.App.Services.TaskViews
             return options;
         }
 
-        public async Task<App.Models.Tasks.TaskViewTask> GetActualState(string id)
+        public async Task<ZennoVex.Services.App.Models.Tasks.TaskViewTask> GetActualState(string id)
         {
             var options = await GetOptions();
             var response = await CallApiAsync(async () => await ApiService.GetTasks(OptionsToElasticRequest(options)),
@@ -121,7 +121,7 @@ namespace ZennoVex.Services.App.Services.TaskViews
             // If the task is not in the current result page, null goes to the mapper and the
             // result depends on the mapping.
             var task = response.Results.FirstOrDefault(x => x.Id == id);
-            return ApiMapper.Map<Api.Models.TaskViews.TaskViewTaskItemDto, App.Models.Tasks.TaskViewTask>(task);
+            return ApiMapper.Map<Api.Models.TaskViews.TaskViewTaskItemDto, ZennoVex.Services.App.Models.Tasks.TaskViewTask>(task);
         }
 
         public override async Task<TaskViewOptions> ResetOptions(TaskViewOptions options = null)

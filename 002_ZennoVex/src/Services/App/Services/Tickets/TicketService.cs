@@ -83,7 +83,7 @@ namespace ZennoVex.Services.App.Services.Tickets
         /// Data sets that are filtered go through the active group's filter and location narrowing.
         /// All other data sets use the base lookup.
         /// </summary>
-        protected override async Task<IList<Ticket>> GetAll(DataSet.DataSetId dataSetId)
+        protected override async Task<IList<Ticket>> GetAll(Data.DataSet.DataSetId dataSetId)
         {
             if (IsFilteredDataSetId(dataSetId))
                 return await GetAll();

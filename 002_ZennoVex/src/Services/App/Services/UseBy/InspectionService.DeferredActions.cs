@@ -10,7 +10,7 @@ namespace ZennoVex.Services.App.Services.UseBy
         /// <summary>
         /// Reads settings from the server each time; no local copy is kept.
         /// </summary>
-        public async Task<Settings> GetSettings()
+        public async Task<Models.UseBy.Settings> GetSettings()
         {
             return await CallApiAsync(async () =>
                 await ApiService.GetSettings(), null, true);

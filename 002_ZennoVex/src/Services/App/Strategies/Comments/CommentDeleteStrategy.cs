@@ -1,6 +1,7 @@
 using ZennoVex.Helpers;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
+using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.UserProfiles;

@@ -14,7 +14,6 @@ using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Comments;
 using ZennoVex.Services.Data.Services.Common;
-using TextResource = Resources.Texts.Texts;
 
 namespace ZennoVex.Services.App.Strategies.Comments
 {

@@ -3,6 +3,7 @@ using ZennoVex.Helpers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
+using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.DeferredActions;

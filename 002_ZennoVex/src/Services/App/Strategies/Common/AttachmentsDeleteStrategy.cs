@@ -4,6 +4,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
 using ZennoVex.Services.App.Models.Tasks.Requirements;
+using ZennoVex.Services.App.Resolver;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.DeferredActions;

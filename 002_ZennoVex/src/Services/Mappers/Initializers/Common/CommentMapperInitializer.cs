@@ -21,7 +21,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
     {
         public void InitializeApiMapping(IMapperConfigurationExpression config)
         {
-            config.CreateMap<App.Models.Common.Comment, TaskActionDto>().IgnoreAllUnmapped()
+            config.CreateMap<Services.App.Models.Common.Comment, TaskActionDto>().IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest, member, context) =>
                     {
@@ -35,7 +35,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
                     }))
                 .ForMember(dest => dest.Comment, opts => opts.MapFrom(src => src.DistributedTaskComment));
 
-            config.CreateMap<App.Models.Common.Comment, ZennoVexApiModelsTicketsActionsAddCommentModel>().IgnoreAllUnmapped()
+            config.CreateMap<Services.App.Models.Common.Comment, ZennoVexApiModelsTicketsActionsAddCommentModel>().IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest, member, context) =>
                     {
@@ -55,8 +55,8 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
 
             // ReverseMap also registers the CommentDto to Comment direction with the same
             // unmapped-member handling.
-            config.CreateMap<App.Models.Common.Comment, CommentDto>().IgnoreAllUnmapped().ReverseMap();
-            config.CreateMap<App.Models.Common.Comment, CommentRequest>().IgnoreAllUnmapped()
+            config.CreateMap<Services.App.Models.Common.Comment, CommentDto>().IgnoreAllUnmapped().ReverseMap();
+            config.CreateMap<Services.App.Models.Common.Comment, CommentRequest>().IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest, member, context) =>
                     {
@@ -67,9 +67,9 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
                     }))
                 .ForMember(dest => dest.Comment, opts => opts.MapFrom(src => src.DistributedTaskComment));
 
-            config.CreateMap<ZennoVexApiModelsTasksTaskHistoryModel, App.Models.Common.Comment>();
+            config.CreateMap<ZennoVexApiModelsTasksTaskHistoryModel, Services.App.Models.Common.Comment>();
 
-            config.CreateMap<App.Models.Common.Comment, TicketCommentSubmissionDto>().IgnoreAllUnmapped()
+            config.CreateMap<Services.App.Models.Common.Comment, TicketCommentSubmissionDto>().IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest, member, context) =>
                     {
@@ -80,13 +80,13 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
                     }))
                 .ForMember(dest => dest.Comment, opts => opts.MapFrom(src => src.DistributedTaskComment));
 
-            config.CreateMap<App.Models.Common.Comment, TicketCommentDto>().IgnoreAllUnmapped()
+            config.CreateMap<Services.App.Models.Common.Comment, TicketCommentDto>().IgnoreAllUnmapped()
                 .ForMember(dest => dest.User, opts => opts.MapFrom(src => src.Creator))
                 .ForMember(dest => dest.Text, opts => opts.MapFrom(src => src.DistributedTaskComment));
 
             // Each mapped comment gets a fresh random GUID as its Id, so mapping the same comment
             // twice gives two different Ids.
-            config.CreateMap<TicketCommentDto, App.Models.Common.Comment>()
+            config.CreateMap<TicketCommentDto, Services.App.Models.Common.Comment>()
                 .ForMember(dest => dest.Id, opts => opts.MapFrom((src, dest, member) => (System.Guid.NewGuid().ToString())))
                 .ForMember(dest => dest.Creator, opts => opts.MapFrom(src => src.User))
                 .ForMember(dest => dest.DistributedTaskComment, opts => opts.MapFrom(src => src.Text));
@@ -95,12 +95,12 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
 
         public void InitializeDataMapping(IMapperConfigurationExpression config)
         {
-            config.CreateMap<App.Models.Common.Comment, CommentData>()
+            config.CreateMap<Services.App.Models.Common.Comment, CommentData>()
                 .AfterMap((comment, data) => { data.AttachmentsJson = comment.Attachments.Serialize(); })
                 .ForMember(dest => dest.CreatorJson,
                     options => options.MapFrom(src => src.Creator.Serialize()));
 
-            config.CreateMap<CommentData, App.Models.Common.Comment>()
+            config.CreateMap<CommentData, Services.App.Models.Common.Comment>()
                 .AfterMap((data, comment) => { comment.Attachments = data.AttachmentsJson?.Deserialize<System.Collections.Generic.List<Attachment>>(); })
                 .ForMember(dest => dest.Creator,
                     options => options.MapFrom(src => src.CreatorJson.Deserialize<User>()));
@@ -108,7 +108,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
 
         public void InitializeViewModelMapping(IMapperConfigurationExpression config)
         {
-            config.CreateMap<App.Models.Common.Comment, CommentVm>()
+            config.CreateMap<Services.App.Models.Common.Comment, CommentVm>()
                 .IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest) =>
@@ -125,7 +125,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
                         dest.Text = src.DistributedTaskComment;
                 });
 
-            config.CreateMap<CommentVm, App.Models.Common.Comment>()
+            config.CreateMap<CommentVm, Services.App.Models.Common.Comment>()
                 .IgnoreAllUnmapped()
                 .ForMember(dest => dest.Attachments,
                     opts => opts.MapFrom((src, dest) =>

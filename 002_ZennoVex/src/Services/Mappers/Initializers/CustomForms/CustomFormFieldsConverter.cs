@@ -14,11 +14,11 @@ namespace ZennoVex.Services.Mappers.Initializers.CustomForms
     /// Copies the shared field settings onto the view model built by the base converter, and fills
     /// choice lists, section-break text and date defaults for the kinds that need them.
     /// </summary>
-    public class CustomFormFieldsConverter : BaseCustomFormFieldsConverter<App.Models.CustomForms.CustomFormField>
+    public class CustomFormFieldsConverter : BaseCustomFormFieldsConverter<Services.App.Models.CustomForms.CustomFormField>
     {
         private IViewModelMapper Mapper => Splat.Locator.Current.GetService<IViewModelMapper>();
 
-        public override BaseFieldVm Convert(App.Models.CustomForms.CustomFormField source, BaseFieldVm destination, ResolutionContext context)
+        public override BaseFieldVm Convert(Services.App.Models.CustomForms.CustomFormField source, BaseFieldVm destination, ResolutionContext context)
         {
             try
             {
@@ -67,7 +67,7 @@ namespace ZennoVex.Services.Mappers.Initializers.CustomForms
             return null;
         }
 
-        protected override SectionBrakeFieldVm GetFieldForSectionBrake(App.Models.CustomForms.CustomFormField data)
+        protected override SectionBrakeFieldVm GetFieldForSectionBrake(Services.App.Models.CustomForms.CustomFormField data)
         {
             var sectionBrakeFieldData = base.GetFieldForSectionBrake(data);
 
@@ -76,7 +76,7 @@ namespace ZennoVex.Services.Mappers.Initializers.CustomForms
             return sectionBrakeFieldData;
         }
 
-        protected override SelectorFieldVm GetSelectorField(App.Models.CustomForms.CustomFormField data, bool isMultiSelect = false)
+        protected override SelectorFieldVm GetSelectorField(Services.App.Models.CustomForms.CustomFormField data, bool isMultiSelect = false)
         {
             var selectorFieldData = base.GetSelectorField(data, isMultiSelect);
 
@@ -114,7 +114,7 @@ namespace ZennoVex.Services.Mappers.Initializers.CustomForms
             return selectorFieldData;
         }
 
-        protected override DateTimeFieldVm GetFieldForDateEntry(App.Models.CustomForms.CustomFormField data)
+        protected override DateTimeFieldVm GetFieldForDateEntry(Services.App.Models.CustomForms.CustomFormField data)
         {
             // An empty date answer falls back to the preset text. This writes to the source model
             // itself, so the change is also seen by anything else that reads it.

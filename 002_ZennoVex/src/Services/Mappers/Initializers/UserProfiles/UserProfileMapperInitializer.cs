@@ -110,7 +110,7 @@ namespace ZennoVex.Services.Mappers.Initializers.UserProfiles
             // Stores the whole profile as JSON and also copies a few fields into their own
             // columns. The record's Id is the user name and UserId is the numeric id, so the two
             // must stay swapped in the reverse map.
-            config.CreateMap<App.Models.UserProfile.UserProfile, UserProfileData>()
+            config.CreateMap<Services.App.Models.UserProfile.UserProfile, UserProfileData>()
                 .ForMember(dest => dest.Id, options =>
                     options.MapFrom(src => src.UserName))
                 .ForMember(dest => dest.UserId, options =>
@@ -125,7 +125,7 @@ namespace ZennoVex.Services.Mappers.Initializers.UserProfiles
             // Rebuilds the profile from the stored ProfileJson through ConstructUsing, then
             // overwrites it with the column values. Id is ignored here because the record's Id
             // holds the user name, not the numeric id.
-            config.CreateMap<UserProfileData, App.Models.UserProfile.UserProfile>()
+            config.CreateMap<UserProfileData, Services.App.Models.UserProfile.UserProfile>()
                 .IgnoreAllUnmapped()
                 .ForMember(dest => dest.Id, options =>
                     options.Ignore())
@@ -133,12 +133,12 @@ namespace ZennoVex.Services.Mappers.Initializers.UserProfiles
                     options => options.MapFrom(src =>
                         new System.DateTime(src.LastActiveTime.Ticks)))
                 .ConstructUsing(src =>
-                    src.ProfileJson.Deserialize<App.Models.UserProfile.UserProfile>());
+                    src.ProfileJson.Deserialize<Services.App.Models.UserProfile.UserProfile>());
         }
 
         public void InitializeViewModelMapping(IMapperConfigurationExpression config)
         {
-            config.CreateMap<App.Models.UserProfile.UserProfile, UserProfileVm>()
+            config.CreateMap<Services.App.Models.UserProfile.UserProfile, UserProfileVm>()
                 .IgnoreAllUnmapped()
                 .ReverseMap();
 
