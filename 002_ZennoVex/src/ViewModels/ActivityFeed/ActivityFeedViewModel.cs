@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Syncfusion.ListView.XForms;
 using ZennoVex.Behaviors;
 using ZennoVex.Extensions;

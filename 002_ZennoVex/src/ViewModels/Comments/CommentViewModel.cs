@@ -24,6 +24,7 @@ using ZennoVex.ViewModels.Comments.NewComment;
 using ZennoVex.ViewModels.Preview.ImagePreview;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Comments
 {
@@ -103,7 +104,7 @@ namespace ZennoVex.ViewModels.Comments
             // every comment of the entity and type.
             if (string.IsNullOrEmpty(GroupId))
             {
-                SubscribeOnList(_commentService,
+                SubscribeOnList<Comment, CommentVm>(_commentService,
                     OnCommentsChanged,
                     _commentService.CommentsByOwningEntityIdAndType,
                     false,
@@ -112,7 +113,7 @@ namespace ZennoVex.ViewModels.Comments
             }
             else
             {
-                SubscribeOnList(_commentService,
+                SubscribeOnList<Comment, CommentVm>(_commentService,
                    OnCommentsChanged,
                    _commentService.CommentsByOwningEntityIdGroupIdAndType,
                    false,

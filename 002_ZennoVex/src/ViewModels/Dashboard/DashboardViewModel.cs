@@ -1272,7 +1272,7 @@ namespace ZennoVex.ViewModels.Dashboard
                     var detailVm = await NavigationService.OpenAsync<KbArticleDetailViewModel>(articleVm.Id, init =>
                     {
                         init.BackPageTitle = AppStrings.Dashboard;
-                        init.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Text;
+                        init.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
                     }, true);
 
                     if (detailVm != null)

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Acr.UserDialogs;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
@@ -142,7 +143,7 @@ public class FileUploadViewModel : CachingBaseViewModel
         // screen's own actions.
         if (Owner != null)
         {
-            this.SubscribeOnList(AttachmentService, OnAttachmentsChanged, 
+            this.SubscribeOnList<Attachment, AttachmentVm>(AttachmentService, OnAttachmentsChanged, 
                 AttachmentService.AttachmentsByOwningEntityIdAndType, false, 
                 Owner.UniqueGuid, AttachmentType.GetTypeId(ParentEntityId));
         }

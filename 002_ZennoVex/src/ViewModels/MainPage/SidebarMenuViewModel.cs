@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using ZennoVex.Extensions;
@@ -32,6 +33,7 @@ using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using ZennoVex.ViewModels.Tickets.TicketsList;
 using ZennoVex.ViewModels.UseBy.UseByInspection;
 using ZennoVex.ViewModels.Users;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 // ReSharper disable MethodSupportsCancellation
 

@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using ZennoVex.Resources;
 using ZennoVex.Models.QuickWalks;
 using ZennoVex.Providers.ToastNotifier;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.PhotoCreator
 {

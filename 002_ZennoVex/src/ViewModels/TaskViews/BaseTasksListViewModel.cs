@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Acr.UserDialogs;
 using AutoMapper;
 using Syncfusion.ListView.XForms;

@@ -188,7 +188,7 @@ namespace ZennoVex.ViewModels.TaskViews
             base.Initialize(navigationData);
 
             AddApiStateListenerToService(TaskViewService);
-            SubscribeOnList(DeferredActionService, OnDeferredActionsStateChanged, DeferredActionType.CorporateTaskCreation.ToStrategyId(), DeferredActionService.DeferredActionsByType, false);
+            SubscribeOnList<BaseDeferredAction>(DeferredActionService, OnDeferredActionsStateChanged, DeferredActionType.CorporateTaskCreation.ToStrategyId(), DeferredActionService.DeferredActionsByType, false);
         }
 
         public override void Dispose()
@@ -323,7 +323,7 @@ namespace ZennoVex.ViewModels.TaskViews
             }
             else
             {
-                await NavigationService.AddStubEmptyToDetail(StubPages.StubEmptyDetailTypes.Empty, PageBarType.None);
+                await NavigationService.AddStubEmptyToDetail(MainPage.StubPages.StubEmptyDetailTypes.Empty, PageBarType.None);
             }
         }
 
@@ -529,7 +529,7 @@ namespace ZennoVex.ViewModels.TaskViews
                 {
                     GroupTasksByUpcoming(tasks);
                 }
-                else if (taskViewVm.Sorting.SortType == TaskSortingType.Tag)
+                else if (taskViewVm.Sorting.SortType == Services.App.Models.Common.TaskSortingType.Tag)
                 {
                     GroupTasksByDueDate(tasks);
                 }

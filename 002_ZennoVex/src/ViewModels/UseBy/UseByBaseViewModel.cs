@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Syncfusion.SfCalendar.XForms;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
@@ -247,7 +248,7 @@ namespace ZennoVex.ViewModels.UseBy
             await ProductService.PerformAction(product.Id,
                 _selectedProductAction == ProductActionVm.EnterDate
                     ? ProductAction.EnterDate
-                    : ProductAction.Discard,
+                    : ProductAction.DiscardAndEnterDate,
                 product.UseByDate);
 
             CompleteProduct(product);

@@ -32,6 +32,7 @@ using ZennoVex.Providers.File;
 using ZennoVex.Resources;
 using ZennoVex.Services.Api.Models.UserProfiles;
 using ZennoVex.ViewModels.ImageEditor;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Calendar.EventCreate
 {

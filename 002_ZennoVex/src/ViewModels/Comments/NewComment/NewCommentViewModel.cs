@@ -21,6 +21,7 @@ using ZennoVex.Services.App.Services.News;
 using ZennoVex.Services.Utilities.Permissions;
 using ZennoVex.ViewModels.BaseViewModels;
 using Xamarin.Essentials;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Comments.NewComment
 {

@@ -7,6 +7,7 @@ using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.Tasks;
 using Xamarin.Essentials;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Comments.NewComment
 {

@@ -89,7 +89,7 @@ namespace ZennoVex.ViewModels.CustomForms.PreviousAnswers
 
             // The subscription key joins the visit id with the store-visit form type, so only form
             // updates for this visit reach OnCustomFormChanged.
-            Subscribe(CustomFormService, OnCustomFormChanged,
+            Subscribe<Services.App.Models.CustomForms.CustomForm>(CustomFormService, OnCustomFormChanged,
                 StoreVisitId + CustomFormType.StoreVisit.ToString());
         }
 

@@ -48,6 +48,7 @@ using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 using Task = System.Threading.Tasks.Task;
 
 namespace ZennoVex.ViewModels.CustomForms.Viewer

@@ -292,7 +292,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                     initVm = await NavigationService.OpenModalAsync<KbArticleDetailViewModel>(articleVm.Id, (vm) =>
                     {
                         vm.BackPageTitle = _kbVm.Title;
-                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.RichText;
+                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
                     });
                 }
                 else
@@ -300,7 +300,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                     initVm = await NavigationService.OpenAsync<KbArticleDetailViewModel>(articleVm.Id, (vm) =>
                     {
                         vm.BackPageTitle = _kbVm.Title;
-                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.RichText;
+                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
                     });
                 }
 

@@ -458,7 +458,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbList
                 }
 
                 await NavigationService.OpenAsync<KbArticleDetailViewModel>(articleVm.Id,
-                    initVm => { initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Pdf : KbArticleDetailViewModel.DetailType.Html;}, true);
+                    initVm => { initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;}, true);
             }
             finally
             {

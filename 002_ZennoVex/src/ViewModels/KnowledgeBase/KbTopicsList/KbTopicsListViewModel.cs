@@ -427,7 +427,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
                         // knowledge base is set.
                         initVm.BackPageTitle = _kbVm?.Title ?? _topic.Title;
 
-                        initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Pdf : KbArticleDetailViewModel.DetailType.Html;
+                        initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
 
                         initVm.IsModalMode = false;
 
@@ -443,7 +443,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
                         {
                             initVm.BackPageTitle = _kbVm?.Title ?? _topic.Title;
 
-                            initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Pdf : KbArticleDetailViewModel.DetailType.Html;
+                            initVm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
 
                             initVm.IsModalMode = false;
 

@@ -15,6 +15,7 @@ using ZennoVex.ViewModels.Login.SimpleAuth;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.DomainSelector
 {

@@ -11,6 +11,7 @@ using ZennoVex.ViewModels.Login.Error;
 using ZennoVex.ViewModels.Login.SharedDeviceAuth;
 using ZennoVex.ViewModels.Login.SimpleAuth;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.LoginPreferences
 {

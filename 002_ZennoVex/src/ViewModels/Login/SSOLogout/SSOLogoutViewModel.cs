@@ -1,4 +1,5 @@
 using System;
+using Splat;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using ZennoVex.Extensions;

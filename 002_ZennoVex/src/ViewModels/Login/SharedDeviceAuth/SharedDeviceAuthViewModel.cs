@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using AutoMapper;
 using FFImageLoading;
 using Acr.UserDialogs;

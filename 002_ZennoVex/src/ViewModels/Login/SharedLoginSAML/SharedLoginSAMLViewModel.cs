@@ -6,6 +6,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.App;
 using ZennoVex.ViewModels.Login.SamlAuth;
 using ZennoVex.ViewModels.Login.SharedDeviceAuth;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.SharedLoginSAML
 {

@@ -19,6 +19,7 @@ using ZennoVex.ViewModels.Login.LoginPreferences;
 using ZennoVex.ViewModels.Login.OrganizationLogin;
 using ZennoVex.ViewModels.Login.UserSelector;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.SimpleAuth
 {

@@ -6,6 +6,7 @@ using ZennoVex.Resources;
 using ZennoVex.ViewModels.Login.SamlAuth;
 using ZennoVex.ViewModels.Login.SimpleAuth;
 using ZennoVex.Services.App.Models.App;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.UserSelector
 {

@@ -182,7 +182,7 @@ namespace ZennoVex.ViewModels.News.NewsList
 
             AddApiStateListenerToService(_newsService);
 
-            this.SubscribeOnList<Services.App.Models.News.NewsItem, NewsItemVm>(_newsService, OnNewsLoaded, filteredDataSet: _newsService.FilteredDataSetTemplate);
+            this.SubscribeOnList<Services.App.Models.News.NewsItem, NewsItemVm>(_newsService, OnNewsLoaded, template: _newsService.FilteredDataSetTemplate);
         }
 
         public override async Task<bool> HandleClose()

@@ -10,6 +10,7 @@ using ZennoVex.Resources;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Popups.Selectors
 {

@@ -6,6 +6,7 @@ using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Popups.Selectors
 {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Splat;
 using Xamarin.Forms;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Parsing;
@@ -13,6 +14,7 @@ using ZennoVex.Services.App.Services.App;
 using ZennoVex.ViewModels.Preview.PdfPreview;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.Providers;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 
 namespace ZennoVex.ViewModels.Preview.DocumentPreview

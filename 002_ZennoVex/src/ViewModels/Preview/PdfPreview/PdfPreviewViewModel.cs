@@ -19,6 +19,7 @@ using ZennoVex.Services.App.Services.App;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Preview.DocumentPreview;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 
 namespace ZennoVex.ViewModels.Preview.PdfPreview

@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Splat;
 using ZennoVex.Extensions;
 using ZennoVex.Models.Common;
 using ZennoVex.Resources;

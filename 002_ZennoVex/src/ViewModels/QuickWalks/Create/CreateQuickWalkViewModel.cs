@@ -357,7 +357,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
             {
                 SubscribeOnList<Services.App.Models.Tasks.QuickTask, QuickWalkTaskVm>(QuickTaskService,
                     OnTasksChanged,
-                    QuickTaskService.QuickTasksByQuickWalkId, predicateParameters: QuickWalk.Id);
+                    QuickTaskService.QuickTasksByQuickWalkId, ids: QuickWalk.Id);
                 _isTasksSubscribed = true;
             }
 
@@ -427,7 +427,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                 {
                     SubscribeOnCount(AttachmentService, OnAttachmentsChanged,
                         AttachmentService.AttachmentsByEntityType,
-                        predicateParameters: AttachmentType.CorporateTask.GetTypeId());
+                        ids: AttachmentType.CorporateTask.GetTypeId());
                     _isAttachmentsSubscribed = true;
                 }
             });

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using ZennoVex.Helpers;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.QuickWalks;

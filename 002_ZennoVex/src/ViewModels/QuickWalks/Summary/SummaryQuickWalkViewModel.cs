@@ -201,7 +201,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Summary
                     QuickTaskService,
                     OnTasksChanged,
                     QuickTaskService.QuickTasksByQuickWalkId,
-                    parameters: QuickWalk.Id);
+                    ids: QuickWalk.Id);
             }
             else
             {

@@ -25,6 +25,7 @@ using ZennoVex.Services.App.Models.UserProfile;
 using ZennoVex.Services.Utilities.Device;
 using ZennoVex.Resources;
 using Acr.UserDialogs;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.StoreVisits.CreateNew
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using AutoMapper;
 using Syncfusion.ListView.XForms;
 using ZennoVex.Converters;
@@ -564,7 +565,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
             // The filtered data set template makes the list subscription follow the saved My-tab
             // display options.
             subscription = SubscribeOnList<BaseStoreVisit, StoreVisitShortVm>(StoreVisitService,
-                OnStoreVisitsLoaded, dataSetTemplate: StoreVisitService.FilteredDataSetTemplate);
+                OnStoreVisitsLoaded, template: StoreVisitService.FilteredDataSetTemplate);
 
             _isSubscribtionInited = true;
         }
@@ -687,7 +688,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
                     svList = svList.Where(x => x.Id != null).ToList();
 
                     // Тут делаем группировку по датам
-                    if (options.Sorting.SortType == ESortType.ByDate)
+                    if (options.Sorting.SortType == Services.App.Models.Common.StoreVisitSortType.ScheduleDate)
                     {
                         // Visits without a schedule date fall back to DateTime's default and form
                         // one group under that date.
@@ -733,7 +734,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
                 else
                 {
                     StoreVisitSource = list;
-                    if (options.Sorting.SortType == ESortType.ByDate && IsMyVisitSelected)
+                    if (options.Sorting.SortType == Services.App.Models.Common.StoreVisitSortType.ScheduleDate && IsMyVisitSelected)
                     {
                         OnAddGrouping?.Invoke();
                     }
@@ -849,7 +850,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
             if (IsAllVisitSelected)
             {
                 subscriptionById = SubscribeOnList<BaseStoreVisit>(StoreVisitService,
-                    OnStoreVisitChanged, isChild: false, param: storeVisit.Id);
+                    OnStoreVisitChanged, onlyChangedData: false, id: storeVisit.Id);
             }
 
             _openedStoreVisit = storeVisit;
@@ -908,7 +909,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
                     // Если данные перезагрузились и открыт ВС - пытеаемся найти его в свежей порции
                     firstSv = StoreVisitSource?.FirstOrDefault(x => x.Id == SelectedStoreVisit.Id);
                 }
-                else if (options.Sorting.SortType == ESortType.ByDate)
+                else if (options.Sorting.SortType == Services.App.Models.Common.StoreVisitSortType.ScheduleDate)
                 {
                     // Нужно открыть ВС на текущую дату либо самый первый из предыдущих (сортируем по убыванию предыдущих дат)
                     // Сортировка осуществляется в режиме сортировки по датам!

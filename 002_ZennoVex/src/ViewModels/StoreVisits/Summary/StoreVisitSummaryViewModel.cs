@@ -35,6 +35,7 @@ using Splat;
 using Xamarin.Forms;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.Export;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.StoreVisits.Summary
 {

@@ -35,6 +35,7 @@ using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using Splat;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 namespace ZennoVex.ViewModels.StoreVisits.Tasks
@@ -201,12 +202,12 @@ namespace ZennoVex.ViewModels.StoreVisits.Tasks
             if (string.IsNullOrEmpty(QuestionId) || string.IsNullOrEmpty(SectionId))
             {
                 SubscribeOnList<DistributedTask, FollowUpTaskVm>(DistributedTaskService, OnTasksChanged,
-                    StoreVisit.Id, DistributedTaskService.DistributedTasksByStoreVisitId, needRefresh: false);
+                    StoreVisit.Id, DistributedTaskService.DistributedTasksByStoreVisitId, onlyChangedData: false);
             }
             else
             {
                 SubscribeOnList<DistributedTask, FollowUpTaskVm>(DistributedTaskService, OnTasksChanged,
-                    DistributedTaskService.DistributedTasksByStoreVisitIdAndSectionIdAndQuestionId, needRefresh: false,
+                    DistributedTaskService.DistributedTasksByStoreVisitIdAndSectionIdAndQuestionId, onlyChangedData: false,
                     StoreVisit.Id, SectionId, QuestionId);
             }
         }

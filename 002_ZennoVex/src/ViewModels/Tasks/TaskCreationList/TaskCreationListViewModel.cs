@@ -712,7 +712,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList
         {
             SortingViewModel sortingVm = await NavigationService.OpenModalAsync<SortingViewModel>(null, initVm =>
             {
-                initVm.SortingDataProvider = IsTasksTabSelected ? (ISortingDataProvider)new AdvancedTaskListSortingDataProvider(initVm) 
+                initVm.SortingDataProvider = IsTasksTabSelected ? (object)new AdvancedTaskListSortingDataProvider(initVm) 
                     : (IsQuickTasksTabSelected ? new QuickTaskListSortingDataProvider(initVm) 
                         : new RecurringTaskListSortingDataProvider(initVm));
             });

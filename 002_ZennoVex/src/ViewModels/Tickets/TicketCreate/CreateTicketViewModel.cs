@@ -34,6 +34,7 @@ using ZennoVex.ViewModels.ImageEditor;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.CustomForms;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tickets.TicketCreate
 {

@@ -30,6 +30,7 @@ using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Models.Tasks.DistributedTasks;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 
 namespace ZennoVex.ViewModels.Tickets.TicketDetail

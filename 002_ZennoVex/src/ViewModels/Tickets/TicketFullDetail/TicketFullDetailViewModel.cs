@@ -18,6 +18,7 @@ using ZennoVex.ViewModels.Popups.Selectors.DataProvider.Tickets;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Acr.UserDialogs;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tickets.TicketFullDetail
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using Acr.UserDialogs;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;

@@ -23,6 +23,7 @@ using ZennoVex.Services.App.Services.DeferredActions;
 using Splat;
 using ZennoVex.Services.App.Subscriptions;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.UseBy.UseByInspection
 {
@@ -189,7 +190,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                 _inspectionListener = Subscribe<Inspection, InspectionVm>(InspectionService, OnInspectionLoaded);
                 // Only deferred category actions in the Finished status are listened to, and they
                 // are what settle the processing rows.
-                this.SubscribeOnList(
+                this.SubscribeOnList<BaseDeferredAction>(
                     DeferredActionService,
                     OnInspectedCategoryUpdated,
                     DeferredActionService.DeferredActionsByTypeAndStatus,

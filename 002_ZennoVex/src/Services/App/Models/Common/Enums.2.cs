@@ -66,7 +66,8 @@ namespace ZennoVex.Services.App.Models.Common
 	{
 		DueDate = 0,
 		WorkEffort = 1,
-		Priority = 2
+		Priority = 2,
+		Tag = 3
 	}
 	
 	/// <summary>

@@ -10,6 +10,7 @@ using ZennoVex.Services.Utilities.Error;
 using ZennoVex.ViewModels.BaseViewModels;
 using Acr.UserDialogs;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.Password.ChangePassword
 {

@@ -41,6 +41,7 @@ using ZennoVex.ViewModels.Tasks.DistributedTasks.SubtaskDetail;
 using ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 {
@@ -822,7 +823,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
             // The success toast appears only if this session saw a distribution in progress and it
             // did not fail. A task that was already finished when opened shows no toast.
-            if (TaskData.IsWorkflowProcessing && !TaskData.IsWorkflowProcessFailed && TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution)
+            if (TaskData.IsWorkflowProcessing && !TaskData.IsWorkflowProcessFailed && TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow)
             {
                 AppStrings.DistributionSuccessful.ToToast(ToastNotifier.ToastType.Info);
             }
@@ -885,7 +886,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var title = TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution
+                    var title = TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow
                        ? AppStrings.DistributionError
                        : AppStrings.Error;
 
@@ -1166,7 +1167,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 return false;
             }
 
-            if (TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution &&
+            if (TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow &&
                 TaskData.IsWorkflowProcessCompleted && TaskData.IsWorkflowProcessFailed)
             {
                 return false;
@@ -1437,7 +1438,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
             // Recall applies only after a distribution workflow has completed with a failure, and
             // only for regular role tasks.
-            if (TaskData.WorkflowProcessName != WorkflowProcessNameEnum.Distribution ||
+            if (TaskData.WorkflowProcessName != WorkflowProcessNames.TaskDistributionWorkflow ||
                 !TaskData.IsWorkflowProcessCompleted ||
                 !TaskData.IsWorkflowProcessFailed)
             {
@@ -1471,7 +1472,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 return false;
             }
 
-            if (TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution &&
+            if (TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow &&
                 TaskData.IsWorkflowProcessCompleted &&
                 TaskData.IsWorkflowProcessFailed)
             {

@@ -14,6 +14,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using ZennoVex.Extensions;
 	using ZennoVex.Services.Api.Core;
 	using ZennoVex.Providers;
+	using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 	using ZennoVex.Services.App.Models.Tasks;
 	using ZennoVex.Services.App.Services.Tasks;
 	using ZennoVex.ViewModels.BaseViewModels;

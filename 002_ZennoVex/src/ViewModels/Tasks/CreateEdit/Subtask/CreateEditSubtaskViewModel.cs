@@ -23,6 +23,7 @@ using ZennoVex.ViewModels.Popups.Selectors.Models;
 using ZennoVex.ViewModels.Tasks.TaskDetails.WorkEffort;
 
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CreateEdit.Subtask
 {

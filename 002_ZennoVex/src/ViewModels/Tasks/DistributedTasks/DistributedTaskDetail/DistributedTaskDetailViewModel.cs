@@ -65,6 +65,7 @@ using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.Services.Utilities.Device;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
 {

@@ -4,6 +4,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.ViewModels.BaseViewModels;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.TaskDetails.Rating
 {

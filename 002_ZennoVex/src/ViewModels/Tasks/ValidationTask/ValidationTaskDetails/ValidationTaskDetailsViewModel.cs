@@ -39,6 +39,7 @@ using ZennoVex.ViewModels.CustomForms.Viewer;
 using ZennoVex.ViewModels.Export;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails
 {

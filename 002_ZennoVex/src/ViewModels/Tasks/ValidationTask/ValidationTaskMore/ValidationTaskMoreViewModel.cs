@@ -242,5 +242,19 @@ namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskMore
             await NavigationService.OpenModalAsync<ValidationTaskFullDetailsViewModel>(TaskData);
         }
 
+        async Task OpenSubtask(object param)
+        {
+            if (!(param is ValidationSubTaskVm subtask) || null == TaskData)
+                return;
+
+            await NavigationService.OpenModalAsync<SubtaskDetailViewModel>(new SubtaskIntentBundle
+            {
+                TaskId = TaskData.Id,
+                SubtaskId = subtask.Id,
+                IsCorporate = true,
+                IsReadOnly = true
+            });
+        }
+
     }
 }

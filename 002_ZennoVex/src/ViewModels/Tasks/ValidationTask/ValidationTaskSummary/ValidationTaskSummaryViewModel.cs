@@ -19,6 +19,7 @@ using ZennoVex.Providers;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskMore;
 using ZennoVex.Services.App.Models.Tasks;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary
 {

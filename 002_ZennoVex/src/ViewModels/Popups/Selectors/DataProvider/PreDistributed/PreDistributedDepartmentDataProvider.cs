@@ -10,6 +10,7 @@ using ZennoVex.Providers;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.Mappers;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Popups.Selectors.DataProvider.PreDistributed
 {

@@ -14,6 +14,7 @@ using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.Api.Models.Tasks;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.AttachmentsGallery;
 

@@ -14,6 +14,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.Api.Models.Tasks;
 using ZennoVex.ViewModels.CustomForms.Viewer;
 using ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery;
 

@@ -15,6 +15,7 @@ using ZennoVex.Providers;
 using ZennoVex.Helpers;
 
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.TicketIntegration
 {
