@@ -408,7 +408,7 @@ namespace ZennoVex.ViewModels.Calendar.EventCreate
 
                 // IsLoading is reset in finally, so a failed create or upload still frees the
                 // screen for another try. The exception itself still propagates.
-                await NavigationService.CloseAsync(this, true, saveNavigationStackTree: true);
+                await NavigationService.CloseAsync(this, true);
             }
             finally
             {
@@ -823,7 +823,7 @@ namespace ZennoVex.ViewModels.Calendar.EventCreate
         private async Task<IList<LocationVm>> GetReportingLocations()
         {
             var locations =
-                await LocationModule.GetUserLocations(isReportingLocations: true, isManagedRecursively: true);
+                await LocationModule.GetUserLocations();
 
             foreach (var location in locations)
             {

@@ -848,7 +848,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await SubmitCustomForm(true);
-                    await NavigationService.CloseAsync(this, callback: _customForm);
+                    await NavigationService.CloseAsync(this, param: _customForm);
                 });
             }
         }
@@ -1455,7 +1455,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
         {
             if (param is BaseFieldVm cfField && !string.IsNullOrWhiteSpace(cfField.SopLink))
             {
-                await UrlHelper.OpenUrl(cfField.SopLink, useCustomTabs: true, toolbarColor:AppStrings.StoreVisit);
+                await UrlHelper.OpenUrl(cfField.SopLink, backTitle: AppStrings.StoreVisit);
             }
         }
 

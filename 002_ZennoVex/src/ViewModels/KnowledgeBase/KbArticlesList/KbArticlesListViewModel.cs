@@ -226,7 +226,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
 
         public override async Task<bool> HandleClose()
         {
-            await NavigationService.CloseAsync(this, animate: true);
+            await NavigationService.CloseAsync(this);
             return true;
         }
 
@@ -281,7 +281,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                 // no detail page to report back.
                 if (articleVm.IsExternalLink)
                 {
-                    await UrlHelper.OpenUrl(articleVm.ExternalURL, isModal: IsModallyNavigated);
+                    await UrlHelper.OpenUrl(articleVm.ExternalURL, isModalMode: IsModallyNavigated);
                     await KnowledgeBaseService.SetArticleRead($"{articleVm.Id}");
                     return;
                 }
@@ -358,11 +358,11 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
             if (ArticlesSource.Count > 0)
             {
                 SelectedArticle = _openedArticle = null;
-                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.ChooseanArticle, null, hasNavigationBar: true, hasCloseButton: false);
+                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.ChooseanArticle, null);
             }
             else
             {
-                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.NoDataFound, null, hasNavigationBar: true, hasCloseButton: false);
+                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.NoDataFound, null);
             }
         }
 

@@ -144,11 +144,11 @@ namespace ZennoVex.ViewModels.Login.DomainSelector
                 // CanGoToAutoredirectScreen override goes straight on to single sign-on.
                 if (_appService.IsAutoRedirectEnabled)
                 {
-                    await NavigationService.OpenAsync<OrganizationLoginViewModel>(itemChanged: null);
+                    await NavigationService.OpenAsync<OrganizationLoginViewModel>();
                 }
                 else
                 {
-                    await NavigationService.OpenAsync<SimpleAuthViewModel>(itemChanged: null);
+                    await NavigationService.OpenAsync<SimpleAuthViewModel>();
                 }
             }
             catch (Exception ex)

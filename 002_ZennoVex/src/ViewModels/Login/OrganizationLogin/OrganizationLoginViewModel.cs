@@ -46,12 +46,12 @@ namespace ZennoVex.ViewModels.Login.OrganizationLogin
 
         async Task OrganizationLogIn()
         {
-            await NavigationService.OpenAsync<SamlAuthViewModel>(itemChanged: null);
+            await NavigationService.OpenAsync<SamlAuthViewModel>();
         }
 
         async Task SimpleLogin()
         {
-            await NavigationService.OpenAsync<SimpleAuthViewModel>(itemChanged: null);
+            await NavigationService.OpenAsync<SimpleAuthViewModel>();
         }
 
         #endregion

@@ -66,7 +66,7 @@ namespace ZennoVex.ViewModels.Login.UserSelector
 
         async Task OpenSimpleAuth()
         {
-            await NavigationService.CloseAsync(this, closeParent: true);
+            await NavigationService.CloseAsync(this);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace ZennoVex.ViewModels.MainPage.StubPages
         public override void OrientationChanged()
         {
             if (!DeviceService.IsLandscapeTabletMode)
-                NavigationService.CloseAsync(this, closeParent: true);
+                NavigationService.CloseAsync(this);
         }
 
         void SetStubDetail()

@@ -370,7 +370,7 @@ namespace ZennoVex.ViewModels.Popups.DateSelector
             // Closing with navigation data true tells the caller that no due date was chosen.
             SelectedDate = null;
 
-            await NavigationService.CloseAsync(this, navigationData: true);
+            await NavigationService.CloseAsync(this, param: true);
         }
 
         private async System.Threading.Tasks.Task OnDateSelected()
@@ -380,7 +380,7 @@ namespace ZennoVex.ViewModels.Popups.DateSelector
             {
                 await NavigationService.CloseAsync(
                     this,
-                    navigationData: new List<DateTime?>
+                    param: new List<DateTime?>
                     {
                         SelectedDate ?? DateTime.Now,
                         IsDueTimeSelected ? DueTimeToDateTime(DueTimeValue) : null
@@ -388,7 +388,7 @@ namespace ZennoVex.ViewModels.Popups.DateSelector
                 return;
             }
 
-            await NavigationService.CloseAsync(this, navigationData: SelectedDate ?? DateTime.Now);
+            await NavigationService.CloseAsync(this, param: SelectedDate ?? DateTime.Now);
         }
 
         public void InitSelectedDate(DateTime? selectedDate)

@@ -489,7 +489,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
 
             if (creationCanceled)
             {
-                await NavigationService.CloseAsync(this, callbackViewModelType: typeof(QuickWalkList.QuickWalkListViewModel));
+                await NavigationService.CloseAsync(this, popToVm: typeof(QuickWalkList.QuickWalkListViewModel));
             }
 
             return true;
@@ -931,7 +931,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                     await NavigationService.OpenAsync<SummaryQuickWalkViewModel>(QuickWalk, initVm =>
                     {
                         initVm.JustCreated = true;
-                    }, force: true);
+                    });
                 }
             }
         }

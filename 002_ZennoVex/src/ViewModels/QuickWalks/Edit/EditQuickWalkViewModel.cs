@@ -95,7 +95,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Edit
 
                 // Closing happens only after CreateOrUpdate completes; if it throws, the screen
                 // stays open and IsLoading is still reset.
-                await NavigationService.CloseAsync(this, redirectProcessing: true, isMainMenuHandling: true);
+                await NavigationService.CloseAsync(this);
             }
             finally
             {

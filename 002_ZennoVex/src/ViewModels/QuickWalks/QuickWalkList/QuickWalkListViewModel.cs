@@ -269,7 +269,7 @@ namespace ZennoVex.ViewModels.QuickWalks.QuickWalkList
                 }
                 else
                 {
-                    QuickWalkSource.Merge(newData, super: true);
+                    QuickWalkSource.Merge(newData);
                 }
 
                 if (!shouldUpdateSplitPage && newData.Contains(selectedItem))

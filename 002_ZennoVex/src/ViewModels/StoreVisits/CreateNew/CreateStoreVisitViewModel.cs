@@ -838,7 +838,7 @@ namespace ZennoVex.ViewModels.StoreVisits.CreateNew
                 }
                 // The screen closes even when the save returns null; in that case OnCreated is not
                 // invoked.
-                await NavigationService.CloseAsync(this, true, refreshNavigationData: true);
+                await NavigationService.CloseAsync(this, true);
             }
             finally
             {

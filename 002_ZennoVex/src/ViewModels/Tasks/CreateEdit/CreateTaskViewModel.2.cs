@@ -146,21 +146,21 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
             // for it.
             _ = SetupDistributionDepartment();
 
-            this.SubscribeOnList(
+            this.SubscribeOnList<Attachment, AttachmentVm>(
                 service: AttachmentService,
-                onNewDataCallback: OnAttachmentsLoaded,
-                internalStringForEntity: CorporateTask.UniqueGuid,
-                callback: AttachmentService.AttachmentsByOwningEntityId);
+                onNewDataDelegate: OnAttachmentsLoaded,
+                id: CorporateTask.UniqueGuid,
+                template: AttachmentService.AttachmentsByOwningEntityId);
 
-            this.SubscribeOnList(
+            this.SubscribeOnList<Location, LocationVm>(
                 service: LocationService,
-                onNewDataCallback: OnLocationsChanged,
-                dataSetTemplate: LocationService.ReportingLocationsDataSetTemplate);
+                onNewDataDelegate: OnLocationsChanged,
+                template: LocationService.ReportingLocationsDataSetTemplate);
 
-            this.Subscribe(
+            this.Subscribe<TaskCategory, TaskCategoryVm>(
                 service: TaskCategoryService,
-                onNewDataCallback: OnDefaultTaskCategoryChanged,
-                dataSetTemplate: TaskCategoryService.DefaultTaskCategoryDataSetTemplate);
+                onNewDataDelegate: OnDefaultTaskCategoryChanged,
+                template: TaskCategoryService.DefaultTaskCategoryDataSetTemplate);
             // Description is set after a short delay on the main thread so the editor is ready to
             // take the value.
             Device.BeginInvokeOnMainThread(async () =>

@@ -431,8 +431,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                     type,
                     owner,
                     Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(Images.Select(image => image.Attachment)),
-                    cancelCallback: null,
-                    isReplacing: false);
+                    replace: false);
             }
 
             // Deletions run after additions and include images both removed and replaced in this
@@ -441,7 +440,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 type,
                 owner,
                 Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(_imagesToDelete),
-                isReplacing: false);
+                replace: false);
         }
 
         private async Task ImageDelete(object param)

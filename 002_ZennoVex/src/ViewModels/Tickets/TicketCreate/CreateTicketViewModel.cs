@@ -363,9 +363,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketCreate
             {
                 IsLoading = true;
 
-                await MediaHelper.CreateAttachment(OnAttachmentCallback,
-                    showSetting: false,
-                    enableCareSelect: true);
+                await MediaHelper.CreateAttachment(OnAttachmentCallback);
             }
             finally
             {
@@ -1039,7 +1037,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketCreate
                             NewTicketModel.Id = ticketId.ToString();
                             await AttachmentService.AddAttachments(
                                 type: AttachmentType.Ticket,
-                                targetId: NewTicketModel,
+                                owner: NewTicketModel,
                                 attachments: Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(Images.Select(image => image.Attachment)));
                         }
 

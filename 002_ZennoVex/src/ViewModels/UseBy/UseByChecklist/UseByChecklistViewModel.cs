@@ -403,7 +403,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByChecklist
             {
                 Task.Run(() =>
                 {
-                    ProductsList.Merge(newData, smartMerge: true, mergeMissing: true, compareAll: true, forceUnique: false);
+                    ProductsList.Merge(newData);
                 });
             }
 

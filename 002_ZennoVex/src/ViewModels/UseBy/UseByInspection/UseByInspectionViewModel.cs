@@ -610,7 +610,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                             var inspectionModel = Mapper.Map<InspectionVm, Inspection>(Inspection);
 
                             //To avoid update try again, status will be updated when success response returned from server
-                            await InspectionService.Update(inspectionModel, updateStatus: false);
+                            await InspectionService.Update(inspectionModel);
                         }
                     }
                 }
@@ -673,7 +673,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                     var inspectionModel = Mapper.Map<InspectionVm, Inspection>(Inspection);
 
                     //To avoid update try again, status will be updated when success response returned from server
-                    await InspectionService.Update(inspectionModel, updateStatus: false);
+                    await InspectionService.Update(inspectionModel);
                 }
             });
         }

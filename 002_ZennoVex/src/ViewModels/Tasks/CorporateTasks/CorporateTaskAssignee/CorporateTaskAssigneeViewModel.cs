@@ -114,7 +114,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskAssignee
                 if (Assignees == null)
                     Assignees = new ObservableCollection<DistributedTaskVm>(newdata);
                 else
-                    Assignees.Merge(newdata, allowCollectionClearence: true, allowDuplication: true, updateExisting: true, notifyIfCountIsNotChanged: true);
+                    Assignees.Merge(newdata);
                 // An empty result, including after a merge clears everything, switches the screen
                 // to its no-data state.
                 IsDataAvailable = Assignees.Any();

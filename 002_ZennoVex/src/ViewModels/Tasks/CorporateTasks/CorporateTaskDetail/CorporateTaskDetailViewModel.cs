@@ -466,7 +466,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         CorporateTaskService.ResetApiState();
-                        await NavigationService.CloseAsync(this, includeModal: true);
+                        await NavigationService.CloseAsync(this);
                     });
                 }
             }
@@ -720,7 +720,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 newVm.Status != CorporateTaskStatusVm.Distributed && newVm.Status != CorporateTaskStatusVm.Completed &&
                 !DeviceService.IsLandscapeTabletMode)
             {
-                await NavigationService.CloseAsync(this, includeModal: true);
+                await NavigationService.CloseAsync(this);
             }
 
             if (TaskData == null)
@@ -915,7 +915,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
                         if (!DeviceService.IsLandscapeMode)
                         {
-                            await NavigationService.CloseAsync(this, includeModal: true);
+                            await NavigationService.CloseAsync(this);
                         }
                     }
                 });
@@ -951,7 +951,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
                     if (!DeviceService.IsLandscapeTabletMode)
                     {
-                        await NavigationService.CloseAsync(this, includeModal: true);
+                        await NavigationService.CloseAsync(this);
                     }
                 });
                 return true;
@@ -1413,7 +1413,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                     // readable.
                     OnTaskUpdated?.Invoke();
                     OnTaskDeleted?.Invoke(TaskData.Id);
-                    await NavigationService.CloseAsync(this, includeModal: true);
+                    await NavigationService.CloseAsync(this);
                 }
             }
             catch (Exception e)
@@ -1550,7 +1550,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 AppStrings.Successful.ToToast(ToastNotifier.ToastType.Success);
                 OnTaskUpdated?.Invoke();
                 OnTaskDeleted?.Invoke(TaskData.Id);
-                await NavigationService.CloseAsync(this, includeModal: true);
+                await NavigationService.CloseAsync(this);
             }
             else
             {

@@ -321,7 +321,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                         // The API state is reset before closing, so the same Forbidden state isn't
                         // reported again to the next screen that uses this service.
                         DistributedTaskService.ResetApiState();
-                        await NavigationService.CloseAsync(this, navigateBackward: true);
+                        await NavigationService.CloseAsync(this);
                     });
                 }
             }
@@ -355,7 +355,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
             // Attachments are fetched in the parent task's primary language.
             var taskLanguage = UserProfileService.GetLanguage(TaskDetail?.Parent?.PrimaryLanguageId);
             await AttachmentService.SynchronizeAllAsync(AttachmentType.CorporateTask, TaskDetail?.Parent?.UniqueGuid,
-                taskLanguage: taskLanguage);
+                primaryLanguage: taskLanguage);
         }
 
         /// <summary>
@@ -747,7 +747,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                     OnTaskUpdated?.Invoke();
                     if (!DeviceService.IsLandscapeTabletMode)
                     {
-                        await NavigationService.CloseAsync(this, navigateBackward: true);
+                        await NavigationService.CloseAsync(this);
                     }
                 });
                 return true;

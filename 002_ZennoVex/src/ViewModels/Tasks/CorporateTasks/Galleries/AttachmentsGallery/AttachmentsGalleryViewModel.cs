@@ -146,7 +146,7 @@ public class AttachmentsGalleryViewModel : GalleryBaseViewModel
                 // Rows without an attachment, or not completed, do not open a preview.
                 if (task.IsCompleted && task.Attachment != null)
                 {
-                    await AttachmentHelper.OpenPreview(task.Attachment, sleectObjMode: false);
+                    await AttachmentHelper.OpenPreview(task.Attachment);
                 }
             }
         }

@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+
+namespace ZennoVex.Extensions
+{
+    /// <summary>
+    /// Copies of view models and states: property by property onto an existing instance, a shallow
+    /// clone, or a deep clone through JSON.
+    /// </summary>
+    public static class ObjectExtension
+    {
+        public static void CopyPropertiesFrom<T>(this T self, T parent, bool ignoreCollections = false, bool ignoreNulls = false, params string[] fields)
+        {
+            self.CopyPropertiesFrom(parent, ignoreCollections, ignoreNulls, false, fields);
+        }
+
+        /// <summary>
+        /// Copies every public readable and writable property of the source onto this object. With
+        /// fields given, only those are copied, or with except all but those; ignoreNulls keeps the
+        /// current value where the source has null, and ignoreCollections leaves lists as they are.
+        /// </summary>
+        public static void CopyPropertiesFrom<T>(this T self, T parent, bool ignoreCollections, bool ignoreNulls, bool except, params string[] fields)
+        {
+            if (self == null || parent == null)
+            {
+                return;
+            }
+
+            var properties = parent.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
+                .Where(p => p.DeclaringType != null && p.DeclaringType.IsAssignableFrom(self.GetType()));
+
+            foreach (var property in properties)
+            {
+                if (fields != null && fields.Length > 0 && fields.Contains(property.Name) == except)
+                {
+                    continue;
+                }
+
+                if (ignoreCollections && property.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
+                {
+                    continue;
+                }
+
+                var value = property.GetValue(parent);
+                if (ignoreNulls && value == null)
+                {
+                    continue;
+                }
+
+                property.SetValue(self, value);
+            }
+        }
+
+        /// <summary>
+        /// A shallow copy: a new instance holding the same property and field values.
+        /// </summary>
+        public static T Copy<T>(this T self) where T : class
+        {
+            if (self == null)
+            {
+                return null;
+            }
+
+            var clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (T)clone.Invoke(self, null);
+        }
+
+        /// <summary>
+        /// A deep copy made by serializing to JSON and reading it back as the same type.
+        /// </summary>
+        public static T DeepCopy<T>(this T self) where T : class
+        {
+            if (self == null)
+            {
+                return null;
+            }
+
+            return (T)Newtonsoft.Json.JsonConvert.DeserializeObject(Newtonsoft.Json.JsonConvert.SerializeObject(self), self.GetType());
+        }
+    }
+}
