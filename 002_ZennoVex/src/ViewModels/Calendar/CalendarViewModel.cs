@@ -183,7 +183,7 @@ namespace ZennoVex.ViewModels.Calendar
             IsLoading = true;
             IsEventsLoading = true;
 
-            RedeliverPropertyChanges(nameof(IsEventsVisible), nameof(IsEventsLoading), nameof(IsEventsEmpty));
+            this.RedeliverPropertyChanges(nameof(IsEventsVisible), nameof(IsEventsLoading), nameof(IsEventsEmpty));
         }
 
         public override void Dispose()

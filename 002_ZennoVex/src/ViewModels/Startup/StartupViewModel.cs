@@ -108,9 +108,9 @@ namespace ZennoVex.ViewModels.Startup
 
                     OnProgressChanged?.Invoke(0.8);
                     var result = await AccountService.GetDomainInfo();
-                    // NONE means no problem here; any other level is an error. NOT_SUPPORTED gets
+                    // SUPPORTED means no problem here; any other level is an error. NOT_SUPPORTED gets
                     // its own message.
-                    if (result != AppSupportLevel.NONE)
+                    if (result != AppSupportLevel.SUPPORTED)
                     {
                         if (result == AppSupportLevel.NOT_SUPPORTED)
                         {

@@ -8,6 +8,7 @@ using Splat;
 using Acr.UserDialogs;
 using AutoMapper;
 using Syncfusion.ListView.XForms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Models.Tasks;

@@ -543,7 +543,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
         private async System.Threading.Tasks.Task InvalidateAttachmentsForField(BaseFieldVm owningField)
         {
-            IList<Attachment> attachments = await AttachmentService.GetAllByOwningEntityIds(owningField.Value);
+            IList<Attachment> attachments = await AttachmentService.GetAllByOwningEntityIds(new[] { owningField.Value });
 
             if (owningField is AttachmentFieldVm attachmentField)
             {

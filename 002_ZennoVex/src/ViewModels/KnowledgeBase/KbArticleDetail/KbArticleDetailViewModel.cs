@@ -502,7 +502,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticleDetail
             // OnCommentUpdated.
             await NavigationService.OpenChainedPage<CommentViewModel, NewCommentViewModel>(CommentsCount > 0, initVm =>
                 {
-                    initVm.CommentType = DetailTypeView == DetailType.News ? CommentType.News : CommentType.KbArticle;
+                    initVm.CommentType = DetailTypeView == DetailType.News ? CommentType.News : CommentType.KnowledgeBase;
                     initVm.Id = ArticleDetail.Id;
                     initVm.OnCommentUpdated = count =>
                     {

@@ -166,7 +166,7 @@ namespace ZennoVex.ViewModels.Login.SimpleAuth
 
                 // SSO, password reset and auto-redirect settings are only refreshed when the
                 // domain lookup succeeds; otherwise earlier values stay.
-                if (await AccountService.GetDomainInfo() == DomainOperationResult.OK)
+                if (await AccountService.GetDomainInfo() == Services.App.Services.Account.AppSupportLevel.SUPPORTED)
                 {
                     IsNeedToShowSamlLoginButton = AppService.HasActiveSSOProvider;
                     IsForgotPasswordVisible = AppService.ResetPasswordEnabled;
@@ -299,7 +299,7 @@ namespace ZennoVex.ViewModels.Login.SimpleAuth
             }
             else
             {
-                await NavigationService.OpenAsync<UserSelectorViewModel>(initVm =>
+                await NavigationService.OpenAsync<UserSelectorViewModel>(null, initVm =>
                 {
                     initVm.UserNameValue = _userNameValue;
                 });

@@ -754,7 +754,7 @@ namespace ZennoVex.ViewModels.Popups.DateSelector
                         ? ((MultiPickerFirstSelected as RecurringSettingsViewModel.PickerObject<string>).Data).ToInt()
                             .To24HourMode(true)
                         : ((MultiPickerFirstSelected as RecurringSettingsViewModel.PickerObject<string>).Data).ToInt()
-                            .To24HourMode(),
+                            .To24HourMode(false),
                     ((MultiPickerSecondSelected as RecurringSettingsViewModel.PickerObject<string>).Data).ToInt(),
                     0);
             }

@@ -603,7 +603,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Begin
                 if (mode == CreatingMode.Media)
                 {
                     var mediaMode = await MediaHelper.AskMediaMode();
-                    if (mediaMode == MediaHelper.MediaMode.Cancel)
+                    if (mediaMode == MediaHelper.MediaMode.None)
                     {
                         return;
                     }

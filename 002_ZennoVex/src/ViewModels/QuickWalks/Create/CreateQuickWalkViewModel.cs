@@ -13,6 +13,7 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Splat;
 using Syncfusion.ListView.XForms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.ViewModels.Tasks.TaskCreationList;
@@ -872,7 +873,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                         await AttachmentService.DeleteAttachments(
                             AttachmentType.CorporateTask,
                             Mapper.Map<QuickWalkTaskVm, Services.App.Models.Tasks.QuickTask>(task),
-                            Mapper.Map<AttachmentVm, Attachment>(task.Attachment));
+                            new[] { Mapper.Map<AttachmentVm, Attachment>(task.Attachment) });
                     });
                 }
 

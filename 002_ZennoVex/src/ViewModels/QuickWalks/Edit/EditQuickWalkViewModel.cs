@@ -52,7 +52,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Edit
         {
             // Changes to Title are redelivered alongside SaveBtnColor so the button colour follows
             // edits to the title.
-            this.RedeliverPropertyChanges(nameof(SaveBtnColor), nameof(Title));
+            this.RedeliverPropertyChanges(nameof(SaveBtnColor), nameof(QuickWalk.Title));
         }
 
         public override void Initialize(object navigationData = null)
@@ -90,7 +90,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Edit
 
             try
             {
-                var quickWalk = Mapper.Map<QuickWalkVm, QuickWalk>(_quickWalk);
+                var quickWalk = Mapper.Map<QuickWalkVm, Services.App.Models.QuickWalks.QuickWalk>(_quickWalk);
                 await QuickWalkService.CreateOrUpdate(quickWalk, true);
 
                 // Closing happens only after CreateOrUpdate completes; if it throws, the screen

@@ -331,7 +331,7 @@ namespace ZennoVex.ViewModels.QuickWalks.QuickWalkList
 
         private async Task OpenSort()
         {
-            var modal = await NavigationService.OpenModalAsync<SortingViewModel>(initVm =>
+            var modal = await NavigationService.OpenModalAsync<SortingViewModel>(null, initVm =>
             {
                 initVm.SortingDataProvider = new QuickWalkSortingDataProvider(initVm);
             });

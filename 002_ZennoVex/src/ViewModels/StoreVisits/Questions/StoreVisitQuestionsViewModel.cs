@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Splat;
 using Syncfusion.ListView.XForms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Models.CustomForms;

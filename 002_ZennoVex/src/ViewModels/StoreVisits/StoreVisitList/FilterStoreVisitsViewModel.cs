@@ -12,6 +12,7 @@ using ZennoVex.Services.App.Models.StoreVisits;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Popups.Selectors;
+using ZennoVex.ViewModels.Popups.Selectors.DataProvider;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider.StoreVisits;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Splat;

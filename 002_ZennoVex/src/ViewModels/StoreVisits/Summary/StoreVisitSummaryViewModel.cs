@@ -248,7 +248,7 @@ namespace ZennoVex.ViewModels.StoreVisits.Summary
             BaseStoreVisit synchronizeResult = await StoreVisitService.SynchronizeAsync(_storeVisitId);
             if (synchronizeResult == null)
             {
-                Device.BeginInvokeOnMainThread(async () => await NavigationService.CloseAsync());
+                Device.BeginInvokeOnMainThread(async () => await NavigationService.CloseAsync(this));
             }
         }
 
@@ -300,7 +300,7 @@ namespace ZennoVex.ViewModels.StoreVisits.Summary
                 {
                     if (StoreVisit != null)
                     {
-                        await NavigationService.CloseAsync();
+                        await NavigationService.CloseAsync(this);
                     }
                     return;
                 }

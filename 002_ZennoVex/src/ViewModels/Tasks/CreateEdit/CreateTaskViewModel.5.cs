@@ -287,8 +287,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
         {
             await AttachmentService.SynchronizeAllAsync(
                 IsRecurringTask
-                    ? AttachmentType.RecurrentTask
-                    : AttachmentType.Task,
+                    ? AttachmentType.RecurringTask
+                    : AttachmentType.CorporateTask,
                 CorporateTask.UniqueGuid
             );
         }
@@ -480,7 +480,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
         {
             var uniqueGuid = CorporateTask.UniqueGuid;
             var attachmentDto = await AttachmentService.PrepareAttachment(
-                IsRecurringTask ? AttachmentType.RecurrentTask : AttachmentType.Task, imageName, imageData,
+                IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.CorporateTask, imageName, imageData,
                 uniqueGuid);
 
             return Mapper.Map<Attachment, AttachmentVm>(attachmentDto);

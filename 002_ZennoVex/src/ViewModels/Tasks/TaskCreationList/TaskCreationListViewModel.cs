@@ -792,8 +792,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList
                     taskFromList.UsersCount = newItem.UsersCount;
                     // The listed properties are not copied onto the existing row. The row is
                     // replaced by newItem below only when its status changed.
-                    taskFromList.CopyPropertiesFrom(newItem,
-                        excludePropertyNames:
+                    taskFromList.CopyPropertiesFrom(newItem, false, false, true,
                         new[]
                         {
                             nameof(TaskListItemVm.DeferredActionIds),

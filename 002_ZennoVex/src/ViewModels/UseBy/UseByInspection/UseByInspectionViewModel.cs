@@ -341,7 +341,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                     DueTitle = $"{AppStrings.TodayChecklistSubmitted}";
                 } 
 
-                DueText = $"{Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.TimeFormat)} {AppStrings.OnDate.Format(Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.DateFormat))}";
+                DueText = $"{Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.TimeFormat)} {StringHelper.Format(AppStrings.OnDate, Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.DateFormat))}";
 
                 ProductCategories = new ObservableCollection<ProductCategoryVm>(Inspection.ProductCategories);
                 IsProductCategoriesAvailable = ProductCategories.Count > 0;

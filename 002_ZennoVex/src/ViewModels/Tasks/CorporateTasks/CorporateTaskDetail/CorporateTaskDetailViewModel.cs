@@ -707,7 +707,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             var primaryLang = UserProfileService.GetLanguage(TaskData.PrimaryLanguageId);
 
             // Recurring tasks sync their attachments under a separate attachment type.
-            await AttachmentService.SynchronizeAllAsync(IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.Task, TaskData.UniqueGuid, null, primaryLang);
+            await AttachmentService.SynchronizeAllAsync(IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.CorporateTask, TaskData.UniqueGuid, null, primaryLang);
         }
 
         private async Task InvalidateState(CorporateTaskVm newVm)

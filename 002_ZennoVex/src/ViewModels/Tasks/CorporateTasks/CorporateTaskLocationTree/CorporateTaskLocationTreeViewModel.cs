@@ -6,6 +6,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using System.Linq;
 	using System.Threading.Tasks;
 	using System.Windows.Input;
+	using Splat;
 
 	using Acr.UserDialogs;
 
@@ -28,6 +29,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using Xamarin.Forms;
 
 	using Syncfusion.ListView.XForms;
+	using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 
 	public class CorporateTaskLocationTreeViewModel : CachingBaseViewModel
@@ -49,7 +51,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 
 		#region Services
 
-		private ICorporateTaskService CorporateTaskService => GetService<ICorporateTaskService>();
+		private ICorporateTaskService CorporateTaskService => Locator.Current.GetService<ICorporateTaskService>();
 
 		#endregion
 		

@@ -1042,7 +1042,7 @@ namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails
             {
                 // A task without an assigned role takes distributed-task comments. One with a role
                 // uses task comments.
-                initVm.CommentType = TaskDetail.AssignedRole == null ? CommentType.DistributedTask : CommentType.Task;
+                initVm.CommentType = TaskDetail.AssignedRole == null ? CommentType.DistributedTask : CommentType.QuickTask;
                 initVm.Id = TaskDetail?.Id;
                 initVm.OwningEntityGuid = TaskDetail?.Parent?.UniqueGuid;
                 initVm.OnCommentUpdated = count => DistributedTaskService.UpdateCommentsCount(TaskDetail.Id, count);

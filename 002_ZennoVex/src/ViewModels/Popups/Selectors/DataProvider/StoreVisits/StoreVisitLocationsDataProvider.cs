@@ -31,7 +31,7 @@ namespace ZennoVex.ViewModels.Popups.Selectors.DataProvider.StoreVisits
             var mapper = Locator.Current.GetService<IViewModelMapper>();
             var locations = await LocationService.GetAll();
 
-            return mapper.Map<IList<Location>, IList<LocationVm>>(locations);
+            return mapper.Map<IList<Services.App.Models.Common.Location>, IList<LocationVm>>(locations);
         }
     }
 }
