@@ -236,12 +236,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
         private async Task SetupDistributionDepartment()
         {
-            DistributionDepartmentsList = (await DistributionDepartmentService.GetAvailableDistributionDepartments(
-                departmentFilter: ArrayFilter.Union(CorporateTask.DistributionDepartments?.Select(department => (long)department.Id!))))
-                .ToObservableCollection()
-                .Select(x => new MultiRoleItemVm(x, false, IsSettingsDeactivated))
-                .ToObservableCollection();
-            UpdateIfDepartmentsIsSubscribed(DistributionDepartmentService);
+            await DistributionDepartmentService.SynchronizeAll();
         }
 
         /// <summary>

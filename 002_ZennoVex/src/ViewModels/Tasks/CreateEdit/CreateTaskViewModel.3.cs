@@ -330,7 +330,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 return new List<RoleLevelVm>();
             }
 
-            var roles = await RoleService.GetAllDistributedReceiverRoles(level.Id.ToQueryString(),
+            var roles = await RoleService.GetAllDistributedReceiverRoles(level.Id.ToIdString(),
                 PermissionsService.HasFullDistributedTaskCreatorPermissions());
             
             // Also feeds the result to OnRolesChanged, so loading roles can pick a default role
@@ -351,9 +351,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 {
                     // When no level is chosen yet, a default level is taken from the levels the
                     // receiver roles belong to.
-                    List<LevelVm> topLevels = roles
-                        .Select(x => x.Level) // first get the level list from roles
-                        .DistinctBy(l => l.Id) // take out the duplcates
+                    List<LevelVm> topLevels = EnumExtensions.DistinctBy(roles
+                        .Select(x => x.Level), l => l.Id) // first get the level list from roles, take out the duplcates
                         .ToList(); // bring it back to list view model
 
                     List<LevelVm> filteredLevels = new List<LevelVm>();
@@ -705,26 +704,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 CorporateTask.RecurringSettings,
                 vm => { vm.IsSettingsDeactivated = IsSettingsDeactivated; });
 
-            // The callback is set after the modal opens, on the returned view model. A result that
-            // is not a RecurringSettingsForTaskVm throws on the cast.
-            initVm.OnCloseCallback = async param =>
-            {
-                CorporateTask.RecurringSettings = (RecurringSettingsForTaskVm) param;
-                OnPropertyChanged(nameof(CorporateTask.RecurringSettings));
-                OnPropertyChanged(nameof(CorporateTask.RecurringSettings.GetEveryFrequencyDetail));
-                OnPropertyChanged(nameof(CorporateTask.RecurringSettings.GetDistributedOnDetail));
-                OnPropertyChanged(nameof(CorporateTask.RecurringSettings.StopDistributionAfterTimes));
-                OnPropertyChanged(nameof(CorporateTask.RecurringSettings.StopDistributionDate));
-                
-                // Only an explicit false warns; a null match state does not.
-                if (CorporateTask.RecurringSettings.DoesTimeZoneMatch == false)
-                {
-                    await UserDialogs.Instance.AlertAsync(
-                        AppStrings.LocationTimeZonesMayNotMatchWarning,
-                        AppStrings.RecurringTimeZone,
-                        AppStrings.Ok);
-                }
-            };
+            // The callback is set after the modal opens, on the returned view model.
+            initVm.OnCloseCallback = OnRecurringSettingsExpandedParamChanged;
         }
     }
 }

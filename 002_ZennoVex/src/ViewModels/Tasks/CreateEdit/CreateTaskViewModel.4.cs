@@ -435,7 +435,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                         CorporateTask.DueDate = paramDateTime;
                         // Overdue is judged by local calendar day: a due date earlier than today,
                         // in local time, is overdue; due today is not.
-                        CorporateTask.IsOverDueDate = CorporateTask.DueDate.GetValueOrDefault(DateTime.Now).ToLocalTime().Date < DateTime.Now.Date;
+                        CorporateTask.IsOverdue = CorporateTask.DueDate.GetValueOrDefault(DateTime.Now).ToLocalTime().Date < DateTime.Now.Date;
                     }
                 };
             }

@@ -52,11 +52,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
         private async Task<IList<SupportGroupVm>> LoadSupportGroups()
         {
-            // Only active groups are offered, sorted by name.
-            var supportGroups = await Cache.SupportGroups.Where(x => x.StatusId == SupportGroupStatus.Active)
-                                                         .OrderBy(x => x.Name)
-                                                         .ToListAsync();
-            return supportGroups;
+            return await GetSupportGroups();
         }
 
         private async Task EditDescription()
@@ -163,8 +159,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
         private async Task EditTaskDueDate()
         {
-            var minDate = _corporateTask.StartDate ?? CorporateTask.OrderDate;
-            await NavigationService.OpenModalAsync<DateSelectorViewModel>(initVm =>
+            var minDate = _corporateTask.StartDate ?? CorporateTask.DistributionDate;
+            var optionsVm = await NavigationService.OpenModalAsync<DateSelectorViewModel>(null, initVm =>
                                 {
                                     initVm.AllowOfflineExecution = true;
                                     // The no-due-date option appears only when all three
@@ -173,7 +169,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                                                                   && IsTaskToUser
                                                                   && UserProfileService.Settings.UserSettings.AbilityToSetNoDueDateForQuickTasks;
                                     initVm.InitSelectedDate(CorporateTask.DueDate);
-                                    // The minimum date is the start date, or the order date when
+                                    // The minimum date is the start date, or the distribution date when
                                     // there is none, but never earlier than today.
                                     initVm.MinDate = minDate >= DateTime.Today ? minDate : DateTime.Today;
                                     initVm.BarTitle = AppStrings.ChooseDueDate;
@@ -182,8 +178,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                                     initVm.IsTimeDueAvailable = CorporateTask.IsTimeDueAvailable && !IsQuickTask;
                                     if (CorporateTask.DueTime.HasValue)
                                         initVm.DueTimeValue = CorporateTask.DueTime;
-                                },
-                                o =>
+                                });
+            optionsVm.OnCloseCallback = o =>
                                 {
                                     if (o is DateTime td)
                                     {
@@ -227,7 +223,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                                             }
                                         }
                                     }
-                                });
+                                };
         }
 
         #endregion

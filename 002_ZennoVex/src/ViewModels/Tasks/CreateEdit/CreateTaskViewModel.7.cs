@@ -72,7 +72,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 			}
 		}
 
-		private async Task OnEstimatedWorkEffortSelected(BaseViewModel initUsedVm)
+		private async Task SelectEstimatedWorkEffort()
 		{
 			if (IsSettingsDeactivated)
 				return;
@@ -92,8 +92,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
 			var initializedVm = await NavigationService.OpenModalAsync<WorkEffortViewModel>(initialData, initVm => initVm.JustShouldReturnValue = true);
 
-			// The modal reports its result through this callback, which is this same method, so
-			// the callback is attached after opening.
+			// The modal reports its result through this callback, so the callback is attached
+			// after opening.
 			initializedVm.OnCloseCallback = OnEstimatedWorkEffortSelected;
 			initializedVm.BarTitle = AppStrings.EstimatedWorkEffort.ToTitleCase();
 		}
