@@ -498,14 +498,14 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        fields.Merge(newFields, true, true, true, false, nameof(CustomFormField.FormGuid),
-                            nameof(CustomFormField.IsEnabled),
-                            nameof(CustomFormField.AttachmentCount),
-                            nameof(CustomFormField.TaskCount),
-                            nameof(CustomFormField.IsLoading),
+                        fields.Merge(newFields, true, true, true, false, nameof(BaseFieldVm.FormGuid),
+                            nameof(BaseFieldVm.IsEnabled),
+                            nameof(BaseFieldVm.AttachmentCount),
+                            nameof(BaseFieldVm.TaskCount),
+                            nameof(BaseFieldVm.IsLoading),
                             nameof(CustomFormField.Value),
                             nameof(CustomFormField.Attachments),
-                            nameof(CustomFormField.SelectorItems),
+                            nameof(SelectorFieldVm.SelectorItems),
                             nameof(CustomFormField.IsHidden),
                             nameof(CustomFormField.HasPreviousAnswers));
 
@@ -1237,7 +1237,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
                         // The task goes to the visit's individual receiver, or else to its first
                         // receiver role.
-                        if (_cfInitModel.StoreVisit.ReceiverType == ReceiverType.Individual)
+                        if (_cfInitModel.StoreVisit.ReceiverType == Services.App.Models.StoreVisits.AssigneeType.User)
                         {
                             vm.CorporateTask.AssignedUser = _cfInitModel.StoreVisit.Receiver;
                         }

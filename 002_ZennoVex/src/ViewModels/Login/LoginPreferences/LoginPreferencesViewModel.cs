@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Providers;
 using ZennoVex.Resources;

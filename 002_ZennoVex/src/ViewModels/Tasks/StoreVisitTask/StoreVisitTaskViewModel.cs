@@ -198,7 +198,7 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
             try
             {
                 IsBusy = true;
-                var response = await TaskModule.ConductStoreVisitTask(CurrentTaskId);
+                var response = await TaskModule.ConductStoreVisitTask(CurrentTaskId, System.Threading.CancellationToken.None);
                 // Only a positive id counts as a created visit; a null response or an id of zero
                 // leaves the task unchanged.
                 if (response?.Id > 0)
@@ -297,7 +297,7 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
 
         private async Task<System.Collections.Generic.IEnumerable<Popups.Selectors.Models.INameDataVm>> LoadLinkSVs(params object[] apiCallParams)
         {
-            var result = await TaskModule.GetStoreVisitList(TaskDetail?.Id);
+            var result = await TaskModule.GetStoreVisitList(TaskDetail?.Id, System.Threading.CancellationToken.None);
             return Mapper.Map<System.Collections.Generic.IList<StoreVisit>, System.Collections.Generic.IList<StoreVisitVm>>(result);
         }
 

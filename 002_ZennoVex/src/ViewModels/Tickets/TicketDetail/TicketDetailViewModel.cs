@@ -257,7 +257,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
                 return;
             }
            
-            await AttachmentService.SynchronizeAllAsync(AttachmentType.Ticket, _ticketDetail.UniqueGuid, null, null);
+            await AttachmentService.SynchronizeAllAsync(AttachmentType.Ticket, _ticketDetail.UniqueGuid, null, primaryLanguage: null);
         }
 
         private void OnDistributedTaskChanged(DistributedTaskVm task)

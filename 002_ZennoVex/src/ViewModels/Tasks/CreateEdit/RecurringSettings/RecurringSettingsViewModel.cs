@@ -576,6 +576,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit.RecurringSettings
             if (IsSettingsDeactivated) return;
             var userInput = await UserDialogs.Instance.ActionSheetAsync(title: AppStrings.StopDistributionMessage,
                                                                 cancel: AppStrings.Cancel,
+                                                                destructive: null,
                                                                 buttons: new string[] { AppStrings.Never,
                                                                                         AppStrings.AfterNumberOfTimes,
                                                                                         AppStrings.OnADate

@@ -335,7 +335,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
         {
             this.SubscribeOnList<Comment, CommentVm>(CommentService, OnCommentsChanged, CommentService.CommentsByOwningEntityIdAndType, false, TaskDetail.TicketId.ToString(),
                 CommentType.Ticket.Ordinal().ToString());
-            await CommentService.SynchronizeAll(TaskDetail.TicketId.ToString(), CommentType.Ticket);
+            await CommentService.SynchronizeAll(TaskDetail.TicketId.ToString(), CommentType.Ticket, string.Empty);
             isTicketSubscribed = true;
         }
 

@@ -346,7 +346,7 @@ namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary
             try
             {
                 IsBusy = true;
-                if (await ValidationTaskService.UndoValidateTask(item.DistrTaskId?.ToString()))
+                if (await ValidationTaskService.UndoValidateTask(item.DistrTaskId?.ToString(), false, null))
                 {
                     StringHelper.ToToast(AppStrings.Successful, ToastNotifier.ToastType.Info);
                     await LoadData();

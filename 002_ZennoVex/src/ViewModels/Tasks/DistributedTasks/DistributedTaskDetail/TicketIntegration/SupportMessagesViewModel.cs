@@ -153,7 +153,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.Ticke
 		private void CommentCreated(Comment arg1, bool arg2)
 		{
 			// Re-syncs all ticket comments so the new reply reaches the subscribed list.
-			CommentService.SynchronizeAll(ticketId, CommentType.Ticket);
+			CommentService.SynchronizeAll(ticketId, CommentType.Ticket, string.Empty);
 		}
 	}
 }
