@@ -38,7 +38,6 @@ using ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace ZennoVex.ViewModels.QuickWalks.Summary
 {

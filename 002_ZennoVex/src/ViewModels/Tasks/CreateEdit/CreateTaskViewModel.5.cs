@@ -22,7 +22,6 @@ using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.ImageEditor;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ToastNotifier = ZennoVex.Providers.ToastNotifier;

@@ -15,7 +15,6 @@ using ZennoVex.Services.Data.DataSet;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Popups.Selectors;
 using ZennoVex.ViewModels.Popups.Selectors.DataProvider.Tickets;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using ToastNotifier = ZennoVex.Providers.ToastNotifier;
