@@ -330,8 +330,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 return new List<RoleLevelVm>();
             }
 
-            var roles = await RoleService.GetAllDistributedReceiverRoles(level.Id.ToIdString(),
-                PermissionsService.HasFullDistributedTaskCreatorPermissions());
+            var roles = Mapper.Map<IList<Services.App.Models.Common.Role>, IList<RoleLevelVm>>(
+                await RoleService.GetAllDistributedReceiverRoles(level.Id.ToIdString()));
             
             // Also feeds the result to OnRolesChanged, so loading roles can pick a default role
             // when none is assigned.

@@ -159,7 +159,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
         private async Task EditTaskDueDate()
         {
-            var minDate = _corporateTask.StartDate ?? CorporateTask.DistributionDate;
+            var minDate = _corporateTask.StartDate ?? CorporateTask.DistributionDate ?? DateTime.Today;
             var optionsVm = await NavigationService.OpenModalAsync<DateSelectorViewModel>(null, initVm =>
                                 {
                                     initVm.AllowOfflineExecution = true;
