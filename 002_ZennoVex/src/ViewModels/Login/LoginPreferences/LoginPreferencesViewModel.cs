@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ZennoVex.Extensions;
 using ZennoVex.Helpers;
 using ZennoVex.Providers;
 using ZennoVex.Resources;
@@ -11,6 +12,7 @@ using ZennoVex.ViewModels.Login.Error;
 using ZennoVex.ViewModels.Login.SharedDeviceAuth;
 using ZennoVex.ViewModels.Login.SimpleAuth;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Login.LoginPreferences
 {

@@ -34,6 +34,7 @@ using ZennoVex.ViewModels.ImageEditor;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.CustomForms;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tickets.TicketCreate
 {
@@ -362,9 +363,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketCreate
             {
                 IsLoading = true;
 
-                await MediaHelper.CreateAttachment(OnAttachmentCallback,
-                    showSetting: false,
-                    enableCareSelect: true);
+                await MediaHelper.CreateAttachment(OnAttachmentCallback);
             }
             finally
             {
@@ -1038,7 +1037,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketCreate
                             NewTicketModel.Id = ticketId.ToString();
                             await AttachmentService.AddAttachments(
                                 type: AttachmentType.Ticket,
-                                targetId: NewTicketModel,
+                                owner: NewTicketModel,
                                 attachments: Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(Images.Select(image => image.Attachment)));
                         }
 

@@ -23,6 +23,7 @@ using ZennoVex.Services.App.Services.DeferredActions;
 using Splat;
 using ZennoVex.Services.App.Subscriptions;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.UseBy.UseByInspection
 {
@@ -189,7 +190,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                 _inspectionListener = Subscribe<Inspection, InspectionVm>(InspectionService, OnInspectionLoaded);
                 // Only deferred category actions in the Finished status are listened to, and they
                 // are what settle the processing rows.
-                this.SubscribeOnList(
+                this.SubscribeOnList<BaseDeferredAction>(
                     DeferredActionService,
                     OnInspectedCategoryUpdated,
                     DeferredActionService.DeferredActionsByTypeAndStatus,
@@ -340,7 +341,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                     DueTitle = $"{AppStrings.TodayChecklistSubmitted}";
                 } 
 
-                DueText = $"{Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.TimeFormat)} {AppStrings.OnDate.Format(Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.DateFormat))}";
+                DueText = $"{Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.TimeFormat)} {StringHelper.Format(AppStrings.OnDate, Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.DateFormat))}";
 
                 ProductCategories = new ObservableCollection<ProductCategoryVm>(Inspection.ProductCategories);
                 IsProductCategoriesAvailable = ProductCategories.Count > 0;
@@ -609,7 +610,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                             var inspectionModel = Mapper.Map<InspectionVm, Inspection>(Inspection);
 
                             //To avoid update try again, status will be updated when success response returned from server
-                            await InspectionService.Update(inspectionModel, updateStatus: false);
+                            await InspectionService.Update(inspectionModel);
                         }
                     }
                 }
@@ -672,7 +673,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
                     var inspectionModel = Mapper.Map<InspectionVm, Inspection>(Inspection);
 
                     //To avoid update try again, status will be updated when success response returned from server
-                    await InspectionService.Update(inspectionModel, updateStatus: false);
+                    await InspectionService.Update(inspectionModel);
                 }
             });
         }

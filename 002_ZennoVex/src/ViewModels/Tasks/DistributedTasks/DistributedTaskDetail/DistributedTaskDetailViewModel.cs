@@ -65,6 +65,7 @@ using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.Services.Utilities.Device;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
 {
@@ -320,7 +321,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                         // The API state is reset before closing, so the same Forbidden state isn't
                         // reported again to the next screen that uses this service.
                         DistributedTaskService.ResetApiState();
-                        await NavigationService.CloseAsync(this, navigateBackward: true);
+                        await NavigationService.CloseAsync(this);
                     });
                 }
             }
@@ -334,7 +335,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
         {
             this.SubscribeOnList<Comment, CommentVm>(CommentService, OnCommentsChanged, CommentService.CommentsByOwningEntityIdAndType, false, TaskDetail.TicketId.ToString(),
                 CommentType.Ticket.Ordinal().ToString());
-            await CommentService.SynchronizeAll(TaskDetail.TicketId.ToString(), CommentType.Ticket);
+            await CommentService.SynchronizeAll(TaskDetail.TicketId.ToString(), CommentType.Ticket, string.Empty);
             isTicketSubscribed = true;
         }
 
@@ -354,7 +355,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
             // Attachments are fetched in the parent task's primary language.
             var taskLanguage = UserProfileService.GetLanguage(TaskDetail?.Parent?.PrimaryLanguageId);
             await AttachmentService.SynchronizeAllAsync(AttachmentType.CorporateTask, TaskDetail?.Parent?.UniqueGuid,
-                taskLanguage: taskLanguage);
+                primaryLanguage: taskLanguage);
         }
 
         /// <summary>
@@ -504,7 +505,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                 // subtasks.
                 if (SubtaskList.FirstOrDefault(p => p.IsCompleted == false) != null)
                 {
-                    if (SubtaskList.Select(x => x.Role).ToArray().DistinctBy(x => x.Id)
+                    if (EnumExtensions.DistinctBy(SubtaskList.Select(x => x.Role).ToArray(), x => x.Id)
                         .All(x => PermissionService.HasSubtaskChangeStatusPermission(Mapper.Map<RoleVm, Role>(x))))
                         actions.Add(AppStrings.MarkAllSubtasksComplete);
                 }
@@ -746,7 +747,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                     OnTaskUpdated?.Invoke();
                     if (!DeviceService.IsLandscapeTabletMode)
                     {
-                        await NavigationService.CloseAsync(this, navigateBackward: true);
+                        await NavigationService.CloseAsync(this);
                     }
                 });
                 return true;

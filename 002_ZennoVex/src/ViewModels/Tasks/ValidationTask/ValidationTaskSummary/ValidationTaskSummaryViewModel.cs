@@ -19,6 +19,7 @@ using ZennoVex.Providers;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskMore;
 using ZennoVex.Services.App.Models.Tasks;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary
 {
@@ -345,7 +346,7 @@ namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary
             try
             {
                 IsBusy = true;
-                if (await ValidationTaskService.UndoValidateTask(item.DistrTaskId?.ToString()))
+                if (await ValidationTaskService.UndoValidateTask(item.DistrTaskId?.ToString(), false, null))
                 {
                     StringHelper.ToToast(AppStrings.Successful, ToastNotifier.ToastType.Info);
                     await LoadData();
