@@ -11,7 +11,6 @@ using Xamarin.Forms.Internals;
 
 namespace ZennoVex.Controls.Popovers
 {
-    [Xamls.XamlFilePathAttribute("Controls/Popovers/PrioritiesPopover.xaml")]
     public partial class PrioritiesPopover : PopoverOverlay
     {
         public static readonly BindableProperty SelectedItemProperty

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading.Transformations;
-using static ZennoVex.Controls.Dialog.AppDialog;
 using ZennoVex.Resources;
 
 namespace ZennoVex.Templates.Chips

@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Export
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExportOptionsPage : BasePage
     {
-        public ExportOptionsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Sections are added top to bottom in the order they appear on screen. Each one hides
         /// itself through its own visibility binding, so the order stays fixed whichever options
@@ -241,7 +235,7 @@ namespace ZennoVex.Views.Export
             // The handler is attached once, when the page is built. Rebuilding the section would
             // attach a second handler to a new list and leave the old one behind.
             subtasksList.ItemTapped += Subtasks_OnItemTapped;
-            subtasksList.SetValue(StackListView.ItemTemplateProperty, new DataTemplate(LoadSubtaskItemTemplate));
+            subtasksList.SetValue(StackListView.ItemTemplateProperty, CreateDistributedSubtaskItemTemplate());
             section.Children.Add(subtasksList);
 
             return section;
@@ -268,7 +262,7 @@ namespace ZennoVex.Views.Export
             var attachmentsList = new StackListView {AutomationId = AutomationIds.ExportAttachmentsListId};
             attachmentsList.SetBinding(StackListView.ItemsSourceProperty, "ExportData.Attachments");
             attachmentsList.ItemTapped += Attachments_OnItemTapped;
-            attachmentsList.SetValue(StackListView.ItemTemplateProperty, new DataTemplate(LoadAttachmentItemTemplate));
+            attachmentsList.SetValue(StackListView.ItemTemplateProperty, new DataTemplate(CreateAttachmentItemView));
             section.Children.Add(attachmentsList);
 
             return section;

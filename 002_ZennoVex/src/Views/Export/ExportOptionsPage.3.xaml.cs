@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Export
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExportOptionsPage : BasePage
     {
         private void __InitComponentRuntime()

@@ -11,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Export
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExportOptionsPage : BasePage
     {
-        public ExportOptionsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one attachment row; the preview binds to Source and the name to DisplayName on
         /// the item's binding context.

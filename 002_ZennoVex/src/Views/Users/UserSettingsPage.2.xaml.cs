@@ -13,7 +13,6 @@ using FFImageLoading.Transformations;
 
 namespace ZennoVex.Views.Users
 {
-    [FullScreen, Root(NavigationStack.NotDefined), Master]
     public partial class UserSettingsPage : BasePage
     {
         /// <summary>

@@ -10,7 +10,6 @@ using ZennoVex.Controls.WebViewAuth;
 namespace ZennoVex.Views.Login.SSOLogout
 {
     [FullScreen]
-    [XamlFilePath("Views/Login/SSOLogout/SSOLogoutPage.xaml")]
     public partial class SSOLogoutPage : BasePage
     {
         private bool isLoggedOff;

@@ -15,7 +15,6 @@ using Image = Xamarin.Forms.Image;
 
 namespace ZennoVex.Views.QuickWalks.Begin
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/QuickWalks/Begin/BeginQuickWalkPage.xaml")]
     public partial class BeginQuickWalkPage : BasePage
     {
         private const double MinPadding = 0;

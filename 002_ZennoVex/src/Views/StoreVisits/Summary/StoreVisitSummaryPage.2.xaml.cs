@@ -14,15 +14,6 @@ namespace ZennoVex.Views.StoreVisits.Summary
 {
     public partial class StoreVisitSummaryPage : BasePage
     {
-        public StoreVisitSummaryPage()
-        {
-            InitializeComponent();
-            NavigationPage.SetBackButtonTitle(this, string.Empty);
-            Title = AppStrings.Details;
-            IsPullToRefreshAvailable = true;
-            HasBottomPadding = true;
-        }
-
         /// <summary>
         /// Builds the whole layout in code, with every value bound by path against the page's
         /// binding context.

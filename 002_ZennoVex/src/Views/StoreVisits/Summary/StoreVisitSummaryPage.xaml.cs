@@ -1,5 +1,7 @@
 using ZennoVex.ViewModels.StoreVisits.Summary;
+using ZennoVex.Resources;
 using ZennoVex.Views.BaseViews;
+using Xamarin.Forms;
 
 namespace ZennoVex.Views.StoreVisits.Summary;
 
@@ -13,6 +15,10 @@ public partial class StoreVisitSummaryPage : BasePage
     public StoreVisitSummaryPage()
     {
         InitializeComponent();
+        NavigationPage.SetBackButtonTitle(this, string.Empty);
+        Title = AppStrings.Details;
+        IsPullToRefreshAvailable = true;
+        HasBottomPadding = true;
     }
 
     public override void Initialize()

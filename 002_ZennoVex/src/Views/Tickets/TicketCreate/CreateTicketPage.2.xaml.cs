@@ -16,7 +16,6 @@ using ZennoVex.Views.BaseViews;
 
 namespace ZennoVex.Views.Tickets.TicketCreate
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreateTicketPage : BasePage
     {
         EntryExtended TitleEditor;
