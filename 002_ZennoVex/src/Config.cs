@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ZennoVex.Utils;
 using Xamarin.Forms;
 
 namespace ZennoVex

@@ -22,7 +22,6 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Syncfusion.Licensing;
-using ZennoVex.Services.TcpProtocol;
 using ZennoVex.ViewModels.MobileIron;
 
 namespace ZennoVex

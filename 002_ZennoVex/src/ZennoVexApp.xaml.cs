@@ -9,7 +9,6 @@ using Xamarin.Forms;
 
 namespace ZennoVex
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("ZennoVexApp.xaml")]
     public partial class ZennoVexApp : Application
     {
         /// <summary>

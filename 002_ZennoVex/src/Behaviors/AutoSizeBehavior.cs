@@ -2,8 +2,6 @@ using System.Collections;
 
 using Syncfusion.ListView.XForms;
 
-using ZennoVex.Controls.ShadowFrame;
-
 using Xamarin.Forms;
 
 using Xamarin.Essentials;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ZennoVex.Controls.RatingControl;
 using ZennoVex.Services.App;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Styles;

@@ -8,7 +8,7 @@ namespace ZennoVex.Resources
     /// an element's AutomationId can be assigned only once, so each element carries a single value
     /// from this list.
     /// </summary>
-    public static class AutomationIds
+    public static partial class AutomationIds
     {
         // common
         public const string ActivityIndicatorId = "ActivityIndicator";

@@ -6,6 +6,11 @@ namespace ZennoVex.Resources
     public static partial class AutomationIds
     {
         /// <summary>
+        /// Starts each id of this piece; the ids of AutomationIds.2.cs have none.
+        /// </summary>
+        private const string AutomationIdPrefix = "";
+
+        /// <summary>
         /// Represents the control which contains the boolean selector's switch.
         /// </summary>
         public const string BooleanItemContainerId = AutomationIdPrefix + nameof(BooleanItemContainerId);
@@ -14,16 +19,6 @@ namespace ZennoVex.Resources
         /// Represents the boolean selector's switch.
         /// </summary>
         public const string BooleanItemSwitchId = AutomationIdPrefix + nameof(BooleanItemSwitchId);
-
-        /// <summary>
-        /// Represents the icon selector's icon.
-        /// </summary>
-        public const string SelectorIconItemIconId = AutomationIdPrefix + nameof(SelectorIconItemIconId);
-
-        /// <summary>
-        /// Represents the icon selector's name label.
-        /// </summary>
-        public const string SelectorIconItemNameLabelId = AutomationIdPrefix + nameof(SelectorIconItemNameLabelId);
 
         /// <summary>
         /// Represents the image selector's icon.

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using ZennoVex.Controls.PhotoCarouselView;
-using ZennoVex.Interfaces;
 using ZennoVex.Services.Api.Models;
 using Xamarin.Forms;
 

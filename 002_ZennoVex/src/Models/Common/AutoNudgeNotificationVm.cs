@@ -1,7 +1,5 @@
 using System.Windows.Input;
-using ZennoVex.Features.Shared.ViewModels;
 using ZennoVex.Resources;
-using ZennoVex.ViewModels.ActionViews.Pickers;
 
 namespace ZennoVex.Models.Common
 {

@@ -1,4 +1,3 @@
-using ZennoVex.Interfaces;
 
 namespace ZennoVex.Models.Common
 {

@@ -1,5 +1,4 @@
 using ZennoVex.Services.Api.Models.Common;
-using ZennoVex.ViewModels.Tasks.Models;
 using ZennoVex.ViewModels.Popups.Selectors.Models;
 using Xamarin.Forms;
 

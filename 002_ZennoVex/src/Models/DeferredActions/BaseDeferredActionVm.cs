@@ -14,7 +14,7 @@ namespace ZennoVex.Models.DeferredActions
     /// Base row for a queued offline action; subclasses override the display members and
     /// OpenRelatedScreen.
     /// </summary>
-    public class BaseDeferredActionVm : Common.IdVm
+    public class BaseDeferredActionVm : Models.Common.IdVm
     {
         public const string QueueQuickWalksIconId = "queue_quickwalks";
         public const string QueueStoreVisitsIconId = "queue_store_visits";

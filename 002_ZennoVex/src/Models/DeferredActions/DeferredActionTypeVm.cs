@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using ZennoVex.Resources;
+using ZennoVex.Styles;
 
 namespace ZennoVex.Models.DeferredActions
 {
@@ -11,7 +12,7 @@ namespace ZennoVex.Models.DeferredActions
     {
         None = 0,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.CustomForms, AppStringKeys.MobileCustomFormAnswered)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.StoreVisits, AppStringKeys.MobileCustomFormAnswered)]
         CustomFormUpdate = 0x1,
 
         [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks, AppStringKeys.MobileNewTask)]
@@ -32,13 +33,13 @@ namespace ZennoVex.Models.DeferredActions
         [DeferredActionTypeVmAttribute(ActionModuleTypeVm.UseBy, AppStringKeys.MobileCategoryInspected)]
         InspectedCategoryAction = 0xA,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Attachments, AppStringKeys.MobileFileDeleted)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Attachments, AppStringKeys.MobileAttachmentDeleted)]
         AttachmentsDelete = 0xB,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Attachments, AppStringKeys.MobileFileUploaded)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Attachments, AppStringKeys.MobileAttachmentAdded)]
         AttachmentsUpload = 0xC,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.CustomForms, AppStringKeys.MobileCustomFormAnswered)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks, AppStringKeys.MobileCustomFormAnswered)]
         TaskCustomFormUpdate = 0xD,
 
         [DeferredActionTypeVmAttribute(ActionModuleTypeVm.UseBy, AppStringKeys.MobileProductInspected)]
@@ -74,42 +75,36 @@ namespace ZennoVex.Models.DeferredActions
         [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks)]
         CorporateTaskEdit = 0x19,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Comments, AppStringKeys.MobileAttachmentAdded)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks)]
         CommentCreation = 0x1A,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Comments, AppStringKeys.MobileAttachmentDeleted)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks)]
         CommentDelete = 0x1B,
 
-        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Comments)]
+        [DeferredActionTypeVmAttribute(ActionModuleTypeVm.Tasks)]
         CommentEdit = 0x1C
     }
 
     /// <summary>
-    /// The module an action belongs to, with its icon and colour.
+    /// The module an action belongs to, with its queue icon and colour.
     /// </summary>
     public enum ActionModuleTypeVm
     {
         None = 0,
 
-        [ActionModuleTypeVmAttribute(AppImages.StatusOpenIcon, "#2A9FD8")]
+        [ActionModuleTypeVmAttribute(BaseDeferredActionVm.QueueTasksIconId, ColorStyle.HexColors.Blue)]
         Tasks = 1,
 
-        [ActionModuleTypeVmAttribute(AppImages.QwStatusSubmitted, "#F5A623")]
+        [ActionModuleTypeVmAttribute(BaseDeferredActionVm.QueueQuickWalksIconId, ColorStyle.HexColors.Yellow)]
         QuickWalks = 2,
 
-        [ActionModuleTypeVmAttribute(AppImages.StatusStoreVisitIcon, "#7ED321")]
+        [ActionModuleTypeVmAttribute(BaseDeferredActionVm.QueueStoreVisitsIconId, ColorStyle.HexColors.Lime)]
         StoreVisits = 3,
 
-        [ActionModuleTypeVmAttribute(AppImages.StatusCompletedIcon, "#9013FE")]
+        [ActionModuleTypeVmAttribute(BaseDeferredActionVm.QueueUseByIconId, ColorStyle.HexColors.Purple)]
         UseBy = 4,
 
-        [ActionModuleTypeVmAttribute(AppImages.StatusOpenIcon, "#4A90E2")]
-        CustomForms = 5,
-
-        [ActionModuleTypeVmAttribute(AppImages.StatusOpenIcon, "#8B572A")]
-        Attachments = 6,
-
-        [ActionModuleTypeVmAttribute(AppImages.StatusOpenIcon, "#50E3C2")]
-        Comments = 7
+        [ActionModuleTypeVmAttribute(BaseDeferredActionVm.QueueAttachmentsIconId, ColorStyle.HexColors.Green)]
+        Attachments = 5
     }
 }

@@ -2,7 +2,6 @@ using System;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.UseBy;
 using ZennoVex.Services.Navigation;
-using ZennoVex.Services.Navigation.Parameters;
 using ZennoVex.ViewModels.UseBy.UseByInspection;
 using Xamarin.Forms;
 

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using ZennoVex.Resources;
-using ZennoVex.Services.Api.Models.Forms;
 
 namespace ZennoVex.Models.CustomForms.Fields
 {

@@ -1,4 +1,3 @@
-using ZennoVex.Constants;
 
 namespace ZennoVex.Models.CustomForms.Fields
 {

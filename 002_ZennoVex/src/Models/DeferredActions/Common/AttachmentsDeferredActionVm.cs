@@ -4,7 +4,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions.CustomStates;
-using ZennoVex.ViewModels.Attachments.Popups;
 using Xamarin.Forms;
 
 namespace ZennoVex.Models.DeferredActions.Common

@@ -3,7 +3,6 @@ using ZennoVex.Helpers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.StoreVisits;
 using ZennoVex.Services.Navigation;
-using ZennoVex.ViewModels.StoreVisits.Edit;
 using ZennoVex.ViewModels.StoreVisits.Summary;
 
 namespace ZennoVex.Models.DeferredActions.StoreVisits

@@ -1,4 +1,3 @@
-using Tasks.Models.Status;
 using ZennoVex.Models.Common;
 using Xamarin.Forms;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ZennoVex.Common;
 using ZennoVex.Extensions;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.Tasks.Requirements;
-using ZennoVex.Services.Config;
 
 namespace ZennoVex.Models.Tasks.DistributedTasks
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ZennoVex.Constants;
 using ZennoVex.Controls.SfListViewExtension;
 using ZennoVex.Converters;
 using ZennoVex.Helpers;

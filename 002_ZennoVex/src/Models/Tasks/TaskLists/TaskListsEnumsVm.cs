@@ -49,16 +49,15 @@ namespace ZennoVex.Models.Tasks.TaskLists
         [Description(AppStringKeys.MobileAll)]
         AllMobile = -100,
 
-        [Description(AppStringKeys.MobileQueuedTasks)]
+        [Description(AppStringKeys.MobileScheduled)]
         ScheduledTasks = -1,
 
         [Description(AppStringKeys.MobileDrafts)]
         Draft = 0x1,
 
-        [Description(AppStringKeys.MobileDistributionInProgress)]
         ReadyToDistribute = 0x2,
 
-        [Description(AppStringKeys.MobileDistributedTasks)]
+        [Description(AppStringKeys.MobileDistributed)]
         Distributed = 0x4,
 
         [Description(AppStringKeys.MobileClosed)]
