@@ -4,6 +4,9 @@ using Xamarin.Forms;
 
 namespace ZennoVex.Converters
 {
+    /// <summary>
+    /// True when the value is not null.
+    /// </summary>
     public class CheckNotNullConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -1,13 +1,12 @@
 using System;
 using System.Globalization;
-using Xamarin.Forms;
 using ZennoVex.Extensions;
+using Xamarin.Forms;
 
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Formats a date with the app's date formats; the parameter picks the DateTimeFormatType and
-    /// defaults to DateFormat. Values that are not dates give an empty string.
+    /// Formats a date with the DateTimeFormatType given as parameter (DateFormat when none).
     /// </summary>
     public class DateTimeFormatConverter : IValueConverter
     {
@@ -20,7 +19,7 @@ namespace ZennoVex.Converters
                 case DateTime date:
                     return date.ToDateTimeFormat(formatType);
                 case DateTimeOffset dateOffset:
-                    return dateOffset.LocalDateTime.ToDateTimeFormat(formatType);
+                    return dateOffset.DateTime.ToDateTimeFormat(formatType);
                 default:
                     return string.Empty;
             }

@@ -1,18 +1,18 @@
 using System;
 using System.Globalization;
-using Xamarin.Forms;
 using ZennoVex.Extensions;
+using Xamarin.Forms;
 
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Shows an enum value as its translated text, looked up by the value's Description.
+    /// Shows an enum value by the translation of its Description key.
     /// </summary>
     public class EnumToMultilingualStringConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value.ToMultilingualString();
+            return value is Enum @enum ? @enum.ToMultilingualString() : string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

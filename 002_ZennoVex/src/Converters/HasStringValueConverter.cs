@@ -4,11 +4,14 @@ using Xamarin.Forms;
 
 namespace ZennoVex.Converters
 {
+    /// <summary>
+    /// True when the value is a string with more than white space.
+    /// </summary>
     public class HasStringValueConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !string.IsNullOrEmpty(value as string);
+            return value is string text && !string.IsNullOrWhiteSpace(text);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -6,13 +6,13 @@ using Xamarin.Forms;
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Turns HTML entities such as "&amp;amp;" back into plain text.
+    /// Decodes HTML entities in a string, e.g. &amp;amp; to &amp;.
     /// </summary>
     public class HtmlDecoderConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return WebUtility.HtmlDecode(value as string);
+            return value is string text ? WebUtility.HtmlDecode(text) : value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -5,18 +5,18 @@ using Xamarin.Forms;
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Turns true into false and false into true, both ways.
+    /// Negates a bool both ways; a value that is not a bool gives true.
     /// </summary>
     public class InverseBooleanConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !(value is bool boolValue && boolValue);
+            return !(value is bool flag && flag);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !(value is bool boolValue && boolValue);
+            return !(value is bool flag && flag);
         }
     }
 }

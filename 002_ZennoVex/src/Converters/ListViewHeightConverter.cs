@@ -1,32 +1,20 @@
 using System;
-using System.Collections;
 using System.Globalization;
+using System.Collections;
 using Xamarin.Forms;
 
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Gives a list the height of all its rows: the item count times the row height passed as
-    /// the parameter.
+    /// Heights a list to fit all its rows: the item count times the row height given as parameter.
     /// </summary>
     public class ListViewHeightConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var count = 0;
-            if (value is ICollection collection)
-            {
-                count = collection.Count;
-            }
-            else if (value is IEnumerable items)
-            {
-                foreach (var _ in items)
-                {
-                    count++;
-                }
-            }
+            var rowHeight = double.TryParse(parameter?.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out var height) ? height : 0;
 
-            return count * System.Convert.ToDouble(parameter, CultureInfo.InvariantCulture);
+            return value is ICollection items ? items.Count * rowHeight : 0d;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -5,13 +5,13 @@ using Xamarin.Forms;
 namespace ZennoVex.Converters
 {
     /// <summary>
-    /// Shows a 0-100 value as a whole percentage, for example 42.6 as "43%".
+    /// Shows a percentage number, e.g. 42.4 as "42%".
     /// </summary>
     public class PercentFormatConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == null ? string.Empty : $"{System.Convert.ToDouble(value, culture):0}%";
+            return value is double percent ? $"{Math.Round(percent)}%" : string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
