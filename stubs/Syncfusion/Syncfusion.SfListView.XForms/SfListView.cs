@@ -133,12 +133,6 @@ namespace Syncfusion.ListView.XForms
             }
         }
 
-        protected override void OnBindingContextChanged()
-        {
-            base.OnBindingContextChanged();
-            BuildItems();
-        }
-
         private static Xamarin.Forms.ScrollToPosition ToXamarinPosition(ScrollToPosition position)
         {
             switch (position)
@@ -196,7 +190,7 @@ namespace Syncfusion.ListView.XForms
 
             if (HeaderTemplate != null)
             {
-                AddRow(CreateView(HeaderTemplate, BindingContext), BindingContext, ItemType.Header, HeaderSize);
+                AddRow(CreateView(HeaderTemplate), HeaderSize);
             }
 
             var displayItems = DataSource != null
@@ -209,7 +203,7 @@ namespace Syncfusion.ListView.XForms
                 {
                     if (GroupShowHeaders && GroupHeaderTemplate != null)
                     {
-                        AddRow(CreateView(GroupHeaderTemplate, group), group, ItemType.GroupHeader, GroupHeaderSize);
+                        AddRow(CreateView(GroupHeaderTemplate, group), GroupHeaderSize);
                     }
 
                     continue;
@@ -217,7 +211,11 @@ namespace Syncfusion.ListView.XForms
 
                 var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
                 var view = template != null ? CreateView(template, item) : new Label { Text = item?.ToString() };
-                view.Margin = ItemSpacing;
+                if (ItemSpacing != default(Thickness))
+                {
+                    view.Margin = ItemSpacing;
+                }
+
                 var rowIndex = index++;
                 var tap = new TapGestureRecognizer { Command = new Command(() => OnItemTapped(item, rowIndex)) };
                 view.GestureRecognizers.Add(tap);
@@ -229,17 +227,17 @@ namespace Syncfusion.ListView.XForms
                     size = query.ItemSize;
                 }
 
-                AddRow(view, item, ItemType.Record, size);
+                AddRow(view, size);
                 ItemAppearing?.Invoke(this, new ItemAppearingEventArgs(item));
             }
 
             if (FooterTemplate != null)
             {
-                AddRow(CreateView(FooterTemplate, BindingContext), BindingContext, ItemType.Footer, FooterSize);
+                AddRow(CreateView(FooterTemplate), FooterSize);
             }
         }
 
-        private void AddRow(View view, object context, ItemType type, double size)
+        private void AddRow(View view, double size)
         {
             if (size > 0)
             {
@@ -250,11 +248,16 @@ namespace Syncfusion.ListView.XForms
             VisualContainer.RowHeights.Add(size > 0 ? size : ItemSize);
         }
 
-        private View CreateView(DataTemplate template, object context)
+        /// <summary>A view from the template; header and footer views take the list's binding context.</summary>
+        private View CreateView(DataTemplate template, object context = null)
         {
             var content = template.CreateContent();
             var view = content is ViewCell cell ? cell.View : content as View ?? new ContentView();
-            view.BindingContext = context;
+            if (context != null)
+            {
+                view.BindingContext = context;
+            }
+
             return view;
         }
 
