@@ -344,7 +344,7 @@ namespace ZennoVex.Services.Api.Models.TaskViews
         public IList<UserModel> Reviewers { set; get; }
         
         /// <summary>
-        /// Fully qualified because a different UserDto is in scope through the imports.
+        /// The generated core user type (ZennoVex.Common.Core.UserDto), not the Common UserDto.
         /// </summary>
         [JsonProperty(PropertyName = "viewers")]
         public IList<ZennoVexCommonCoreUserDto> Viewers { set; get; }
