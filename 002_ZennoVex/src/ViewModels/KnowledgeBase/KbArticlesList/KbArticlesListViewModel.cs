@@ -226,7 +226,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
 
         public override async Task<bool> HandleClose()
         {
-            await NavigationService.CloseAsync(this, animate: true);
+            await NavigationService.CloseAsync(this);
             return true;
         }
 
@@ -281,7 +281,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                 // no detail page to report back.
                 if (articleVm.IsExternalLink)
                 {
-                    await UrlHelper.OpenUrl(articleVm.ExternalURL, isModal: IsModallyNavigated);
+                    await UrlHelper.OpenUrl(articleVm.ExternalURL, isModalMode: IsModallyNavigated);
                     await KnowledgeBaseService.SetArticleRead($"{articleVm.Id}");
                     return;
                 }
@@ -292,7 +292,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                     initVm = await NavigationService.OpenModalAsync<KbArticleDetailViewModel>(articleVm.Id, (vm) =>
                     {
                         vm.BackPageTitle = _kbVm.Title;
-                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.RichText;
+                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
                     });
                 }
                 else
@@ -300,7 +300,7 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                     initVm = await NavigationService.OpenAsync<KbArticleDetailViewModel>(articleVm.Id, (vm) =>
                     {
                         vm.BackPageTitle = _kbVm.Title;
-                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.RichText;
+                        vm.DetailTypeView = articleVm.IsDocument ? KbArticleDetailViewModel.DetailType.Document : KbArticleDetailViewModel.DetailType.Article;
                     });
                 }
 
@@ -358,11 +358,11 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
             if (ArticlesSource.Count > 0)
             {
                 SelectedArticle = _openedArticle = null;
-                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.ChooseanArticle, null, hasNavigationBar: true, hasCloseButton: false);
+                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.ChooseanArticle, null);
             }
             else
             {
-                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.NoDataFound, null, hasNavigationBar: true, hasCloseButton: false);
+                await NavigationService.OpenAsync<ChooseKbViewModel>(AppStrings.NoDataFound, null);
             }
         }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Splat;
 using ZennoVex.Helpers;
 using ZennoVex.Models.Common;
 using ZennoVex.Models.QuickWalks;
@@ -51,7 +52,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Edit
         {
             // Changes to Title are redelivered alongside SaveBtnColor so the button colour follows
             // edits to the title.
-            this.RedeliverPropertyChanges(nameof(SaveBtnColor), nameof(Title));
+            this.RedeliverPropertyChanges(nameof(SaveBtnColor), nameof(QuickWalk.Title));
         }
 
         public override void Initialize(object navigationData = null)
@@ -89,12 +90,12 @@ namespace ZennoVex.ViewModels.QuickWalks.Edit
 
             try
             {
-                var quickWalk = Mapper.Map<QuickWalkVm, QuickWalk>(_quickWalk);
+                var quickWalk = Mapper.Map<QuickWalkVm, Services.App.Models.QuickWalks.QuickWalk>(_quickWalk);
                 await QuickWalkService.CreateOrUpdate(quickWalk, true);
 
                 // Closing happens only after CreateOrUpdate completes; if it throws, the screen
                 // stays open and IsLoading is still reset.
-                await NavigationService.CloseAsync(this, redirectProcessing: true, isMainMenuHandling: true);
+                await NavigationService.CloseAsync(this);
             }
             finally
             {

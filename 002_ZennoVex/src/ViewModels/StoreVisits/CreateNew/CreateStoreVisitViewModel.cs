@@ -25,6 +25,7 @@ using ZennoVex.Services.App.Models.UserProfile;
 using ZennoVex.Services.Utilities.Device;
 using ZennoVex.Resources;
 using Acr.UserDialogs;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.StoreVisits.CreateNew
 {
@@ -837,7 +838,7 @@ namespace ZennoVex.ViewModels.StoreVisits.CreateNew
                 }
                 // The screen closes even when the save returns null; in that case OnCreated is not
                 // invoked.
-                await NavigationService.CloseAsync(this, true, refreshNavigationData: true);
+                await NavigationService.CloseAsync(this, true);
             }
             finally
             {

@@ -22,9 +22,9 @@ using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.ImageEditor;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CreateEdit
 {
@@ -286,8 +286,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
         {
             await AttachmentService.SynchronizeAllAsync(
                 IsRecurringTask
-                    ? AttachmentType.RecurrentTask
-                    : AttachmentType.Task,
+                    ? AttachmentType.RecurringTask
+                    : AttachmentType.CorporateTask,
                 CorporateTask.UniqueGuid
             );
         }
@@ -430,8 +430,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                     type,
                     owner,
                     Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(Images.Select(image => image.Attachment)),
-                    cancelCallback: null,
-                    isReplacing: false);
+                    replace: false);
             }
 
             // Deletions run after additions and include images both removed and replaced in this
@@ -440,7 +439,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 type,
                 owner,
                 Mapper.Map<IEnumerable<AttachmentVm>, Attachment[]>(_imagesToDelete),
-                isReplacing: false);
+                replace: false);
         }
 
         private async Task ImageDelete(object param)
@@ -480,7 +479,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
         {
             var uniqueGuid = CorporateTask.UniqueGuid;
             var attachmentDto = await AttachmentService.PrepareAttachment(
-                IsRecurringTask ? AttachmentType.RecurrentTask : AttachmentType.Task, imageName, imageData,
+                IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.CorporateTask, imageName, imageData,
                 uniqueGuid);
 
             return Mapper.Map<Attachment, AttachmentVm>(attachmentDto);

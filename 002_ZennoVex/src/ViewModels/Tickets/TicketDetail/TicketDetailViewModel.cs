@@ -30,6 +30,7 @@ using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Models.Tasks.DistributedTasks;
 using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 
 namespace ZennoVex.ViewModels.Tickets.TicketDetail
@@ -256,7 +257,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
                 return;
             }
            
-            await AttachmentService.SynchronizeAllAsync(AttachmentType.Ticket, _ticketDetail.UniqueGuid, null, null);
+            await AttachmentService.SynchronizeAllAsync(AttachmentType.Ticket, _ticketDetail.UniqueGuid, null, primaryLanguage: null);
         }
 
         private void OnDistributedTaskChanged(DistributedTaskVm task)
