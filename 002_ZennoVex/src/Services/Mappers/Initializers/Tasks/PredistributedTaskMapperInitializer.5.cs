@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using AutoMapper;
 using ZennoVex.Extensions;
 using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.Tasks.QuickTasks;
@@ -106,6 +108,16 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
         }
 
         #endregion
+
+        /// <summary>
+        /// Holds the maps that the Configure methods register.
+        /// </summary>
+        private static readonly AutoMapper.Configuration.MapperConfigurationExpression StaticConfiguration = new AutoMapper.Configuration.MapperConfigurationExpression();
+
+        private static void Map<TSource, TDestination>(Action<IMappingExpression<TSource, TDestination>> map)
+        {
+            map(StaticConfiguration.CreateMap<TSource, TDestination>());
+        }
 
     }
 }
