@@ -48,6 +48,7 @@ using ZennoVex.ViewModels.Tasks.TaskCreationList;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 using Task = System.Threading.Tasks.Task;
 
 namespace ZennoVex.ViewModels.CustomForms.Viewer
@@ -497,14 +498,14 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        fields.Merge(newFields, true, true, true, false, nameof(CustomFormField.FormGuid),
-                            nameof(CustomFormField.IsEnabled),
-                            nameof(CustomFormField.AttachmentCount),
-                            nameof(CustomFormField.TaskCount),
-                            nameof(CustomFormField.IsLoading),
+                        fields.Merge(newFields, true, true, true, false, nameof(BaseFieldVm.FormGuid),
+                            nameof(BaseFieldVm.IsEnabled),
+                            nameof(BaseFieldVm.AttachmentCount),
+                            nameof(BaseFieldVm.TaskCount),
+                            nameof(BaseFieldVm.IsLoading),
                             nameof(CustomFormField.Value),
                             nameof(CustomFormField.Attachments),
-                            nameof(CustomFormField.SelectorItems),
+                            nameof(SelectorFieldVm.SelectorItems),
                             nameof(CustomFormField.IsHidden),
                             nameof(CustomFormField.HasPreviousAnswers));
 
@@ -542,7 +543,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
         private async System.Threading.Tasks.Task InvalidateAttachmentsForField(BaseFieldVm owningField)
         {
-            IList<Attachment> attachments = await AttachmentService.GetAllByOwningEntityIds(owningField.Value);
+            IList<Attachment> attachments = await AttachmentService.GetAllByOwningEntityIds(new[] { owningField.Value });
 
             if (owningField is AttachmentFieldVm attachmentField)
             {
@@ -847,7 +848,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await SubmitCustomForm(true);
-                    await NavigationService.CloseAsync(this, callback: _customForm);
+                    await NavigationService.CloseAsync(this, param: _customForm);
                 });
             }
         }
@@ -1236,7 +1237,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
                         // The task goes to the visit's individual receiver, or else to its first
                         // receiver role.
-                        if (_cfInitModel.StoreVisit.ReceiverType == ReceiverType.Individual)
+                        if (_cfInitModel.StoreVisit.ReceiverType == Services.App.Models.StoreVisits.AssigneeType.User)
                         {
                             vm.CorporateTask.AssignedUser = _cfInitModel.StoreVisit.Receiver;
                         }
@@ -1454,7 +1455,7 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
         {
             if (param is BaseFieldVm cfField && !string.IsNullOrWhiteSpace(cfField.SopLink))
             {
-                await UrlHelper.OpenUrl(cfField.SopLink, useCustomTabs: true, toolbarColor:AppStrings.StoreVisit);
+                await UrlHelper.OpenUrl(cfField.SopLink, backTitle: AppStrings.StoreVisit);
             }
         }
 

@@ -13,6 +13,7 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Splat;
 using Syncfusion.ListView.XForms;
+using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 using ZennoVex.Resources;
 using ZennoVex.ViewModels.Tasks.CreateEdit;
 using ZennoVex.ViewModels.Tasks.TaskCreationList;
@@ -357,7 +358,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
             {
                 SubscribeOnList<Services.App.Models.Tasks.QuickTask, QuickWalkTaskVm>(QuickTaskService,
                     OnTasksChanged,
-                    QuickTaskService.QuickTasksByQuickWalkId, predicateParameters: QuickWalk.Id);
+                    QuickTaskService.QuickTasksByQuickWalkId, ids: QuickWalk.Id);
                 _isTasksSubscribed = true;
             }
 
@@ -427,7 +428,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                 {
                     SubscribeOnCount(AttachmentService, OnAttachmentsChanged,
                         AttachmentService.AttachmentsByEntityType,
-                        predicateParameters: AttachmentType.CorporateTask.GetTypeId());
+                        ids: AttachmentType.CorporateTask.GetTypeId());
                     _isAttachmentsSubscribed = true;
                 }
             });
@@ -489,7 +490,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
 
             if (creationCanceled)
             {
-                await NavigationService.CloseAsync(this, callbackViewModelType: typeof(QuickWalkList.QuickWalkListViewModel));
+                await NavigationService.CloseAsync(this, popToVm: typeof(QuickWalkList.QuickWalkListViewModel));
             }
 
             return true;
@@ -872,7 +873,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                         await AttachmentService.DeleteAttachments(
                             AttachmentType.CorporateTask,
                             Mapper.Map<QuickWalkTaskVm, Services.App.Models.Tasks.QuickTask>(task),
-                            Mapper.Map<AttachmentVm, Attachment>(task.Attachment));
+                            new[] { Mapper.Map<AttachmentVm, Attachment>(task.Attachment) });
                     });
                 }
 
@@ -931,7 +932,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                     await NavigationService.OpenAsync<SummaryQuickWalkViewModel>(QuickWalk, initVm =>
                     {
                         initVm.JustCreated = true;
-                    }, force: true);
+                    });
                 }
             }
         }

@@ -6,6 +6,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using System.Linq;
 	using System.Threading.Tasks;
 	using System.Windows.Input;
+	using Splat;
 
 	using Acr.UserDialogs;
 
@@ -14,6 +15,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using ZennoVex.Extensions;
 	using ZennoVex.Services.Api.Core;
 	using ZennoVex.Providers;
+	using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 	using ZennoVex.Services.App.Models.Tasks;
 	using ZennoVex.Services.App.Services.Tasks;
 	using ZennoVex.ViewModels.BaseViewModels;
@@ -27,6 +29,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	using Xamarin.Forms;
 
 	using Syncfusion.ListView.XForms;
+	using ItemTappedEventArgs = Syncfusion.ListView.XForms.ItemTappedEventArgs;
 
 
 	public class CorporateTaskLocationTreeViewModel : CachingBaseViewModel
@@ -48,7 +51,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 
 		#region Services
 
-		private ICorporateTaskService CorporateTaskService => GetService<ICorporateTaskService>();
+		private ICorporateTaskService CorporateTaskService => Locator.Current.GetService<ICorporateTaskService>();
 
 		#endregion
 		
