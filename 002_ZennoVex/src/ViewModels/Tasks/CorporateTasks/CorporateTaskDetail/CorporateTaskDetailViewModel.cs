@@ -41,6 +41,7 @@ using ZennoVex.ViewModels.Tasks.DistributedTasks.SubtaskDetail;
 using ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 {
@@ -465,7 +466,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         CorporateTaskService.ResetApiState();
-                        await NavigationService.CloseAsync(this, includeModal: true);
+                        await NavigationService.CloseAsync(this);
                     });
                 }
             }
@@ -706,7 +707,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             var primaryLang = UserProfileService.GetLanguage(TaskData.PrimaryLanguageId);
 
             // Recurring tasks sync their attachments under a separate attachment type.
-            await AttachmentService.SynchronizeAllAsync(IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.Task, TaskData.UniqueGuid, null, primaryLang);
+            await AttachmentService.SynchronizeAllAsync(IsRecurringTask ? AttachmentType.RecurringTask : AttachmentType.CorporateTask, TaskData.UniqueGuid, null, primaryLang);
         }
 
         private async Task InvalidateState(CorporateTaskVm newVm)
@@ -719,7 +720,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 newVm.Status != CorporateTaskStatusVm.Distributed && newVm.Status != CorporateTaskStatusVm.Completed &&
                 !DeviceService.IsLandscapeTabletMode)
             {
-                await NavigationService.CloseAsync(this, includeModal: true);
+                await NavigationService.CloseAsync(this);
             }
 
             if (TaskData == null)
@@ -822,7 +823,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
             // The success toast appears only if this session saw a distribution in progress and it
             // did not fail. A task that was already finished when opened shows no toast.
-            if (TaskData.IsWorkflowProcessing && !TaskData.IsWorkflowProcessFailed && TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution)
+            if (TaskData.IsWorkflowProcessing && !TaskData.IsWorkflowProcessFailed && TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow)
             {
                 AppStrings.DistributionSuccessful.ToToast(ToastNotifier.ToastType.Info);
             }
@@ -885,7 +886,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var title = TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution
+                    var title = TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow
                        ? AppStrings.DistributionError
                        : AppStrings.Error;
 
@@ -914,7 +915,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
                         if (!DeviceService.IsLandscapeMode)
                         {
-                            await NavigationService.CloseAsync(this, includeModal: true);
+                            await NavigationService.CloseAsync(this);
                         }
                     }
                 });
@@ -950,7 +951,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
                     if (!DeviceService.IsLandscapeTabletMode)
                     {
-                        await NavigationService.CloseAsync(this, includeModal: true);
+                        await NavigationService.CloseAsync(this);
                     }
                 });
                 return true;
@@ -1166,7 +1167,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 return false;
             }
 
-            if (TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution &&
+            if (TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow &&
                 TaskData.IsWorkflowProcessCompleted && TaskData.IsWorkflowProcessFailed)
             {
                 return false;
@@ -1412,7 +1413,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                     // readable.
                     OnTaskUpdated?.Invoke();
                     OnTaskDeleted?.Invoke(TaskData.Id);
-                    await NavigationService.CloseAsync(this, includeModal: true);
+                    await NavigationService.CloseAsync(this);
                 }
             }
             catch (Exception e)
@@ -1437,7 +1438,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
 
             // Recall applies only after a distribution workflow has completed with a failure, and
             // only for regular role tasks.
-            if (TaskData.WorkflowProcessName != WorkflowProcessNameEnum.Distribution ||
+            if (TaskData.WorkflowProcessName != WorkflowProcessNames.TaskDistributionWorkflow ||
                 !TaskData.IsWorkflowProcessCompleted ||
                 !TaskData.IsWorkflowProcessFailed)
             {
@@ -1471,7 +1472,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 return false;
             }
 
-            if (TaskData.WorkflowProcessName == WorkflowProcessNameEnum.Distribution &&
+            if (TaskData.WorkflowProcessName == WorkflowProcessNames.TaskDistributionWorkflow &&
                 TaskData.IsWorkflowProcessCompleted &&
                 TaskData.IsWorkflowProcessFailed)
             {
@@ -1549,7 +1550,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
                 AppStrings.Successful.ToToast(ToastNotifier.ToastType.Success);
                 OnTaskUpdated?.Invoke();
                 OnTaskDeleted?.Invoke(TaskData.Id);
-                await NavigationService.CloseAsync(this, includeModal: true);
+                await NavigationService.CloseAsync(this);
             }
             else
             {

@@ -14,6 +14,7 @@ using ZennoVex.Providers;
 using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.Api.Models.Tasks;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.AttachmentsGallery;
 
@@ -145,7 +146,7 @@ public class AttachmentsGalleryViewModel : GalleryBaseViewModel
                 // Rows without an attachment, or not completed, do not open a preview.
                 if (task.IsCompleted && task.Attachment != null)
                 {
-                    await AttachmentHelper.OpenPreview(task.Attachment, sleectObjMode: false);
+                    await AttachmentHelper.OpenPreview(task.Attachment);
                 }
             }
         }
