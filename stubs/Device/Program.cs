@@ -1,6 +1,7 @@
 // Stand-in for the phone: a console program that starts the app as Android would (MainApplication,
 // SplashScreen, then MainActivity), shows the current screen as text and takes commands from standard input.
 using System;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Android.App;
 using Android.OS;
@@ -15,12 +16,25 @@ namespace ZennoVex.Device
         public static int Main(string[] args)
         {
             var data = "device-data";
+            string trust = null;
             for (var i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--data")
                 {
                     data = args[i + 1];
                 }
+                else if (args[i] == "--trust")
+                {
+                    trust = args[i + 1];
+                }
+            }
+            if (trust != null)
+            {
+                // As a phone's user trust store: the certificate named is trusted by every TLS connection of the app.
+                using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(X509Certificate2.CreateFromPem(System.IO.File.ReadAllText(trust)));
+                Console.WriteLine($"[device] trusts {trust}");
             }
             AndroidContext.DataFolder = System.IO.Path.GetFullPath(data);
             Console.WriteLine($"[device] storage: {AndroidContext.DataFolder}");
