@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
+using Splat;
 using ZennoVex.Extensions;
 using ZennoVex.Services.Api.Core;
 using ZennoVex.Services.Api.Core.WebService;
@@ -38,6 +39,26 @@ namespace ZennoVex.Services.Api.Services
         protected IWebService WebService => Splat.Locator.Current.GetService<IWebService>();
         
         protected IRestWebService ApiClient => Splat.Locator.Current.GetService<IRestWebService>();
+
+        protected ZennoVexHttpRequestMessage CreateGetRequest(string url, params object[] queryParams)
+        {
+            return url.CreateGetRequest(queryParams);
+        }
+
+        protected ZennoVexHttpRequestMessage CreatePostRequest(string url, params object[] queryParams)
+        {
+            return url.CreatePostRequest(queryParams);
+        }
+
+        protected ZennoVexHttpRequestMessage CreatePutRequest(string url, params object[] queryParams)
+        {
+            return url.CreatePutRequest(queryParams);
+        }
+
+        protected ZennoVexHttpRequestMessage CreateDeleteRequest(string url, params object[] queryParams)
+        {
+            return url.CreateDeleteRequest(queryParams);
+        }
 
         protected virtual async Task<ResponseMetaData<T>> RunApiCall<T>(Func<ZennoVexHttpRequestMessage> requestFactory, Func<ResponseData<BaseResponseDto<T>>, ApiErrorInfo> serverErrorProvider = null, CancellationToken cancellationToken = default) where T : class
         {
@@ -403,7 +424,7 @@ namespace ZennoVex.Services.Api.Services
             // fall inside the window and skip it.
             _lastPingTime = DateTime.Now;
 
-            var request = new Func<ZennoVexHttpRequestMessage>(() => RestWebServiceExtensions.CreatePostRequest("OrganizationApi/v2/MobileData/checkorganization", null).AddBody(new DomainInfoRequestDto()))();
+            var request = new Func<ZennoVexHttpRequestMessage>(() => RestWebServiceExtensions.CreatePostRequest("OrganizationApi/v2/MobileData/checkorganization", (RequestMetaInfo)null).AddBody(new DomainInfoRequestDto()))();
             // The ping uses no cancellation token and is not tracked, so CancelAll cannot stop it.
             var pingResponse = await ApiClient.SendAsync<DomainInfoDto>(request, default(CancellationToken));
 
