@@ -10,6 +10,7 @@ using ZennoVex.Services.Api.Models.Tasks;
 using ZennoVex.Services.Api.Networking;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks;
+using StoreVisitTasks = ZennoVex.Services.Api.Models.Tasks.StoreVisitTasks;
 
 namespace ZennoVex.Services.Api.Services.Tasks
 {
