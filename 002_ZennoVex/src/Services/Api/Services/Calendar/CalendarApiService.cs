@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Calendar;
+using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.Api.Models.ElasticSearch;
 using ZennoVex.Services.Api.Networking;
 using ZennoVex.Services.App.Models.Calendar;
