@@ -26,6 +26,15 @@ namespace ZennoVex.Extensions
         }
 
         /// <summary>
+        /// Same as the IDictionary form, for a Dictionary, which is also an IReadOnlyDictionary and
+        /// would otherwise match the framework's GetValueOrDefault as well.
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return GetValueOrDefault((IDictionary<TKey, TValue>)dictionary, key);
+        }
+
+        /// <summary>
         /// Adds or overwrites the key; the lock only guards callers that also lock on this same
         /// dictionary object.
         /// </summary>
