@@ -19,7 +19,7 @@ namespace ZennoVex.Services.Navigation
 
         public INavigationTransaction PopTo(string pageId, NavigationStack navigationStack = NavigationStack.NotDefined, bool inclusive = true)
         {
-            Actions.Add(new NavigationAction { PageId = pageId, NavigationActionType = inclusive ? NavigationActionType.PopToInclusive : NavigationActionType.PopToExclusive, NavigationStack = navigationStack });
+            Actions.Add(new NavigationAction { PageId = pageId, NavigationActionType = inclusive ? NavigationActionType.PopToIncluding : NavigationActionType.PopToExcluding, NavigationStack = navigationStack });
             return this;
         }
 

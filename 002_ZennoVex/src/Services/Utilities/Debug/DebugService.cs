@@ -43,7 +43,7 @@ namespace ZennoVex.Services.Utilities.Debug
     {
         // The exception is created but never thrown. It exists only to carry the title into
         // TrackError.
-        new Exception(title).TrackError(message, isTrackError: isTrackError);
+        new Exception(title).TrackError(message, isTrackLog: isTrackError);
     }
 
     public static void TrackLog(LogLevel logLevel, string message, Exception exception = null)

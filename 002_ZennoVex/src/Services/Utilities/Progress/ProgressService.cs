@@ -80,7 +80,7 @@ namespace ZennoVex.Services.Utilities.Progress {
 					async () => {
 						await Task.Delay(500);
 
-						Device.BeginInvokeOnMainThread(
+						Xamarin.Forms.Device.BeginInvokeOnMainThread(
 							() => {
 								OnProgressStateChanged?.Invoke(this, progressToPost);
 							});

@@ -191,7 +191,7 @@ namespace ZennoVex.Services.Mappers.Initializers.UseBy
                     opts.MapFrom(src => src.StatusStr);
                 });
 
-            config.CreateMap<SettingsDto, Settings>()
+            config.CreateMap<SettingsDto, ZennoVex.Services.App.Models.UseBy.Settings>()
                 .IgnoreAllUnmapped()
                 .ReverseMap();
         }
