@@ -67,15 +67,15 @@ namespace ZennoVex.Modules.CalendarModule.Models
             switch (CalendarType)
             {
                 case CalendarItemType.Event:
-                    Color = (Color)App.Current.Resources[ColorStyle.YellowColor];
+                    Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.YellowColor];
                     break;
 
                 case CalendarItemType.Quick:
-                    Color = (Color)App.Current.Resources[ColorStyle.BlueLightColor];
+                    Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.BlueLightColor];
                     break;
 
                 case CalendarItemType.StoreVisit:
-                    Color = (Color)App.Current.Resources[ColorStyle.PurpleColor];
+                    Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.PurpleColor];
                     break;
 
                 case CalendarItemType.Distributed:
@@ -85,11 +85,11 @@ namespace ZennoVex.Modules.CalendarModule.Models
                 case CalendarItemType.StoreVisitCorporate:
                 case CalendarItemType.StoreVisitDistributed:
                     if(Status == CalendarItemStatus.Overdue)
-                        Color = (Color)App.Current.Resources[ColorStyle.RedDarkColor];
+                        Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.RedDarkColor];
                     else if(Status == CalendarItemStatus.Closed || Status == CalendarItemStatus.Unsupported)
-                        Color = (Color)App.Current.Resources[ColorStyle.GrayLightColor];
+                        Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.GrayLightColor];
                     else 
-                        Color = (Color)App.Current.Resources[ColorStyle.BlueDarkColor];
+                        Color = (Color)ZennoVexApp.Current.Resources[ColorStyle.BlueDarkColor];
                     break;                    
 
                 case CalendarItemType.Approved:
