@@ -1,6 +1,10 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace ZennoVex.Extensions
 {
@@ -77,7 +81,25 @@ namespace ZennoVex.Extensions
                 return null;
             }
 
-            return (T)Newtonsoft.Json.JsonConvert.DeserializeObject(Newtonsoft.Json.JsonConvert.SerializeObject(self), self.GetType());
+            var json = JsonConvert.SerializeObject(self, DeepCopySettings);
+            return (T)JsonConvert.DeserializeObject(json, self.GetType(), DeepCopySettings);
+        }
+
+        /// <summary>
+        /// Only properties that can be set back are copied, and loops back to an owner are cut.
+        /// </summary>
+        private static readonly JsonSerializerSettings DeepCopySettings = new JsonSerializerSettings
+        {
+            ContractResolver = new WritablePropertiesResolver(),
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+        };
+
+        private class WritablePropertiesResolver : DefaultContractResolver
+        {
+            protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                return base.CreateProperties(type, memberSerialization).Where(p => p.Writable).ToList();
+            }
         }
     }
 }
