@@ -154,6 +154,11 @@ namespace Realms
                 obj.Manage(this, row);
             }
 
+            foreach (var field in model.Lists)
+            {
+                ((IManagedList)field.GetValue(obj))?.Manage(this, update);
+            }
+
             // A new record already holds the defaults, so the woven copy may skip them.
             model.Helper?.CopyToRealm(obj, update, isNew);
             return obj;
@@ -258,6 +263,12 @@ namespace Realms
             }
         }
 
+        /// <summary>The backing fields of the getter-only IList&lt;T&gt; auto-properties of a plain model.</summary>
+        internal static FieldInfo[] ListFieldsOf(Type type)
+        {
+            return ModelOf(type).Lists;
+        }
+
         private static Model ModelOf(Type type)
         {
             return Models.GetOrAdd(type, t =>
@@ -267,6 +278,11 @@ namespace Realms
                 {
                     PrimaryKey = t.GetProperties().FirstOrDefault(p => p.IsDefined(typeof(PrimaryKeyAttribute), true)),
                     Helper = helperType == null ? null : (IRealmObjectHelper)Activator.CreateInstance(helperType, true),
+                    Lists = t.GetProperties()
+                        .Where(p => !p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(IList<>))
+                        .Select(p => p.DeclaringType.GetField($"<{p.Name}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic))
+                        .Where(f => f != null)
+                        .ToArray(),
                 };
             });
         }
@@ -288,6 +304,7 @@ namespace Realms
         {
             public PropertyInfo PrimaryKey;
             public IRealmObjectHelper Helper;
+            public FieldInfo[] Lists;
         }
 
         private sealed class Table

@@ -4,7 +4,12 @@ using System.Collections.Generic;
 
 namespace Realms
 {
-    public abstract class RealmCollectionBase<T> : IList<T>, IReadOnlyList<T>
+    internal interface IManagedList
+    {
+        void Manage(Realm realm, bool update);
+    }
+
+    public abstract class RealmCollectionBase<T> : IList<T>, IReadOnlyList<T>, IManagedList
     {
         private readonly List<T> _items = new List<T>();
 
@@ -77,6 +82,19 @@ namespace Realms
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        /// <summary>Binds the list to the realm its owner is added to; the objects in it are stored too.</summary>
+        void IManagedList.Manage(Realm realm, bool update)
+        {
+            Realm = realm;
+            foreach (var item in this)
+            {
+                if (item is RealmObjectBase obj)
+                {
+                    realm.Add(obj, update);
+                }
+            }
+        }
 
         private void Store(T item)
         {

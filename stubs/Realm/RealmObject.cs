@@ -12,6 +12,18 @@ namespace Realms
 
         internal Realm.Row Row { get; set; }
 
+        /// <summary>A plain (unwoven) model's getter-only list gets the list the store supplies.</summary>
+        protected RealmObjectBase()
+        {
+            foreach (var field in Realm.ListFieldsOf(GetType()))
+            {
+                if (field.GetValue(this) == null)
+                {
+                    field.SetValue(this, Activator.CreateInstance(typeof(RealmList<>).MakeGenericType(field.FieldType.GetGenericArguments())));
+                }
+            }
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public bool IsManaged => _realm != null;
