@@ -44,6 +44,7 @@ namespace ZennoVex.Server
             app.MapUserProfileRoutes(store);
             app.MapAppRoutes(store);
             app.MapDashboardRoutes(store);
+            app.MapTaskBoardRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

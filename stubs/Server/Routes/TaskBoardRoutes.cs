@@ -1,0 +1,176 @@
+// Stands in for the ZennoVex app's back-end server: the dashboard's task boards (searchapi/taskviews/mobiledashboard).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace ZennoVex.Server.Routes
+{
+    /// <summary>
+    /// The seed's "taskViews" say which tasks each view shows ("scope": "assigned" = the user's own,
+    /// "locations" = the tasks of the user's locations); the seed's "tasks" are searched with the
+    /// view, the due section ("mobileduedate", from the task's endDate) and the request's filters.
+    /// </summary>
+    public static class TaskBoardRoutes
+    {
+        private static readonly (string Value, string Name)[] DueSections =
+        {
+            ("overdue", "Overdue"), ("today", "Today"), ("next6days", "Next 6 days"), ("upcoming", "Upcoming"), ("nodue", "No due date")
+        };
+
+        public static void MapTaskBoardRoutes(this WebApplication app, DataStore store)
+        {
+            lock (store.Lock)
+            {
+                // A seeded task may give its due date as days from the server's start.
+                foreach (var task in store.Items("tasks").Where(x => x["endDateOffsetDays"] != null))
+                {
+                    task["endDate"] = DateTime.UtcNow.Date.AddDays(task["endDateOffsetDays"]!.GetValue<int>()).ToString("yyyy-MM-ddT00:00:00Z");
+                    task.Remove("endDateOffsetDays");
+                }
+            }
+
+            // GetDashboardOptions: the task views of each board type and the due sections.
+            app.MapPost("/searchapi/taskviews/mobiledashboard/facets", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var facets = new JsonArray();
+                    foreach (var group in store.Items("taskViews").GroupBy(x => x["showEnum"]?.ToString()))
+                    {
+                        facets.Add(new JsonObject
+                        {
+                            ["name"] = "taskViews",
+                            ["displayName"] = "Task views",
+                            ["showEnum"] = group.Key,
+                            ["values"] = new JsonArray(group.OrderBy(x => x["sortOrder"]?.GetValue<int>() ?? 0).Select(view => (JsonNode)new JsonObject
+                            {
+                                ["value"] = view["id"]!.ToString(),
+                                ["displayValue"] = view["name"]?.DeepClone(),
+                                ["count"] = UserTasks(store, user).Count(x => InView(store, user, view, x)),
+                                ["sortOrder"] = view["sortOrder"]?.DeepClone(),
+                                ["showEnum"] = group.Key,
+                                ["featureAsTab"] = view["featureAsTab"]?.DeepClone() ?? true,
+                                ["isMobileDefault"] = view["isMobileDefault"]?.DeepClone() ?? false
+                            }).ToArray())
+                        });
+                    }
+
+                    facets.Add(new JsonObject
+                    {
+                        ["name"] = "mobileduedate",
+                        ["displayName"] = "Due",
+                        ["values"] = new JsonArray(DueSections.Select((section, index) => (JsonNode)new JsonObject
+                        {
+                            ["value"] = section.Value,
+                            ["displayValue"] = section.Name,
+                            ["sortOrder"] = index
+                        }).ToArray())
+                    });
+                    return Api.Raw(new JsonObject { ["facets"] = facets });
+                }));
+
+            // GetTasks: TaskViewResponse raw, the page of tasks and the facet counts.
+            app.MapPost("/searchapi/taskviews/mobiledashboard", async (HttpContext context) =>
+            {
+                var request = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var tasks = Searchable(store, user, request);
+                    var matching = ElasticSearch.Filter(tasks, request);
+                    var facetBase = ElasticSearch.Filter(tasks, request, "mobileduedate");
+                    return Api.Raw(new JsonObject
+                    {
+                        ["results"] = ElasticSearch.Page(matching, request),
+                        ["facets"] = new JsonArray(ElasticSearch.Facet("mobileduedate", "Due", facetBase, DueSections.ToDictionary(x => x.Value, x => x.Name))),
+                        ["total"] = matching.Count
+                    });
+                });
+            });
+
+            // GetTaskDepartments: the tasks of the view counted by department.
+            app.MapPost("/searchapi/taskviews/mobiledashboard/departments", async (HttpContext context) =>
+            {
+                var request = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var matching = ElasticSearch.Filter(Searchable(store, user, request), request, "mobileduedate");
+                    var results = matching.Where(x => x["distDepartmentId"] != null)
+                        .GroupBy(x => x["distDepartmentId"]!.ToString())
+                        .Select(group => (JsonNode)new JsonObject
+                        {
+                            ["distDepartmentID"] = group.Key,
+                            ["name"] = group.First()["distDepartment"]?.DeepClone(),
+                            ["numberTasks"] = group.Count(),
+                            ["numberComplete"] = group.Count(x => x["isComplete"]?.GetValue<bool>() == true),
+                            ["numberOverdue"] = group.Count(x => x["mobileduedate"]?.ToString() == "overdue"),
+                            ["numberDueToday"] = group.Count(x => x["mobileduedate"]?.ToString() == "today"),
+                            ["numberDueTodayPlus6"] = group.Count(x => x["mobileduedate"]?.ToString() is "today" or "next6days"),
+                            ["numberNA"] = group.Count(x => x["isNa"]?.GetValue<bool>() == true)
+                        });
+                    return Api.Raw(new JsonObject { ["results"] = new JsonArray(results.ToArray()), ["facets"] = new JsonArray() });
+                });
+            });
+        }
+
+        /// <summary>
+        /// The user's tasks with the fields a search filters on: the ids of the views that show
+        /// the task, its due section and its critical priority.
+        /// </summary>
+        private static List<JsonObject> Searchable(DataStore store, JsonObject user, JsonObject request)
+        {
+            var views = store.Items("taskViews").ToList();
+            return UserTasks(store, user).Select(task =>
+            {
+                var item = (JsonObject)task.DeepClone();
+                item["taskViews"] = new JsonArray(views.Where(view => InView(store, user, view, task)).Select(view => (JsonNode)view["id"]!.ToString()).ToArray());
+                item["mobileduedate"] = DueSection(task);
+                item["criticalPriority"] = task["isCritical"]?.GetValue<bool>() == true ? 1 : 0;
+                return item;
+            }).ToList();
+        }
+
+        private static IEnumerable<JsonObject> UserTasks(DataStore store, JsonObject user)
+        {
+            var userId = user["id"]!.ToString();
+            var locationIds = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
+            return store.Items("tasks").Where(x => x["assignedUserId"]?.ToString() == userId || locationIds.Contains(x["locationId"]?.ToString() ?? string.Empty));
+        }
+
+        private static bool InView(DataStore store, JsonObject user, JsonObject view, JsonObject task)
+        {
+            var open = view["includeClosed"]?.GetValue<bool>() == true || task["isClosed"]?.GetValue<bool>() != true;
+            switch (view["scope"]?.ToString())
+            {
+                case "assigned":
+                    return open && task["assignedUserId"]?.ToString() == user["id"]!.ToString();
+                case "locations":
+                    return open && UserProfileRoutes.UserLocations(store, user).Any(x => x["id"]!.ToString() == task["locationId"]?.ToString());
+                default:
+                    return open;
+            }
+        }
+
+        private static string DueSection(JsonObject task)
+        {
+            if (!DateTime.TryParse(task["endDate"]?.ToString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var due))
+            {
+                return "nodue";
+            }
+
+            var today = DateTime.UtcNow.Date;
+            if (due.Date < today && task["isComplete"]?.GetValue<bool>() != true)
+            {
+                return "overdue";
+            }
+
+            if (due.Date == today)
+            {
+                return "today";
+            }
+
+            return due.Date <= today.AddDays(6) ? "next6days" : "upcoming";
+        }
+    }
+}
