@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.IdentityModel.Tokens.Jwt;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ZennoVex.Server;
+using ZennoVex.Services.Api.Models.Activity;
+using ZennoVex.Services.Api.Models.App;
+using ZennoVex.Services.Api.Models.Multilingual;
+using ZennoVex.Services.Api.Models.Permissions;
+using ZennoVex.Services.App.Models.App;
+using ZennoVex.Services.App.Services.Account;
+using ZennoVex.Services.Utilities.Permissions;
+
+namespace ZennoVex.Tests.Server
+{
+    /// <summary>
+    /// The back-end stand-in started in-process on a free port over HTTPS, reached with a client
+    /// that trusts only the certificate file the server wrote (as the device stand-in does), and
+    /// read into the app's own DTOs.
+    /// </summary>
+    public sealed class ServerFixture : IAsyncLifetime
+    {
+        private WebApplication _app;
+
+        public string Domain { get; private set; }
+        public HttpClient Client { get; private set; }
+
+        public async Task InitializeAsync()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var certFile = Path.Combine(Path.GetTempPath(), $"zennovex-server-{port}.pem");
+            _app = Program.Build(new ServerOptions { Port = port, CertFile = certFile });
+            await _app.StartAsync();
+
+            var trusted = X509Certificate2.CreateFromPem(File.ReadAllText(certFile));
+            var handler = new HttpClientHandler
+            {
+                ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
+                {
+                    using var custom = new X509Chain();
+                    custom.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                    custom.ChainPolicy.CustomTrustStore.Add(trusted);
+                    custom.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                    return (errors & ~SslPolicyErrors.RemoteCertificateChainErrors) == 0 && custom.Build(certificate);
+                }
+            };
+            Domain = $"127.0.0.1:{port}";
+            Client = new HttpClient(handler) { BaseAddress = new Uri($"https://{Domain}/") };
+        }
+
+        public async Task DisposeAsync()
+        {
+            Client?.Dispose();
+            await _app.StopAsync();
+            await _app.DisposeAsync();
+        }
+    }
+
+    public class ServerSignInTests : IClassFixture<ServerFixture>
+    {
+        private readonly ServerFixture _server;
+
+        public ServerSignInTests(ServerFixture server)
+        {
+            _server = server;
+        }
+
+        [Fact]
+        public async Task SeededUserSignsInThroughTheSignInChain()
+        {
+            var domain = JsonConvert.DeserializeObject<DomainInfoDto>(await PostJson("OrganizationApi/v2/MobileData/checkorganization", "{\"publicAppFlag\":true}"));
+            Assert.Equal(AppSupportLevel.SUPPORTED, (AppSupportLevel)domain.AppSupportLevel);
+
+            var loginInfo = JObject.Parse(await _server.Client.GetStringAsync($"api/mobiledata/logininfo?domain={_server.Domain}&userLogin=alice"))["data"].ToObject<AuthLoginInfoDto>();
+            Assert.Equal(AuthTypes.Local, (AuthTypes)loginInfo.AuthType);
+
+            var token = await _server.Client.PostAsync("/api/token?deviceId=device-1&onetime_token=", Form("alice", "Alice#2026"));
+            Assert.Equal(HttpStatusCode.OK, token.StatusCode);
+            var accessToken = (string)JObject.Parse(await token.Content.ReadAsStringAsync())["access_token"];
+
+            // Read as WebService (expiry) and PermissionService (role claims) read it.
+            Assert.True(new JwtSecurityToken(accessToken).ValidTo > DateTime.UtcNow);
+            var payload = accessToken.Split('.')[1].Replace('-', '+').Replace('_', '/');
+            var tokenModel = JsonConvert.DeserializeObject<TokenModel>(Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '='))));
+            Assert.True((new UserRolePermission(tokenModel.Role).U & Permissions.UT900) > 0);
+
+            var request = new HttpRequestMessage(HttpMethod.Post, "/api/users/current") { Content = new StringContent("{}", Encoding.UTF8, "application/json") };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            var profile = JObject.Parse(await (await _server.Client.SendAsync(request)).Content.ReadAsStringAsync())["data"];
+            Assert.Equal("alice", (string)profile["userName"]);
+            Assert.Equal("North Region", (string)profile["primaryLocation"]["name"]);
+        }
+
+        [Fact]
+        public async Task WrongPasswordIsBadRequestAndUnknownUserIsNotFound()
+        {
+            // The app maps 400 to ApiError.BadRequest ("user name or password do not match") and
+            // 404 to ApiError.NotFound ("user name not found").
+            var wrongPassword = await _server.Client.PostAsync("/api/token?deviceId=device-1&onetime_token=", Form("alice", "not-her-password"));
+            Assert.Equal(HttpStatusCode.BadRequest, wrongPassword.StatusCode);
+
+            var unknownUser = await _server.Client.GetAsync($"api/mobiledata/logininfo?domain={_server.Domain}&userLogin=nobody");
+            Assert.Equal(HttpStatusCode.NotFound, unknownUser.StatusCode);
+
+            var noToken = await _server.Client.PostAsync("/api/users/current", new StringContent("{}", Encoding.UTF8, "application/json"));
+            Assert.Equal(HttpStatusCode.Unauthorized, noToken.StatusCode);
+        }
+
+        [Fact]
+        public async Task DictionaryComesForTheUsersLocale()
+        {
+            var resources = JsonConvert.DeserializeObject<TranslationResourcesDto>(await _server.Client.GetStringAsync("/api/resources/staticmobile?locale=de-DE"));
+
+            var value = resources.DbStrings.SelectMany(x => x.Strings).Single(x => x.ResourceId == "MobileUsernameOrPasswordDoNotMatch").Value;
+            Assert.Equal("Benutzername oder Passwort stimmen nicht.", value);
+        }
+
+        [Fact]
+        public async Task ActivityMarkedReadIsNoLongerCountedAsNew()
+        {
+            var token = JObject.Parse(await (await _server.Client.PostAsync("/api/token?deviceId=device-2&onetime_token=", Form("bob", "Bob#2026"))).Content.ReadAsStringAsync());
+            var accessToken = (string)token["access_token"];
+
+            Assert.Equal(1, (await Count(accessToken)).NewCount);
+
+            var markRead = new HttpRequestMessage(HttpMethod.Put, "api/notifications/mobile/5003/isread") { Content = new StringContent("{}", Encoding.UTF8, "application/json") };
+            markRead.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            Assert.Equal(HttpStatusCode.OK, (await _server.Client.SendAsync(markRead)).StatusCode);
+
+            Assert.Equal(0, (await Count(accessToken)).NewCount);
+        }
+
+        private async Task<ActivityNotificationCountDto> Count(string accessToken)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, "api/notifications/mobile/count");
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            var body = await (await _server.Client.SendAsync(request)).Content.ReadAsStringAsync();
+            return JObject.Parse(body)["data"].ToObject<ActivityNotificationCountDto>();
+        }
+
+        private async Task<string> PostJson(string url, string json)
+        {
+            var response = await _server.Client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"));
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsStringAsync();
+        }
+
+        private static FormUrlEncodedContent Form(string userName, string password)
+        {
+            return new FormUrlEncodedContent(new[]
+            {
+                new KeyValuePair<string, string>("username", userName),
+                new KeyValuePair<string, string>("password", password),
+                new KeyValuePair<string, string>("grant_type", "password")
+            });
+        }
+    }
+}
