@@ -1,0 +1,223 @@
+// Stands in for the ZennoVex app's back-end server: quick (team) tasks (Services/Api/Services/Tasks/QuickTaskApiService).
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace ZennoVex.Server.Routes
+{
+    /// <summary>
+    /// A quick task is kept as the app posts it (QuickTaskDto) in "quickTasks", and as a row of the
+    /// dashboard's "tasks" search, so that what is created shows on the boards and completing or
+    /// reopening it changes both.
+    /// </summary>
+    public static class QuickTaskRoutes
+    {
+        private const int NotComplete = 0x1;
+        private const int Complete = 0x2;
+
+        private static readonly string[] PriorityNames = { null, "Low", "Normal", "High", "Critical" };
+
+        public static void MapQuickTaskRoutes(this WebApplication app, DataStore store)
+        {
+            lock (store.Lock)
+            {
+                // The seed's quick task rows get their task record.
+                foreach (var row in store.Items("tasks").Where(x => x["taskTypeEnum"]?.ToString() == "Quick").ToList())
+                {
+                    if (store.Find("quickTasks", row["objectId"]?.ToString()) == null)
+                    {
+                        store.Add("quickTasks", FromRow(store, row));
+                    }
+                }
+            }
+
+            app.MapGet("/api/teamtasks/{id:long}", (HttpContext context, long id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("quickTasks", id.ToString());
+                    return task == null ? Results.NotFound() : Api.Data(task);
+                }));
+
+            app.MapPost("/api/teamtasks", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    if (string.IsNullOrWhiteSpace(body["title"]?.ToString()))
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    body.Remove("id");
+                    var now = DateTime.UtcNow;
+                    var assigned = body["isAssignedToMyself"]?.GetValue<bool>() == true || body["assigned"]?["id"] == null
+                        ? user
+                        : store.FindUser(body["assigned"]!["id"]!.GetValue<long>()) ?? user;
+                    var location = store.Find("locations", (body["selectedLocation"] ?? body["locationId"] ?? user["primaryLocationId"])?.ToString());
+
+                    var task = store.Add("quickTasks", body);
+                    task["createdAt"] = now.ToString("o");
+                    task["updatedAt"] = now.ToString("o");
+                    task["creator"] = UserRef(user);
+                    task["assigned"] = UserRef(assigned);
+                    task["assignedStr"] = assigned["fullName"]?.DeepClone();
+                    task["locationId"] = location?["id"]?.DeepClone();
+                    task["locationName"] = location?["name"]?.DeepClone();
+                    task["priority"] = task["priority"]?.DeepClone() ?? 2;
+                    task["priorityStr"] = PriorityName(task);
+                    SetStatus(store, task, NotComplete, null);
+                    store.Add("tasks", ToRow(task, assigned));
+                    return Api.Data(task);
+                });
+            });
+
+            app.MapPut("/api/teamtasks/{id:long}/complete", (HttpContext context, long id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("quickTasks", id.ToString());
+                    if (task == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    SetStatus(store, task, Complete, user);
+                    return Api.Data(true);
+                }));
+
+            app.MapPut("/api/teamtasks/{id:long}/reopen", async (HttpContext context, long id) =>
+            {
+                var comment = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var task = store.Find("quickTasks", id.ToString());
+                    if (task == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    SetStatus(store, task, NotComplete, null);
+                    if (!string.IsNullOrWhiteSpace(comment["comment"]?.ToString()))
+                    {
+                        store.Add("comments", new JsonObject
+                        {
+                            ["taskId"] = id,
+                            ["user"] = UserRef(user),
+                            ["comment"] = comment["comment"]!.DeepClone(),
+                            ["createdAt"] = DateTime.UtcNow.ToString("o")
+                        });
+                    }
+
+                    return Api.Data(true);
+                });
+            });
+        }
+
+        private static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy)
+        {
+            task["status"] = status;
+            task["statusStr"] = status == Complete ? "Completed" : "Open";
+            task["statusDB"] = status == Complete ? "Complete" : "NotComplete";
+            task["completedBy"] = completedBy == null ? null : UserRef(completedBy);
+            task["updatedAt"] = DateTime.UtcNow.ToString("o");
+
+            var row = store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == task["id"]!.ToString());
+            if (row != null)
+            {
+                row["isComplete"] = status == Complete;
+                row["isClosed"] = status == Complete;
+                row["taskStatusEnum"] = status == Complete ? "Completed" : "Open";
+                row["percentComplete"] = status == Complete ? 100 : 0;
+            }
+        }
+
+        private static JsonObject ToRow(JsonObject task, JsonObject assigned)
+        {
+            return new JsonObject
+            {
+                ["id"] = $"t-{task["id"]}",
+                ["objectId"] = task["id"]!.ToString(),
+                ["title"] = task["title"]?.DeepClone(),
+                ["creatorId"] = task["creator"]?["id"]?.ToString(),
+                ["owner"] = task["creator"]?["fullName"]?.DeepClone(),
+                ["assignedUserId"] = assigned["id"]!.DeepClone(),
+                ["assignedUserName"] = assigned["fullName"]?.DeepClone(),
+                ["locationId"] = task["locationId"]?.DeepClone(),
+                ["locationName"] = task["locationName"]?.DeepClone(),
+                ["startDate"] = task["startDate"]?["rawValue"]?.DeepClone(),
+                ["endDate"] = task["dueDate"]?["rawValue"]?.DeepClone(),
+                ["priorityEnum"] = task["priorityStr"]?.DeepClone(),
+                ["taskStatusEnum"] = "Open",
+                ["taskTypeEnum"] = "Quick",
+                ["isCritical"] = task["priority"]?.GetValue<int>() == 4,
+                ["isComplete"] = false,
+                ["isClosed"] = false,
+                ["percentComplete"] = 0
+            };
+        }
+
+        private static JsonObject FromRow(DataStore store, JsonObject row)
+        {
+            var assigned = store.FindUser(row["assignedUserId"]?.GetValue<long>() ?? 0);
+            var creator = store.FindUser(long.TryParse(row["creatorId"]?.ToString(), out var creatorId) ? creatorId : 0);
+            var priority = Array.IndexOf(PriorityNames, row["priorityEnum"]?.ToString());
+            var complete = row["isComplete"]?.GetValue<bool>() == true;
+            return new JsonObject
+            {
+                ["id"] = long.Parse(row["objectId"]!.ToString()),
+                ["title"] = row["title"]?.DeepClone(),
+                ["description"] = string.Empty,
+                ["dueDate"] = SharedDate(row["endDate"]?.ToString()),
+                ["startDate"] = SharedDate(row["startDate"]?.ToString()),
+                ["priority"] = priority > 0 ? priority : 2,
+                ["priorityStr"] = row["priorityEnum"]?.DeepClone(),
+                ["status"] = complete ? Complete : NotComplete,
+                ["statusStr"] = complete ? "Completed" : "Open",
+                ["statusDB"] = complete ? "Complete" : "NotComplete",
+                ["locationId"] = row["locationId"]?.DeepClone(),
+                ["locationName"] = row["locationName"]?.DeepClone(),
+                ["assigned"] = assigned == null ? null : UserRef(assigned),
+                ["assignedStr"] = assigned?["fullName"]?.DeepClone(),
+                ["creator"] = creator == null ? null : UserRef(creator),
+                ["isAssignedToMyself"] = assigned != null && assigned == creator,
+                ["createdAt"] = DateTime.UtcNow.ToString("o")
+            };
+        }
+
+        private static JsonObject SharedDate(string value)
+        {
+            if (!DateTime.TryParse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var date))
+            {
+                return new JsonObject { ["hasValue"] = false };
+            }
+
+            return new JsonObject
+            {
+                ["value"] = date.ToString("yyyy-MM-dd"),
+                ["rawValue"] = date.ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                ["hasValue"] = true,
+                ["day"] = date.Day.ToString(),
+                ["month"] = date.Month.ToString(),
+                ["year"] = date.Year.ToString()
+            };
+        }
+
+        private static string PriorityName(JsonObject task)
+        {
+            var priority = task["priority"]?.GetValue<int>() ?? 0;
+            return priority > 0 && priority < PriorityNames.Length ? PriorityNames[priority] : null;
+        }
+
+        private static JsonObject UserRef(JsonObject user)
+        {
+            return new JsonObject
+            {
+                ["id"] = user["id"]!.DeepClone(),
+                ["name"] = user["name"]?.DeepClone(),
+                ["fullName"] = user["fullName"]?.DeepClone(),
+                ["email"] = user["email"]?.DeepClone()
+            };
+        }
+    }
+}
