@@ -46,6 +46,7 @@ namespace ZennoVex.Server
             app.MapDashboardRoutes(store);
             app.MapTaskBoardRoutes(store);
             app.MapQuickTaskRoutes(store);
+            app.MapNewsRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
