@@ -47,6 +47,7 @@ namespace ZennoVex.Server
             app.MapTaskBoardRoutes(store);
             app.MapQuickTaskRoutes(store);
             app.MapNewsRoutes(store);
+            app.MapKnowledgeBaseRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

@@ -77,7 +77,7 @@ namespace ZennoVex.Server.Routes
                     Api.Data(Api.Clone(store.Items("articleComments").Where(x => x["articleId"]?.ToString() == id.ToString()).OrderBy(x => x["createdAt"]?.ToString())))));
         }
 
-        private static JsonObject Row(DataStore store, JsonObject user, JsonObject article)
+        public static JsonObject Row(DataStore store, JsonObject user, JsonObject article)
         {
             var creator = store.FindUser(article["creatorId"]?.GetValue<long>() ?? 0);
             var kbase = store.Find("knowledgeBases", article["kbaseId"]?.ToString());
@@ -90,6 +90,9 @@ namespace ZennoVex.Server.Routes
                 ["articleKbaseId"] = article["kbaseId"]?.ToString(),
                 ["articleKbaseName"] = kbase?["name"]?.DeepClone(),
                 ["articleKbaseDescription"] = kbase?["description"]?.DeepClone(),
+                ["articleTopicId"] = article["topicId"]?.ToString(),
+                ["articleTopicName"] = store.Find("kbTopics", article["topicId"]?.ToString())?["name"]?.DeepClone(),
+                ["documentExtension"] = article["documentExtension"]?.DeepClone(),
                 ["dateCreated"] = article["createdAt"]?.DeepClone(),
                 ["dateUpdated"] = article["updatedAt"]?.DeepClone(),
                 ["dateUpdatedMonth"] = new DateTime(updated.Year, Math.Max(1, updated.Month), 1).ToString("yyyy-MM-01"),
@@ -104,7 +107,7 @@ namespace ZennoVex.Server.Routes
             };
         }
 
-        private static JsonObject Detail(DataStore store, JsonObject user, JsonObject article)
+        public static JsonObject Detail(DataStore store, JsonObject user, JsonObject article)
         {
             var creator = store.FindUser(article["creatorId"]?.GetValue<long>() ?? 0);
             var kbase = store.Find("knowledgeBases", article["kbaseId"]?.ToString());
