@@ -48,6 +48,7 @@ namespace ZennoVex.Server
             app.MapQuickTaskRoutes(store);
             app.MapNewsRoutes(store);
             app.MapKnowledgeBaseRoutes(store);
+            app.MapTicketRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
