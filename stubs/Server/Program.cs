@@ -49,6 +49,7 @@ namespace ZennoVex.Server
             app.MapNewsRoutes(store);
             app.MapKnowledgeBaseRoutes(store);
             app.MapTicketRoutes(store);
+            app.MapCalendarRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

@@ -43,8 +43,8 @@ namespace ZennoVex.Server.Routes
                     continue;
                 }
 
-                var from = range["greaterThanOrEqual"]?.ToString();
-                var to = range["lessThanOrEqual"]?.ToString();
+                var from = Bound(range["greaterThanOrEqual"]);
+                var to = Bound(range["lessThanOrEqual"]);
                 query = query.Where(x => Compare(x[field]?.ToString(), from) >= 0 && (to == null || Compare(x[field]?.ToString(), to) <= 0));
             }
 
@@ -93,6 +93,20 @@ namespace ZennoVex.Server.Routes
                     ["sortOrder"] = index
                 });
             return new JsonObject { ["name"] = field, ["displayName"] = displayName, ["values"] = new JsonArray(values.ToArray()) };
+        }
+
+        /// <summary>
+        /// A range bound; the app's unset DateTime (year 1) is no bound.
+        /// </summary>
+        private static string Bound(JsonNode node)
+        {
+            var text = node?.ToString();
+            if (string.IsNullOrEmpty(text) || (DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var date) && date.Year <= 1))
+            {
+                return null;
+            }
+
+            return text;
         }
 
         public static IEnumerable<string> Values(JsonNode node)

@@ -17,14 +17,20 @@ namespace ZennoVex.Server.Routes
         private const int NotComplete = 0x1;
         private const int Complete = 0x2;
 
-        private static readonly string[] PriorityNames = { null, "Low", "Normal", "High", "Critical" };
+        /// <summary>
+        /// The app's TaskPriorities: 1 Low, 2 Medium, 4 High, 8 Critical.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<int, string> PriorityNames = new System.Collections.Generic.Dictionary<int, string>
+        {
+            [1] = "Low", [2] = "Medium", [4] = "High", [8] = "Critical"
+        };
 
         public static void MapQuickTaskRoutes(this WebApplication app, DataStore store)
         {
             lock (store.Lock)
             {
                 // The seed's quick task rows get their task record.
-                foreach (var row in store.Items("tasks").Where(x => x["taskTypeEnum"]?.ToString() == "Quick").ToList())
+                foreach (var row in store.Items("tasks").Where(x => x["taskTypeEnum"]?.ToString() == "QuickTask").ToList())
                 {
                     if (store.Find("quickTasks", row["objectId"]?.ToString()) == null)
                     {
@@ -149,8 +155,8 @@ namespace ZennoVex.Server.Routes
                 ["endDate"] = task["dueDate"]?["rawValue"]?.DeepClone(),
                 ["priorityEnum"] = task["priorityStr"]?.DeepClone(),
                 ["taskStatusEnum"] = "Open",
-                ["taskTypeEnum"] = "Quick",
-                ["isCritical"] = task["priority"]?.GetValue<int>() == 4,
+                ["taskTypeEnum"] = "QuickTask",
+                ["isCritical"] = task["priority"]?.GetValue<int>() == 8,
                 ["isComplete"] = false,
                 ["isClosed"] = false,
                 ["percentComplete"] = 0
@@ -161,7 +167,7 @@ namespace ZennoVex.Server.Routes
         {
             var assigned = store.FindUser(row["assignedUserId"]?.GetValue<long>() ?? 0);
             var creator = store.FindUser(long.TryParse(row["creatorId"]?.ToString(), out var creatorId) ? creatorId : 0);
-            var priority = Array.IndexOf(PriorityNames, row["priorityEnum"]?.ToString());
+            var priority = PriorityNames.FirstOrDefault(x => x.Value == row["priorityEnum"]?.ToString()).Key;
             var complete = row["isComplete"]?.GetValue<bool>() == true;
             return new JsonObject
             {
@@ -205,8 +211,7 @@ namespace ZennoVex.Server.Routes
 
         private static string PriorityName(JsonObject task)
         {
-            var priority = task["priority"]?.GetValue<int>() ?? 0;
-            return priority > 0 && priority < PriorityNames.Length ? PriorityNames[priority] : null;
+            return PriorityNames.TryGetValue(task["priority"]?.GetValue<int>() ?? 0, out var name) ? name : null;
         }
 
         private static JsonObject UserRef(JsonObject user)

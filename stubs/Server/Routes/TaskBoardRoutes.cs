@@ -131,14 +131,14 @@ namespace ZennoVex.Server.Routes
             }).ToList();
         }
 
-        private static IEnumerable<JsonObject> UserTasks(DataStore store, JsonObject user)
+        public static IEnumerable<JsonObject> UserTasks(DataStore store, JsonObject user)
         {
             var userId = user["id"]!.ToString();
             var locationIds = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
             return store.Items("tasks").Where(x => x["assignedUserId"]?.ToString() == userId || locationIds.Contains(x["locationId"]?.ToString() ?? string.Empty));
         }
 
-        private static bool InView(DataStore store, JsonObject user, JsonObject view, JsonObject task)
+        public static bool InView(DataStore store, JsonObject user, JsonObject view, JsonObject task)
         {
             var open = view["includeClosed"]?.GetValue<bool>() == true || task["isClosed"]?.GetValue<bool>() != true;
             switch (view["scope"]?.ToString())
@@ -152,7 +152,7 @@ namespace ZennoVex.Server.Routes
             }
         }
 
-        private static string DueSection(JsonObject task)
+        public static string DueSection(JsonObject task)
         {
             if (!DateTime.TryParse(task["endDate"]?.ToString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var due))
             {
