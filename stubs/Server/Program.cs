@@ -50,6 +50,7 @@ namespace ZennoVex.Server
             app.MapKnowledgeBaseRoutes(store);
             app.MapTicketRoutes(store);
             app.MapCalendarRoutes(store);
+            app.MapQuickWalkRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

@@ -56,26 +56,7 @@ namespace ZennoVex.Server.Routes
                         return Results.BadRequest();
                     }
 
-                    body.Remove("id");
-                    var now = DateTime.UtcNow;
-                    var assigned = body["isAssignedToMyself"]?.GetValue<bool>() == true || body["assigned"]?["id"] == null
-                        ? user
-                        : store.FindUser(body["assigned"]!["id"]!.GetValue<long>()) ?? user;
-                    var location = store.Find("locations", (body["selectedLocation"] ?? body["locationId"] ?? user["primaryLocationId"])?.ToString());
-
-                    var task = store.Add("quickTasks", body);
-                    task["createdAt"] = now.ToString("o");
-                    task["updatedAt"] = now.ToString("o");
-                    task["creator"] = UserRef(user);
-                    task["assigned"] = UserRef(assigned);
-                    task["assignedStr"] = assigned["fullName"]?.DeepClone();
-                    task["locationId"] = location?["id"]?.DeepClone();
-                    task["locationName"] = location?["name"]?.DeepClone();
-                    task["priority"] = task["priority"]?.DeepClone() ?? 2;
-                    task["priorityStr"] = PriorityName(task);
-                    SetStatus(store, task, NotComplete, null);
-                    store.Add("tasks", ToRow(task, assigned));
-                    return Api.Data(task);
+                    return Api.Data(Create(store, user, body));
                 });
             });
 
@@ -118,6 +99,33 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(true);
                 });
             });
+        }
+
+        /// <summary>
+        /// Stores a new quick task from the app's QuickTaskDto, with its dashboard row.
+        /// </summary>
+        public static JsonObject Create(DataStore store, JsonObject user, JsonObject body)
+        {
+            body.Remove("id");
+            var now = DateTime.UtcNow;
+            var assigned = body["isAssignedToMyself"]?.GetValue<bool>() == true || body["assigned"]?["id"] == null
+                ? user
+                : store.FindUser(body["assigned"]!["id"]!.GetValue<long>()) ?? user;
+            var location = store.Find("locations", (body["selectedLocation"] ?? body["locationId"] ?? user["primaryLocationId"])?.ToString());
+
+            var task = store.Add("quickTasks", body);
+            task["createdAt"] = now.ToString("o");
+            task["updatedAt"] = now.ToString("o");
+            task["creator"] = UserRef(user);
+            task["assigned"] = UserRef(assigned);
+            task["assignedStr"] = assigned["fullName"]?.DeepClone();
+            task["locationId"] = location?["id"]?.DeepClone();
+            task["locationName"] = location?["name"]?.DeepClone();
+            task["priority"] = task["priority"]?.DeepClone() ?? 2;
+            task["priorityStr"] = PriorityName(task);
+            SetStatus(store, task, NotComplete, null);
+            store.Add("tasks", ToRow(task, assigned));
+            return task;
         }
 
         private static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy)
@@ -191,7 +199,7 @@ namespace ZennoVex.Server.Routes
             };
         }
 
-        private static JsonObject SharedDate(string value)
+        public static JsonObject SharedDate(string value)
         {
             if (!DateTime.TryParse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var date))
             {
@@ -214,7 +222,7 @@ namespace ZennoVex.Server.Routes
             return PriorityNames.TryGetValue(task["priority"]?.GetValue<int>() ?? 0, out var name) ? name : null;
         }
 
-        private static JsonObject UserRef(JsonObject user)
+        public static JsonObject UserRef(JsonObject user)
         {
             return new JsonObject
             {
