@@ -147,6 +147,61 @@ namespace ZennoVex.Tests.Server
             Assert.Equal(0, (await Count(accessToken)).NewCount);
         }
 
+        [Fact]
+        public async Task CreatedQuickTaskShowsOnTheDashboardUntilCompleted()
+        {
+            var accessToken = await SignIn("alice", "Alice#2026");
+            var created = JObject.Parse(await Send(HttpMethod.Post, "api/teamtasks", accessToken, "{\"title\":\"Clean the windows\",\"priority\":4,\"isAssignedToMyself\":true,\"selectedLocation\":111}"))["data"];
+            var id = (string)created["id"];
+
+            // Task view 1 of the seed: the user's open tasks.
+            const string myOpenTasks = "{\"start\":0,\"limit\":50,\"valueFilters\":[{\"field\":\"taskViews\",\"values\":[\"1\"]}]}";
+            var before = JObject.Parse(await Send(HttpMethod.Post, "searchapi/taskviews/mobiledashboard", accessToken, myOpenTasks));
+            Assert.Contains(id, before["results"].Select(x => (string)x["objectId"]));
+
+            await Send(HttpMethod.Put, $"api/teamtasks/{id}/complete", accessToken, "{}");
+
+            var after = JObject.Parse(await Send(HttpMethod.Post, "searchapi/taskviews/mobiledashboard", accessToken, myOpenTasks));
+            Assert.DoesNotContain(id, after["results"].Select(x => (string)x["objectId"]));
+        }
+
+        [Fact]
+        public async Task SubmittedQuickWalkTurnsItsTasksIntoQuickTasks()
+        {
+            var accessToken = await SignIn("alice", "Alice#2026");
+            var walkId = JsonConvert.DeserializeObject<string>(await Send(HttpMethod.Post, "tasks-api/api/v1/quickwalks/", accessToken,
+                "{\"Title\":\"Evening walk\",\"Location\":{\"id\":112},\"QuickTasks\":[{\"Title\":\"Mop the entrance\",\"Priority\":2}]}"));
+
+            await Send(HttpMethod.Put, $"tasks-api/api/v1/quickwalks/{walkId}/submit", accessToken, "{}");
+
+            var walk = JObject.Parse(await Send(HttpMethod.Get, $"tasks-api/api/v1/quickwalks/{walkId}", accessToken, null));
+            Assert.Equal(2, (int)walk["Status"]);
+            var taskId = (string)walk["QuickTasks"][0]["Id"];
+            var task = JObject.Parse(await Send(HttpMethod.Get, $"api/teamtasks/{taskId}", accessToken, null))["data"];
+            Assert.Equal("Mop the entrance", (string)task["title"]);
+            Assert.Equal("Market Square Store", (string)task["locationName"]);
+        }
+
+        private async Task<string> SignIn(string userName, string password)
+        {
+            var token = await _server.Client.PostAsync("/api/token?deviceId=device-3&onetime_token=", Form(userName, password));
+            return (string)JObject.Parse(await token.Content.ReadAsStringAsync())["access_token"];
+        }
+
+        private async Task<string> Send(HttpMethod method, string url, string accessToken, string json)
+        {
+            var request = new HttpRequestMessage(method, url);
+            if (json != null)
+            {
+                request.Content = new StringContent(json, Encoding.UTF8, "application/json");
+            }
+
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+            var response = await _server.Client.SendAsync(request);
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsStringAsync();
+        }
+
         private async Task<ActivityNotificationCountDto> Count(string accessToken)
         {
             var request = new HttpRequestMessage(HttpMethod.Get, "api/notifications/mobile/count");
