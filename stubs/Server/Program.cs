@@ -51,6 +51,7 @@ namespace ZennoVex.Server
             app.MapTicketRoutes(store);
             app.MapCalendarRoutes(store);
             app.MapQuickWalkRoutes(store);
+            app.MapStoreVisitRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
