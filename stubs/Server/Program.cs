@@ -45,6 +45,7 @@ namespace ZennoVex.Server
             app.MapAppRoutes(store);
             app.MapDashboardRoutes(store);
             app.MapTaskBoardRoutes(store);
+            app.MapTaskViewRoutes(store);
             app.MapQuickTaskRoutes(store);
             app.MapNewsRoutes(store);
             app.MapKnowledgeBaseRoutes(store);

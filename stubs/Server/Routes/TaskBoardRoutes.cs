@@ -115,6 +115,89 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
+        /// The task views page (searchapi/taskviews): the same tasks searched with the view, the
+        /// "duedate" section (or "archive" for closed tasks) and the request's filters; the flag.
+        /// </summary>
+        public static void MapTaskViewRoutes(this WebApplication app, DataStore store)
+        {
+            app.MapGet("/api/taskviews/byshow", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var show = context.Request.Query["viewShow"].ToString();
+                    var views = store.Items("taskViews").Where(x => string.IsNullOrEmpty(show) || show == "0" || x["show"]?.ToString() == show);
+                    return Api.Data(new JsonArray(views.Select(view => (JsonNode)new JsonObject
+                    {
+                        ["id"] = view["id"]!.DeepClone(),
+                        ["name"] = view["name"]?.DeepClone(),
+                        ["show"] = view["show"]?.DeepClone(),
+                        ["featureAsTab"] = view["featureAsTab"]?.DeepClone()
+                    }).ToArray()));
+                }));
+
+            app.MapPost("/searchapi/taskviews", async (HttpContext context) =>
+            {
+                var request = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var tasks = PageRows(store, user);
+                    var matching = ElasticSearch.Filter(tasks, request);
+                    return Api.Raw(new JsonObject
+                    {
+                        ["results"] = ElasticSearch.Page(matching, request),
+                        ["facets"] = PageFacets(store, user, tasks, request),
+                        ["total"] = matching.Count
+                    });
+                });
+            });
+
+            app.MapPost("/searchapi/taskviews/facets", async (HttpContext context) =>
+            {
+                var request = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                    Api.Raw(new JsonObject { ["facets"] = PageFacets(store, user, PageRows(store, user), request), ["results"] = new JsonArray() }));
+            });
+
+            app.MapPost("/api/taskviews/changeflag", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var ids = (body["taskFlagStatuses"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => x["taskId"]?.ToString()).ToHashSet();
+                    foreach (var task in store.Items("tasks").Where(x => ids.Contains(x["objectId"]?.ToString()) || ids.Contains(x["id"]?.ToString())))
+                    {
+                        task["isFlagged"] = body["flag"]?.GetValue<bool>() == true;
+                    }
+
+                    return Api.Data(true);
+                });
+            });
+        }
+
+        private static List<JsonObject> PageRows(DataStore store, JsonObject user)
+        {
+            var rows = Searchable(store, user, null);
+            foreach (var row in rows)
+            {
+                row["duedate"] = row["isClosed"]?.GetValue<bool>() == true ? "archive" : row["mobileduedate"]?.DeepClone();
+            }
+
+            return rows;
+        }
+
+        private static JsonArray PageFacets(DataStore store, JsonObject user, List<JsonObject> rows, JsonObject request)
+        {
+            var views = store.Items("taskViews").OrderBy(x => x["sortOrder"]?.GetValue<int>() ?? 0).ToList();
+            var preselected = views.FirstOrDefault(x => x["isMobileDefault"]?.GetValue<bool>() == true) ?? views.FirstOrDefault();
+            var viewFacet = ElasticSearch.Facet("taskViews", "Task views", rows, views.ToDictionary(x => x["id"]!.ToString(), x => x["name"]?.ToString()));
+            viewFacet["controlType"] = "viewssingleselectlist";
+            viewFacet["preselectedValue"] = preselected?["id"]?.ToString();
+            var dueNames = DueSections.ToDictionary(x => x.Value, x => x.Name);
+            dueNames["archive"] = "Archive";
+            var dueFacet = ElasticSearch.Facet("duedate", "Due", ElasticSearch.Filter(rows, request, "duedate"), dueNames);
+            return new JsonArray(viewFacet, dueFacet);
+        }
+
+        /// <summary>
         /// The user's tasks with the fields a search filters on: the ids of the views that show
         /// the task, its due section and its critical priority.
         /// </summary>
