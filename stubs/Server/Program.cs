@@ -53,6 +53,7 @@ namespace ZennoVex.Server
             app.MapCalendarRoutes(store);
             app.MapQuickWalkRoutes(store);
             app.MapStoreVisitRoutes(store);
+            app.MapUseByRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
