@@ -54,6 +54,7 @@ namespace ZennoVex.Server
             app.MapQuickWalkRoutes(store);
             app.MapStoreVisitRoutes(store);
             app.MapUseByRoutes(store);
+            app.MapCommentRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

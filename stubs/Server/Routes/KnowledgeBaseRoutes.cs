@@ -88,9 +88,6 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(true);
                 }));
 
-            app.MapGet("/api/articles/{id:long}/comments", (HttpContext context, long id) =>
-                Api.Authorized(context, user =>
-                    Api.Data(Api.Clone(store.Items("articleComments").Where(x => x["articleId"]?.ToString() == id.ToString()).OrderBy(x => x["createdAt"]?.ToString())))));
         }
 
         private static JsonObject Home(DataStore store)

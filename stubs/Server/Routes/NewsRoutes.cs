@@ -72,9 +72,6 @@ namespace ZennoVex.Server.Routes
                     return article == null ? Results.NotFound() : Api.Data(Detail(store, user, article));
                 }));
 
-            app.MapGet("/api/newsarticles/{id:long}/comments", (HttpContext context, long id) =>
-                Api.Authorized(context, user =>
-                    Api.Data(Api.Clone(store.Items("articleComments").Where(x => x["articleId"]?.ToString() == id.ToString()).OrderBy(x => x["createdAt"]?.ToString())))));
         }
 
         public static JsonObject Row(DataStore store, JsonObject user, JsonObject article)
@@ -101,7 +98,7 @@ namespace ZennoVex.Server.Routes
                 ["creator.keyword"] = creator?["id"]?.ToString(),
                 ["keywords.keyword"] = article["keywords"]?.DeepClone(),
                 ["articleViewsCount"] = article["views"]?.DeepClone() ?? 0,
-                ["articleCommentsCount"] = store.Items("articleComments").Count(x => x["articleId"]?.ToString() == article["id"]!.ToString()),
+                ["articleCommentsCount"] = store.Items("comments").Count(x => (x["kind"]?.ToString() == "articles" || x["kind"]?.ToString() == "newsarticles") && x["entityId"]?.ToString() == article["id"]!.ToString()),
                 ["isRead"] = (article["viewedBy"] as JsonObject)?.ContainsKey(user["id"]!.ToString()) == true,
                 ["descriptionHighlights"] = new JsonArray((article["sections"] as JsonArray)?.OfType<JsonObject>().Take(1).Select(x => (JsonNode)x["content"]?.ToString()).ToArray() ?? Array.Empty<JsonNode>())
             };
@@ -119,7 +116,7 @@ namespace ZennoVex.Server.Routes
                 ["uniqueGuid"] = article["uniqueGuid"]?.DeepClone(),
                 ["allowComments"] = article["allowComments"]?.DeepClone() ?? true,
                 ["kbaseAllowComments"] = kbase?["allowComments"]?.DeepClone() ?? true,
-                ["commentsCount"] = store.Items("articleComments").Count(x => x["articleId"]?.ToString() == article["id"]!.ToString()),
+                ["commentsCount"] = store.Items("comments").Count(x => (x["kind"]?.ToString() == "articles" || x["kind"]?.ToString() == "newsarticles") && x["entityId"]?.ToString() == article["id"]!.ToString()),
                 ["views"] = article["views"]?.DeepClone() ?? 0,
                 ["sections"] = article["sections"]?.DeepClone() ?? new JsonArray(),
                 ["createdAt"] = article["createdAt"]?.DeepClone(),

@@ -87,13 +87,7 @@ namespace ZennoVex.Server.Routes
                     SetStatus(store, task, NotComplete, null);
                     if (!string.IsNullOrWhiteSpace(comment["comment"]?.ToString()))
                     {
-                        store.Add("comments", new JsonObject
-                        {
-                            ["taskId"] = id,
-                            ["user"] = UserRef(user),
-                            ["comment"] = comment["comment"]!.DeepClone(),
-                            ["createdAt"] = DateTime.UtcNow.ToString("o")
-                        });
+                        CommentRoutes.Add(store, user, "teamtasks", id.ToString(), null, comment);
                     }
 
                     return Api.Data(true);

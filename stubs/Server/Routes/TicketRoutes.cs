@@ -122,7 +122,7 @@ namespace ZennoVex.Server.Routes
                     ["customFormGuid"] = null,
                     ["history"] = HistoryOf(store, ticket),
                     ["merged"] = new JsonArray(),
-                    ["comments"] = Api.Clone(store.Items("ticketHistory").Where(x => x["ticketId"]?.ToString() == id.ToString() && !string.IsNullOrEmpty(x["text"]?.ToString()))),
+                    ["comments"] = Api.Clone(CommentRoutes.Of(store, "tickets", id.ToString()).Select(CommentRoutes.Dto)),
                     ["attachments"] = new JsonArray(),
                     ["followers"] = Followers(store, ticket)
                 })));
