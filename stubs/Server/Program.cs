@@ -55,6 +55,7 @@ namespace ZennoVex.Server
             app.MapStoreVisitRoutes(store);
             app.MapUseByRoutes(store);
             app.MapCommentRoutes(store);
+            app.MapLookupRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
