@@ -56,6 +56,7 @@ namespace ZennoVex.Server
             app.MapUseByRoutes(store);
             app.MapCommentRoutes(store);
             app.MapLookupRoutes(store);
+            app.MapExportRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
