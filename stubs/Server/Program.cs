@@ -57,6 +57,7 @@ namespace ZennoVex.Server
             app.MapCommentRoutes(store);
             app.MapLookupRoutes(store);
             app.MapExportRoutes(store);
+            app.MapMediaRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
