@@ -58,6 +58,7 @@ namespace ZennoVex.Server
             app.MapLookupRoutes(store);
             app.MapExportRoutes(store);
             app.MapMediaRoutes(store);
+            app.MapCustomFormRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

@@ -1,0 +1,166 @@
+// Stands in for the ZennoVex app's back-end server: custom forms and their answers (Services/Api/Services/CustomForms).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace ZennoVex.Server.Routes
+{
+    /// <summary>
+    /// Forms come from the seed's "customForms" (as the app's custom form model); the answers the
+    /// app posts are kept in "customFormResponses", one per store visit or task, merged field by
+    /// field (by the field's guid), and a store visit's percentage complete is counted from them.
+    /// </summary>
+    public static class CustomFormRoutes
+    {
+        public static void MapCustomFormRoutes(this WebApplication app, DataStore store)
+        {
+            app.MapGet("/api/customforms/{guid}", (HttpContext context, string guid) =>
+                Api.Authorized(context, user => FormResult(Form(store, guid))));
+
+            app.MapGet("/api/supportgroups/{id:long}/customform", (HttpContext context, long id) =>
+                Api.Authorized(context, user => FormResult(Form(store, store.Find("supportGroups", id.ToString())?["customFormGuid"]?.ToString()))));
+
+            app.MapGet("/api/supportgroups/category/{id:long}/customform", (HttpContext context, long id) =>
+                Api.Authorized(context, user => FormResult(Form(store, store.Find("ticketCategories", id.ToString())?["customFormGuid"]?.ToString()))));
+
+            app.MapGet("/api/customforms/response/{taskId}", (HttpContext context, string taskId) =>
+                Api.Authorized(context, user =>
+                {
+                    var response = store.Items("customFormResponses").FirstOrDefault(x => x["taskId"]?.ToString() == taskId || x["guid"]?.ToString() == taskId);
+                    return response == null ? Results.NotFound() : Api.Data(Answers(response));
+                }));
+
+            // A store visit's answers: merged, then the visit's percentage complete is counted.
+            app.MapPost("/api/v2/storevisits/{id:long}/conduct/fieldvalues", async (HttpContext context, long id) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var visit = store.Find("storeVisits", id.ToString());
+                    if (visit == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    var form = Form(store, visit["visitTypeGuid"]?.ToString());
+                    var response = Response(store, user, "storeVisitId", id.ToString(), form?["guid"]?.ToString());
+                    Merge(response, body["customFieldsValues"]);
+                    var fields = (form?["fields"] as JsonArray)?.Count ?? 0;
+                    var answered = (response["customFieldsValues"] as JsonArray)!.OfType<JsonObject>().Count(x => !string.IsNullOrEmpty(x["value"]?.ToString()));
+                    var percent = fields == 0 ? 0 : Math.Min(100, Math.Round(100.0 * answered / fields, 1));
+                    visit["percentComplete"] = percent;
+                    visit["updatedAt"] = DateTime.UtcNow.ToString("o");
+                    return Api.Raw(new JsonObject { ["score"] = null, ["percentCompleted"] = percent, ["hasAverageScore"] = false, ["taskCreationResult"] = null });
+                });
+            });
+
+            // A task requirement's form answers.
+            app.MapPost("/api/distributedtasks/{id}/parentId/{parentId}/requirements/{requirementId}/customform", async (HttpContext context, string id, string parentId, string requirementId) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var response = Response(store, user, "taskId", id, body["formGuid"]?.ToString());
+                    response["requirementId"] = requirementId;
+                    Merge(response, body["customFieldsValues"]);
+                    return Api.Data(response["guid"]!.ToString());
+                });
+            });
+
+            // The answers given to one field in the earlier visits of the same location.
+            app.MapGet("/api/v2/storevisits/{id:long}/previousanswers/{fieldId}", (HttpContext context, long id, string fieldId) =>
+                Api.Authorized(context, user =>
+                {
+                    var visit = store.Find("storeVisits", id.ToString());
+                    if (visit == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    var earlier = store.Items("storeVisits")
+                        .Where(x => x["locationId"]?.ToString() == visit["locationId"]?.ToString() && x["id"]?.ToString() != id.ToString())
+                        .Select(x => x["id"]!.ToString()).ToHashSet();
+                    var answers = store.Items("customFormResponses")
+                        .Where(x => earlier.Contains(x["storeVisitId"]?.ToString() ?? string.Empty))
+                        .SelectMany(x => (x["customFieldsValues"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                        .Where(x => FieldKey(x) == fieldId || x["formFieldId"]?.ToString() == fieldId)
+                        .Select(x => (JsonNode)new JsonObject { ["fieldValue"] = x["value"]?.DeepClone(), ["comments"] = new JsonArray(), ["attachments"] = new JsonArray(), ["quickTasks"] = new JsonArray() });
+                    return Api.Data(new JsonArray(answers.ToArray()));
+                }));
+        }
+
+        private static JsonObject Form(DataStore store, string guid)
+        {
+            return string.IsNullOrEmpty(guid) ? null : store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == guid);
+        }
+
+        private static IResult FormResult(JsonObject form)
+        {
+            return form == null ? Results.NotFound() : Api.Data(form);
+        }
+
+        private static JsonObject Response(DataStore store, JsonObject user, string ownerField, string ownerId, string formGuid)
+        {
+            var response = store.Items("customFormResponses").FirstOrDefault(x => x[ownerField]?.ToString() == ownerId);
+            if (response == null)
+            {
+                response = store.Add("customFormResponses", new JsonObject
+                {
+                    ["guid"] = Guid.NewGuid().ToString(),
+                    [ownerField] = ownerId,
+                    ["formGuid"] = formGuid,
+                    ["creatorStr"] = user["fullName"]?.DeepClone(),
+                    ["createdAt"] = DateTime.UtcNow.ToString("o"),
+                    ["customFieldsValues"] = new JsonArray()
+                });
+            }
+
+            response["updatedAt"] = DateTime.UtcNow.ToString("o");
+            return response;
+        }
+
+        /// <summary>
+        /// Each posted value replaces the stored value of the same field, or is added.
+        /// </summary>
+        private static void Merge(JsonObject response, JsonNode values)
+        {
+            var stored = (JsonArray)response["customFieldsValues"]!;
+            foreach (var value in (values as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                var key = FieldKey(value);
+                var existing = stored.OfType<JsonObject>().FirstOrDefault(x => FieldKey(x) == key);
+                if (existing != null)
+                {
+                    stored.Remove(existing);
+                }
+
+                var copy = (JsonObject)value.DeepClone();
+                copy["guid"] = key;
+                copy["updatedAt"] = DateTime.UtcNow.ToString("o");
+                stored.Add(copy);
+            }
+        }
+
+        private static string FieldKey(JsonObject value)
+        {
+            return (value["guid"] ?? value["fieldGuid"] ?? value["formFieldId"] ?? value["fieldId"])?.ToString();
+        }
+
+        private static JsonObject Answers(JsonObject response)
+        {
+            return new JsonObject
+            {
+                ["guid"] = response["guid"]!.DeepClone(),
+                ["formGuid"] = response["formGuid"]?.DeepClone(),
+                ["createdAt"] = response["createdAt"]?.DeepClone(),
+                ["updatedAt"] = response["updatedAt"]?.DeepClone(),
+                ["isDeleted"] = false,
+                ["creatorStr"] = response["creatorStr"]?.DeepClone(),
+                ["customFieldsValues"] = response["customFieldsValues"]?.DeepClone()
+            };
+        }
+    }
+}
