@@ -149,7 +149,7 @@ namespace ZennoVex.Server.Routes
             return (value["guid"] ?? value["fieldGuid"] ?? value["formFieldId"] ?? value["fieldId"])?.ToString();
         }
 
-        private static JsonObject Answers(JsonObject response)
+        public static JsonObject Answers(JsonObject response)
         {
             return new JsonObject
             {

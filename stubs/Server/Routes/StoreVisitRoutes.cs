@@ -43,7 +43,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(new JsonObject
                     {
                         ["storeVisits"] = new JsonArray(visible.Where(x => ids.Contains(x["id"]!.ToString())).Select(x => (JsonNode)Details(store, x)).ToArray()),
-                        ["customFormResponses"] = new JsonArray(),
+                        ["customFormResponses"] = new JsonArray(store.Items("customFormResponses").Where(x => ids.Contains(x["storeVisitId"]?.ToString() ?? string.Empty)).Select(x => (JsonNode)CustomFormRoutes.Answers(x)).ToArray()),
                         ["miscData"] = new JsonArray(),
                         ["defaultFieldsVisiblityState"] = new JsonArray(),
                         ["allStoreVisitIds"] = new JsonArray(visible.Select(x => (JsonNode)x["id"]!.ToString()).ToArray())
