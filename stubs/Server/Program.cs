@@ -47,6 +47,7 @@ namespace ZennoVex.Server
             app.MapTaskBoardRoutes(store);
             app.MapTaskViewRoutes(store);
             app.MapQuickTaskRoutes(store);
+            app.MapQuickTaskListRoutes(store);
             app.MapNewsRoutes(store);
             app.MapKnowledgeBaseRoutes(store);
             app.MapTicketRoutes(store);

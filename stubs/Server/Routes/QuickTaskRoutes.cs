@@ -96,6 +96,94 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
+        /// The quick task list (TaskListRequestDto): Status 0 open, 1 completed in the last 30
+        /// days, 2 closed; Type -1 all, 0 role, 1 user, 3 from a quick walk; AssignedTo, Search,
+        /// OrderBy/IsDesc and Skip/Take; answered as {"taken": n, "items": [...]}.
+        /// </summary>
+        public static void MapQuickTaskListRoutes(this WebApplication app, DataStore store)
+        {
+            app.MapPut("/tasks-api/api/v1/TaskList/GetQuickTaskList", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var status = Int(body, "Status", 0);
+                    var type = Int(body, "Type", -1);
+                    var assignedTo = Int(body, "AssignedTo", 0);
+                    var search = body["Search"]?.ToString();
+                    var userId = user["id"]!.ToString();
+                    var locations = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
+                    var monthAgo = DateTime.UtcNow.AddDays(-30).ToString("o");
+                    var tasks = store.Items("quickTasks")
+                        .Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId || locations.Contains(x["locationId"]?.ToString() ?? string.Empty))
+                        .Where(x => status switch
+                        {
+                            0 => x["status"]?.GetValue<int>() != Complete,
+                            1 => x["status"]?.GetValue<int>() == Complete && ElasticSearch.Compare(x["updatedAt"]?.ToString(), monthAgo) >= 0,
+                            _ => x["status"]?.GetValue<int>() == Complete
+                        })
+                        .Where(x => type switch
+                        {
+                            0 => x["assignedRole"] != null,
+                            1 => x["assigned"] != null,
+                            2 => x["parentStoreVisitId"] != null,
+                            3 => x["parentQuickWalkId"] != null,
+                            _ => true
+                        })
+                        .Where(x => assignedTo == 0 || x["assigned"]?["id"]?.ToString() == assignedTo.ToString())
+                        .Where(x => string.IsNullOrWhiteSpace(search) || (x["title"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase))
+                        .ToList();
+                    Func<JsonObject, string> key = body["OrderBy"]?.ToString() switch
+                    {
+                        "id" => x => x["id"]?.ToString(),
+                        "title" => x => x["title"]?.ToString(),
+                        "assigned" => x => x["assignedStr"]?.ToString(),
+                        "priority" => x => x["priority"]?.ToString(),
+                        _ => x => x["dueDate"]?["rawValue"]?.ToString()
+                    };
+                    var comparer = System.Collections.Generic.Comparer<string>.Create(ElasticSearch.Compare);
+                    var sorted = body["IsDesc"]?.GetValue<bool>() == true ? tasks.OrderByDescending(key, comparer) : tasks.OrderBy(key, comparer);
+                    var page = Api.Page(sorted, Int(body, "Skip", 0), Int(body, "Take", 0));
+                    return Api.Data(new JsonObject
+                    {
+                        ["taken"] = page.Count,
+                        ["items"] = new JsonArray(page.OfType<JsonObject>().Select(x => (JsonNode)ListItem(store, x)).ToArray())
+                    });
+                });
+            });
+        }
+
+        private static JsonObject ListItem(DataStore store, JsonObject task)
+        {
+            var location = store.Find("locations", task["locationId"]?.ToString());
+            return new JsonObject
+            {
+                ["id"] = task["id"]!.DeepClone(),
+                ["title"] = task["title"]?.DeepClone(),
+                ["priority"] = task["priority"]?.DeepClone() ?? 2,
+                ["statusStr"] = task["statusStr"]?.DeepClone(),
+                ["createdByLocationId"] = task["locationId"]?.DeepClone(),
+                ["startDateRaw"] = task["startDate"]?["rawValue"]?.DeepClone(),
+                ["dueDateRaw"] = task["dueDate"]?["rawValue"]?.DeepClone(),
+                ["users"] = task["assigned"] == null ? new JsonArray() : new JsonArray(task["assigned"]!.DeepClone()),
+                ["usersCount"] = task["assigned"] == null ? 0 : 1,
+                ["locations"] = location == null ? new JsonArray() : new JsonArray(location.DeepClone()),
+                ["role"] = task["assignedRole"]?.DeepClone(),
+                ["owner"] = task["creator"]?.DeepClone(),
+                ["subTasksCount"] = 0,
+                ["updatedAtRaw"] = task["updatedAt"]?.DeepClone(),
+                ["isRoleBasedTask"] = task["assignedRole"] != null,
+                ["parentQuickWalkId"] = task["parentQuickWalkId"]?.DeepClone(),
+                ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone()
+            };
+        }
+
+        private static int Int(JsonObject body, string name, int fallback)
+        {
+            return body[name] is JsonValue value && value.TryGetValue<int>(out var number) ? number : fallback;
+        }
+
+        /// <summary>
         /// Stores a new quick task from the app's QuickTaskDto, with its dashboard row.
         /// </summary>
         public static JsonObject Create(DataStore store, JsonObject user, JsonObject body)

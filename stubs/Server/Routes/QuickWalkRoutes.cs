@@ -124,6 +124,7 @@ namespace ZennoVex.Server.Routes
                             ["assigned"] = assignedId == null ? null : new JsonObject { ["id"] = assignedId.DeepClone() },
                             ["selectedLocation"] = walk["Location"]?["id"]?.DeepClone()
                         });
+                        task["parentQuickWalkId"] = walk["Id"]!.DeepClone();
                         item["Id"] = task["id"]!.DeepClone();
                         item["Status"] = task["status"]!.DeepClone();
                     }
