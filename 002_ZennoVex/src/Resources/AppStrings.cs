@@ -42,6 +42,11 @@ namespace ZennoVex.Resources
         public static string OK => MultilingualService["MobileOk"].ToUpper();
         public static string Ok => MultilingualService["MobileOk"];
         public static string Cancel => MultilingualService["MobileCancel"];
+        public static string CancelUpper => Cancel.ToUpper();
+        public static string Confirm => MultilingualService["MobileConfirm"];
+        public static string OnBeat => MultilingualService["MobileOnBeat"];
+        public static string Section => MultilingualService["MobileSection"];
+        public static string SelectReason => MultilingualService["MobileSelectReason"];
         public static string Install => MultilingualService["MobileInstall"];
         public static string Search => MultilingualService["MobileSearch"];
         public static string Optional => MultilingualService["MobileOptional"];

@@ -2151,5 +2151,46 @@ namespace ZennoVex.Resources
         public static string ExportAttachmentsItemId = "ExportAttachmentsItem";
         public static string ExportAttachmentstPreviewImageId = "ExportAttachmentstPreviewImage";
         public static string ExportAttachmentstNameLabelId = "ExportAttachmentstNameLabel";
+
+        // Ids that the dashboard, store visit detail and corporate task pages name; as above, the
+        // value is the name without its Id ending.
+        public static string CorporateTasksAttachmentsListEmptyBlock = "CorporateTasksAttachmentsListEmptyBlock";
+        public static string CorporateTasksAttachmentsListNoAttachmentsGraphics = "CorporateTasksAttachmentsListNoAttachmentsGraphics";
+        public static string CorporateTasksAttachmentsListNoAttachmentsLabel = "CorporateTasksAttachmentsListNoAttachmentsLabel";
+        public static string CorporateTasksRequirementsListEmptyBlock = "CorporateTasksRequirementsListEmptyBlock";
+        public static string CorporateTasksRequirementsListNoRequirementsGraphics = "CorporateTasksRequirementsListNoRequirementsGraphics";
+        public static string CorporateTasksRequirementsListNoRequirementsLabel1 = "CorporateTasksRequirementsListNoRequirementsLabel1";
+        public static string CorporateTasksRequirementsListNoRequirementsLabel2 = "CorporateTasksRequirementsListNoRequirementsLabel2";
+        public static string CorporateTasksRequirementsListNoRequirementsLabel3 = "CorporateTasksRequirementsListNoRequirementsLabel3";
+        public static string DashBoardPageCarouselId = "DashBoardPageCarousel";
+        public static string DashboardActiveTasksLabelId = "DashboardActiveTasksLabel";
+        public static string DashboardBarChartPeriodPickerId = "DashboardBarChartPeriodPicker";
+        public static string DashboardBoardListItemEndDateLabelId = "DashboardBoardListItemEndDateLabel";
+        public static string DashboardBoardListItemParameterTextLabelId = "DashboardBoardListItemParameterTextLabel";
+        public static string DashboardBoardListItemStartDateLabelId = "DashboardBoardListItemStartDateLabel";
+        public static string DashboardBoardListPopupMenuId = "DashboardBoardListPopupMenu";
+        public static string DashboardBoardListTypePickerId = "DashboardBoardListTypePicker";
+        public static string DashboardBoardPeriodParameterEndDateValueCalendarButtonId = "DashboardBoardPeriodParameterEndDateValueCalendarButton";
+        public static string DashboardBoardPeriodParameterLabelId = "DashboardBoardPeriodParameterLabel";
+        public static string DashboardBoardPeriodParameterStartDateValueCalendarButtonId = "DashboardBoardPeriodParameterStartDateValueCalendarButton";
+        public static string DashboardBoardPeriodParameterTimeZoneLabelId = "DashboardBoardPeriodParameterTimeZoneLabel";
+        public static string DashboardBoardPickerButtonTextLabelId = "DashboardBoardPickerButtonTextLabel";
+        public static string DashboardBoardSelectedTitleLabelId = "DashboardBoardSelectedTitleLabel";
+        public static string DashboardBoardTitleLabelId = "DashboardBoardTitleLabel";
+        public static string DashboardBoardViewsPickerLabelId = "DashboardBoardViewsPickerLabel";
+        public static string DashboardColumnChartWithIntervalLabelId = "DashboardColumnChartWithIntervalLabel";
+        public static string DashboardListChartResetIconId = "DashboardListChartResetIcon";
+        public static string DashboardReportButtonId = "DashboardReportButton";
+        public static string DashboardTasksCompletedLabelId = "DashboardTasksCompletedLabel";
+        public static string DashboardView = "DashboardView";
+        public static string StoreVisitDetailCalendarButtonId = "StoreVisitDetailCalendarButton";
+        public static string StoreVisitDetailCancelButtonId = "StoreVisitDetailCancelButton";
+        public static string StoreVisitDetailCancelLabelId = "StoreVisitDetailCancelLabel";
+        public static string StoreVisitDetailOnBeatButtonId = "StoreVisitDetailOnBeatButton";
+        public static string StoreVisitDetailOnBeatLabelId = "StoreVisitDetailOnBeatLabel";
+        public static string StoreVisitDetailSectionButtonId = "StoreVisitDetailSectionButton";
+        public static string StoreVisitDetailSectionLabelId = "StoreVisitDetailSectionLabel";
+        public static string StoreVisitDetailStartLabelId = "StoreVisitDetailStartLabel";
+        public static string StoreVisitListItemListId = "StoreVisitListItemList";
     }
 }
