@@ -213,31 +213,31 @@ namespace ZennoVex.Models.Tasks.TaskLists
     {
         None = 0,
 
-        [Description(AppStringKeys.MobileLocationTask)]
+        [TaskType(AppImages.TaskTypeListLocation, AppStringKeys.MobileLocationTask)]
         Location = 1,
 
-        [Description(AppStringKeys.MobileIndividualTask)]
+        [TaskType(AppImages.TaskTypeListIndividual, AppStringKeys.MobileIndividualTask)]
         Individual = 2,
 
-        [Description(AppStringKeys.MobileCommunication)]
+        [TaskType(AppImages.TaskTypeListCommunication, AppStringKeys.MobileCommunication)]
         Communication = 3,
 
-        [Description(AppStringKeys.MobileStoreVisitTask)]
+        [TaskType(AppImages.TaskTypeListStoreVisit, AppStringKeys.MobileStoreVisitTask)]
         StoreVisit = 4,
 
-        [Description(AppStringKeys.MobileUserTask)]
+        [TaskType(AppImages.TaskTypeListQuick, AppStringKeys.MobileUserTask)]
         TaskToUser = 5,
 
-        [Description(AppStringKeys.MobileQuickWalkTask)]
+        [TaskType(AppImages.TaskTypeListQuick, AppStringKeys.MobileQuickWalkTask)]
         QuickWalk = 6,
 
-        [Description(AppStringKeys.MobileQuickWalkTask)]
+        [TaskType(AppImages.TaskTypeListQuick, AppStringKeys.MobileQuickWalkTask)]
         QuickWalkToRole = 7,
 
-        [Description(AppStringKeys.MobileVisitFollowUpTask)]
+        [TaskType(AppImages.TaskTypeListQuick, AppStringKeys.MobileVisitFollowUpTask)]
         VisitFollowUp = 8,
 
-        [Description(AppStringKeys.MobileVisitFollowUpTask)]
+        [TaskType(AppImages.TaskTypeListQuick, AppStringKeys.MobileVisitFollowUpTask)]
         VisitFollowUpToRole = 9
     }
 }
