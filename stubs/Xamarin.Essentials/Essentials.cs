@@ -181,11 +181,11 @@ namespace Xamarin.Essentials
 
         public static DevicePlatform Platform => DevicePlatform.Android;
 
-        public static string VersionString => Environment.OSVersion.Version.ToString();
+        public static string VersionString => System.Environment.OSVersion.Version.ToString();
 
         public static string Model => "headless";
 
-        public static string Manufacturer => Environment.MachineName;
+        public static string Manufacturer => System.Environment.MachineName;
     }
 
     /// <summary>The app's package: the assembly of the activity that Platform.Init was given.</summary>

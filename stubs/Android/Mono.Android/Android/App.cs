@@ -33,6 +33,165 @@ namespace Android.App
         public bool Debuggable { get; set; }
     }
 
+    public enum Result
+    {
+        Canceled = 0,
+        Ok = -1,
+        FirstUser = 1
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public string Name { get; set; }
+
+        public bool Exported { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions)
+        {
+            Actions = actions;
+        }
+
+        public string[] Actions { get; }
+
+        public string[] Categories { get; set; }
+
+        public string DataScheme { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class MetaDataAttribute : Attribute
+    {
+        public MetaDataAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public string Resource { get; set; }
+
+        public string Value { get; set; }
+    }
+
+    public class Service : ContextWrapper
+    {
+        public virtual void OnCreate()
+        {
+        }
+
+        public virtual void OnDestroy()
+        {
+        }
+    }
+
+    public enum PopBackStackFlags
+    {
+        None = 0,
+        Inclusive = 1
+    }
+
+    public enum NotificationImportance
+    {
+        None = 0,
+        Min = 1,
+        Low = 2,
+        Default = 3,
+        High = 4,
+        Max = 5
+    }
+
+    public enum NotificationPriority
+    {
+        Min = -2,
+        Low = -1,
+        Default = 0,
+        High = 1,
+        Max = 2
+    }
+
+    [Flags]
+    public enum PendingIntentFlags
+    {
+        OneShot = 1073741824,
+        NoCreate = 536870912,
+        CancelCurrent = 268435456,
+        UpdateCurrent = 134217728,
+        Immutable = 67108864
+    }
+
+    public class Notification : Java.Lang.Object
+    {
+        public string ChannelId { get; set; }
+
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public PendingIntent ContentIntent { get; set; }
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+            Importance = importance;
+        }
+
+        public string Id { get; }
+
+        public string Name { get; }
+
+        public NotificationImportance Importance { get; }
+    }
+
+    /// <summary>The status bar's notifications, kept by id so the device stand-in can show them.</summary>
+    public class NotificationManager : Java.Lang.Object
+    {
+        public IDictionary<int, Notification> Active { get; } = new Dictionary<int, Notification>();
+
+        public IDictionary<string, NotificationChannel> Channels { get; } = new Dictionary<string, NotificationChannel>();
+
+        public void Notify(int id, Notification notification)
+        {
+            Active[id] = notification;
+        }
+
+        public void Cancel(int id)
+        {
+            Active.Remove(id);
+        }
+
+        public void CreateNotificationChannel(NotificationChannel channel)
+        {
+            Channels[channel.Id] = channel;
+        }
+    }
+
+    public class PendingIntent : Java.Lang.Object
+    {
+        private PendingIntent(Intent intent, PendingIntentFlags flags)
+        {
+            Intent = intent;
+            Flags = flags;
+        }
+
+        public Intent Intent { get; }
+
+        public PendingIntentFlags Flags { get; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            return new PendingIntent(intent, flags);
+        }
+    }
+
     public class Application : ContextWrapper
     {
         public Application()
@@ -74,6 +233,64 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
 
         public Intent Intent { get; set; } = new Intent();
+
+        private Android.Views.Window _window;
+
+        public Android.Views.Window Window => _window ?? (_window = new Android.Views.Window(this));
+
+        public Android.Views.View CurrentFocus => Window.CurrentFocus;
+
+        public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
+
+        public Android.Views.LayoutInflater LayoutInflater => new Android.Views.LayoutInflater(this);
+
+        /// <summary>The intents started for a result; nothing on the stand-in answers them.</summary>
+        public static IList<Intent> StartedForResult { get; } = new List<Intent>();
+
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            if (intent.Component != null)
+            {
+                StartActivity(intent);
+            }
+            else
+            {
+                StartedForResult.Add(intent);
+            }
+        }
+
+        public void SetContentView(int layoutResID)
+        {
+        }
+
+        public void SetContentView(Android.Views.View view)
+        {
+            var content = (Android.Views.ViewGroup)Window.FindViewById(Android.Resource.Id.Content);
+            content.RemoveAllViews();
+            content.AddView(view);
+        }
+
+        public Android.Views.View FindViewById(int id)
+        {
+            return Window.FindViewById(id);
+        }
+
+        public T FindViewById<T>(int id) where T : Android.Views.View
+        {
+            return Window.FindViewById(id) as T;
+        }
+
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
+        {
+        }
+
+        protected virtual void OnNewIntent(Intent intent)
+        {
+        }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {

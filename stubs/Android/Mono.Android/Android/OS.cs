@@ -8,10 +8,114 @@ namespace Android.OS
 {
     public class Bundle : Dictionary<string, object>
     {
+        public string GetString(string key) => TryGetValue(key, out var v) ? v as string : null;
+
+        public bool GetBoolean(string key) => TryGetValue(key, out var v) && v is bool b && b;
+
+        public int GetInt(string key) => TryGetValue(key, out var v) && v is int i ? i : 0;
+
+        public IList<string> GetStringArrayList(string key) => TryGetValue(key, out var v) ? v as IList<string> : null;
+
+        public float[] GetFloatArray(string key) => TryGetValue(key, out var v) ? v as float[] : null;
+
+        public void PutString(string key, string value) => this[key] = value;
+
+        public void PutBoolean(string key, bool value) => this[key] = value;
+
+        public void PutInt(string key, int value) => this[key] = value;
+    }
+
+    public enum BuildVersionCodes
+    {
+        Kitkat = 19,
+        Lollipop = 21,
+        M = 23,
+        N = 24,
+        O = 26,
+        P = 28,
+        Q = 29,
+        R = 30,
+        S = 31,
+        Tiramisu = 33
+    }
+
+    /// <summary>The phone the stand-in plays.</summary>
+    public static class Build
+    {
+        public static string Manufacturer { get; set; } = "ZennoVex";
+
+        public static string Model { get; set; } = "StandIn";
+
+        public static class VERSION
+        {
+            public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.R;
+
+            public static string Release => "11";
+        }
+    }
+
+    /// <summary>Shared storage: folders under the device stand-in's data folder.</summary>
+    public static class Environment
+    {
+        public static string DirectoryPictures => "Pictures";
+
+        public static string DirectoryDownloads => "Download";
+
+        public static string DirectoryDocuments => "Documents";
+
+        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(System.IO.Path.Combine(Android.Content.Context.DataFolder, "external"));
+
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type)
+        {
+            return new Java.IO.File(ExternalStorageDirectory, type);
+        }
+    }
+
+    public class HandlerThread : Java.Lang.Thread
+    {
+        private readonly Looper _looper = new Looper();
+
+        public HandlerThread(string name)
+            : base(() => { })
+        {
+        }
+
+        public Looper Looper => _looper;
+
+        public new void Start()
+        {
+        }
+
+        public bool QuitSafely()
+        {
+            return true;
+        }
+    }
+
+    public class CancellationSignal : Java.Lang.Object
+    {
+        public bool IsCanceled { get; private set; }
+
+        public void Cancel()
+        {
+            IsCanceled = true;
+        }
+    }
+
+    public class ParcelFileDescriptor : Java.Lang.Object
+    {
+        public ParcelFileDescriptor(System.IO.Stream stream)
+        {
+            Stream = stream;
+        }
+
+        public System.IO.Stream Stream { get; }
+
+        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(Stream);
     }
 
     /// <summary>The main thread's queue: the device stand-in prepares it on its main thread and loops it.</summary>
-    public sealed class Looper
+    public sealed class Looper : Java.Lang.Object
     {
         private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
 
@@ -77,9 +181,14 @@ namespace Android.OS
         }
     }
 
-    public class Handler
+    public class Handler : Java.Lang.Object
     {
         private readonly Looper _looper;
+
+        public Handler()
+            : this(Looper.MyLooper() ?? Looper.MainLooper)
+        {
+        }
 
         public Handler(Looper looper)
         {
@@ -88,8 +197,25 @@ namespace Android.OS
 
         public bool Post(Action action)
         {
-            _looper.Post(action);
+            if (_looper == null)
+            {
+                action();
+            }
+            else
+            {
+                _looper.Post(action);
+            }
             return true;
+        }
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => Post(action));
+            return true;
+        }
+
+        public void RemoveCallbacksAndMessages(Java.Lang.Object token)
+        {
         }
     }
 

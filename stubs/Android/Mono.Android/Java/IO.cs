@@ -1,22 +1,201 @@
-// Stand-in for Java.IO (Mono.Android): a file is a path on this machine.
+// Stand-in for Java.IO (Mono.Android): a file is a path on this machine; the streams write to it.
 using System.IO;
+using System.Linq;
 
 namespace Java.IO
 {
-    public class File
+    public class File : Java.Lang.Object
     {
         public File(string path)
         {
             AbsolutePath = System.IO.Path.GetFullPath(path);
         }
 
+        public File(File parent, string child)
+            : this(System.IO.Path.Combine(parent.AbsolutePath, child))
+        {
+        }
+
+        public File(string parent, string child)
+            : this(System.IO.Path.Combine(parent, child))
+        {
+        }
+
         public string AbsolutePath { get; }
 
         public string Path => AbsolutePath;
+
+        public string Name => System.IO.Path.GetFileName(AbsolutePath);
+
+        public bool IsDirectory => Directory.Exists(AbsolutePath);
 
         public bool Exists()
         {
             return System.IO.File.Exists(AbsolutePath) || Directory.Exists(AbsolutePath);
         }
+
+        public bool Delete()
+        {
+            if (System.IO.File.Exists(AbsolutePath))
+            {
+                System.IO.File.Delete(AbsolutePath);
+                return true;
+            }
+            if (Directory.Exists(AbsolutePath) && !Directory.EnumerateFileSystemEntries(AbsolutePath).Any())
+            {
+                Directory.Delete(AbsolutePath);
+                return true;
+            }
+            return false;
+        }
+
+        public bool Mkdir()
+        {
+            if (Exists())
+            {
+                return false;
+            }
+            Directory.CreateDirectory(AbsolutePath);
+            return true;
+        }
+
+        public bool Mkdirs()
+        {
+            return Mkdir();
+        }
+
+        public bool SetReadable(bool readable)
+        {
+            return Exists();
+        }
+
+        public File[] ListFiles()
+        {
+            return IsDirectory ? Directory.EnumerateFileSystemEntries(AbsolutePath).Select(p => new File(p)).ToArray() : null;
+        }
+
+        public override string ToString()
+        {
+            return AbsolutePath;
+        }
+    }
+
+    public class FileOutputStream : FileStream
+    {
+        public FileOutputStream(string path)
+            : base(path, FileMode.Create, FileAccess.Write)
+        {
+        }
+
+        public FileOutputStream(File file)
+            : this(file.AbsolutePath)
+        {
+        }
+
+        public Java.Nio.Channels.FileChannel Channel => new Java.Nio.Channels.FileChannel(this);
+    }
+
+    public class FileInputStream : FileStream
+    {
+        public FileInputStream(string path)
+            : base(path, FileMode.Open, FileAccess.Read)
+        {
+        }
+
+        public FileInputStream(File file)
+            : this(file.AbsolutePath)
+        {
+        }
+
+        public Java.Nio.Channels.FileChannel Channel => new Java.Nio.Channels.FileChannel(this);
+    }
+
+    public class IOException : Java.Lang.Exception
+    {
+        public IOException()
+        {
+        }
+
+        public IOException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace Java.Nio.Channels
+{
+    public class FileChannel : Java.Lang.Object
+    {
+        private readonly Stream _stream;
+
+        public FileChannel(Stream stream)
+        {
+            _stream = stream;
+        }
+
+        public long Size()
+        {
+            return _stream.Length;
+        }
+
+        public long TransferTo(long position, long count, FileChannel target)
+        {
+            _stream.Position = position;
+            var buffer = new byte[count];
+            var read = _stream.Read(buffer, 0, (int)count);
+            target._stream.Write(buffer, 0, read);
+            return read;
+        }
+
+        public void Close()
+        {
+            _stream.Dispose();
+        }
+    }
+}
+
+namespace Java.Nio
+{
+    public class ByteBuffer : Java.Lang.Object
+    {
+        private readonly byte[] _data;
+
+        public ByteBuffer(byte[] data)
+        {
+            _data = data;
+        }
+
+        public int Remaining()
+        {
+            return _data.Length;
+        }
+
+        public ByteBuffer Get(byte[] dst)
+        {
+            System.Array.Copy(_data, dst, System.Math.Min(dst.Length, _data.Length));
+            return this;
+        }
+    }
+}
+
+namespace Java.IO
+{
+    public class FileDescriptor : Java.Lang.Object
+    {
+        public FileDescriptor(System.IO.Stream stream)
+        {
+            Stream = stream;
+        }
+
+        public System.IO.Stream Stream { get; }
+    }
+
+    public class InputStream : System.IO.MemoryStream
+    {
+    }
+
+    public class OutputStream : System.IO.MemoryStream
+    {
     }
 }

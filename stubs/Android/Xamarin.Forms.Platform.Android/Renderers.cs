@@ -1,0 +1,676 @@
+// Stand-in for Xamarin.Forms.Platform.Android's renderers: a renderer is a native view group that holds its element,
+// tells the subclass when the element or one of its properties changes, and keeps its native control in step with the
+// element's main values (text, colours...). Nothing is drawn: the device stand-in reads the Xamarin.Forms elements.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AView = Android.Views.View;
+using AColor = Android.Graphics.Color;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+    {
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        {
+            OldElement = oldElement;
+            NewElement = newElement;
+        }
+
+        public TElement OldElement { get; }
+
+        public TElement NewElement { get; }
+    }
+
+    public class VisualElementChangedEventArgs : ElementChangedEventArgs<VisualElement>
+    {
+        public VisualElementChangedEventArgs(VisualElement oldElement, VisualElement newElement)
+            : base(oldElement, newElement)
+        {
+        }
+    }
+
+    public interface IVisualElementRenderer : IDisposable
+    {
+        VisualElement Element { get; }
+
+        AView View { get; }
+
+        event EventHandler<VisualElementChangedEventArgs> ElementChanged;
+
+        void SetElement(VisualElement element);
+
+        SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint);
+
+        void UpdateLayout();
+
+        void SetLabelFor(int? id);
+    }
+
+    public interface IViewRenderer
+    {
+        void MeasureExactly();
+    }
+
+    public class FormsViewGroup : ViewGroup
+    {
+        public FormsViewGroup(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer where TElement : VisualElement
+    {
+        protected VisualElementRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        public TElement Element { get; private set; }
+
+        VisualElement IVisualElementRenderer.Element => Element;
+
+        public AView View => this;
+
+        public event EventHandler<VisualElementChangedEventArgs> ElementChanged;
+
+        public event EventHandler<ElementChangedEventArgs<TElement>> ElementChangedGeneric;
+
+        public void SetElement(VisualElement element)
+        {
+            SetElement((TElement)element);
+        }
+
+        public void SetElement(TElement element)
+        {
+            var old = Element;
+            if (old != null)
+            {
+                old.PropertyChanged -= OnElementPropertyChanged;
+            }
+            Element = element;
+            if (element != null)
+            {
+                element.PropertyChanged += OnElementPropertyChanged;
+                Platform.SetRenderer(element, this);
+                CreateChildRenderers(element);
+            }
+            var args = new ElementChangedEventArgs<TElement>(old, element);
+            OnElementChanged(args);
+            ElementChangedGeneric?.Invoke(this, args);
+            ElementChanged?.Invoke(this, new VisualElementChangedEventArgs(old, element));
+        }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
+        {
+        }
+
+        protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+        }
+
+        public virtual SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint)
+        {
+            return new SizeRequest(new Size(MeasureSpec.GetSize(widthConstraint), MeasureSpec.GetSize(heightConstraint)));
+        }
+
+        public void UpdateLayout()
+        {
+        }
+
+        public void SetLabelFor(int? id)
+        {
+        }
+
+        protected virtual void UpdateBackgroundColor()
+        {
+        }
+
+        /// <summary>A renderer for each visual child, so the whole tree has its native views (Platform.GetRenderer finds them).</summary>
+        private void CreateChildRenderers(TElement element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren.OfType<VisualElement>())
+            {
+                if (Platform.GetRenderer(child) == null)
+                {
+                    var renderer = Platform.CreateRendererWithContext(child, Context);
+                    AddView(renderer.View);
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Element != null)
+            {
+                Element.PropertyChanged -= OnElementPropertyChanged;
+            }
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>The renderer of any view that has no renderer of its own.</summary>
+    public class DefaultRenderer : VisualElementRenderer<VisualElement>
+    {
+        public DefaultRenderer(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    public abstract class ViewRenderer : ViewRenderer<View, AView>
+    {
+        protected ViewRenderer(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView>, IViewRenderer where TView : View where TNativeView : AView
+    {
+        protected ViewRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        public TNativeView Control { get; private set; }
+
+        protected virtual TNativeView CreateNativeControl()
+        {
+            return null;
+        }
+
+        protected void SetNativeControl(TNativeView control)
+        {
+            if (Control != null)
+            {
+                RemoveView(Control);
+            }
+            Control = control;
+            if (control != null)
+            {
+                control.Parent?.ToString();
+                if (control.Parent == null)
+                {
+                    AddView(control);
+                }
+            }
+        }
+
+        public void MeasureExactly()
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null && Control == null)
+            {
+                var control = CreateNativeControl();
+                if (control != null)
+                {
+                    SetNativeControl(control);
+                }
+            }
+        }
+    }
+
+    public class LabelRenderer : ViewRenderer<Label, TextView>
+    {
+        public LabelRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override TextView CreateNativeControl()
+        {
+            return new TextView(Context);
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.Text = e.NewElement.Text;
+                Control.TextSize = (float)e.NewElement.FontSize;
+                Control.SetTextColor(e.NewElement.TextColor.ToAndroid());
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control == null)
+            {
+                return;
+            }
+            if (e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                Control.Text = Element.Text;
+            }
+            else if (e.PropertyName == Label.TextColorProperty.PropertyName)
+            {
+                Control.SetTextColor(Element.TextColor.ToAndroid());
+            }
+        }
+    }
+
+    public class FormsEditText : EditText
+    {
+        public FormsEditText(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    public abstract class EntryRendererBase<TControl> : ViewRenderer<Entry, TControl> where TControl : EditText
+    {
+        protected EntryRendererBase(Context context)
+            : base(context)
+        {
+        }
+
+        protected abstract TControl CreateNativeControlBase();
+
+        protected override TControl CreateNativeControl()
+        {
+            return CreateNativeControlBase();
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.Text = e.NewElement.Text;
+                Control.Hint = e.NewElement.Placeholder;
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == Entry.TextProperty.PropertyName && Control.Text != Element.Text)
+            {
+                Control.Text = Element.Text;
+            }
+            else if (Control != null && e.PropertyName == Entry.PlaceholderProperty.PropertyName)
+            {
+                Control.Hint = Element.Placeholder;
+            }
+        }
+
+        protected EditText EditText => Control;
+    }
+
+    public class EntryRenderer : EntryRendererBase<FormsEditText>
+    {
+        public EntryRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override FormsEditText CreateNativeControlBase()
+        {
+            return new FormsEditText(Context);
+        }
+    }
+
+    public class EditorRenderer : ViewRenderer<Editor, FormsEditText>
+    {
+        public EditorRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override FormsEditText CreateNativeControl()
+        {
+            return new FormsEditText(Context);
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.Text = e.NewElement.Text;
+                Control.Hint = e.NewElement.Placeholder;
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == Editor.TextProperty.PropertyName && Control.Text != Element.Text)
+            {
+                Control.Text = Element.Text;
+            }
+        }
+    }
+
+    public class ButtonRenderer : ViewRenderer<Button, global::Android.Widget.Button>
+    {
+        public ButtonRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override global::Android.Widget.Button CreateNativeControl()
+        {
+            return new global::Android.Widget.Button(Context);
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.Text = e.NewElement.Text;
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == Button.TextProperty.PropertyName)
+            {
+                Control.Text = Element.Text;
+            }
+        }
+    }
+
+    public class ProgressBarRenderer : ViewRenderer<ProgressBar, global::Android.Widget.ProgressBar>
+    {
+        public ProgressBarRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override global::Android.Widget.ProgressBar CreateNativeControl()
+        {
+            return new global::Android.Widget.ProgressBar(Context) { Max = 10000 };
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<ProgressBar> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null && Control != null)
+            {
+                Control.Progress = (int)(e.NewElement.Progress * 10000);
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == ProgressBar.ProgressProperty.PropertyName)
+            {
+                Control.Progress = (int)(Element.Progress * 10000);
+            }
+        }
+    }
+
+    public class ListViewRenderer : ViewRenderer<ListView, global::Android.Widget.ListView>
+    {
+        public ListViewRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override global::Android.Widget.ListView CreateNativeControl()
+        {
+            return new global::Android.Widget.ListView(Context);
+        }
+    }
+
+    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
+    {
+        public WebViewRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        protected override global::Android.Webkit.WebView CreateNativeControl()
+        {
+            return new global::Android.Webkit.WebView(Context);
+        }
+
+        protected virtual global::Android.Webkit.WebViewClient GetWebViewClient()
+        {
+            return new global::Android.Webkit.WebViewClient();
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.SetWebViewClient(GetWebViewClient());
+                if (e.NewElement.Source is UrlWebViewSource url && !string.IsNullOrEmpty(url.Url))
+                {
+                    Control.LoadUrl(url.Url);
+                }
+            }
+        }
+    }
+
+    public class PageRenderer : VisualElementRenderer<Page>
+    {
+        public PageRenderer(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    public class NavigationRenderer : VisualElementRenderer<NavigationPage>
+    {
+        public NavigationRenderer(Context context)
+            : base(context)
+        {
+        }
+    }
+
+    /// <summary>Effects: attached to the element's control (or its container when the element has no control).</summary>
+    public abstract class PlatformEffect : PlatformEffect<ViewGroup, AView>
+    {
+    }
+
+    public static class Platform
+    {
+        private static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+
+        public static IVisualElementRenderer GetRenderer(VisualElement bindable)
+        {
+            return (IVisualElementRenderer)bindable.GetValue(RendererProperty);
+        }
+
+        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value)
+        {
+            bindable.SetValue(RendererProperty, value);
+        }
+
+        /// <summary>The renderer exported for the element's type or its nearest base type ([assembly: ExportRenderer]), else the default one.</summary>
+        public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
+        {
+            var rendererType = FindRendererType(element.GetType()) ?? DefaultRendererType(element);
+            var renderer = (IVisualElementRenderer)Activator.CreateInstance(rendererType, context);
+            renderer.SetElement(element);
+            return renderer;
+        }
+
+        private static Type DefaultRendererType(VisualElement element)
+        {
+            switch (element)
+            {
+                case Label _:
+                    return typeof(LabelRenderer);
+                case Entry _:
+                    return typeof(EntryRenderer);
+                case Editor _:
+                    return typeof(EditorRenderer);
+                case Button _:
+                    return typeof(ButtonRenderer);
+                case Page _:
+                    return typeof(PageRenderer);
+                default:
+                    return typeof(DefaultRenderer);
+            }
+        }
+
+        private static Dictionary<Type, Type> _exported;
+
+        private static Type FindRendererType(Type elementType)
+        {
+            if (_exported == null)
+            {
+                var exported = new Dictionary<Type, Type>();
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (assembly.IsDynamic)
+                    {
+                        continue;
+                    }
+                    foreach (var attribute in assembly.GetCustomAttributes<ExportRendererAttribute>())
+                    {
+                        var handler = attribute.Handler;
+                        var target = attribute.Target;
+                        if (handler != null && target != null && typeof(IVisualElementRenderer).IsAssignableFrom(handler))
+                        {
+                            exported[target] = handler;
+                        }
+                    }
+                }
+                _exported = exported;
+            }
+            for (var type = elementType; type != null; type = type.BaseType)
+            {
+                if (_exported.TryGetValue(type, out var renderer))
+                {
+                    return renderer;
+                }
+            }
+            return null;
+        }
+    }
+
+    public static class ColorExtensions
+    {
+        public static AColor ToAndroid(this Color self)
+        {
+            if (self.IsDefault)
+            {
+                return AColor.Transparent;
+            }
+            return AColor.Argb((int)(self.A * 255), (int)(self.R * 255), (int)(self.G * 255), (int)(self.B * 255));
+        }
+
+        public static AColor ToAndroid(this Color self, Color defaultColor)
+        {
+            return self.IsDefault ? defaultColor.ToAndroid() : self.ToAndroid();
+        }
+
+        public static Color ToColor(this AColor color)
+        {
+            return Color.FromRgba(color.R, color.G, color.B, color.A);
+        }
+    }
+
+    public static class ViewExtensions
+    {
+        public static void RemoveFromParent(this AView view)
+        {
+            (view?.Parent as ViewGroup)?.RemoveView(view);
+        }
+    }
+
+    public static class ContextExtensions
+    {
+        public static double FromPixels(this Context self, double pixels)
+        {
+            return pixels / self.Resources.DisplayMetrics.Density;
+        }
+
+        public static float ToPixels(this Context self, double dp)
+        {
+            return (float)(dp * self.Resources.DisplayMetrics.Density);
+        }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android.FastRenderers
+{
+    public class LabelRenderer : FormsTextView, IVisualElementRenderer
+    {
+        public LabelRenderer(Context context)
+            : base(context)
+        {
+        }
+
+        public Label Element { get; private set; }
+
+        VisualElement IVisualElementRenderer.Element => Element;
+
+        public global::Android.Views.View View => this;
+
+        public event EventHandler<VisualElementChangedEventArgs> ElementChanged;
+
+        public void SetElement(VisualElement element)
+        {
+            var old = Element;
+            Element = (Label)element;
+            if (old != null)
+            {
+                old.PropertyChanged -= OnElementPropertyChanged;
+            }
+            if (Element != null)
+            {
+                Element.PropertyChanged += OnElementPropertyChanged;
+                Text = Element.Text;
+            }
+            OnElementChanged(new ElementChangedEventArgs<Label>(old, Element));
+            ElementChanged?.Invoke(this, new VisualElementChangedEventArgs(old, Element));
+        }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+        }
+
+        protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                Text = Element.Text;
+            }
+        }
+
+        public SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint)
+        {
+            return new SizeRequest(new Size(MeasureSpec.GetSize(widthConstraint), MeasureSpec.GetSize(heightConstraint)));
+        }
+
+        public void UpdateLayout()
+        {
+        }
+
+        public void SetLabelFor(int? id)
+        {
+        }
+    }
+
+    public class FormsTextView : TextView
+    {
+        public FormsTextView(Context context)
+            : base(context)
+        {
+        }
+    }
+}
