@@ -3,7 +3,6 @@ using System.Linq;
 using Android.OS;
 using Plugin.CurrentActivity;
 using ZennoVex.Droid.Effects;
-using ZennoVex.Droid.Providers.Screen;
 using ZennoVex.Extensions;
 using ZennoVex.Utility;
 using Xamarin.Forms;

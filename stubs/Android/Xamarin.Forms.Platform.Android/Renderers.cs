@@ -674,3 +674,14 @@ namespace Xamarin.Forms.Platform.Android.FastRenderers
         }
     }
 }
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class CarouselViewRenderer : VisualElementRenderer<CarouselView>
+    {
+        public CarouselViewRenderer(global::Android.Content.Context context)
+            : base(context)
+        {
+        }
+    }
+}

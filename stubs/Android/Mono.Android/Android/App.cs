@@ -244,7 +244,7 @@ namespace Android.App
 
         public Android.Views.LayoutInflater LayoutInflater => new Android.Views.LayoutInflater(this);
 
-        /// <summary>The intents started for a result; nothing on the stand-in answers them.</summary>
+        /// <summary>The intents handed to other apps (implicit ones, or started for a result); nothing on the stand-in answers them.</summary>
         public static IList<Intent> StartedForResult { get; } = new List<Intent>();
 
         public void StartActivityForResult(Intent intent, int requestCode)
@@ -366,6 +366,12 @@ namespace Android.App
         public override void StartActivity(Intent intent)
         {
             // As on a phone, the new activity comes up once the caller's current callback has returned.
+            if (intent.Component == null)
+            {
+                // An implicit intent (a browser, a chooser...) goes to another app: the stand-in keeps it.
+                StartedForResult.Add(intent);
+                return;
+            }
             var post = Looper.MainLooper != null ? (Action<Action>)Looper.MainLooper.Post : a => a();
             post(() => Launch(intent.Component, intent, this));
         }

@@ -142,6 +142,14 @@ namespace Android.Content
         public string Key { get; set; }
     }
 
+    public class ActivityNotFoundException : Java.Lang.RuntimeException
+    {
+        public ActivityNotFoundException(string message)
+            : base(message)
+        {
+        }
+    }
+
     [Flags]
     public enum ActivityFlags
     {
@@ -176,6 +184,12 @@ namespace Android.Content
         public Intent(string action)
         {
             Action = action;
+        }
+
+        public Intent(string action, Android.Net.Uri uri)
+        {
+            Action = action;
+            Data = uri;
         }
 
         public Intent(Context packageContext, Type type)

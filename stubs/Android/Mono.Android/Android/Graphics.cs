@@ -719,3 +719,51 @@ namespace Android.Graphics.Drawables
         }
     }
 }
+
+namespace Android.Graphics
+{
+    public class Outline : Java.Lang.Object
+    {
+        public Rect Rect { get; } = new Rect();
+
+        public float Radius { get; private set; }
+
+        public void SetRoundRect(int left, int top, int right, int bottom, float radius)
+        {
+            Rect.Left = left;
+            Rect.Top = top;
+            Rect.Right = right;
+            Rect.Bottom = bottom;
+            Radius = radius;
+        }
+
+        public void SetRect(int left, int top, int right, int bottom)
+        {
+            SetRoundRect(left, top, right, bottom, 0);
+        }
+    }
+}
+
+namespace Android.Graphics.Drawables
+{
+    public class StateListDrawable : Drawable
+    {
+        public System.Collections.Generic.IList<(int[] States, Drawable Drawable)> States { get; } = new System.Collections.Generic.List<(int[], Drawable)>();
+
+        public void AddState(int[] stateSet, Drawable drawable)
+        {
+            States.Add((stateSet, drawable));
+        }
+    }
+}
+
+namespace Android.Graphics.Drawables.Shapes
+{
+    public class Shape : Java.Lang.Object
+    {
+    }
+
+    public class RectShape : Shape
+    {
+    }
+}

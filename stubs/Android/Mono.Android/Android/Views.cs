@@ -1127,3 +1127,99 @@ namespace Android.Views.Accessibility
         public bool IsTouchExplorationEnabled { get; set; }
     }
 }
+
+namespace Android.Views
+{
+    public abstract class ViewOutlineProvider : Java.Lang.Object
+    {
+        public static ViewOutlineProvider Background { get; } = null;
+
+        public abstract void GetOutline(View view, Android.Graphics.Outline outline);
+    }
+
+    /// <summary>Reads touches into gestures: the stand-in tells the listener of single taps (a down then an up).</summary>
+    public class GestureDetector : Java.Lang.Object
+    {
+        private readonly IOnGestureListener _listener;
+        private MotionEvent _down;
+
+        public GestureDetector(Android.Content.Context context, IOnGestureListener listener)
+        {
+            _listener = listener;
+        }
+
+        public GestureDetector(IOnGestureListener listener)
+        {
+            _listener = listener;
+        }
+
+        public bool OnTouchEvent(MotionEvent e)
+        {
+            switch (e.Action)
+            {
+                case MotionEventActions.Down:
+                    _down = e;
+                    return _listener.OnDown(e);
+                case MotionEventActions.Up:
+                    var handled = _listener.OnSingleTapUp(e);
+                    if (_listener is IOnDoubleTapListener doubleTap)
+                    {
+                        doubleTap.OnSingleTapConfirmed(e);
+                    }
+                    _down = null;
+                    return handled;
+                default:
+                    return false;
+            }
+        }
+
+        public interface IOnGestureListener : Android.Runtime.IJavaObject
+        {
+            bool OnDown(MotionEvent e);
+
+            bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY);
+
+            void OnLongPress(MotionEvent e);
+
+            bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY);
+
+            void OnShowPress(MotionEvent e);
+
+            bool OnSingleTapUp(MotionEvent e);
+        }
+
+        public interface IOnDoubleTapListener : Android.Runtime.IJavaObject
+        {
+            bool OnDoubleTap(MotionEvent e);
+
+            bool OnDoubleTapEvent(MotionEvent e);
+
+            bool OnSingleTapConfirmed(MotionEvent e);
+        }
+
+        public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener, IOnDoubleTapListener
+        {
+            public virtual bool OnDown(MotionEvent e) => false;
+
+            public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) => false;
+
+            public virtual void OnLongPress(MotionEvent e)
+            {
+            }
+
+            public virtual bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY) => false;
+
+            public virtual void OnShowPress(MotionEvent e)
+            {
+            }
+
+            public virtual bool OnSingleTapUp(MotionEvent e) => false;
+
+            public virtual bool OnDoubleTap(MotionEvent e) => false;
+
+            public virtual bool OnDoubleTapEvent(MotionEvent e) => false;
+
+            public virtual bool OnSingleTapConfirmed(MotionEvent e) => false;
+        }
+    }
+}
