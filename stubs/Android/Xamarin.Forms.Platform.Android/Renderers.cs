@@ -272,7 +272,7 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public abstract class EntryRendererBase<TControl> : ViewRenderer<Entry, TControl> where TControl : EditText
+    public abstract class EntryRendererBase<TControl> : ViewRenderer<Entry, TControl>, global::Android.Text.ITextWatcher where TControl : EditText
     {
         protected EntryRendererBase(Context context)
             : base(context)
@@ -283,7 +283,26 @@ namespace Xamarin.Forms.Platform.Android
 
         protected override TControl CreateNativeControl()
         {
-            return CreateNativeControlBase();
+            var control = CreateNativeControlBase();
+            control.AddTextChangedListener(this);
+            return control;
+        }
+
+        void global::Android.Text.ITextWatcher.AfterTextChanged(global::Android.Text.IEditable s)
+        {
+        }
+
+        void global::Android.Text.ITextWatcher.BeforeTextChanged(Java.Lang.ICharSequence s, int start, int count, int after)
+        {
+        }
+
+        /// <summary>What is typed in the native control goes to the entry's Text, as the real renderer does.</summary>
+        void global::Android.Text.ITextWatcher.OnTextChanged(Java.Lang.ICharSequence s, int start, int before, int count)
+        {
+            if (Element != null && Element.Text != s?.ToString())
+            {
+                ((IElementController)Element).SetValueFromRenderer(Entry.TextProperty, s?.ToString());
+            }
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)

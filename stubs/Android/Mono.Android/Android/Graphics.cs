@@ -432,6 +432,8 @@ namespace Android.Graphics
 
         public int Height { get; set; }
 
+        public Rect ClipBounds => new Rect(0, 0, Width, Height);
+
         public void DrawPath(Path path, Paint paint)
         {
         }

@@ -145,6 +145,26 @@ namespace Android.Webkit
         {
         }
 
+        public WebView(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+        }
+
+        public WebView(Context context, IAttributeSet attrs, int defStyleAttr)
+            : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        public WebView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
+            : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected WebView(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
         public WebSettings Settings { get; } = new WebSettings();
 
         public string Url { get; private set; }

@@ -571,11 +571,18 @@ namespace Android.Views
         {
         }
 
-        public void Invalidate()
+        public virtual void Invalidate()
         {
         }
 
-        public void RequestLayout()
+        public void PostInvalidate()
+        {
+            Post(Invalidate);
+        }
+
+        public ViewOutlineProvider OutlineProvider { get; set; }
+
+        public virtual void RequestLayout()
         {
         }
 
@@ -895,6 +902,31 @@ namespace Android.Views
         {
         }
 
+        protected virtual bool DrawChild(Canvas canvas, View child, long drawingTime)
+        {
+            child.Draw(canvas);
+            return false;
+        }
+
+        protected override void DispatchDraw(Canvas canvas)
+        {
+            foreach (var child in _children.ToList())
+            {
+                DrawChild(canvas, child, 0);
+            }
+        }
+
+        public override void Draw(Canvas canvas)
+        {
+            base.Draw(canvas);
+            DispatchDraw(canvas);
+        }
+
+        public virtual bool OnRequestSendAccessibilityEvent(View child, Accessibility.AccessibilityEvent e)
+        {
+            return true;
+        }
+
         public virtual bool OnInterceptTouchEvent(MotionEvent ev)
         {
             return false;
@@ -1118,6 +1150,11 @@ namespace Android.Views.Accessibility
         ViewFocused = 8,
         ViewAccessibilityFocused = 32768,
         Announcement = 16384
+    }
+
+    public class AccessibilityEvent : Java.Lang.Object
+    {
+        public EventTypes EventType { get; set; }
     }
 
     public class AccessibilityManager : Java.Lang.Object

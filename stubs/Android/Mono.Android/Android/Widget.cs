@@ -10,6 +10,7 @@ using Android.Runtime;
 using Android.Text;
 using Android.Util;
 using Android.Views;
+using Java.Lang;
 
 namespace Android.Widget
 {
@@ -151,6 +152,12 @@ namespace Android.Widget
                 _text = value ?? string.Empty;
                 if (before != _text)
                 {
+                    foreach (var watcher in _watchers.ToArray())
+                    {
+                        watcher.BeforeTextChanged(new Java.Lang.JavaStringSequence(before), 0, before.Length, _text.Length);
+                        watcher.OnTextChanged(new Java.Lang.JavaStringSequence(_text), 0, before.Length, _text.Length);
+                        watcher.AfterTextChanged(new Editable(_text));
+                    }
                     AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(new Editable(_text)));
                 }
             }
@@ -199,6 +206,18 @@ namespace Android.Widget
         public void SetText(string text, BufferType type)
         {
             Text = text;
+        }
+
+        private readonly List<ITextWatcher> _watchers = new List<ITextWatcher>();
+
+        public void AddTextChangedListener(ITextWatcher watcher)
+        {
+            _watchers.Add(watcher);
+        }
+
+        public void RemoveTextChangedListener(ITextWatcher watcher)
+        {
+            _watchers.Remove(watcher);
         }
 
         public void SetTextColor(Color color)
@@ -469,6 +488,7 @@ namespace Android.Widget
 namespace Android.Text
 {
     using Android.Runtime;
+    using Java.Lang;
 
     [Flags]
     public enum InputTypes
@@ -489,10 +509,6 @@ namespace Android.Text
         TextVariationVisiblePassword = 144
     }
 
-    public interface ICharSequence : IJavaObject
-    {
-    }
-
     public interface ISpanned : ICharSequence
     {
     }
@@ -503,6 +519,19 @@ namespace Android.Text
 
     public interface IEditable : ICharSequence
     {
+    }
+
+    public interface INoCopySpan : IJavaObject
+    {
+    }
+
+    public interface ITextWatcher : IJavaObject
+    {
+        void AfterTextChanged(IEditable s);
+
+        void BeforeTextChanged(ICharSequence s, int start, int count, int after);
+
+        void OnTextChanged(ICharSequence s, int start, int before, int count);
     }
 
     public interface IInputFilter : IJavaObject
@@ -598,6 +627,10 @@ namespace Android.Text.Method
 
 namespace Java.Lang
 {
+    public interface ICharSequence : Android.Runtime.IJavaObject
+    {
+    }
+
     internal sealed class JavaStringSequence : Object, Android.Text.ISpannable
     {
         private readonly string _value;
