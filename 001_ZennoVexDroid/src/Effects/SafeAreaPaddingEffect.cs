@@ -4,7 +4,6 @@ using Android.OS;
 using Plugin.CurrentActivity;
 using ZennoVex.Droid.Effects;
 using ZennoVex.Extensions;
-using ZennoVex.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

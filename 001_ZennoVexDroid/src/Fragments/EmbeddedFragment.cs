@@ -12,17 +12,12 @@ using ZennoVex.Droid.Utilities;
 using ZennoVex.CustomViews;
 using ZennoVex.Droid.Views;
 using ZennoVex.Extensions;
-using ZennoVex.Helpers.DeviceOrientation;
-using ZennoVex.Services.Tasks.Entities;
-using ZennoVex.Utility;
-using ZennoVex.ViewModels.Events;
 using ZennoVex.Views.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ContentPage = Xamarin.Forms.ContentPage;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using View = Android.Views.View;
-using PageOrientation = ZennoVex.Helpers.DeviceOrientation.PageOrientation;
 
 namespace ZennoVex.Droid.Fragments
 {

@@ -17,9 +17,9 @@ namespace ZennoVex.Droid.Utilities
         /// <summary>
         /// Density-independent pixels to pixels, by the screen density of the context.
         /// </summary>
-        public static float DpToPixel(this Context context, float dp)
+        public static int DpToPixel(this Context context, float dp)
         {
-            return dp * context.Resources.DisplayMetrics.Density;
+            return (int)System.Math.Round(dp * context.Resources.DisplayMetrics.Density);
         }
 
         /// <summary>

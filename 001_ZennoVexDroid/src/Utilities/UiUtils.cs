@@ -10,7 +10,7 @@ namespace ZennoVex.Droid.Utilities
         /// Scales every channel except the largest by factor, capped at 255. Channels tied with the
         /// max are all kept. Example: (200,100,50) with 1.5 gives (200,150,75).
         /// </summary>
-        public static Color ModifyColor(Color color, float factor)
+        public static Color ModifyColor(this Color color, float factor)
         {
             byte alpha = color.A;
             int max = Math.Max(color.R, Math.Max(color.G, color.B));

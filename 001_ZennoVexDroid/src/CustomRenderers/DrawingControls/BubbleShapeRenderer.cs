@@ -48,10 +48,10 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 			PointF bottomLeft = new PointF(0, heightShape);
 			// The pointer takes 12 dp from the body height on the side it points from, so the tip
 			// stays inside the view bounds.
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Top) != 0) {
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Top) != 0) {
 				origin.Y += sizePointer;
 				upperRight.Y += sizePointer;
-			} else if ((bubbleShape.PointerPosition & ShapePointerPosition.Bottom) != 0) {
+			} else if ((bubbleShape.PointerPosition & BubblePointerPosition.Bottom) != 0) {
 				bottomRight.Y -= sizePointer;
 				bottomLeft.Y -= sizePointer;
 			}
@@ -62,11 +62,11 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 			// The path runs clockwise from the top-left corner, so the pointer is inserted between
 			// the top-left and top-right arcs, or between the bottom-right and bottom-left arcs.
 			bubblePath.AddArc(new RectF(origin.X, origin.Y, origin.X + (cornerRadiusDp * 2), origin.Y + (cornerRadiusDp * 2)), 180, 90);
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Top) != 0)
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Top) != 0)
 				AddBubblePointer(ref bubblePath);
 			bubblePath.ArcTo(new RectF(upperRight.X - (cornerRadiusDp * 2), upperRight.Y, upperRight.X, upperRight.Y + (cornerRadiusDp * 2)), 270, 90);
 			bubblePath.ArcTo(new RectF(bottomRight.X - (cornerRadiusDp * 2), bottomRight.Y - (cornerRadiusDp * 2), bottomRight.X, bottomRight.Y), 0, 90);
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Bottom) != 0)
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Bottom) != 0)
 				AddBubblePointer(ref bubblePath);
 			bubblePath.ArcTo(new RectF(bottomLeft.X, bottomLeft.Y - (cornerRadiusDp * 2), bottomLeft.X + (cornerRadiusDp * 2), bottomLeft.Y), 90, 90);
 			bubblePath.Close();
@@ -96,21 +96,21 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 
 			// Left takes precedence over Center, and Center over Right, when several horizontal
 			// flags are set.
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Left) != 0) {
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Left) != 0) {
 				vertexPoint.Left = pointerOffset;
-			} else if ((bubbleShape.PointerPosition & ShapePointerPosition.Center) != 0) {
+			} else if ((bubbleShape.PointerPosition & BubblePointerPosition.Center) != 0) {
 				vertexPoint.Left = widthShape / 2 - pointerSize;
-			} else if ((bubbleShape.PointerPosition & ShapePointerPosition.Right) != 0) {
+			} else if ((bubbleShape.PointerPosition & BubblePointerPosition.Right) != 0) {
 				// A right pointer ends 20 dp from the right edge, matching the left offset.
 				vertexPoint.Left = widthShape - pointerRotation - pointerOffset;
 			}
 
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Top) != 0) {
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Top) != 0) {
 				vertexPoint.Top = 0;
 				// A top tip arc starts at 225 degrees and a bottom one at 45, each sweeping 90
 				// degrees around the tip.
 				pointerRotateStart = 225;
-			} else if ((bubbleShape.PointerPosition & ShapePointerPosition.Bottom) != 0) {
+			} else if ((bubbleShape.PointerPosition & BubblePointerPosition.Bottom) != 0) {
 				vertexPoint.Top = heightShape - pointerRotation;
 				pointerRotateStart = 45;
 			}
@@ -126,7 +126,7 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 			float secondCornerExcessAngle = 0;
 			float secondCornerExcessDisplacement = 0;
 
-			if ((bubbleShape.PointerPosition & ShapePointerPosition.Top) != 0) {
+			if ((bubbleShape.PointerPosition & BubblePointerPosition.Top) != 0) {
 				// The side curves are shifted 14 dp sideways and 4 dp (12 - 8) toward the body,
 				// and they are mirrored for the bottom pointer.
 				firstCorner.Left -= pointerExcessLength;
@@ -142,7 +142,7 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 				secondCorner.Bottom += pointerDisplacement - pointerRotation;
 				secondCornerExcessAngle = 135;
 				secondCornerExcessDisplacement = -45;
-			} else if ((bubbleShape.PointerPosition & ShapePointerPosition.Bottom) != 0) {
+			} else if ((bubbleShape.PointerPosition & BubblePointerPosition.Bottom) != 0) {
 				firstCorner.Left += pointerExcessLength;
 				firstCorner.Right += pointerExcessLength;
 				firstCorner.Top -= pointerDisplacement - pointerRotation;

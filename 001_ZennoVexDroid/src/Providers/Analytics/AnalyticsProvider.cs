@@ -23,7 +23,7 @@ namespace ZennoVex.Droid.Providers.Analytics
         /// </summary>
         public void Initialize(AnalyticsLibrary analyticsLibrary)
         {
-            if (!Config.IsAnalyticEnabled)
+            if (!ZennoVex.Config.IsAnalyticEnabled)
             {
                 return;
             }
@@ -45,7 +45,7 @@ namespace ZennoVex.Droid.Providers.Analytics
         /// </summary>
         public void TrackEvent(string action, System.Collections.Generic.Dictionary<string, string> parameters = null)
         {
-            if (!Config.IsAnalyticEnabled)
+            if (!ZennoVex.Config.IsAnalyticEnabled)
             {
                 return;
             }
@@ -54,7 +54,7 @@ namespace ZennoVex.Droid.Providers.Analytics
 
         public void TrackScreenActivation(string name)
         {
-            if (!Config.IsAnalyticEnabled)
+            if (!ZennoVex.Config.IsAnalyticEnabled)
             {
                 return;
             }
@@ -64,7 +64,7 @@ namespace ZennoVex.Droid.Providers.Analytics
 
         public void TrackHostName(string hostName)
         {
-            if (!Config.IsAnalyticEnabled)
+            if (!ZennoVex.Config.IsAnalyticEnabled)
             {
                 return;
             }

@@ -13,7 +13,6 @@ using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using AndroidX.Transitions;
 using Plugin.CurrentActivity;
-using ZennoVex.Exceptions.Core;
 using ZennoVex.Extensions;
 using ZennoVex.Droid.Fragments;
 using ZennoVex.Droid.Utilities;

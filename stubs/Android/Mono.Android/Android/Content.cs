@@ -39,6 +39,8 @@ namespace Android.Content
 
         public virtual AssetManager Assets { get; } = new AssetManager();
 
+        public virtual Resources.Theme Theme => new Resources.Theme();
+
         public virtual string PackageName => "com.zennovex.droid";
 
         public virtual Context ApplicationContext => Android.App.Application.Context ?? this;
@@ -346,6 +348,14 @@ namespace Android.Content.Res
             throw new NotFoundException("String resource ID #0x" + id.ToString("x"));
         }
 
+        public class Theme : Java.Lang.Object
+        {
+            public TypedArray ObtainStyledAttributes(int[] attrs)
+            {
+                return new TypedArray();
+            }
+        }
+
         public class NotFoundException : Java.Lang.RuntimeException
         {
             public NotFoundException(string message)
@@ -373,6 +383,13 @@ namespace Android.Content.Res
                 throw new Java.IO.FileNotFoundException(fileName);
             }
             return System.IO.File.OpenRead(path);
+        }
+    }
+
+    public class TypedArray : Java.Lang.Object
+    {
+        public void Recycle()
+        {
         }
     }
 

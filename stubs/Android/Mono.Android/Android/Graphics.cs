@@ -66,7 +66,7 @@ namespace Android.Graphics
         }
     }
 
-    public class Rect
+    public class Rect : Java.Lang.Object
     {
         public Rect()
         {
@@ -95,9 +95,14 @@ namespace Android.Graphics
         public bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
     }
 
-    public class RectF
+    public class RectF : Java.Lang.Object
     {
         public RectF()
+        {
+        }
+
+        public RectF(RectF r)
+            : this(r.Left, r.Top, r.Right, r.Bottom)
         {
         }
 
@@ -120,10 +125,30 @@ namespace Android.Graphics
         public float Width() => Right - Left;
 
         public float Height() => Bottom - Top;
+
+        public float CenterX() => (Left + Right) / 2;
+
+        public float CenterY() => (Top + Bottom) / 2;
+
+        public void Offset(float dx, float dy)
+        {
+            Left += dx;
+            Right += dx;
+            Top += dy;
+            Bottom += dy;
+        }
     }
 
     public class Matrix : Java.Lang.Object
     {
+        public enum ScaleToFit
+        {
+            Fill = 0,
+            Start = 1,
+            Center = 2,
+            End = 3
+        }
+
         public float Rotation { get; private set; }
 
         public bool PostRotate(float degrees)
@@ -132,7 +157,22 @@ namespace Android.Graphics
             return true;
         }
 
+        public bool PostRotate(float degrees, float px, float py)
+        {
+            return PostRotate(degrees);
+        }
+
         public bool PostScale(float sx, float sy)
+        {
+            return true;
+        }
+
+        public bool PostScale(float sx, float sy, float px, float py)
+        {
+            return true;
+        }
+
+        public bool SetRectToRect(RectF src, RectF dst, ScaleToFit stf)
         {
             return true;
         }
@@ -329,6 +369,8 @@ namespace Android.Graphics
 
         public PaintFlags Flags { get; set; }
 
+        public int Alpha { get; set; } = 255;
+
         public Color Color { get; set; }
 
         public bool AntiAlias { get; set; }
@@ -390,6 +432,14 @@ namespace Android.Graphics
         }
 
         public void QuadTo(float x1, float y1, float x2, float y2)
+        {
+        }
+
+        public void AddArc(RectF oval, float startAngle, float sweepAngle)
+        {
+        }
+
+        public void AddArc(float left, float top, float right, float bottom, float startAngle, float sweepAngle)
         {
         }
 
@@ -545,6 +595,23 @@ namespace Android.Graphics
     {
     }
 
+    public class PointF : Java.Lang.Object
+    {
+        public PointF()
+        {
+        }
+
+        public PointF(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public float X { get; set; }
+
+        public float Y { get; set; }
+    }
+
     public class Point
     {
         public Point()
@@ -583,6 +650,8 @@ namespace Android.Graphics.Drawables
     public class Drawable : Java.Lang.Object
     {
         public int Alpha { get; set; } = 255;
+
+        public Rect Bounds { get; set; } = new Rect();
 
         public virtual void SetColorFilter(Color color, PorterDuff.Mode mode)
         {
@@ -626,6 +695,13 @@ namespace Android.Graphics.Drawables
         }
 
         public Color Color { get; set; }
+    }
+
+    public enum GradientType
+    {
+        LinearGradient = 0,
+        RadialGradient = 1,
+        SweepGradient = 2
     }
 
     public class GradientDrawable : Drawable
@@ -694,13 +770,38 @@ namespace Android.Graphics.Drawables
         {
         }
 
-        public void SetGradientType(int type)
+        public GradientType GradientType { get; private set; }
+
+        public float GradientRadius { get; private set; }
+
+        public Orientation GradientOrientation { get; private set; }
+
+        public void SetGradientType(GradientType type)
         {
+            GradientType = type;
+        }
+
+        public void SetGradientRadius(float radius)
+        {
+            GradientRadius = radius;
+        }
+
+        public void SetOrientation(Orientation orientation)
+        {
+            GradientOrientation = orientation;
         }
     }
 
     public class ShapeDrawable : Drawable
     {
+        public ShapeDrawable()
+        {
+        }
+
+        public ShapeDrawable(Android.Graphics.Drawables.Shapes.Shape shape)
+        {
+        }
+
         public Paint Paint { get; } = new Paint();
     }
 

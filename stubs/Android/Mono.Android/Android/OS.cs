@@ -86,6 +86,10 @@ namespace Android.OS
         {
         }
 
+        public new void Join()
+        {
+        }
+
         public bool QuitSafely()
         {
             return true;
@@ -206,6 +210,11 @@ namespace Android.OS
                 _looper.Post(action);
             }
             return true;
+        }
+
+        public bool Post(Java.Lang.IRunnable runnable)
+        {
+            return Post(runnable.Run);
         }
 
         public bool PostDelayed(Action action, long delayMillis)

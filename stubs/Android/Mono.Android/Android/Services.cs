@@ -544,9 +544,66 @@ namespace Android.Media
 
     public class Image : Java.Lang.Object
     {
+        public class Plane : Java.Lang.Object
+        {
+            internal Plane(byte[] data)
+            {
+                Buffer = new Java.Nio.ByteBuffer(data);
+            }
+
+            public Java.Nio.ByteBuffer Buffer { get; }
+        }
+
+        private readonly byte[] _data;
+
+        internal Image(byte[] data)
+        {
+            _data = data;
+        }
+
+        public Plane[] GetPlanes() => new[] { new Plane(_data) };
+
+        public void Close()
+        {
+        }
     }
 
+    /// <summary>Receives the camera's images: the stand-in camera produces none, so no image is ever available.</summary>
     public class ImageReader : Java.Lang.Object
     {
+        public interface IOnImageAvailableListener : IJavaObject
+        {
+            void OnImageAvailable(ImageReader reader);
+        }
+
+        private ImageReader(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public Android.Views.Surface Surface { get; } = new Android.Views.Surface(null);
+
+        public static ImageReader NewInstance(int width, int height, Android.Graphics.ImageFormatType format, int maxImages)
+        {
+            return new ImageReader(width, height);
+        }
+
+        public void SetOnImageAvailableListener(IOnImageAvailableListener listener, Handler handler)
+        {
+        }
+
+        public Image AcquireLatestImage()
+        {
+            return null;
+        }
+
+        public void Close()
+        {
+        }
     }
 }

@@ -77,6 +77,8 @@ namespace Android.Util
 
         public static int Error(string tag, string msg, Exception tr) => Write("E", tag, msg + Environment.NewLine + tr);
 
+        public static int Error(string tag, Java.Lang.Throwable tr, string msg) => Write("E", tag, msg + Environment.NewLine + tr);
+
         public static int Error(string tag, string format, params object[] args) => Write("E", tag, string.Format(format, args));
 
         public static int Debug(string tag, string format, params object[] args) => Write("D", tag, string.Format(format, args));
@@ -152,6 +154,21 @@ namespace Android
         public static class Style
         {
             public const int ThemeTranslucentNoTitleBar = 16973839;
+        }
+    }
+}
+
+namespace Android.Runtime
+{
+    /// <summary>JNI access: the stand-in has no Java objects, so fields found here are never there and setting one does nothing.</summary>
+    public static class JNIEnv
+    {
+        public static IntPtr FindClass(Type type) => IntPtr.Zero;
+
+        public static IntPtr GetFieldID(IntPtr jclass, string name, string sig) => IntPtr.Zero;
+
+        public static void SetField(IntPtr jobject, IntPtr jfieldID, int val)
+        {
         }
     }
 }

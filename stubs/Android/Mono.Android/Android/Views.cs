@@ -154,6 +154,12 @@ namespace Android.Views
         public float GetX() => X;
 
         public float GetY() => Y;
+
+        public float GetX(int pointerIndex) => X;
+
+        public float GetY(int pointerIndex) => Y;
+
+        public int PointerCount => 1;
     }
 
     public class KeyEvent : Java.Lang.Object
@@ -288,6 +294,14 @@ namespace Android.Views
         }
 
         public Context Context { get; }
+
+        public Android.Content.Res.Resources Resources => Context?.Resources;
+
+        public OverScrollMode OverScrollMode { get; set; }
+
+        protected void InitializeScrollbars(Android.Content.Res.TypedArray a)
+        {
+        }
 
         private static readonly Dictionary<int, WeakReference<View>> _byId = new Dictionary<int, WeakReference<View>>();
         private int _id;
@@ -503,6 +517,23 @@ namespace Android.Views
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
+        }
+
+        protected int SuggestedMinimumWidth => 0;
+
+        protected int SuggestedMinimumHeight => 0;
+
+        public static int ResolveSize(int size, int measureSpec)
+        {
+            switch (MeasureSpec.GetMode(measureSpec))
+            {
+                case MeasureSpecMode.Exactly:
+                    return MeasureSpec.GetSize(measureSpec);
+                case MeasureSpecMode.AtMost:
+                    return Math.Min(size, MeasureSpec.GetSize(measureSpec));
+                default:
+                    return size;
+            }
         }
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
@@ -747,8 +778,16 @@ namespace Android.Views
         }
     }
 
+    public enum OverScrollMode
+    {
+        Always = 0,
+        IfContentScrolls = 1,
+        Never = 2
+    }
+
     public interface IViewParent : IJavaObject
     {
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
     }
 
     public interface IBinder : IJavaObject
@@ -896,6 +935,11 @@ namespace Android.Views
 
         public virtual void OnViewRemoved(View child)
         {
+        }
+
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
+        {
+            (Parent as ViewGroup)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
         }
 
         public void EndViewTransition(View view)
@@ -1148,6 +1192,8 @@ namespace Android.Views.Accessibility
     public enum EventTypes
     {
         ViewFocused = 8,
+        ViewHoverEnter = 128,
+        ViewHoverExit = 256,
         ViewAccessibilityFocused = 32768,
         Announcement = 16384
     }

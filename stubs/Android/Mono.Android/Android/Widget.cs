@@ -193,6 +193,9 @@ namespace Android.Widget
 
         public int LineHeight { get; set; }
 
+        /// <summary>The text's lines, measured roughly (half the text size per character): the stand-in lays no text out.</summary>
+        public new Android.Text.Layout Layout => new Android.Text.Layout(Text, TextSize);
+
         public int MaxLines { get; private set; } = int.MaxValue;
 
         public IInputFilter[] GetFilters() => _filters.ToArray();
@@ -577,6 +580,22 @@ namespace Android.Text
         {
             return null;
         }
+    }
+
+    public class Layout : Java.Lang.Object
+    {
+        private readonly string[] _lines;
+        private readonly float _textSize;
+
+        internal Layout(string text, float textSize)
+        {
+            _lines = (text ?? string.Empty).Split('\n');
+            _textSize = textSize;
+        }
+
+        public int LineCount => _lines.Length;
+
+        public float GetLineWidth(int line) => _lines[line].Length * _textSize * 0.5f;
     }
 
     public static class TextUtils

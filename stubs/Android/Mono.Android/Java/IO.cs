@@ -80,10 +80,15 @@ namespace Java.IO
         }
     }
 
-    public class FileOutputStream : FileStream
+    public class FileOutputStream : OutputStream
     {
         public FileOutputStream(string path)
             : base(path, FileMode.Create, FileAccess.Write)
+        {
+        }
+
+        public FileOutputStream(FileDescriptor fd)
+            : base(((FileStream)fd.Stream).SafeFileHandle, FileAccess.Write)
         {
         }
 
@@ -95,7 +100,7 @@ namespace Java.IO
         public Java.Nio.Channels.FileChannel Channel => new Java.Nio.Channels.FileChannel(this);
     }
 
-    public class FileInputStream : FileStream
+    public class FileInputStream : InputStream
     {
         public FileInputStream(string path)
             : base(path, FileMode.Open, FileAccess.Read)
@@ -171,6 +176,11 @@ namespace Java.Nio
             return _data.Length;
         }
 
+        public int Capacity()
+        {
+            return _data.Length;
+        }
+
         public ByteBuffer Get(byte[] dst)
         {
             System.Array.Copy(_data, dst, System.Math.Min(dst.Length, _data.Length));
@@ -191,11 +201,32 @@ namespace Java.IO
         public System.IO.Stream Stream { get; }
     }
 
-    public class InputStream : System.IO.MemoryStream
+    /// <summary>A Java input stream: here a file stream, with Java's one-argument Read.</summary>
+    public abstract class InputStream : System.IO.FileStream
     {
+        protected InputStream(string path, System.IO.FileMode mode, System.IO.FileAccess access)
+            : base(path, mode, access)
+        {
+        }
+
+        /// <summary>The bytes read, or -1 at the end of the stream, as in Java.</summary>
+        public int Read(byte[] buffer)
+        {
+            var read = Read(buffer, 0, buffer.Length);
+            return read == 0 ? -1 : read;
+        }
     }
 
-    public class OutputStream : System.IO.MemoryStream
+    public abstract class OutputStream : System.IO.FileStream
     {
+        protected OutputStream(string path, System.IO.FileMode mode, System.IO.FileAccess access)
+            : base(path, mode, access)
+        {
+        }
+
+        protected OutputStream(Microsoft.Win32.SafeHandles.SafeFileHandle handle, System.IO.FileAccess access)
+            : base(handle, access)
+        {
+        }
     }
 }

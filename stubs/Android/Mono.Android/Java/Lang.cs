@@ -84,6 +84,42 @@ namespace Java.Lang
         {
             return new JavaString(value);
         }
+
+        /// <summary>A .NET value as a Java object (Java.Lang.Integer, Float...), unboxed by the explicit casts below.</summary>
+        public static Object Box(object value)
+        {
+            return new Boxed(value);
+        }
+
+        public static explicit operator int(Object value)
+        {
+            return Convert.ToInt32(((Boxed)value).Value);
+        }
+
+        public static explicit operator float(Object value)
+        {
+            return Convert.ToSingle(((Boxed)value).Value);
+        }
+
+        public static explicit operator bool(Object value)
+        {
+            return Convert.ToBoolean(((Boxed)value).Value);
+        }
+
+        internal sealed class Boxed : Object
+        {
+            public Boxed(object value)
+            {
+                Value = value;
+            }
+
+            public object Value { get; }
+
+            public override string ToString()
+            {
+                return Convert.ToString(Value, CultureInfo.InvariantCulture);
+            }
+        }
     }
 
     internal sealed class JavaString : Object
@@ -108,6 +144,11 @@ namespace Java.Lang
         public Class(Type type)
         {
             _type = type;
+        }
+
+        public static Class FromType(Type type)
+        {
+            return new Class(type);
         }
 
         /// <summary>Looks a public method up by name, as Java reflection does; a missing one throws.</summary>
@@ -170,6 +211,22 @@ namespace Java.Lang
         }
     }
 
+    public class InterruptedException : Exception
+    {
+        public InterruptedException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    public static class Long
+    {
+        public static int Signum(long i)
+        {
+            return Math.Sign(i);
+        }
+    }
+
     public class NoSuchMethodException : Exception
     {
         public NoSuchMethodException(string message)
@@ -217,6 +274,14 @@ namespace Java.Lang
             _thread.Start();
         }
 
+        public void Join()
+        {
+            if (_thread.ThreadState != System.Threading.ThreadState.Unstarted)
+            {
+                _thread.Join();
+            }
+        }
+
         public static void Sleep(long milliseconds)
         {
             System.Threading.Thread.Sleep((int)milliseconds);
@@ -261,17 +326,7 @@ namespace Java.Lang.Reflect
         public Object Invoke(Object target, params Object[] args)
         {
             var result = _method.Invoke(target, args);
-            return result as Object ?? new Boxed(result);
-        }
-
-        private sealed class Boxed : Object
-        {
-            public Boxed(object value)
-            {
-                Value = value;
-            }
-
-            public object Value { get; }
+            return result as Object ?? Box(result);
         }
     }
 }
