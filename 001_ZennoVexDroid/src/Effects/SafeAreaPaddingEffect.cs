@@ -3,9 +3,7 @@ using System.Linq;
 using Android.OS;
 using Plugin.CurrentActivity;
 using ZennoVex.Droid.Effects;
-using ZennoVex.Droid.Providers.Screen;
 using ZennoVex.Extensions;
-using ZennoVex.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
