@@ -1,3 +1,4 @@
+using System.Net.Http;
 using Splat;
 using ZennoVex.Droid.Providers.Analytics;
 using ZennoVex.Droid.Providers.Config;
@@ -8,6 +9,7 @@ using ZennoVex.Droid.Providers.ImageService;
 using ZennoVex.Droid.Providers.Keyboard;
 using ZennoVex.Droid.Providers.Localization;
 using ZennoVex.Droid.Providers.Navigation;
+using ZennoVex.Droid.Providers.Networking;
 using ZennoVex.Droid.Providers.Picture;
 using ZennoVex.Droid.Providers.PushNotifications;
 using ZennoVex.Droid.Providers.SharePreview;
@@ -45,6 +47,7 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<IAnalyticsProvider>(() => new AnalyticsProvider());
             Locator.CurrentMutable.RegisterLazySingleton<ILocalizationProvider>(() => new LocalizationProvider());
             Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => new NavigationProvider());
+            Locator.CurrentMutable.Register<HttpClientHandler>(() => new CookiesMessageHandler());
         }
 
         public void LazyRegistration()
