@@ -1,4 +1,3 @@
-using FFImageLoading.Helpers;
 using FFImageLoading.Work;
 using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Models.Common;

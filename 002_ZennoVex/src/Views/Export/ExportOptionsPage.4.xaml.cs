@@ -5,7 +5,6 @@ using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Models;
 using ZennoVex.Resources;
 using ZennoVex.Views.BaseViews;
-using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

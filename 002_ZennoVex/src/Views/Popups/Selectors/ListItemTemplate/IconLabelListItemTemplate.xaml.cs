@@ -1,5 +1,4 @@
 using ZennoVex.Resources;
-using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

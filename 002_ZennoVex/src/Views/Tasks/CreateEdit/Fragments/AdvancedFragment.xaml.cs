@@ -1,11 +1,8 @@
-    using Xamarin.CommunityToolkit.UI.Views;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
     using ZennoVex.Controls.DropDownControl;
-    using Syncfusion.SfListView.XForms;
     using Xamarin.Essentials;
-    using Syncfusion.SfRichTextEditor.XForms;
     using Syncfusion.SfCarousel.XForms;
     using ZennoVex.Models;
     using ZennoVex.Helpers;

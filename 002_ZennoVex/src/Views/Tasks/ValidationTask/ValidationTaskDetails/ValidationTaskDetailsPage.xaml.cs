@@ -1,4 +1,3 @@
-using Syncfusion.SfListView.XForms;
 using ZennoVex.Helpers;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
