@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using ZennoVex.Styles;
+using StyleControls = ZennoVex.Styles.StyleControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -466,7 +466,7 @@ namespace ZennoVex.Views.BaseViews
 
             // Raised on the view model after every size change, so bindings to the phone-landscape
             // state are re-evaluated when the page is rotated or resized.
-            ViewModel?.OnPropertyChanged(nameof(IsLandscapePhoneMode));
+            ViewModel?.OnPropertyChanged(nameof(ViewModel.IsLandscapePhoneMode));
         }
 
         protected override void OnBindingContextChanged()

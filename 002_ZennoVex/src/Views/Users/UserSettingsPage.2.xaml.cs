@@ -15,6 +15,8 @@ namespace ZennoVex.Views.Users
 {
     public partial class UserSettingsPage : BasePage
     {
+        private Label DeviceLocationNameLabel;
+
         /// <summary>
         /// Builds the whole view in code: header at row 0, setting sections at row 1, version
         /// footer at row 2 of a grid inside a scroll view, with the device-location popover set as

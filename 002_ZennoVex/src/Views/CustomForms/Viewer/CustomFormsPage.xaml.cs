@@ -8,6 +8,7 @@ using ZennoVex.Providers.Keyboard;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Splat;
 
 namespace ZennoVex.Views.CustomForms.Viewer
 {

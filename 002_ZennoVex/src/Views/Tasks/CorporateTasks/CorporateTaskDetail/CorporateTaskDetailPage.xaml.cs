@@ -22,6 +22,8 @@ namespace ZennoVex.Views.Tasks.CorporateTasks.CorporateTaskDetail
             if (ViewModel == null)
                 BindingContext = new CorporateTaskDetailViewModel();
 
+            CorporateTaskSubtaskDropDown.ItemTemplate = SubtaskItemTemplate;
+
             // The callback must be set before base.Initialize runs, so data loaded there still
             // reaches InitDetailViews.
             if (ViewModel != null)

@@ -10,6 +10,11 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
 {
     public partial class TaskDetailView : ContentView
     {
+        private DropDownView DistributedTaskSubtaskDropDown;
+        private DropDownView DistributedTaskRequirementsDropDown;
+        private DropDownView DistributedTaskAttachmentDropDown;
+        private DropDownView QuickTaskDetailCommentPanel;
+
         /// <summary>
         /// Builds the panel tree in code; the four drop-down fields are assigned last, so they stay
         /// null until it finishes.
