@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.QuickWalks.Summary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SummaryQuickWalkPage : BasePage
     {
         /// <summary>
@@ -23,11 +22,6 @@ namespace ZennoVex.Views.QuickWalks.Summary
         /// </summary>
         private SfListView listViewSummaryQW;
         private DataTemplate LeftSwipeTemplate;
-
-        public SummaryQuickWalkPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code, with the list as page content and a footer row of photo, text
@@ -52,7 +46,7 @@ namespace ZennoVex.Views.QuickWalks.Summary
             listViewSummaryQW.SetBinding(SfListView.AllowSwipingProperty, "IsEditable");
             listViewSummaryQW.SetBinding(SfListView.TapCommandProperty, "SelectTaskCommand");
 
-            LeftSwipeTemplate = new DataTemplate(CreateLeftSwipeView);
+            LeftSwipeTemplate = CreateRemoveItemTemplate();
             listViewSummaryQW.HeaderTemplate = new DataTemplate(CreateHeaderView);
             listViewSummaryQW.ItemTemplate = new DataTemplate(CreateItemView);
             listViewSummaryQW.RightSwipeTemplate = LeftSwipeTemplate;
@@ -151,46 +145,6 @@ namespace ZennoVex.Views.QuickWalks.Summary
         protected override void OnAppearing()
         {
             base.OnAppearing();
-        }
-
-        /// <summary>
-        /// A single tap opens the camera page on the parent page's navigation stack, while a long
-        /// tap runs AddPhotoCommand.
-        /// </summary>
-        void Photo_OnSingleTapped(object sender, EventArgs e)
-        {
-            var page = PresentationHelper.GetParentPage(this);
-            page.Navigation.PushAsync(new CameraViewPage());
-        }
-
-        void Photo_OnLongTapped(object sender, EventArgs e)
-        {
-            (BindingContext as ISummaryQuickWalkViewModel)?.AddPhotoCommand.Execute(null);
-        }
-
-        void Text_OnSingleTapped(object sender, EventArgs e)
-        {
-            (BindingContext as ISummaryQuickWalkViewModel)?.AddTextCommand.Execute(null);
-        }
-
-        /// <summary>
-        /// Single and long taps both run AddTextCommand, as the voice button does with
-        /// AddVoiceCommand.
-        /// </summary>
-        void Text_OnLongTapped(object sender, EventArgs e)
-        {
-            (BindingContext as ISummaryQuickWalkViewModel)?.AddTextCommand.Execute(null);
-        }
-
-        void Voice_OnSingleTapped(object sender, EventArgs e)
-        {
-            (BindingContext as ISummaryQuickWalkViewModel)?.AddVoiceCommand.Execute(null);
-
-        }
-
-        void Voice_OnLongTapped(object sender, EventArgs e)
-        {
-            (BindingContext as ISummaryQuickWalkViewModel)?.AddVoiceCommand.Execute(null);
         }
     }
 }

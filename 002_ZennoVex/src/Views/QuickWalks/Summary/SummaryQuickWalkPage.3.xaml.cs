@@ -13,7 +13,7 @@ namespace ZennoVex.Views.QuickWalks.Summary
         /// context, which must expose a QuickWalk object plus IsEmptyList. The named resources must
         /// exist in Application.Current.Resources, or the casts fail at build time of this view.
         /// </summary>
-        private object LoadDataTemplate()
+        private object CreateHeaderView()
         {
             var statusIcon = new ZennoVex.Controls.ScaledCachedImage.ScaledCachedImage
             {

@@ -8,28 +8,15 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.QuickWalks.Summary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SummaryQuickWalkPage : BasePage
     {
-        /// <summary>
-        /// The list reference is stored after InitializeComponent, which creates
-        /// summaryQuickWalkListView.
-        /// </summary>
-        public SummaryQuickWalkPage()
-        {
-            InitializeComponent();
-            viewModel = new SummaryQuickWalkViewModel();
-            BindingContext = viewModel;
-            listViewSummaryQW = summaryQuickWalkListView;
-        }
-
         /// <summary>
         /// Builds one summary row in code: a white AbsoluteLayout holding a full-size background,
         /// the three-row content grid and a bottom separator. Every binding path here is read from
         /// the row's item, so renaming a property on that item silently blanks the matching
         /// element.
         /// </summary>
-        private object LoadSummaryQuickWalkItemTemplate()
+        private object CreateItemView()
         {
             var root = new AbsoluteLayout
             {

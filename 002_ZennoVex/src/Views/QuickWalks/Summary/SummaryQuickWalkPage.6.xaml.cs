@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.QuickWalks.Summary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SummaryQuickWalkPage : BasePage
     {
         private DataTemplate CreateRemoveItemTemplate()

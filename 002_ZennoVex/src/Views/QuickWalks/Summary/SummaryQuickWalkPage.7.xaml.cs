@@ -12,7 +12,7 @@ namespace ZennoVex.Views.QuickWalks.Summary
         /// and location rows, then a taller grey spacer. Rows are added in display order, so the
         /// order of Add calls is the on-screen order.
         /// </summary>
-        private object LoadDataTemplate()
+        private object CreateFooterView()
         {
             var layout = new StackLayout
             {

@@ -6,12 +6,13 @@ using Xamarin.Forms.Internals;
 using ZennoVex.Services.Navigation.Attributes;
 using ZennoVex.Resources;
 using ZennoVex.Controls.Popovers;
+using ZennoVex.ViewModels.StoreVisits.StoreVisitDetail;
 using ZennoVex.Views.BaseViews;
 
 namespace ZennoVex.Views.StoreVisits.StoreVisitDetail
 {
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    [ModalHeader(Title = AppStrings.StoreVist, TitleKey = nameof(AppStrings.StoreVist))]
+    [ModalHeader(TitleKey = nameof(AppStrings.StoreVisit))]
     public partial class StoreVisitDetailPage : BasePage
     {
         #region Public Constructors

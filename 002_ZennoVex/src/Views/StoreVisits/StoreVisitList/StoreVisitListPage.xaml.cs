@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZennoVex.Models.StoreVisits;
+using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.StoreVisits;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.Navigation;
@@ -124,8 +125,8 @@ namespace ZennoVex.Views.StoreVisits.StoreVisitList
             }
 
             if (SvListView.DataSource.Items != null &&
-                storeVisitsDisplayingOptions.Sorting.SortType == SortTypesEnum.StoreVisitDateAndTime &&
-                storeVisitsDisplayingOptions.Sorting.Order == OrderTypesEnum.Ascending)
+                storeVisitsDisplayingOptions.Sorting.SortType == StoreVisitSortType.ScheduleDate &&
+                storeVisitsDisplayingOptions.Sorting.Order == Order.Ascending)
             {
                 var notfutureSvArray = SvListView.DataSource.Items
                     ?.Where(x => (x as StoreVisitShortVm)?.ScheduleDate?.Date <= DateTime.Today).ToArray();

@@ -108,7 +108,7 @@ namespace ZennoVex.Views.UseBy.UseByChecklist
             ViewModel.IsActionPopoverVisible = true;
         }
         
-        private async void ActionPopoverList_OnItemTapped(object sender, ItemTappedEventArgs e)
+        private async void ActionPopoverList_OnItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)
         {
             if (!(e.Item is ProductActionVm action))
                 return;
