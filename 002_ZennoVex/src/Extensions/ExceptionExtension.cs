@@ -40,7 +40,9 @@ namespace ZennoVex.Extensions
         /// <param name="properties">Properties</param>
         /// <param name="attachmentLogs">Attachment log files</param>
         /// <param name="isTrackLog">Set TRUE for logging in Debug Service</param>
-        public static void TrackError(this Exception self, string message = null, Dictionary<string, string> properties = null, ErrorAttachmentLog[] attachmentLogs = null, bool isTrackLog = false)
+        /// <param name="shouldReport">Set FALSE to write the exception to the console only</param>
+        /// <param name="throwError">Set TRUE to throw the exception again once it is tracked</param>
+        public static void TrackError(this Exception self, string message = null, Dictionary<string, string> properties = null, ErrorAttachmentLog[] attachmentLogs = null, bool isTrackLog = false, bool shouldReport = true, bool throwError = false)
         {
             // Collects messages from the whole inner and aggregate chain, including the outer
             // exception.
@@ -60,7 +62,7 @@ namespace ZennoVex.Extensions
             Console.WriteLine(v);
 
             // This exception type is only written to the console, never sent to Crashes.
-            if (self is RealmNotInitializedException)
+            if (self is RealmNotInitializedException || !shouldReport)
             {
                 return;
             }
@@ -96,6 +98,11 @@ namespace ZennoVex.Extensions
             if (isTrackLog)
             {
                 DebugService.TrackLog(Services.App.Services.App.LogLevel.Error, message, self);
+            }
+
+            if (throwError)
+            {
+                throw self;
             }
         }
 

@@ -58,6 +58,42 @@ namespace ZennoVex.Extensions
         }
 
         /// <summary>
+        /// Like CopyPropertiesFrom: with ignore the fields given are left out, without it only they
+        /// are copied; without overrideObject a property is copied only where this object holds
+        /// none yet (null or empty text).
+        /// </summary>
+        public static void CopyPropertiesFromWithIgnore<T>(this T self, T parent, bool overrideObject, bool ignore, params string[] fields)
+        {
+            if (self == null || parent == null)
+            {
+                return;
+            }
+
+            var properties = parent.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
+                .Where(p => p.DeclaringType != null && p.DeclaringType.IsAssignableFrom(self.GetType()));
+
+            foreach (var property in properties)
+            {
+                if (fields != null && fields.Length > 0 && fields.Contains(property.Name) == ignore)
+                {
+                    continue;
+                }
+
+                if (!overrideObject)
+                {
+                    var current = property.GetValue(self);
+                    if (current != null && !(current is string text && text.Length == 0))
+                    {
+                        continue;
+                    }
+                }
+
+                property.SetValue(self, property.GetValue(parent));
+            }
+        }
+
+        /// <summary>
         /// A shallow copy: a new instance holding the same property and field values.
         /// </summary>
         public static T Copy<T>(this T self) where T : class

@@ -59,6 +59,19 @@ namespace ZennoVex.Helpers
             return $"{char.ToUpper(source[0])}{(source.Length > 1 ? source.Substring(1).ToLower() : string.Empty)}";
         }
 
+        /// <summary>
+        /// Only the first character changes, e.g. "at home" becomes "At home".
+        /// </summary>
+        public static string FirstCharToUpper(this string source)
+        {
+            if (string.IsNullOrEmpty(source))
+            {
+                return string.Empty;
+            }
+
+            return char.ToUpper(source[0]) + source.Substring(1);
+        }
+
         public static string ToTitleCase(this string str)
         {
             // Throws on null, unlike the other helpers here.
@@ -88,7 +101,7 @@ namespace ZennoVex.Helpers
         /// <summary>
         /// With some reason the translator could not protect the format chars. At the end if the translator fail, it will fall back to the default string
         /// </summary>
-        public static string Format(string format, params object[] args)
+        public static string Format(this string format, params object[] args)
         {
             if (string.IsNullOrEmpty(format))
             {

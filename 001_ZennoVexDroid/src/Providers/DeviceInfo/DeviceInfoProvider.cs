@@ -27,7 +27,7 @@ namespace ZennoVex.Droid.Providers.DeviceInfo
         /// </summary>
         public override bool FeatureAvailable(Feature feature)
         {
-            return feature == Feature.VoiceToText
+            return feature == Feature.SpeachToText
                     ? Android.Speech.SpeechRecognizer.IsRecognitionAvailable(Android.App.Application.Context)
                     : true;
         }

@@ -124,7 +124,7 @@ namespace ZennoVex.Droid.Providers.Navigation
                         var fragmentTransaction = activity.SupportFragmentManager.BeginTransaction();
 
                         var actionWithPage = transaction.Actions?.FirstOrDefault(x =>
-                            x.NavigationActionType == NavigationActionType.PushAsync);
+                            x.NavigationActionType == NavigationActionType.Push);
 
                         // A push is posted to the target container so it runs after that view's
                         // pending layout; pops run at once.
@@ -213,9 +213,9 @@ namespace ZennoVex.Droid.Providers.Navigation
         {
             try
             {
-                // Root and Main have no stack beneath them, so popping to them clears the whole
+                // NotDefined (the root) and Main have no stack beneath them, so popping to them clears the whole
                 // back stack.
-                if(navigationStack == NavigationStack.Root || navigationStack ==NavigationStack.Main)
+                if(navigationStack == NavigationStack.NotDefined || navigationStack ==NavigationStack.Main)
                 {
                     PopToRoot(activity);
                     return;
@@ -231,7 +231,7 @@ namespace ZennoVex.Droid.Providers.Navigation
                 else
                 {
                     // With no page in this container, the search moves to the stack with the next
-                    // lower ordinal, until Root or Main ends it.
+                    // lower ordinal, until NotDefined or Main ends it.
                     if (navigationStack.Ordinal() > 0)
                     {
                         var newMaxStack = EnumExtensions.ConvertToEnum<NavigationStack>(navigationStack.Ordinal() - 1);
@@ -353,7 +353,7 @@ namespace ZennoVex.Droid.Providers.Navigation
 
                     switch (action.NavigationActionType)
                     {
-                        case NavigationActionType.PushAsync:
+                        case NavigationActionType.Push:
                             {
                                 if (mainContainer.Background != null)
                                 {
@@ -377,22 +377,22 @@ namespace ZennoVex.Droid.Providers.Navigation
                                 await fragment.AwaitNavigation(_signal);
                                 break;
                             }
-                        case NavigationActionType.PopAsync:
+                        case NavigationActionType.Pop:
                             activity.SupportFragmentManager.PopBackStack();
                             break;
-                        case NavigationActionType.PopToRoot:
-                        case NavigationActionType.PopAsyncUntil:
+                        case NavigationActionType.PopToIncluding:
+                        case NavigationActionType.PopToExcluding:
                             {
                                 if ((action.PageId ?? action.Page?.GetPageId()) is string pageId)
                                 {
-                                    // A flag of 1 is inclusive: PopToRoot also removes the named
-                                    // entry, while PopAsyncUntil keeps it on top.
-                                    activity.SupportFragmentManager.PopBackStack(pageId, (action.NavigationActionType == NavigationActionType.PopToRoot) ? 1 : 0);
+                                    // A flag of 1 is inclusive: PopToIncluding also removes the
+                                    // named entry, while PopToExcluding keeps it on top.
+                                    activity.SupportFragmentManager.PopBackStack(pageId, (action.NavigationActionType == NavigationActionType.PopToIncluding) ? 1 : 0);
                                 }
 
                             }
                             break;
-                        case NavigationActionType.PopActive:
+                        case NavigationActionType.PopToRoot:
                             {
                                 var stack = action.NavigationStack;
                                 var currentStack = _fragmentContainers.GetValueOrDefault(stack);
@@ -403,7 +403,7 @@ namespace ZennoVex.Droid.Providers.Navigation
                                         // Flag 0 pops every entry above this page and leaves the
                                         // page itself visible.
                                         activity.SupportFragmentManager.PopBackStack(embeddedFragment.Page.GetPageId(), 0);
-                                        // Returning ends the loop, so actions after a PopActive in
+                                        // Returning ends the loop, so actions after a PopToRoot in
                                         // the same transaction are skipped; the finally still
                                         // releases the semaphore.
                                         return;
@@ -419,7 +419,7 @@ namespace ZennoVex.Droid.Providers.Navigation
                                 }
                             }
                             break;
-                        case NavigationActionType.PopNested:
+                        case NavigationActionType.Clear:
                             {
                                 var stack = action.NavigationStack;
 
@@ -433,9 +433,9 @@ namespace ZennoVex.Droid.Providers.Navigation
                                     case NavigationStack.Details:
                                         stack = NavigationStack.Master;
                                         break;
-                                    case NavigationStack.Root:
+                                    case NavigationStack.NotDefined:
                                         // Restores the rounded background that a push clears one
-                                        // second later, so returning to Root shows it again.
+                                        // second later, so returning to the root shows it again.
                                         if (mainContainer.Background == null)
                                         {
                                             mainContainer.Post(() =>

@@ -29,7 +29,7 @@ namespace ZennoVex.Droid.Providers.SpeechToText
 
         /// <summary>
         /// Returns NotSupported before asking for permission when the device has no recognition
-        /// service. Unknown permission also maps to NotSupported, and Disabled maps to Restricted.
+        /// service. Unknown permission also maps to NotSupported.
         /// </summary>
         public async Task<ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus> RequestPermissionAsync()
         {
@@ -44,13 +44,13 @@ namespace ZennoVex.Droid.Providers.SpeechToText
             {
                 case PermissionStatus.Denied:
                 case PermissionStatus.Restricted:
-                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.Unauthorize;
+                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.PermissionDenied;
                 case PermissionStatus.Unknown:
                     return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.NotSupported;
                 case PermissionStatus.Disabled:
-                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.Restricted;
+                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.Disabled;
                 default:
-                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.Success;
+                    return ZennoVex.Providers.SpeechToText.SpeechRecognizerStatus.Available;
             }
         }
 

@@ -7,6 +7,6 @@ namespace ZennoVex.Controls.GradientContentView
     {
         Vertical,
         Horizontal,
-        Radian
+        Radial
     }
 }

@@ -70,7 +70,7 @@ namespace ZennoVex.Models.Common
         {
             Id = source.Id.ToString();
             Name = source.Name;
-            IsLocation = source.IsLocation;
+            IsLocation = source.IsLocation ?? false;
         }
 
 		#endregion

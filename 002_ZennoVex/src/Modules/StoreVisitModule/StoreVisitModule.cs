@@ -49,14 +49,14 @@ namespace ZennoVex.Modules.StoreVisitModule
         {
             // A positive id means a specific user was chosen; zero or negative falls back to role
             // assignment, so the role id is the one that matters then.
-            var conductorType = conductorId > 0 ? StoreVisitPaticipantTypeModel.User : StoreVisitPaticipantTypeModel.Role;
-            var receiverType = receiverId > 0 ? StoreVisitPaticipantTypeModel.User : StoreVisitPaticipantTypeModel.Role;
+            var conductorType = conductorId > 0 ? AssigneeType.User : AssigneeType.Role;
+            var receiverType = receiverId > 0 ? AssigneeType.User : AssigneeType.Role;
 
             // Role lists stay empty for user participants; each holds at most one entry, keyed to
             // visit 0 because the visit does not exist yet.
             var conductorRoles = new List<StoreVisitRoleAssigneeDto>();
             var receiverRoles = new List<StoreVisitRoleAssigneeDto>();
-            if(conductorType == StoreVisitPaticipantTypeModel.Role)
+            if(conductorType == AssigneeType.Role)
             {
                 conductorRoles.Add(new StoreVisitRoleAssigneeDto
                 {
@@ -65,7 +65,7 @@ namespace ZennoVex.Modules.StoreVisitModule
                 });
             }
 
-            if(receiverType == StoreVisitPaticipantTypeModel.Role)
+            if(receiverType == AssigneeType.Role)
             {
                 receiverRoles.Add(new StoreVisitRoleAssigneeDto
                 {

@@ -228,10 +228,10 @@ namespace ZennoVex.Providers.PushNotifications
                 {
                     var user = Splat.Locator.Current.GetService<IUserProfileService>().Profile;
                     var state = await _permissionsModule.GetSystemNotificationAlertState();
-                    // AlreadyOpen means the system prompt has already been shown; in any other
+                    // Shown means the system prompt has already been shown; in any other
                     // state the permission is stored as not receiving and registration still goes
                     // ahead, leaving the decision to the system prompt.
-                    if (state == Modules.Permissions.Models.NotificationAlert.AlreadyOpen)
+                    if (state == Modules.Permissions.Services.SystemNotificationAlertState.Shown)
                     {
                         pushNotifications.ExtractTokenAndRegister();
 

@@ -568,7 +568,7 @@ namespace ZennoVex.Services.Navigation
             }
             else
             {
-                navStack = NavigationStack.Detail;
+                navStack = NavigationStack.Details;
             }
 
             // A reused page is already on its stack, so it is neither cleared nor pushed again.

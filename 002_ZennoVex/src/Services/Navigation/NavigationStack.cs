@@ -1,7 +1,7 @@
 namespace ZennoVex.Services.Navigation
 {
     /// <summary>
-    /// Detail is -1 so it stays apart from the positive stacks. NotDefined means no stack was
+    /// Details is -1 so it stays apart from the positive stacks. NotDefined means no stack was
     /// chosen.
     /// </summary>
     public enum NavigationStack
@@ -9,6 +9,6 @@ namespace ZennoVex.Services.Navigation
         NotDefined = 0,
         Main = 1,
         Master = 2,
-        Detail = -1
+        Details = -1
     }
 }

@@ -14,7 +14,9 @@ using ZennoVex.Resources;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.Mappers;
+using Splat;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Models.CustomForms.Fields
 {
@@ -117,7 +119,7 @@ namespace ZennoVex.Models.CustomForms.Fields
                 // all share one owner. Setting Value also runs the submission check.
                 if (string.IsNullOrEmpty(Value))
                 {
-                    Value = Guid.NewGuid().ToString();
+                    Value = System.Guid.NewGuid().ToString();
                 }
                 var attachment = await AttachmentService.PrepareAttachment(
                     AttachmentType.CustomFormResponse,
@@ -186,7 +188,7 @@ namespace ZennoVex.Models.CustomForms.Fields
             Guid imgId;
             try
             {
-                imgId = Guid.Parse(param.ToString());
+                imgId = System.Guid.Parse(param.ToString());
             }
             catch
             {

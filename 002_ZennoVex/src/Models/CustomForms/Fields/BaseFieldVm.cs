@@ -8,6 +8,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.Api.Models.CustomForm;
 using ZennoVex.Services.App.Models.CustomForms;
 using ZennoVex.Services.Utilities.Permissions;
+using Splat;
 
 namespace ZennoVex.Models.CustomForms.Fields
 {
@@ -376,8 +377,8 @@ namespace ZennoVex.Models.CustomForms.Fields
                 PreselectedText = _value,
                 IsRequired = IsRequired,
                 FieldType = _fieldType,
-                FieldKind = FieldKind.Basic,
-                Size = FieldSize.Large,
+                FieldKind = (int)FieldKind.Basic,
+                Size = (int)FieldSize.Large,
                 CustomGuid = global::System.Guid.NewGuid(),
             };
 

@@ -7,6 +7,7 @@ using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.Popups.DateSelector;
+using Splat;
 
 namespace ZennoVex.Models.CustomForms.Fields
 {

@@ -35,7 +35,7 @@ namespace ZennoVex.Models.DeferredActions.CustomForms
             Task.Run(async () =>
             {
                 var service = Locator.Current.GetService<IStoreVisitService>();
-                var storeVisit = await service.Get(NewState.StoreVisitId);
+                var storeVisit = await service.Get(NewState.Id);
                 // If the visit isn't found, the mapped view model can be null; the
                 // null-conditionals below then leave OwnerId null and IsCompleted false.
                 var vm = Mapper.Map<Services.App.Models.StoreVisits.StoreVisit, StoreVisitVm>(storeVisit);

@@ -65,8 +65,8 @@ namespace ZennoVex.Models.DeferredActions.QuickWalks
                 NavigationService.OpenAsync<CreateQuickWalkViewModel>(NewState.Id, initVm =>
                 {
                     initVm.QuickWalkTitle = NewState.Title;
-                    initVm.QuickWalkLocation = Mapper.Map<Services.App.Models.Common.Location, Common.LocationVm>(NewState.Location);
-                    initVm.User = Mapper.Map<Services.App.Models.Common.User, Common.UserVm>(NewState.User);
+                    initVm.QuickWalkLocation = Mapper.Map<Services.App.Models.Common.Location, Models.Common.LocationVm>(NewState.Location);
+                    initVm.User = Mapper.Map<Services.App.Models.Common.User, Models.Common.UserVm>(NewState.User);
                     initVm.NotifyRecieverOnTaskAssigned = NewState.NotifyRecieverOnTaskAssigned;
                     initVm.NotifyCreatorOnTaskCompleted = NewState.NotifyCreatorOnTaskCompleted;
                     initVm.AutoNudge = NewState.AutoNudge;

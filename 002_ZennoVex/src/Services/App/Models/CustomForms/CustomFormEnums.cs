@@ -60,6 +60,7 @@ namespace ZennoVex.Services.App.Models.CustomForms
 
 	public enum FieldKind
 	{
+		Basic = 0x0,
 		Shared = 0x1,
 		Custom = 0x2
 	}
