@@ -66,6 +66,12 @@ namespace ZennoVex.Models.Common
         /// <summary>
         /// source must not be null; its Id is turned into a string.
         /// </summary>
+        public LocationVm(string id, string name) : this()
+        {
+            Id = id;
+            Name = name;
+        }
+
         public LocationVm(LocationDto source) : this()
         {
             Id = source.Id.ToString();

@@ -26,6 +26,12 @@ namespace ZennoVex.Services.Api.Models.Tasks
         [JsonProperty(PropertyName = "locationShortName")]
         public string LocationShortName { get; set; }
 
+        [JsonProperty(PropertyName = "locationExternalId")]
+        public string LocationExternalId { get; set; }
+
+        [JsonProperty(PropertyName = "locationIsActive")]
+        public bool? LocationIsActive { get; set; }
+
         [JsonProperty(PropertyName = "totalTasksCount")]
         public int? TotalTasksCount { get; set; }
 

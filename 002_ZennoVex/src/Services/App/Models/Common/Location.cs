@@ -14,6 +14,8 @@ namespace ZennoVex.Services.App.Models.Common
         public string LevelName { get; set; }
         public long? LevelId { get; set; }
         public DateTime? UpdatedAt { get; set; }
+        public string ExternalId { get; set; }
+        public bool IsActive { get; set; }
 
         public override bool Equals(object obj)
         {

@@ -4,6 +4,7 @@ using ZennoVex.Extensions;
 using ZennoVex.Models.Calendar;
 using ZennoVex.Models.ElasticSearch;
 using ZennoVex.Modules.CalendarModule.Models;
+using ZennoVex.Services.Api.Models.Calendar;
 using ZennoVex.Services.App.Models.Calendar;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks;

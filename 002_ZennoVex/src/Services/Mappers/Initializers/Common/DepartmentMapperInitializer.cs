@@ -18,7 +18,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
         {
             // Both server department shapes map to and from the same CorporateDepartment model in
             // each direction.
-            config.CreateMap<DepartmentDto, CorporateDepartment>()
+            config.CreateMap<Api.Models.DepartmentDto, CorporateDepartment>()
                 .IgnoreAllUnmapped()
                 .ReverseMap();
 

@@ -29,7 +29,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
             config.CreateMap<ZennoVexApiModelsCommonRoleModel, Role>()
                   .IgnoreAllUnmapped();
 
-            config.CreateMap<PermissionsDto, RolePermissions>()
+            config.CreateMap<ZennoVexCommonRolesPermissionsDto, RolePermissions>()
                   .ReverseMap();
 
             // UpdatedAt is mapped explicitly only in the payload-to-Role direction; ReverseMap

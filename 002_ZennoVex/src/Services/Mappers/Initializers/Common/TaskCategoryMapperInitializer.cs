@@ -1,4 +1,5 @@
 using AutoMapper;
+using ZennoVex.Extensions;
 using ZennoVex.Models.Common;
 using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.App.Models.Common;

@@ -3,11 +3,12 @@ using ZennoVex.Extensions;
 using ZennoVex.Models.KnowledgeBase;
 using ZennoVex.Services.Api.Models.KnowledgeBase;
 using ApiModels = ZennoVex.Services.Api.Models.KnowledgeBase;
-using ViewModels = ZennoVex.Models.KnowledgeBase;
 using ServiceModels = ZennoVex.Services.App.Models.KnowledgeBase;
 
 namespace ZennoVex.Services.Mappers.Initializers.KnowledgeBase
 {
+    using ViewModels = ZennoVex.Models.KnowledgeBase;
+
     /// <summary>
     /// Registers the knowledge-base maps in two stages: server DTOs to app models, then app models
     /// to screen models. Both methods must run on the configuration for the full chain to resolve.

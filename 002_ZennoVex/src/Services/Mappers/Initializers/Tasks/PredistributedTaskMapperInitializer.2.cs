@@ -6,11 +6,12 @@ using ZennoVex.Extensions;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.Data.Models.Tasks;
-using Common = ZennoVex.Services.App.Models.Common;
 using Requirements = ZennoVex.Services.App.Models.Tasks.Requirements;
 
 namespace ZennoVex.Services.Mappers.Initializers.Tasks
 {
+    using Common = ZennoVex.Services.App.Models.Common;
+
     public partial class PredistributedTaskMapperInitializer : IFullMapperInitializer
     {
         /// <summary>

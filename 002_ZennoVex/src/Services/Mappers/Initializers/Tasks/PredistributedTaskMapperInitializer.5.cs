@@ -82,7 +82,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
                         AfterTimes = src.StopDistributionAfterTimes,
                         OnDateShared = src.StopDistributionDate
                     }))
-                .ForMember(dst => dst.RecurringPlanningSettings, opts => opts
+                .ForMember(dst => dst.Planning, opts => opts
                     .MapFrom(src => new RecurringPlanningSettings
                     {
                         ScheduleDistributionNumber = src.ScheduleDistributionNumber
