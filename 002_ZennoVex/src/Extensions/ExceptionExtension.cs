@@ -61,7 +61,8 @@ namespace ZennoVex.Extensions
 
             Console.WriteLine(v);
 
-            // This exception type is only written to the console, never sent to Crashes.
+            // This exception type, and any call with shouldReport off, is only written to the
+            // console, never sent to Crashes.
             if (self is RealmNotInitializedException || !shouldReport)
             {
                 return;

@@ -213,8 +213,8 @@ namespace ZennoVex.Droid.Providers.Navigation
         {
             try
             {
-                // NotDefined (the root) and Main have no stack beneath them, so popping to them clears the whole
-                // back stack.
+                // NotDefined (the root) and Main have no stack beneath them, so popping to them
+                // clears the whole back stack.
                 if(navigationStack == NavigationStack.NotDefined || navigationStack ==NavigationStack.Main)
                 {
                     PopToRoot(activity);
