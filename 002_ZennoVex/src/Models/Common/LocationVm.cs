@@ -66,11 +66,17 @@ namespace ZennoVex.Models.Common
         /// <summary>
         /// source must not be null; its Id is turned into a string.
         /// </summary>
+        public LocationVm(string id, string name) : this()
+        {
+            Id = id;
+            Name = name;
+        }
+
         public LocationVm(LocationDto source) : this()
         {
             Id = source.Id.ToString();
             Name = source.Name;
-            IsLocation = source.IsLocation;
+            IsLocation = source.IsLocation ?? false;
         }
 
 		#endregion
