@@ -369,6 +369,12 @@ namespace ZennoVex.ViewModels.Dashboard
         public Action OnInitTaskListUI { get; set; }
         public Action OnBoardActivate { get; set; }
 
+        public event EventHandler<SubTaskListEventArgs> SubtaskShowRequested;
+
+        public TaskViewTaskVm TaskItemModel { get; set; }
+
+        public int? PopupItemIndex { get; set; }
+
         public DashboardViewModel()
         {
             BarTitle = AppStrings.Dashboard;

@@ -11,14 +11,13 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Dashboard
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
-  [Master]
-  [Root(NavigationStack.NotDefined)]
-  [XamlFilePath("Views/Dashboard/DashboardPage.xaml")]
   public partial class DashboardPage : BasePage
   {
     private sealed partial class BoardTemplate
     {
+      internal object[] parentValues;
+      internal DashboardPage root;
+
       /// <summary>
       /// Builds one board card for a template; each call creates a fresh element tree, so nothing
       /// here is shared between cards.
@@ -205,6 +204,22 @@ namespace ZennoVex.Views.Dashboard
         }
 
         return null;
+      }
+    }
+
+    /// <summary>
+    /// The section template of a board card: parentValues[1] is the card's section layout, which
+    /// each section tile's tap binding takes as its source.
+    /// </summary>
+    private sealed class hb
+    {
+      internal object[] parentValues;
+      internal DashboardPage root;
+
+      internal object LoadDataTemplate()
+      {
+        root.DashboardSectionLayout = (StackLayout)parentValues[1];
+        return root.GetNewItemView();
       }
     }
   }

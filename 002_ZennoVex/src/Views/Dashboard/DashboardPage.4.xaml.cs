@@ -4,20 +4,18 @@ using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
 using ZennoVex.TriggerActions;
 using ZennoVex.ViewModels.Dashboard;
+using ZennoVex.ViewModels.Dashboard.Boards;
 using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Dashboard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Master]
-    [Root(NavigationStack.NotDefined)]
     public partial class DashboardPage : BasePage
     {
         /// <summary>
         /// Builds one section tile; its bindings have no source, so they resolve against the
-        /// DashboardSectionVMItem set as the tile's BindingContext.
+        /// BoardSectionViewModel set as the tile's BindingContext.
         /// </summary>
         private StackLayout GetNewItemView()
         {
@@ -32,13 +30,13 @@ namespace ZennoVex.Views.Dashboard
             // Only the tile is exposed to accessibility, announcing AccessibilityText; the inner
             // labels, grid and icon are excluded so the tile reads as one element.
             stackLayout.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
-            stackLayout.SetBinding(AutomationProperties.NameProperty, new Binding(nameof(DashboardSectionVMItem.AccessibilityText)));
+            stackLayout.SetBinding(AutomationProperties.NameProperty, new Binding(nameof(BoardSectionViewModel.AccessibilityText)));
 
             var tapGestureRecognizer = new TapGestureRecognizer();
             // The command lives on the page's view model, not the item, so it binds through
             // DashboardSectionLayout's BindingContext; the parameter "." passes the tapped section
             // item itself.
-            tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding($"BindingContext.{nameof(DashboardViewModel.SectionTapCommand)}", source: DashboardSectionLayout));
+            tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, new Binding($"BindingContext.{nameof(BaseBoardViewModel.SectionTapCommand)}", source: DashboardSectionLayout));
             tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 
             stackLayout.GestureRecognizers.Add(tapGestureRecognizer);
@@ -64,7 +62,7 @@ namespace ZennoVex.Views.Dashboard
                     {
                         // The trigger compares against the string form of true, so the selected
                         // state scales the count up to full size and exit returns it to 0.8.
-                        Binding = new Binding(nameof(DashboardSectionVMItem.IsSelected)),
+                        Binding = new Binding(nameof(BoardSectionViewModel.IsSelected)),
                         Value = true.ToString(),
                         EnterActions =
                                 {
@@ -90,7 +88,7 @@ namespace ZennoVex.Views.Dashboard
                     },
                     new DataTrigger(typeof(Label))
                     {
-                        Binding = new Binding(nameof(DashboardSectionVMItem.IsHighlighted)),
+                        Binding = new Binding(nameof(BoardSectionViewModel.IsHighlighted)),
                         Value = "true",
                         Setters =
                                {
@@ -111,7 +109,7 @@ namespace ZennoVex.Views.Dashboard
             label.SetValue(AutomationProperties.IsInAccessibleTreeProperty, false);
 
 
-            label.SetBinding(Label.TextProperty, new Binding(nameof(DashboardSectionVMItem.CountValue)));
+            label.SetBinding(Label.TextProperty, new Binding(nameof(BoardSectionViewModel.CountValue)));
 
             stackLayout.Children.Add(label);
 
@@ -132,7 +130,7 @@ namespace ZennoVex.Views.Dashboard
             titleLabel.SetValue(AutomationProperties.IsInAccessibleTreeProperty, false);
             titleLabel.SetValue(Element.AutomationIdProperty, AutomationIds.DashboardSectionItemTitleLabelId);
 
-            titleLabel.SetBinding(Label.TextProperty, new Binding(nameof(DashboardSectionVMItem.Title)));
+            titleLabel.SetBinding(Label.TextProperty, new Binding(nameof(BoardSectionViewModel.Title)));
 
 
             // Rows are title (*), marker icon (10) and bottom line (1); columns are content (*)
@@ -163,7 +161,7 @@ namespace ZennoVex.Views.Dashboard
             image.SetValue(View.VerticalOptionsProperty, LayoutOptions.End);
 
             // Marker shows only under the selected tile.
-            image.SetBinding(VisualElement.IsVisibleProperty, nameof(DashboardSectionVMItem.IsSelected));
+            image.SetBinding(VisualElement.IsVisibleProperty, nameof(BoardSectionViewModel.IsSelected));
             image.SetValue(VisualElement.InputTransparentProperty, true);
 
             itemCountContainerGrid.Children.Add(image);
@@ -179,7 +177,7 @@ namespace ZennoVex.Views.Dashboard
             separatorLineBoxView.SetValue(VisualElement.WidthRequestProperty, 1d);
             // Hidden on the last section so no line trails after the final tile; the inverse
             // converter turns IsLastSection true into invisible.
-            separatorLineBoxView.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(DashboardSectionVMItem.IsLastSection),
+            separatorLineBoxView.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(BoardSectionViewModel.IsLastSection),
                                         mode: BindingMode.Default,
                                         converter: (IValueConverter)Application.Current.Resources["InverseBooleanConverter"],
                                         converterParameter: null,

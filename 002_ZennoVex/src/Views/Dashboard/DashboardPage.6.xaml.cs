@@ -7,9 +7,6 @@ using ZennoVex.Views.BaseViews;
 
 namespace ZennoVex.Views.Dashboard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Master]
-    [Root(NavigationStack.NotDefined)]
     public partial class DashboardPage : BasePage
     {
         /// <summary>

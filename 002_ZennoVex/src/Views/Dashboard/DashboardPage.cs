@@ -1,15 +1,17 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using FFImageLoading.Forms;
 using Syncfusion.SfCarousel.XForms;
-using ZennoVex.Controls.ActionQueueControl;
 using ZennoVex.Controls.ButtonRoundControl;
 using ZennoVex.Controls.DrawingControls;
 using ZennoVex.Controls.Popovers;
 using ZennoVex.Controls.ScaledCachedImage;
 using ZennoVex.Converters;
 using ZennoVex.Effects;
+using ZennoVex.Extensions;
+using ZennoVex.Models.Tasks.Subtasks;
 using ZennoVex.Resources;
 using ZennoVex.Services;
 using ZennoVex.Services.Navigation;
@@ -21,17 +23,24 @@ using ZennoVex.Views.BaseViews;
 using ZennoVex.Views.Dashboard.Boards;
 using ZennoVex.Views.Tasks.TaskList;
 using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Dashboard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Master, Root(NavigationStack.NotDefined)]
     public partial class DashboardPage : BasePage
     {
-        public event EventHandler<EventArgs<bool>> OnFirstBoardLoaded;
+        private Grid MainGrid;
+        private StackLayout BoardView;
+        private ContentView BoardContentView;
+        private StackLayout TitlePhoneLandscape;
+        private AbsoluteLayout BoardViewLandscapePhone;
+        private ContentView DetailContentView;
+        private PopoverOverlay PopupMenu;
+        private SubtasksPopup subtasksDashboardPopup;
+        private StackLayout DashboardSectionLayout;
+
+        public event EventHandler<GenericEventArgs<bool>> OnFirstBoardLoaded;
 
         /// <summary>
         /// Builds the page in code; "carouselBoardTemplate" must be in Resources before
@@ -443,6 +452,92 @@ namespace ZennoVex.Views.Dashboard
             // the key, so a cast such as (Color) on a missing key throws.
             return Application.Current.Resources.TryGetValue(key, out value) ? value : null;
         }
+
+        private object LoadCarouselBoardTemplate()
+        {
+            var boardTemplate = new BoardTemplate { parentValues = new object[] { this }, root = this };
+            return boardTemplate.LoadDataTemplate();
+        }
+
+        private object LoadBoardTabTemplate()
+        {
+            var navigationButton = new ButtonRound()
+            {
+                HeightRequest = 42,
+                CornerRadius = 21,
+                BackgroundColor = Color.Transparent,
+                Padding = new Thickness(0)
+            };
+
+            var iconToDescriptionConverter = FindResource("IconToDescriptionConverter") as IValueConverter;
+            navigationButton.SetBinding(AutomationProperties.NameProperty, new Binding("BoardName"));
+            navigationButton.SetBinding(Element.AutomationIdProperty, new Binding("DeactivatedIcon", converter: iconToDescriptionConverter, converterParameter: AutomationIds.DashboardBoardItemButtonId));
+            navigationButton.SetBinding(Button.ImageSourceProperty, new Binding("DeactivatedIcon"));
+            navigationButton.Clicked += NavigationButton_OnClicked;
+            navigationButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
+
+            var activatedTrigger = new DataTrigger(typeof(ButtonRound))
+            {
+                Binding = new Binding("IsActivated"),
+                Value = "True"
+            };
+            activatedTrigger.Setters.Add(new Setter { Property = Button.ImageSourceProperty, Value = new Binding("ActivatedIcon") });
+            navigationButton.Triggers.Add(activatedTrigger);
+
+            return navigationButton;
+        }
+
+        private object LoadSectionTemplate()
+        {
+            return LoadDataTemplate().CreateContent();
+        }
+
+        private object LoadLandscapeBoardTemplate()
+        {
+            return CreateLandscapeBoardButtonTemplate().CreateContent();
+        }
+
+        private object LoadPopupMenuItemTemplate()
+        {
+            var itemGrid = new Grid
+            {
+                Padding = new Thickness(16, 8),
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = new GridLength(32) },
+                    new ColumnDefinition { Width = GridLength.Star }
+                }
+            };
+
+            var itemTapGesture = new TapGestureRecognizer();
+            itemTapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.PopupMenuSelectCommand", source: this));
+            itemTapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            itemGrid.GestureRecognizers.Add(itemTapGesture);
+
+            var selectedIcon = new ScaledCachedImage
+            {
+                AutomationId = AutomationIds.DashboardPopoverItemSelectedIconId,
+                VerticalOptions = LayoutOptions.Center,
+                Source = "priority_select_checked.png"
+            };
+            Grid.SetColumn(selectedIcon, 0);
+            selectedIcon.SetBinding(VisualElement.IsVisibleProperty, "IsSelected");
+            itemGrid.Children.Add(selectedIcon);
+
+            var titleLabel = new Label
+            {
+                AutomationId = AutomationIds.DashboardPopoverItemTitleLabelId,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)FindResource("LightNormalStyle"),
+                LineBreakMode = LineBreakMode.TailTruncation,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetColumn(titleLabel, 1);
+            titleLabel.SetBinding(Label.TextProperty, "Title");
+            itemGrid.Children.Add(titleLabel);
+
+            return itemGrid;
+        }
    
         protected override void OnBindingContextChanged()
         {
@@ -470,16 +565,16 @@ namespace ZennoVex.Views.Dashboard
             model.IsSubtaskLoading = true;
             model.IsSubTasksShown = true;
             
-            subtasksDashboardPopup.ViewModel.TaskItemModel = null;
-            subtasksDashboardPopup.ViewModel.PopupItemIndex = null;
+            model.TaskItemModel = null;
+            model.PopupItemIndex = null;
             
             // The new list, task and index are set on the main thread, and loading ends only after
             // all three are in place.
             Device.InvokeOnMainThreadAsync(() =>
             {
-                model.SubTasks = new ListCollection<DashboardSubTaskItemModel>(args.Tasks);
-                subtasksDashboardPopup.ViewModel.TaskItemModel = args.TaskItemModel;
-                subtasksDashboardPopup.ViewModel.PopupItemIndex = args.ItemIndex;
+                model.SubtaskList = new ObservableCollection<SubtaskVm>(args.Tasks);
+                model.TaskItemModel = args.TaskItemModel;
+                model.PopupItemIndex = args.ItemIndex;
                 model.IsSubtaskLoading = false;
             });
         }
