@@ -24,6 +24,7 @@ using ZennoVex.Views.Dashboard.Boards;
 using ZennoVex.Views.Tasks.TaskList;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Dashboard
@@ -351,6 +352,12 @@ namespace ZennoVex.Views.Dashboard
             listLoadingPanel.Children.Add(listLoadingIndicator);
             detailLayout.Children.Add(listLoadingPanel);
             MainGrid.Children.Add(detailLayout);
+
+            // The item templates find these two by name on the page.
+            var nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            ((INameScope)nameScope).RegisterName("MainGrid", MainGrid);
+            ((INameScope)nameScope).RegisterName("BoardContentView", BoardContentView);
 
             PageContent = MainGrid;
 
