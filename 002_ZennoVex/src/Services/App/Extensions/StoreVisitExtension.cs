@@ -66,7 +66,7 @@ namespace ZennoVex.Services.App.Extensions
 
                 // For a named-user assignment, ids are compared as strings; otherwise role
                 // membership decides.
-                return storeVisit.ConductorType == AssigneeType.REDUser
+                return storeVisit.ConductorType == AssigneeType.User
                     ? Profile.Id == storeVisit.ConductorId?.ToString()
                     : storeVisit.IsCurrentUserHasConductorRole();
             }
@@ -83,7 +83,7 @@ namespace ZennoVex.Services.App.Extensions
                 return false;
             }
 
-            return storeVisit.ReceiverType == AssigneeType.REDUser
+            return storeVisit.ReceiverType == AssigneeType.User
                 ? Profile.Id == storeVisit.ReceiverId?.ToString()
                 : storeVisit.IsCurrentUserHasReceiverRole();
         }

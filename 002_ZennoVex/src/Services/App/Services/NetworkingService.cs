@@ -1,9 +1,12 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Splat;
 using ZennoVex.Extensions;
+using ZennoVex.Resources;
 using ZennoVex.Services.App.Services.Account;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.App.Subscriptions;
@@ -54,6 +57,7 @@ namespace ZennoVex.Services.App.Services
 
         private readonly List<OnApiStateChangedDelegate> _apiStateHandlers = new List<OnApiStateChangedDelegate>();
         private readonly object _lostStateLocker = new object();
+        private readonly SemaphoreSlim _callSemaphore = new SemaphoreSlim(1, 1);
 
         protected NetworkingService(IApiService apiService)
         {
@@ -85,15 +89,30 @@ namespace ZennoVex.Services.App.Services
             }
         }
 
-        protected virtual async Task<T> CallApiAsync<T>(Func<Task<ResponseMetaData<T>>> loadFromApiEntity,
-            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true)
+        /// <summary>
+        /// isSilent reports no state at all; ignoreErrors reports no failed state; showErrorDialog
+        /// shows a failure's message in an alert; useOfflineRepo lets the call run without internet;
+        /// useSemaphore runs it one at a time with the other such calls of this service. Nothing here
+        /// retries a call, so preventRetry has nothing to prevent.
+        /// </summary>
+        protected virtual async Task<T> CallApiAsync<T>(Func<Task<ResponseMetaData<T>>> apiCall,
+            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true, bool isSilent = false,
+            bool ignoreErrors = false, bool showErrorDialog = false, bool useOfflineRepo = false,
+            bool preventRetry = false, bool useSemaphore = false)
         {
-            return await RunAsync(() => CallApi(loadFromApiEntity, apiStateChanged, canExpire));
+            return await RunAsync(() => CallApi(apiCall, apiStateChanged, canExpire, isSilent, ignoreErrors,
+                showErrorDialog, useOfflineRepo, useSemaphore));
         }
 
         protected async Task<T> CallApi<T>(Func<Task<ResponseMetaData<T>>> loadFromApiEntity,
-            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true)
+            OnApiStateChangedDelegate apiStateChanged = null, bool canExpire = true, bool isSilent = false,
+            bool ignoreErrors = false, bool showErrorDialog = false, bool useOfflineRepo = false,
+            bool useSemaphore = false)
         {
+            if (useSemaphore)
+            {
+                await _callSemaphore.WaitAsync();
+            }
             try
             {
                 T newData = default(T);
@@ -105,7 +124,7 @@ namespace ZennoVex.Services.App.Services
                 }
 
                 var hasInternet = Connectivity.NetworkAccess == NetworkAccess.Internet;
-                if (!hasInternet)
+                if (!hasInternet && !useOfflineRepo)
                 {
                     response.ApiStateData.ApiErrorInfo = new ApiErrorInfo
                     {
@@ -114,7 +133,7 @@ namespace ZennoVex.Services.App.Services
                 }
                 // The token refresh runs only when no error is set yet, so no refresh is tried
                 // while offline.
-                if (canExpire && response.IsSuccess && (!await WebService.UpdateRefreshToken(false)))
+                if (canExpire && hasInternet && response.IsSuccess && (!await WebService.UpdateRefreshToken(false)))
                 {
                     response.ApiStateData.ApiErrorInfo = new ApiErrorInfo
                     {
@@ -137,13 +156,27 @@ namespace ZennoVex.Services.App.Services
                 {
                     newData = response.Response;
                 }
-                ApiStateHandle(response.ApiStateData, apiStateChanged);
+                if (showErrorDialog && !response.ApiStateData.Success)
+                {
+                    await UserDialogs.Instance.AlertAsync(response.ApiStateData.ApiErrorInfo.Message ?? AppStrings.Error, AppStrings.Error, AppStrings.OK);
+                }
+                if (!isSilent && (response.ApiStateData.Success || !ignoreErrors))
+                {
+                    ApiStateHandle(response.ApiStateData, apiStateChanged);
+                }
                 return newData;
             }
             catch (Exception e)
             {
                 e.TrackError();
                 throw;
+            }
+            finally
+            {
+                if (useSemaphore)
+                {
+                    _callSemaphore.Release();
+                }
             }
         }
 

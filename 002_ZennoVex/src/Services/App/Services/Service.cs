@@ -5,6 +5,7 @@ using ZennoVex.Services.Api.Services;
 using ZennoVex.Services.Api.Core.WebService;
 using ZennoVex.Services.Utilities.Progress;
 using Xamarin.Forms;
+using Splat;
 
 namespace ZennoVex.Services.App.Services
 {

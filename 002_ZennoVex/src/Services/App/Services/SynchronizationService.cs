@@ -34,7 +34,7 @@ namespace ZennoVex.Services.App.Services
         public DataSetTemplate DefaultDataSetTemplate => DataService.DefaultDataSetTemplate;
         public DataSetTemplate FilteredDataSetTemplate => DataService.FilteredDataSetTemplate;
 
-        protected SynchronizationService(IDataService<TDomain, TData> dataService, IApiService apiService) : base(apiService)
+        protected SynchronizationService(IDataService<TDomain, TData> dataService, IApiService apiService = null) : base(apiService)
         {
             DataService = dataService;
         }
@@ -398,13 +398,18 @@ namespace ZennoVex.Services.App.Services
             }
         }
 
-        protected virtual Task<T> SynchronizeAsync<T>(Func<Task<ResponseMetaData<T>>> loadFromApi,
-                                                               Func<T, Task<DataSetId>> saveToDb,
+        /// <summary>
+        /// useOffline lets the load run without internet (it may read local data only).
+        /// </summary>
+        protected virtual Task<T> SynchronizeAsync<T>(Func<Task<ResponseMetaData<T>>> apiCall,
+                                                               Func<T, Task<DataSetId>> dataCall,
                                                                OnApiStateChangedDelegate apiStateChanged = null,
-                                                               [CallerMemberName] string memberName = "",
-                                                               bool canExpire = true)
+                                                               [CallerMemberName] string logMessage = "",
+                                                               bool canExpire = true,
+                                                               bool useOffline = false)
         {
-            return PerformSynchronization(loadFromApi, saveToDb, apiStateChanged, canExpire);
+            Console.WriteLine($"SynchronizeAsync: {GetType().Name}.{logMessage}");
+            return PerformSynchronization(apiCall, dataCall, apiStateChanged, canExpire, useOffline);
         }
 
         protected Task<T> SynchronizeLocalAsync<T>(Func<Task<T>> fetchData,
@@ -420,12 +425,13 @@ namespace ZennoVex.Services.App.Services
                                         Func<Task<ResponseMetaData<T>>> loadFromApi,
                                        Func<T, Task<DataSetId>> saveToDb,
                                        OnApiStateChangedDelegate apiStateChanged = null,
-                                       bool canExpire = true)
+                                       bool canExpire = true,
+                                       bool useOffline = false)
         {
             return PerformSynchronization(async () =>
                         await CallApiAsync(loadFromApi,
                             apiStateChanged,
-                           canExpire), saveToDb);
+                           canExpire, useOfflineRepo: useOffline), saveToDb);
         }
 
         /// <summary>

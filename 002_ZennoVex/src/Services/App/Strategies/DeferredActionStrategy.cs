@@ -14,6 +14,7 @@ using ZennoVex.Services.App.Models;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Validators;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Strategies
 {
@@ -369,7 +370,7 @@ namespace ZennoVex.Services.App.Strategies
                 return;
             }
 
-            if (action.Status == DeferredActionStates.Pending)
+            if (action.Status == DeferredActionStatus.Pending)
             {
                 await UserDialogs.Instance.AlertAsync(errorMessage, AppStrings.Error, AppStrings.OK);
             }

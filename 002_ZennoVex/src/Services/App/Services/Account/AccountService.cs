@@ -207,7 +207,7 @@ namespace ZennoVex.Services.App.Services.Account
             {
                 var appVersion = AppInfo.VersionString;
                 // Any platform that is not iOS is reported as Android.
-                var mobilePlatform = Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS ? SupportMobilePlatforms.iOS : SupportMobilePlatforms.Android;
+                var mobilePlatform = Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS ? SupportMobilePlatforms.Ios : SupportMobilePlatforms.Android;
                 // With no base URL yet, a default ServerSupport is returned rather than null. Null
                 // is kept for a failed API call.
                 if (string.IsNullOrEmpty(RestWebService.BaseUrl))

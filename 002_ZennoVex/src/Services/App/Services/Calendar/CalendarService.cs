@@ -13,6 +13,7 @@ using ZennoVex.Services.Api.Services.Calendar;
 using ZennoVex.Services.App.Models.Calendar;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.Common;
+using ZennoVex.Services.Api.Models.Calendar;
 
 namespace ZennoVex.Services.App.Services.Calendar
 {

@@ -20,6 +20,9 @@ using ZennoVex.Services.App.Subscriptions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
 using ZennoVex.Services.Data.Services.Common;
+using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
+using MimeTypes;
 
 namespace ZennoVex.Services.App.Services.Common
 {

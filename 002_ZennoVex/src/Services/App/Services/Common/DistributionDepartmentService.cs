@@ -8,6 +8,7 @@ using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
 using ZennoVex.Services.Data.Services.Common;
 using ZennoVex.Services.Api.Services.Common;
+using Splat;
 
 namespace ZennoVex.Services.App.Services.Common
 {
@@ -32,7 +33,7 @@ namespace ZennoVex.Services.App.Services.Common
         {
             // A missing stored date comes back as the type's default, so the first sync asks the
             // server for everything.
-            DateTime lastUpdateDate = await UserKeyValueService.Get<DateTime>(Constants.DISTRIBUTION_DEPARTMENTS_LAST_UPDATE_DATE);
+            DateTime lastUpdateDate = await UserKeyValueService.Get<DateTime>(UserSettingsKeys.DistributionDepartmentsLastUpdateKey);
 
             return await SynchronizeAsync(
                     async () => await ApiService.GetAll(lastUpdateDate),
@@ -52,7 +53,7 @@ namespace ZennoVex.Services.App.Services.Common
 
                         // The stamp is the device clock after the write, so a failure above leaves
                         // the previous date and the next sync asks again.
-                        await UserKeyValueService.Insert(Constants.DISTRIBUTION_DEPARTMENTS_LAST_UPDATE_DATE, DateTime.UtcNow);
+                        await UserKeyValueService.Insert(UserSettingsKeys.DistributionDepartmentsLastUpdateKey, DateTime.UtcNow);
 
                         return DataService.GetGlobalBroadcastId();
                     });

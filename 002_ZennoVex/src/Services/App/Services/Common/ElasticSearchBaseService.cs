@@ -9,6 +9,7 @@ using ZennoVex.Services.App.Services.Settings;
 using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.Mappers;
 using AutoMapper;
+using Splat;
 
 namespace ZennoVex.Services.App.Services.Common
 {

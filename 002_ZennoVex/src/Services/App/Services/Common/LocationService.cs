@@ -11,6 +11,7 @@ using ZennoVex.Services.Utilities.Permissions;
 using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Services.Common;
 using ZennoVex.Extensions;
+using Splat;
 
 namespace ZennoVex.Services.App.Services.Common
 {
@@ -146,7 +147,7 @@ namespace ZennoVex.Services.App.Services.Common
 
         public async Task<IList<Location>> SynchronizeAll()
         {
-            DateTime? lastUpdateDate = await UserKeyValueService.Get<DateTime?>(Constants.LOCATIONS_SYNC_LAST_UPDATE_DATE);
+            DateTime? lastUpdateDate = await UserKeyValueService.Get<DateTime?>(UserSettingsKeys.LocationsLastUpdateDateKey);
 
             await SynchronizeAsync(
                     async () => await ApiService.GetAll(lastUpdateDate),
@@ -162,7 +163,7 @@ namespace ZennoVex.Services.App.Services.Common
                         // changes are requested again.
                         if (lastUpdateDateUsers != null)
                         {
-                            await UserKeyValueService.Insert(Constants.LOCATIONS_SYNC_LAST_UPDATE_DATE, lastUpdateDateUsers.Value);
+                            await UserKeyValueService.Insert(UserSettingsKeys.LocationsLastUpdateDateKey, lastUpdateDateUsers.Value);
                         }
 
                         // The server sends every id that still exists, so local rows outside that
@@ -192,20 +193,20 @@ namespace ZennoVex.Services.App.Services.Common
 
         public async Task InvalidateLocale(string localeSuffix)
         {
-            string actualLocaleSuffix = await UserKeyValueService.Get<string>(Constants.LOCATIONS_LAST_LOCALE);
+            string actualLocaleSuffix = await UserKeyValueService.Get<string>(UserSettingsKeys.LocationsLastLocaleKey);
 
             // On a locale change the sync date is cleared so the next sync downloads every
             // location again with names in the new locale.
             if (!string.Equals(localeSuffix, actualLocaleSuffix, StringComparison.InvariantCultureIgnoreCase))
             {
-                await UserKeyValueService.Insert(Constants.LOCATIONS_SYNC_LAST_UPDATE_DATE, (string)null);
-                await UserKeyValueService.Insert(Constants.LOCATIONS_LAST_LOCALE, localeSuffix);
+                await UserKeyValueService.Insert(UserSettingsKeys.LocationsLastUpdateDateKey, (string)null);
+                await UserKeyValueService.Insert(UserSettingsKeys.LocationsLastLocaleKey, localeSuffix);
             }
         }
 
         public async Task Clear()
         {
-            await UserKeyValueService.Delete(Constants.LOCATIONS_SYNC_LAST_UPDATE_DATE);
+            await UserKeyValueService.Delete(UserSettingsKeys.LocationsLastUpdateDateKey);
 
             await DataService.DeleteAll();
         }

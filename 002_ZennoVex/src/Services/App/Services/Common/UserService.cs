@@ -12,6 +12,7 @@ using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.Common;
 using ZennoVex.Services.Data.Services.Common;
 using ZennoVex.Services.Utilities.Permissions;
+using Splat;
 
 namespace ZennoVex.Services.App.Services.Common
 {

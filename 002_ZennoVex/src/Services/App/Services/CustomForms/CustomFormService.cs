@@ -460,7 +460,7 @@ namespace ZennoVex.Services.App.Services.CustomForms
                     // The follow-up goes to the visit's receiver: a single user when the receiver
                     // type is User, otherwise only the first receiver role. A missing store visit
                     // throws here.
-                    if (storeVisit.ReceiverType == VisitReceiver.ReceiverType.User)
+                    if (storeVisit.ReceiverType == AssigneeType.User)
                         task.AssignedUser = new Models.Common.User
                         {
                             Id = storeVisit.ReceiverId.ToString(),

@@ -24,6 +24,8 @@ using ZennoVex.Services.App.Services.TaskViews;
 using ZennoVex.Services.Data.Repositories;
 using ZennoVex.Services.Utilities;
 using ZennoVex.Services.Utilities.Permissions;
+using Splat;
+using AutoMapper;
 
 namespace ZennoVex.Services.App.Services.Dashboards
 {

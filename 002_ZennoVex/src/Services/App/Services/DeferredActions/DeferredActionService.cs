@@ -36,6 +36,8 @@ using ZennoVex.Services.Data.DataSet;
 using ZennoVex.Services.Data.Models.DeferredActions;
 using ZennoVex.Services.Data.Services.DeferredActions;
 using UserDialogs = Acr.UserDialogs.UserDialogs;
+using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Services.DeferredActions
 {
@@ -174,6 +176,11 @@ namespace ZennoVex.Services.App.Services.DeferredActions
             return await InvalidateScheduler(Observable.FromAsync(() => task));
         }
 
+        public async Task<T> EnqueueTask<T>(Func<Task<T>> task)
+        {
+            return await InvalidateScheduler(Observable.FromAsync(task));
+        }
+
         public Task<T> EnqueueAction<T>(Func<T> action)
         {
             return InvalidateScheduler(
@@ -301,7 +308,7 @@ namespace ZennoVex.Services.App.Services.DeferredActions
                     }
                     catch (Exception exception)
                     {
-                        StringHelper.ToToast(exception);
+                        StringHelper.ToToast(exception.Message);
                     }
                 });
             });

@@ -35,6 +35,7 @@ namespace ZennoVex.Services.App.Services.DeferredActions
         /// </summary>
         Task<T> EnqueueAction<T>(Func<T> action);
         Task<T> EnqueueTask<T>(Task<T> task);
+        Task<T> EnqueueTask<T>(Func<Task<T>> task);
         bool IsQueueInProcessing();
         Task MergeServerData(IDeferrableEntity deferrableEntity);
         Task RemoveFromQueue(BaseDeferredActionVm id);

@@ -22,6 +22,7 @@ using ZennoVex.Services.Data.Models.QuickWalks;
 using ZennoVex.Services.Data.Services.QuickWalks;
 using ZennoVex.Services.Utilities.Debug;
 using Xamarin.Forms.Internals;
+using Splat;
 
 namespace ZennoVex.Services.App.Services.QuickWalks
 {

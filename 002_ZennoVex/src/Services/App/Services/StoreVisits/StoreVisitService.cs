@@ -518,7 +518,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
         private async Task UpdateComments(StoreVisitsData storeVisitsData)
         {
             var comments =
-                storeVisitsData
+                Enumerable.DistinctBy(storeVisitsData
                                     .MiscData.SelectMany(x =>
                                     {
                                         // Comments from MiscData have no field, so they get the
@@ -556,8 +556,8 @@ namespace ZennoVex.Services.App.Services.StoreVisits
                                 return field.Comments;
                             }) ; 
                         }
-                    }).ToList())
-                .DistinctBy(x => x.Id);
+                    }).ToList()),
+                x => x.Id);
             // Replaces all stored visit comments for these visits, so comments absent from this
             // response are removed.
             await CommentService.ReplaceAllByOwningEntitiesAndType(comments, storeVisitsData.StoreVisits,

@@ -26,6 +26,7 @@ using ZennoVex.Services.Data.Services.Tasks;
 using ZennoVex.Services.Mappers;
 using ZennoVex.Services.Utilities.Permissions;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Services.Tasks
 {
@@ -332,7 +333,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 					Type = DeferredActionType.CorporateTaskCreation
 				};
 				return await DeferredActionService.EnqueueDeferredAction(
-					action: deferredAction, expDateInSeconds: 5 * 24 * 3600); //5 days
+					action: deferredAction, expiresInSeconds: 5 * 24 * 3600); //5 days
 			});
 		}
 
@@ -347,7 +348,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 					Type = DeferredActionType.CorporateTaskEdit
 				};
 				return await DeferredActionService.EnqueueDeferredAction(
-					action: deferredAction, expDateInSeconds: 5 * 24 * 3600); //5 days
+					action: deferredAction, expiresInSeconds: 5 * 24 * 3600); //5 days
 			});
 		}
 
@@ -601,7 +602,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 					{
 						// NotApplicable is chosen for every status other than Complete, including
 						// a move back to NotComplete.
-						this.QuickTaskService.ChangeStatusLocal(quickTask.Id, toStatus == DistributedTaskStatus.Complete ? QuickTaskStatus.Completed : QuickTaskStatus.NotApplicable);
+						this.QuickTaskService.ChangeStatusLocal(quickTask.Id, toStatus == DistributedTaskStatus.Complete ? QuickTaskStatus.Complete : QuickTaskStatus.NA);
 					}
 				}
 
@@ -702,7 +703,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 						.FirstOrDefault(x => x.Id == distributedTaskId || x.Id == task.Id);
 					if (quickTask != null)
 					{
-						this.QuickTaskService.ChangeStatusLocal(quickTask.Id, toStatus == DistributedTaskStatus.Complete ? QuickTaskStatus.Completed : QuickTaskStatus.NotApplicable);
+						this.QuickTaskService.ChangeStatusLocal(quickTask.Id, toStatus == DistributedTaskStatus.Complete ? QuickTaskStatus.Complete : QuickTaskStatus.NA);
 					}
 				}
 

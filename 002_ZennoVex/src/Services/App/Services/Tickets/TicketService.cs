@@ -194,7 +194,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                 // The merge receives the same filter options used to fetch, so it can tell which
                 // stored tickets belong to the active group.
                 return await DataService.MergeAll(model, GetFilterOptions(ActiveTicketGroup));
-            }, nameof(SynchronizeAll));
+            }, logMessage: nameof(SynchronizeAll));
         }
 
         public async Task<Ticket> SynchronizeAsync(string id)
@@ -220,7 +220,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                CommentService.ReplaceAll(id, CommentType.Ticket, model.Comments);
                await CustomFormService.UpdateTicketCustomForm(model.Id, model.CustomFormGuid, model.CustomFields);
                return await DataService.Insert(model);
-           }, nameof(SynchronizeAsync));
+           }, logMessage: nameof(SynchronizeAsync));
         }
 
         public async Task<IList<Comment>> SynchronizeComments(string id)
@@ -240,7 +240,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                 var ticket = await DataService.Get(id);
                 ticket.Followers = model;
                 return await DataService.Insert(ticket);
-            }, nameof(AddFollower));
+            }, logMessage: nameof(AddFollower));
 
             // The follower list is written first, then the main fields are refreshed. The main
             // refresh copies Followers back from the store, so this order keeps the new list.
@@ -258,7 +258,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                 var ticket = await DataService.Get(id);
                 ticket.Followers = model;
                 return await DataService.Insert(ticket);
-            }, nameof(DeleteFollower));
+            }, logMessage: nameof(DeleteFollower));
 
             await SynchronizeMainDataAsync(id);
         }
@@ -316,7 +316,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                 var ticket = await DataService.Get(id);
                 ticket.History = model;
                 return await DataService.Insert(ticket);
-            }, nameof(AddTimeLog));
+            }, logMessage: nameof(AddTimeLog));
 
             await SynchronizeMainDataAsync(id);
         }
@@ -475,7 +475,7 @@ namespace ZennoVex.Services.App.Services.Tickets
                 model.Followers = ticketData.Followers;
 
                 return await DataService.Insert(model);
-            }, nameof(SynchronizeMainDataAsync));
+            }, logMessage: nameof(SynchronizeMainDataAsync));
         }
     }
 }

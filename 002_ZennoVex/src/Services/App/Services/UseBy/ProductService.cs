@@ -76,7 +76,7 @@ namespace ZennoVex.Services.App.Services.UseBy
             var statistic = new CategoryStatistic
             {
                 AllCount = getAllByCategory.Count,
-                CompletedCount = getAllByCategory.Count(x => x.State != ProductState.NotInspected)
+                CompletedCount = getAllByCategory.Count(x => x.State != ProductState.NotDone)
             };
 
             // Worked example: 3 of 8 completed gives 3 / 8 * 100 = 37.5. The casts keep the

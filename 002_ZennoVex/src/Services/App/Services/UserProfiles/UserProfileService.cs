@@ -43,6 +43,7 @@ using ZennoVex.Services.Data.Services.UserProfiles;
 using ZennoVex.Services.Utilities.Multilingual;
 using ZennoVex.Services.Utilities.Permissions;
 using Xamarin.Forms;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Services.UserProfiles
 {

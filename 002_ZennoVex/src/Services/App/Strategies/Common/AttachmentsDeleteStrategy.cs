@@ -71,7 +71,7 @@ namespace ZennoVex.Services.App.Strategies.Common
                 var requirement = await RequirementService.Get(action.NewState.Owner?.Id);
                 // A requirement only moves from Pending to Completed, so Completed is restored
                 // only when it is now Pending.
-                if (requirement != null && requirement.Status == RequirementStatus.Pending)
+                if (requirement != null && requirement.Status == RequirementStatus.NotCompleted)
                 {
                     await RequirementService.ChangeStatusLocal(action.NewState.Owner.Id, RequirementStatus.Completed);
                 }

@@ -21,6 +21,7 @@ using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.CustomForms;
 using Splat;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Strategies.CustomForms
 {

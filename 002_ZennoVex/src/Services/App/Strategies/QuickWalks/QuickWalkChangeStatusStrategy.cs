@@ -9,6 +9,7 @@ using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.QuickWalks;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.QuickWalks;
+using Splat;
 
 namespace ZennoVex.Services.App.Strategies.QuickWalks
 {

@@ -10,6 +10,7 @@ using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.StoreVisits;
+using Splat;
 
 namespace ZennoVex.Services.App.Strategies.StoreVisits
 {
@@ -52,9 +53,7 @@ namespace ZennoVex.Services.App.Strategies.StoreVisits
                     return AppStrings.WasNotReopenedBecausePattern;
                 case StoreVisitStatus.Completed:
                     return AppStrings.WasNotCreatedBecausePattern;
-                case StoreVisitStatus.Started:
                 case StoreVisitStatus.Scheduled:
-                case StoreVisitStatus.Uncompleted:
                 default:
                     return AppStrings.WasNotUpdatedBecausePattern;
             }

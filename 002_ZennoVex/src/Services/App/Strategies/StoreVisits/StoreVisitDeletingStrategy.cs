@@ -8,6 +8,7 @@ using ZennoVex.Services.App.Services;
 using ZennoVex.Services.App.Services.StoreVisits;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.StoreVisits;
+using Splat;
 
 namespace ZennoVex.Services.App.Strategies.StoreVisits
 {

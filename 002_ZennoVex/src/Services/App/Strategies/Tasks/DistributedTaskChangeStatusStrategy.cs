@@ -18,6 +18,7 @@ using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Tasks;
 using ZennoVex.Services.App.Services.StoreVisits;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Strategies.Tasks
 {
@@ -48,7 +49,7 @@ namespace ZennoVex.Services.App.Strategies.Tasks
 
         protected override string BuildDeferredActionTitle(DeferredAction<DistributedTask> action)
         {
-            return AppStrings.DeferredTaskActionNamePattern.Format(action?.NewState?.Title);
+            return StringHelper.Format(AppStrings.DeferredTaskActionNamePattern, action?.NewState?.Title);
         }
 
         protected override string GetErrorMessagePattern(DeferredAction<DistributedTask> action)

@@ -86,12 +86,14 @@ namespace ZennoVex.Services.App.Models.Tasks.TaskLists
 	[DefaultValue(QuickTaskListStatus.Distributed)]
 	public enum QuickTaskListStatus
 	{
+		All = -1,
 		[Description("Distributed")]
 		Distributed = 0,
 		[Description("Completed")]
 		CompletedInLast30Days = 1,
 		[Description("Closed")]
-		Closed = 2
+		Closed = 2,
+		Canceled = 3
 	}
 
 	/// <summary>

@@ -50,7 +50,7 @@ namespace ZennoVex.Services.App.Services.Tasks.TaskLists
                     // on every item so the list matches the filter shown.
                     case QuickTaskListStatus.All:
                         break;
-                    case QuickTaskListStatus.Active:
+                    case QuickTaskListStatus.Distributed:
                         x.Status = CorporateTaskStatus.Distributed;
                         break;
                     case QuickTaskListStatus.Closed:

@@ -9,6 +9,7 @@ using ZennoVex.Services.App.Services.Tasks;
 using ZennoVex.Services.App.Services.Tasks.Requirements;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Tasks.Requirements;
+using Splat;
 
 namespace ZennoVex.Services.App.Strategies.Tasks.Requirements
 {
