@@ -49,7 +49,7 @@ namespace ZennoVex.Services.App.Strategies.Tasks
 
         protected override string BuildDeferredActionTitle(DeferredAction<DistributedTask> action)
         {
-            return StringHelper.Format(AppStrings.DeferredTaskActionNamePattern, action?.NewState?.Title);
+            return AppStrings.DeferredTaskActionNamePattern.Format(action?.NewState?.Title);
         }
 
         protected override string GetErrorMessagePattern(DeferredAction<DistributedTask> action)

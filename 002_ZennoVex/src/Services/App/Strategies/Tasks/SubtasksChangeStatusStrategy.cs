@@ -84,7 +84,7 @@ namespace ZennoVex.Services.App.Strategies.Tasks
                         if (!validationResult.IsSilent)
                         {
                             var validationError = validationResult.ValidationErrors.FirstOrDefault();
-                            var subtaskTitle = StringHelper.Format(AppStrings.DeferredSubtaskActionNamePattern, subtask.Title);
+                            var subtaskTitle = AppStrings.DeferredSubtaskActionNamePattern.Format(subtask.Title);
                             // Some errors carry their own full text; the rest are wrapped in a
                             // pattern chosen by the subtask's target status.
                             var description = validationError.IsShowOnlyReason() ?
