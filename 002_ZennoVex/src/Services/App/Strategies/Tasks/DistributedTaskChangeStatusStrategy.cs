@@ -18,6 +18,7 @@ using ZennoVex.Services.App.Services.UserProfiles;
 using ZennoVex.Services.App.Validators;
 using ZennoVex.Services.App.Validators.Tasks;
 using ZennoVex.Services.App.Services.StoreVisits;
+using ToastNotifier = ZennoVex.Providers.ToastNotifier;
 
 namespace ZennoVex.Services.App.Strategies.Tasks
 {
