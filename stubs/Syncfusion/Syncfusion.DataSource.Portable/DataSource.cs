@@ -7,9 +7,11 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Syncfusion.DataSource.Extensions;
+using Xamarin.Forms;
 
 namespace Syncfusion.DataSource
 {
+    [ContentProperty(nameof(SortDescriptors))]
     public class DataSource : INotifyPropertyChanged, IDisposable
     {
         private object _source;

@@ -36,6 +36,8 @@ namespace ZennoVex.Views.UseBy.UseByChecklist
         
         public UseByChecklistViewModel ViewModel => BindingContext as UseByChecklistViewModel;
 
+        public DataTemplate ListViewItemTemplate { get; set; }
+
         public UseByChecklistPage ()
 	    {
 	        InitializeComponent();
