@@ -44,10 +44,6 @@ namespace ZennoVex.Device
                     return Resolve(navigation.CurrentPage);
                 case FlyoutPage flyout:
                     return flyout.IsPresented ? flyout.Flyout : Resolve(flyout.Detail);
-#pragma warning disable CS0618
-                case MasterDetailPage masterDetail:
-                    return masterDetail.IsPresented ? masterDetail.Master : Resolve(masterDetail.Detail);
-#pragma warning restore CS0618
                 case TabbedPage tabbed when tabbed.CurrentPage != null:
                     return Resolve(tabbed.CurrentPage);
                 default:

@@ -112,7 +112,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
         /// <summary>
         /// Holds the maps that the Configure methods register.
         /// </summary>
-        private static readonly AutoMapper.Configuration.MapperConfigurationExpression StaticConfiguration = new AutoMapper.Configuration.MapperConfigurationExpression();
+        private static readonly AutoMapper.MapperConfigurationExpression StaticConfiguration = new AutoMapper.MapperConfigurationExpression();
 
         private static void Map<TSource, TDestination>(Action<IMappingExpression<TSource, TDestination>> map)
         {
