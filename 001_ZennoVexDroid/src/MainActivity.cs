@@ -1,9 +1,14 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
+using Android.Widget;
+using AndroidX.DrawerLayout.Widget;
 using Splat;
 using Xamarin.Forms.Platform.Android;
+using ZennoVex.Droid.Providers.Navigation;
+using ZennoVex.Droid.Views;
 using ZennoVex.Providers;
+using ZennoVex.Services.Navigation;
 
 namespace ZennoVex.Droid
 {
@@ -24,6 +29,26 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterConstant<INativeDependencyContainer>(new NativeDependencyContainer());
 
             LoadApplication(new ZennoVexApp());
+
+            // The screen: the main stack and the master and details panes that the navigation
+            // provider puts pages into, under the drawer that holds the side bar menu.
+            var drawer = new DrawerLayout(this);
+            var content = new FrameLayout(this);
+            var main = new ObservableFrameLayout(this) { Id = Resource.Id.mainContainer };
+            var master = new ObservableFrameLayout(this) { Id = Resource.Id.masterContainer };
+            var details = new ObservableFrameLayout(this) { Id = Resource.Id.detailsContainer };
+            content.AddView(main);
+            content.AddView(master);
+            content.AddView(details);
+            drawer.AddView(content);
+            drawer.AddView(new ObservableFrameLayout(this) { Id = Resource.Id.sideBarMenuContainer });
+            SetContentView(drawer);
+
+            var navigation = NavigationProvider.CurrentInstance;
+            navigation.Register(main, NavigationStack.Main);
+            navigation.Register(master, NavigationStack.Master);
+            navigation.Register(details, NavigationStack.Details);
+            navigation.RegisterNavigationDrawer(drawer);
 
             // The platform starts the app's flow (Coordinator's platform launch).
             Coordinator.Instance.Launch();

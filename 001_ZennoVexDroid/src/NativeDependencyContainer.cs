@@ -48,6 +48,8 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<ILocalizationProvider>(() => new LocalizationProvider());
             Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => new NavigationProvider());
             Locator.CurrentMutable.Register<HttpClientHandler>(() => new CookiesMessageHandler());
+            // Every view model takes the speech recognizer when it is made, the start-up one too.
+            Locator.CurrentMutable.RegisterLazySingleton<ISpeechToText>(() => new SpeechToTextProvider());
         }
 
         public void LazyRegistration()
@@ -58,7 +60,6 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<IPicture>(() => new PictureProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IPushNotificationRegister>(() => new PushNotificationProvider());
             Locator.CurrentMutable.RegisterLazySingleton<ISharePreview>(() => new SharePreviewProvider());
-            Locator.CurrentMutable.RegisterLazySingleton<ISpeechToText>(() => new SpeechToTextProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IToastNotifier>(() => new ToastNotifierProvider());
         }
     }

@@ -1243,6 +1243,15 @@ namespace ZennoVex.Droid {
 			// aapt resource value: 0x7f080001
 			public const int texture_view = 2131230721;
 			
+			// aapt resource value: 0x7f080002
+			public const int mainContainer = 2131230722;
+			
+			// aapt resource value: 0x7f080003
+			public const int masterContainer = 2131230723;
+			
+			// aapt resource value: 0x7f080004
+			public const int detailsContainer = 2131230724;
+			
 			private Id() {
 			}
 		}

@@ -29,7 +29,13 @@ namespace ZennoVex.Device
                 var main = XfApplication.Current?.MainPage;
                 if (main == null)
                 {
-                    return null;
+                    // The app shows its pages in fragments: the page on top is the last one added
+                    // outside the side bar menu, or the side bar menu while the drawer is open.
+                    var fragments = (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity as AndroidX.Fragment.App.FragmentActivity)
+                        ?.SupportFragmentManager.Fragments.OfType<ZennoVex.Droid.Fragments.EmbeddedFragment>().Where(f => f.Page != null).ToList();
+                    var drawerOpen = ZennoVex.Droid.Providers.Navigation.NavigationProvider.CurrentInstance.IsDrawerOpened;
+                    var top = fragments?.LastOrDefault(f => drawerOpen == (f.Id == ZennoVex.Droid.Resource.Id.sideBarMenuContainer));
+                    return top == null ? null : Resolve(top.Page);
                 }
                 var modal = main.Navigation.ModalStack;
                 return Resolve(modal.Count > 0 ? modal[modal.Count - 1] : main);
