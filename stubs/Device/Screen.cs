@@ -77,11 +77,17 @@ namespace ZennoVex.Device
 
         public void WaitUntilSettled()
         {
+            // Settled: the main queue has stayed empty for 700 ms (the page watcher's own short
+            // checks every 300 ms don't count as the app being busy).
             var end = DateTime.UtcNow.AddSeconds(20);
-            Thread.Sleep(100);
-            while (DateTime.UtcNow < end && (Looper.MainLooper.Pending > 0 || DateTime.UtcNow - Looper.MainLooper.LastActivity < TimeSpan.FromMilliseconds(700)))
+            var quietSince = DateTime.UtcNow;
+            while (DateTime.UtcNow < end && DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(700))
             {
                 Thread.Sleep(100);
+                if (Looper.MainLooper.Pending > 0)
+                {
+                    quietSince = DateTime.UtcNow;
+                }
             }
         }
 

@@ -43,7 +43,7 @@ namespace ZennoVex.Droid.Providers.Networking
                 }
             }
             // The header is added even when empty, which sends "Cookie: " when no cookies match.
-            request.Headers.Add("Cookie", stringBuilder.ToString());
+            request.Headers.TryAddWithoutValidation("Cookie", stringBuilder.ToString());
             return await base.SendAsync(request, cancellationToken);
         }
     }

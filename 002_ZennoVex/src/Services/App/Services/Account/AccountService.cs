@@ -213,7 +213,8 @@ namespace ZennoVex.Services.App.Services.Account
                 if (string.IsNullOrEmpty(RestWebService.BaseUrl))
                     return new ServerSupport();
 
-                var result = await CallApiAsync(async () => await ApiService.GetServerSupportDetail(appVersion, (int)mobilePlatform));
+                // Asked before sign-in, like the domain and auth-param calls, so no token can have expired.
+                var result = await CallApiAsync(async () => await ApiService.GetServerSupportDetail(appVersion, (int)mobilePlatform), null, false);
         
                 if (result == null)
                     return null;
