@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.OS;
+using Splat;
+using Xunit;
+using ZennoVex.Device;
+using ZennoVex.Droid;
+using ZennoVex.Droid.Providers.Analytics;
+using ZennoVex.Droid.Providers.Config;
+using ZennoVex.Droid.Providers.DeviceInfo;
+using ZennoVex.Droid.Providers.File;
+using ZennoVex.Droid.Providers.Localization;
+using ZennoVex.Droid.Providers.Navigation;
+using ZennoVex.Providers.Analytics;
+using ZennoVex.Providers.Config;
+using ZennoVex.Providers.DeviceInfo;
+using ZennoVex.Providers.File;
+using ZennoVex.Providers.Localization;
+using ZennoVex.Services.Navigation;
+using AndroidContext = Android.Content.Context;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>
+    /// The phone as the device stand-in plays it: the app started from SplashScreen on its own main
+    /// thread, read through the device's screen.
+    /// </summary>
+    public sealed class PhoneFixture : IAsyncLifetime
+    {
+        public Screen Screen { get; } = new Screen();
+        public string StartScreen { get; private set; }
+
+        public Task InitializeAsync()
+        {
+            AndroidContext.DataFolder = Path.Combine(Path.GetTempPath(), "zennovex-phone-" + Guid.NewGuid().ToString("N"));
+            var prepared = new ManualResetEventSlim();
+            new Thread(() =>
+            {
+                Looper.PrepareMainLooper();
+                Looper.MainLooper.Post(() =>
+                {
+                    Android.App.Application.Start(typeof(MainActivity).Assembly);
+                    Activity.Launch(typeof(SplashScreen));
+                });
+                prepared.Set();
+                while (true)
+                {
+                    try
+                    {
+                        Looper.Loop();
+                        return;
+                    }
+                    catch (Exception)
+                    {
+                        // As on the device: a failure in one message doesn't stop the main thread.
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            prepared.Wait();
+            StartScreen = WaitFor("DomainInput");
+            return Task.CompletedTask;
+        }
+
+        public Task DisposeAsync()
+        {
+            Looper.MainLooper.Post(() => Looper.MainLooper.Quit());
+            return Task.CompletedTask;
+        }
+
+        public T OnMain<T>(Func<T> work)
+        {
+            var done = new TaskCompletionSource<T>();
+            Looper.MainLooper.Post(() =>
+            {
+                try
+                {
+                    done.SetResult(work());
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            return done.Task.Wait(TimeSpan.FromSeconds(20)) ? done.Task.Result : throw new TimeoutException();
+        }
+
+        /// <summary>The screen once it shows the text, or the last screen after 30 s.</summary>
+        public string WaitFor(string text)
+        {
+            var end = DateTime.UtcNow.AddSeconds(30);
+            string screen;
+            while (!(screen = OnMain(() => Screen.Render())).Contains(text) && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(200);
+            }
+            return screen;
+        }
+    }
+
+    public class PhoneTests : IClassFixture<PhoneFixture>
+    {
+        private readonly PhoneFixture _phone;
+
+        public PhoneTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void StartingFromTheSplashScreenShowsTheLoginScreenWithTheDroidProvidersRegistered()
+        {
+            Assert.Contains("=== DomainSelectorPage", _phone.StartScreen);
+            Assert.Contains("entry [DomainInput]", _phone.StartScreen);
+            Assert.Contains("button [SaveButton]", _phone.StartScreen);
+            Assert.IsType<MainActivity>(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity);
+            Assert.IsType<ZennoVexApp>(Xamarin.Forms.Application.Current);
+            Assert.IsType<ConfigProvider>(Locator.Current.GetService<IConfigProvider>());
+            Assert.IsType<DeviceInfoProvider>(Locator.Current.GetService<IDeviceInfoProvider>());
+            Assert.IsType<FileProvider>(Locator.Current.GetService<IFileProvider>());
+            Assert.IsType<AnalyticsProvider>(Locator.Current.GetService<IAnalyticsProvider>());
+            Assert.IsType<LocalizationProvider>(Locator.Current.GetService<ILocalizationProvider>());
+            Assert.IsType<NavigationProvider>(Locator.Current.GetService<INavigationProvider>());
+        }
+    }
+}
