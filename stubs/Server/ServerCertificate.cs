@@ -16,7 +16,9 @@ namespace ZennoVex.Server
         public static X509Certificate2 Create()
         {
             using var key = RSA.Create(2048);
-            var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            // Each start makes a new root: its own serial number in the subject keeps the trust
+            // store from taking an earlier start's root of the same name for it.
+            var request = new CertificateRequest($"CN=127.0.0.1, SERIALNUMBER={Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
 
             var san = new SubjectAlternativeNameBuilder();
             san.AddIpAddress(IPAddress.Loopback);

@@ -20,6 +20,10 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
         {
             config.CreateMap<UsersSynchronizationDto, UsersSynchronizationInfo>().IgnoreAllUnmapped();
 
+            // List members take the same conversion: AutoMapper 12 would pick the IList map below
+            // for them and then fail to assign its IList result to a List.
+            config.CreateMap<IList<UserDto>, List<User>>().ConvertUsing((src, dst, ctx) => (List<User>)ctx.Mapper.Map<IList<UserDto>, IList<User>>(src, dst));
+
             config.CreateMap<IList<UserDto>, IList<User>>().ConvertUsing((src, dst, ctx) =>
             {
                 // A null source list maps to null, not to an empty list.
