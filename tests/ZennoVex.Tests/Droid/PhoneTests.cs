@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -20,21 +21,31 @@ using ZennoVex.Providers.DeviceInfo;
 using ZennoVex.Providers.File;
 using ZennoVex.Providers.Localization;
 using ZennoVex.Services.Navigation;
+using ZennoVex.Tests.Server;
 using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
-    /// The phone as the device stand-in plays it: the app started from SplashScreen on its own main
-    /// thread, read through the device's screen.
+    /// The phone as the device stand-in plays it: the server started and its certificate trusted,
+    /// then the app started from SplashScreen on its own main thread, driven through the device's screen.
     /// </summary>
     public sealed class PhoneFixture : IAsyncLifetime
     {
+        public ServerFixture Server { get; } = new ServerFixture();
         public Screen Screen { get; } = new Screen();
         public string StartScreen { get; private set; }
 
-        public Task InitializeAsync()
+        public async Task InitializeAsync()
         {
+            await Server.InitializeAsync();
+            var certFile = Path.Combine(Path.GetTempPath(), $"zennovex-server-{Server.Domain.Split(':')[1]}.pem");
+            using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+            {
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(X509Certificate2.CreateFromPem(File.ReadAllText(certFile)));
+            }
+
             AndroidContext.DataFolder = Path.Combine(Path.GetTempPath(), "zennovex-phone-" + Guid.NewGuid().ToString("N"));
             var prepared = new ManualResetEventSlim();
             new Thread(() =>
@@ -61,13 +72,12 @@ namespace ZennoVex.Tests.Droid
             }) { IsBackground = true }.Start();
             prepared.Wait();
             StartScreen = WaitFor("DomainInput");
-            return Task.CompletedTask;
         }
 
         public Task DisposeAsync()
         {
             Looper.MainLooper.Post(() => Looper.MainLooper.Quit());
-            return Task.CompletedTask;
+            return Server.DisposeAsync();
         }
 
         public T OnMain<T>(Func<T> work)
@@ -85,6 +95,13 @@ namespace ZennoVex.Tests.Droid
                 }
             });
             return done.Task.Wait(TimeSpan.FromSeconds(20)) ? done.Task.Result : throw new TimeoutException();
+        }
+
+        public string Do(string command)
+        {
+            var answer = OnMain(() => Screen.Execute(command));
+            Screen.WaitUntilSettled();
+            return answer;
         }
 
         /// <summary>The screen once it shows the text, or the last screen after 30 s.</summary>
@@ -123,6 +140,20 @@ namespace ZennoVex.Tests.Droid
             Assert.IsType<AnalyticsProvider>(Locator.Current.GetService<IAnalyticsProvider>());
             Assert.IsType<LocalizationProvider>(Locator.Current.GetService<ILocalizationProvider>());
             Assert.IsType<NavigationProvider>(Locator.Current.GetService<INavigationProvider>());
+        }
+
+        [Fact]
+        public void ASeededUserSignsInThroughTheLoginScreensAndTheDashboardShows()
+        {
+            Assert.Null(_phone.Do($"type DomainInput {_phone.Server.Domain}"));
+            Assert.Contains("entry [PasswordInput]", _phone.WaitFor("=== SimpleAuthPage"));
+
+            Assert.Null(_phone.Do("type UsernameInput alice"));
+            Assert.Null(_phone.Do("type PasswordInput Alice#2026"));
+            Assert.Contains("Allow notifications", _phone.WaitFor("--- dialog"));
+            Assert.Null(_phone.Do("answer Don't allow"));
+
+            Assert.Contains("=== DashboardPage", _phone.WaitFor("=== DashboardPage"));
         }
     }
 }
