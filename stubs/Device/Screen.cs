@@ -21,6 +21,18 @@ namespace ZennoVex.Device
         private Page _lastSeen;
         private DateTime _seenAt;
         private Timer _watch;
+        private string _toast;
+        private DateTime _toastAt;
+
+        public Screen()
+        {
+            // A toast stays on the screen for a few seconds, as on a phone.
+            Android.Widget.Toast.Shown += (sender, message) =>
+            {
+                _toast = message;
+                _toastAt = DateTime.UtcNow;
+            };
+        }
 
         public static Page CurrentPage
         {
@@ -114,6 +126,10 @@ namespace ZennoVex.Device
                     text.AppendLine($"toolbar {Name(item, item.Text)}: {item.Text}");
                 }
                 Walk(page, text, 0);
+            }
+            if (_toast != null && DateTime.UtcNow - _toastAt < TimeSpan.FromSeconds(4))
+            {
+                text.AppendLine($"--- toast: {_toast}");
             }
             if (Dialogs.Open is Xamarin.Forms.Internals.AlertArguments alert)
             {

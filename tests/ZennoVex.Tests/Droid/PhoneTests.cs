@@ -143,12 +143,15 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void ASeededUserSignsInThroughTheLoginScreensAndTheDashboardShows()
+        public void ASeededUserSignsInThroughTheLoginScreensAfterAWrongPasswordIsTurnedAwayAndTheDashboardShows()
         {
             Assert.Null(_phone.Do($"type DomainInput {_phone.Server.Domain}"));
             Assert.Contains("entry [PasswordInput]", _phone.WaitFor("=== SimpleAuthPage"));
 
             Assert.Null(_phone.Do("type UsernameInput alice"));
+            Assert.Null(_phone.Do("type PasswordInput wrong"));
+            Assert.Contains("--- toast: The user name or password do not match.", _phone.WaitFor("--- toast"));
+
             Assert.Null(_phone.Do("type PasswordInput Alice#2026"));
             Assert.Contains("Allow notifications", _phone.WaitFor("--- dialog"));
             Assert.Null(_phone.Do("answer Don't allow"));
