@@ -30,10 +30,7 @@ namespace ZennoVex.Device
             }
             if (trust != null)
             {
-                // As a phone's user trust store: the certificate named is trusted by every TLS connection of the app.
-                using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
-                store.Open(OpenFlags.ReadWrite);
-                store.Add(X509Certificate2.CreateFromPem(System.IO.File.ReadAllText(trust)));
+                Trust(trust);
                 Console.WriteLine($"[device] trusts {trust}");
             }
             AndroidContext.DataFolder = System.IO.Path.GetFullPath(data);
@@ -41,23 +38,46 @@ namespace ZennoVex.Device
             Console.WriteLine($"[device] {Help}");
 
             var screen = new Screen();
+            RunMainThread(() =>
+            {
+                screen.WatchPageChanges();
+                new Thread(() => ReadCommands(screen)) { IsBackground = true }.Start();
+            });
+            return 0;
+        }
+
+        /// <summary>
+        /// As a phone's user trust store: the certificate in the PEM file is trusted by every TLS
+        /// connection of the app.
+        /// </summary>
+        public static void Trust(string pemFile)
+        {
+            using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(X509Certificate2.CreateFromPem(System.IO.File.ReadAllText(pemFile)));
+        }
+
+        /// <summary>
+        /// The phone's main thread, run on the calling thread: prepares the main looper, starts the
+        /// app as Android does and loops until quit; a failing message doesn't stop it. prepared runs
+        /// once the main looper exists.
+        /// </summary>
+        public static void RunMainThread(Action prepared)
+        {
             Looper.PrepareMainLooper();
             Looper.MainLooper.Post(() =>
             {
                 Application.Start(typeof(Droid.MainActivity).Assembly);
                 Activity.Launch(typeof(Droid.SplashScreen));
             });
-            screen.WatchPageChanges();
-
-            var input = new Thread(() => ReadCommands(screen)) { IsBackground = true };
-            input.Start();
+            prepared();
 
             while (true)
             {
                 try
                 {
                     Looper.Loop();
-                    return 0;
+                    return;
                 }
                 catch (Exception ex)
                 {

@@ -31,17 +31,8 @@ namespace ZennoVex.Extensions
                 return;
             }
 
-            var properties = parent.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
-                .Where(p => p.DeclaringType != null && p.DeclaringType.IsAssignableFrom(self.GetType()));
-
-            foreach (var property in properties)
+            foreach (var property in CopiedProperties(self, parent, except, fields))
             {
-                if (fields != null && fields.Length > 0 && fields.Contains(property.Name) == except)
-                {
-                    continue;
-                }
-
                 if (ignoreCollections && property.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
                 {
                     continue;
@@ -69,17 +60,8 @@ namespace ZennoVex.Extensions
                 return;
             }
 
-            var properties = parent.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
-                .Where(p => p.DeclaringType != null && p.DeclaringType.IsAssignableFrom(self.GetType()));
-
-            foreach (var property in properties)
+            foreach (var property in CopiedProperties(self, parent, ignore, fields))
             {
-                if (fields != null && fields.Length > 0 && fields.Contains(property.Name) == ignore)
-                {
-                    continue;
-                }
-
                 if (!overrideObject)
                 {
                     var current = property.GetValue(self);
@@ -91,6 +73,18 @@ namespace ZennoVex.Extensions
 
                 property.SetValue(self, property.GetValue(parent));
             }
+        }
+
+        /// <summary>
+        /// The public settable properties of the source that this object has too; with fields
+        /// given, only those, or with except all but those.
+        /// </summary>
+        private static IEnumerable<PropertyInfo> CopiedProperties<T>(T self, T parent, bool except, string[] fields)
+        {
+            return parent.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetSetMethod() != null)
+                .Where(p => p.DeclaringType != null && p.DeclaringType.IsAssignableFrom(self.GetType()))
+                .Where(p => fields == null || fields.Length == 0 || fields.Contains(p.Name) != except);
         }
 
         /// <summary>

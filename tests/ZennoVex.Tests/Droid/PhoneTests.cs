@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.App;
 using Android.OS;
 using Splat;
 using Xunit;
@@ -39,37 +37,11 @@ namespace ZennoVex.Tests.Droid
         public async Task InitializeAsync()
         {
             await Server.InitializeAsync();
-            var certFile = Path.Combine(Path.GetTempPath(), $"zennovex-server-{Server.Domain.Split(':')[1]}.pem");
-            using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
-            {
-                store.Open(OpenFlags.ReadWrite);
-                store.Add(X509Certificate2.CreateFromPem(File.ReadAllText(certFile)));
-            }
+            Program.Trust(Path.Combine(Path.GetTempPath(), $"zennovex-server-{Server.Domain.Split(':')[1]}.pem"));
 
             AndroidContext.DataFolder = Path.Combine(Path.GetTempPath(), "zennovex-phone-" + Guid.NewGuid().ToString("N"));
             var prepared = new ManualResetEventSlim();
-            new Thread(() =>
-            {
-                Looper.PrepareMainLooper();
-                Looper.MainLooper.Post(() =>
-                {
-                    Android.App.Application.Start(typeof(MainActivity).Assembly);
-                    Activity.Launch(typeof(SplashScreen));
-                });
-                prepared.Set();
-                while (true)
-                {
-                    try
-                    {
-                        Looper.Loop();
-                        return;
-                    }
-                    catch (Exception)
-                    {
-                        // As on the device: a failure in one message doesn't stop the main thread.
-                    }
-                }
-            }) { IsBackground = true }.Start();
+            new Thread(() => Program.RunMainThread(prepared.Set)) { IsBackground = true }.Start();
             prepared.Wait();
             StartScreen = WaitFor("DomainInput");
         }
