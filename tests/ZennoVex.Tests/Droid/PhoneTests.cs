@@ -25,14 +25,25 @@ using AndroidContext = Android.Content.Context;
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
+    /// Every test that drives the phone: one app in the process, so they run one after another.
+    /// </summary>
+    [CollectionDefinition("Phone")]
+    public class PhoneCollection : ICollectionFixture<PhoneFixture>
+    {
+    }
+
+    /// <summary>
     /// The phone as the device stand-in plays it: the server started and its certificate trusted,
-    /// then the app started from SplashScreen on its own main thread, driven through the device's screen.
+    /// then the app started from SplashScreen on its own main thread, driven through the device's screen,
+    /// and alice signed in through the login screens (a wrong password first).
     /// </summary>
     public sealed class PhoneFixture : IAsyncLifetime
     {
         public ServerFixture Server { get; } = new ServerFixture();
         public Screen Screen { get; } = new Screen();
         public string StartScreen { get; private set; }
+        public string WrongPasswordScreen { get; private set; }
+        public string NotificationsScreen { get; private set; }
 
         public async Task InitializeAsync()
         {
@@ -44,6 +55,42 @@ namespace ZennoVex.Tests.Droid
             new Thread(() => Program.RunMainThread(prepared.Set)) { IsBackground = true }.Start();
             prepared.Wait();
             StartScreen = WaitFor("DomainInput");
+            SignIn();
+        }
+
+        private void SignIn()
+        {
+            Do($"type DomainInput {Server.Domain}");
+            WaitFor("[UsernameInput]");
+            Do("type UsernameInput alice");
+            Do("type PasswordInput wrong");
+            WrongPasswordScreen = WaitFor("--- toast");
+            Do("type PasswordInput Alice#2026");
+            NotificationsScreen = WaitFor("--- dialog");
+            Do("answer Don't allow");
+            WaitFor("[DashboardPage]");
+        }
+
+        /// <summary>
+        /// The dashboard, signed in as alice: the main page opened anew as the app opens it after
+        /// sign-in, or the login screens again if a test left the app signed out.
+        /// </summary>
+        public string Home()
+        {
+            var screen = OnMain(() => Screen.Render());
+            if (screen.Contains("[DomainInput]") || screen.Contains("[UsernameInput]"))
+            {
+                SignIn();
+            }
+            else
+            {
+                OnMain(() =>
+                {
+                    Locator.Current.GetService<INavigationService>().OpenMainPage();
+                    return 0;
+                });
+            }
+            return WaitFor("[DashboardPage]");
         }
 
         public Task DisposeAsync()
@@ -89,7 +136,8 @@ namespace ZennoVex.Tests.Droid
         }
     }
 
-    public class PhoneTests : IClassFixture<PhoneFixture>
+    [Collection("Phone")]
+    public class PhoneTests
     {
         private readonly PhoneFixture _phone;
 
@@ -117,18 +165,10 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ASeededUserSignsInThroughTheLoginScreensAfterAWrongPasswordIsTurnedAwayAndTheDashboardShows()
         {
-            Assert.Null(_phone.Do($"type DomainInput {_phone.Server.Domain}"));
-            Assert.Contains("entry [PasswordInput]", _phone.WaitFor("=== SimpleAuthPage"));
-
-            Assert.Null(_phone.Do("type UsernameInput alice"));
-            Assert.Null(_phone.Do("type PasswordInput wrong"));
-            Assert.Contains("--- toast: The user name or password do not match.", _phone.WaitFor("--- toast"));
-
-            Assert.Null(_phone.Do("type PasswordInput Alice#2026"));
-            Assert.Contains("Allow notifications", _phone.WaitFor("--- dialog"));
-            Assert.Null(_phone.Do("answer Don't allow"));
-
-            Assert.Contains("=== DashboardPage", _phone.WaitFor("=== DashboardPage"));
+            // The fixture signed in as alice through the login screens; what they showed on the way.
+            Assert.Contains("--- toast: The user name or password do not match.", _phone.WrongPasswordScreen);
+            Assert.Contains("Allow notifications", _phone.NotificationsScreen);
+            Assert.Contains("[DashboardPage]", _phone.Home());
         }
     }
 }

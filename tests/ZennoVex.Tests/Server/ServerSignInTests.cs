@@ -26,53 +26,6 @@ using ZennoVex.Services.Utilities.Permissions;
 
 namespace ZennoVex.Tests.Server
 {
-    /// <summary>
-    /// The back-end stand-in started in-process on a free port over HTTPS, reached with a client
-    /// that trusts only the certificate file the server wrote (as the device stand-in does), and
-    /// read into the app's own DTOs.
-    /// </summary>
-    public sealed class ServerFixture : IAsyncLifetime
-    {
-        private WebApplication _app;
-
-        public string Domain { get; private set; }
-        public HttpClient Client { get; private set; }
-
-        public async Task InitializeAsync()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            var certFile = Path.Combine(Path.GetTempPath(), $"zennovex-server-{port}.pem");
-            _app = Program.Build(new ServerOptions { Port = port, CertFile = certFile });
-            await _app.StartAsync();
-
-            var trusted = X509Certificate2.CreateFromPem(File.ReadAllText(certFile));
-            var handler = new HttpClientHandler
-            {
-                ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
-                {
-                    using var custom = new X509Chain();
-                    custom.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
-                    custom.ChainPolicy.CustomTrustStore.Add(trusted);
-                    custom.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
-                    return (errors & ~SslPolicyErrors.RemoteCertificateChainErrors) == 0 && custom.Build(certificate);
-                }
-            };
-            Domain = $"127.0.0.1:{port}";
-            Client = new HttpClient(handler) { BaseAddress = new Uri($"https://{Domain}/") };
-        }
-
-        public async Task DisposeAsync()
-        {
-            Client?.Dispose();
-            await _app.StopAsync();
-            await _app.DisposeAsync();
-        }
-    }
-
     public class ServerSignInTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture _server;
