@@ -149,6 +149,46 @@ namespace ZennoVex.Server.Routes
                         .Select(x => (JsonNode)TicketRoutes.UserRef(x)).ToArray()));
                 }));
 
+            // Create (StoreVisitModel): scheduled at scheduleDate, or today when startVisitToday;
+            // answered with {success, id}.
+            app.MapPost("/api/storevisits", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var id = store.Items("storeVisits").Select(x => x["id"]?.GetValue<long>() ?? 0).DefaultIfEmpty(4000).Max() + 1;
+                    var visit = new JsonObject
+                    {
+                        ["id"] = id,
+                        ["locationId"] = body["locationId"]?.DeepClone(),
+                        ["conductorId"] = body["conductorId"]?.GetValue<long>() > 0 ? body["conductorId"]!.DeepClone() : null,
+                        ["conductorRoleId"] = body["conductorRoleId"]?.GetValue<long>() > 0 ? body["conductorRoleId"]!.DeepClone() : null,
+                        ["receiverId"] = body["receiverId"]?.GetValue<long>() > 0 ? body["receiverId"]!.DeepClone() : null,
+                        ["receiverRoleId"] = body["receiverRoleId"]?.GetValue<long>() > 0 ? body["receiverRoleId"]!.DeepClone() : null,
+                        ["creatorId"] = user["id"]!.DeepClone(),
+                        ["visitTypeGuid"] = body["customFormGuid"]?.DeepClone(),
+                        ["status"] = Scheduled,
+                        ["scheduleDate"] = body["scheduleDate"]?.DeepClone() ?? DateTime.UtcNow.ToString("o"),
+                        ["startVisitToday"] = body["startVisitToday"]?.DeepClone() ?? false,
+                        ["isSelfVisit"] = body["isSelfVisit"]?.DeepClone() ?? false,
+                        ["isPrivateVisit"] = body["isPrivateVisit"]?.DeepClone() ?? false,
+                        ["percentComplete"] = 0,
+                        ["uniqueGuid"] = Guid.NewGuid().ToString()
+                    };
+                    Touch(visit);
+                    store.Collection("storeVisits").Add(visit);
+                    return Api.Data(new JsonObject { ["success"] = true, ["id"] = id });
+                });
+            });
+
+            // The users who may receive a visit at the location: those whose locations hold it.
+            app.MapGet("/api/storevisits/receivers/{id}", (HttpContext context, string id) =>
+                Api.Authorized(context, user =>
+                    Api.Data(new JsonArray(store.Items("users")
+                        .Where(x => x["isBlocked"]?.GetValue<bool>() != true)
+                        .Where(x => UserProfileRoutes.UserLocations(store, x).Any(l => l["id"]!.ToString() == id))
+                        .Select(x => (JsonNode)TicketRoutes.UserRef(x)).ToArray()))));
+
             // The users and roles who may conduct a visit at the location, by name: {id, name, type "User"|"Role"}.
             app.MapPost("/api/storevisits/conductorUsersAndRoles/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user =>
