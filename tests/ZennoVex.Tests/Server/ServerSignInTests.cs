@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZennoVex.Server;
-using ZennoVex.Services.Api.Models.Activity;
 using ZennoVex.Services.Api.Models.App;
 using ZennoVex.Services.Api.Models.Multilingual;
 using ZennoVex.Services.Api.Models.Permissions;
@@ -86,21 +85,6 @@ namespace ZennoVex.Tests.Server
         }
 
         [Fact]
-        public async Task ActivityMarkedReadIsNoLongerCountedAsNew()
-        {
-            var token = JObject.Parse(await (await _server.Client.PostAsync("/api/token?deviceId=device-2&onetime_token=", Form("bob", "Bob#2026"))).Content.ReadAsStringAsync());
-            var accessToken = (string)token["access_token"];
-
-            Assert.Equal(1, (await Count(accessToken)).NewCount);
-
-            var markRead = new HttpRequestMessage(HttpMethod.Put, "api/notifications/mobile/5003/isread") { Content = new StringContent("{}", Encoding.UTF8, "application/json") };
-            markRead.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            Assert.Equal(HttpStatusCode.OK, (await _server.Client.SendAsync(markRead)).StatusCode);
-
-            Assert.Equal(0, (await Count(accessToken)).NewCount);
-        }
-
-        [Fact]
         public async Task CreatedQuickTaskShowsOnTheDashboardUntilCompleted()
         {
             var accessToken = await SignIn("alice", "Alice#2026");
@@ -116,23 +100,6 @@ namespace ZennoVex.Tests.Server
 
             var after = JObject.Parse(await Send(HttpMethod.Post, "searchapi/taskviews/mobiledashboard", accessToken, myOpenTasks));
             Assert.DoesNotContain(id, after["results"].Select(x => (string)x["objectId"]));
-        }
-
-        [Fact]
-        public async Task SubmittedQuickWalkTurnsItsTasksIntoQuickTasks()
-        {
-            var accessToken = await SignIn("alice", "Alice#2026");
-            var walkId = JsonConvert.DeserializeObject<string>(await Send(HttpMethod.Post, "tasks-api/api/v1/quickwalks/", accessToken,
-                "{\"Title\":\"Evening walk\",\"Location\":{\"id\":112},\"QuickTasks\":[{\"Title\":\"Mop the entrance\",\"Priority\":2}]}"));
-
-            await Send(HttpMethod.Put, $"tasks-api/api/v1/quickwalks/{walkId}/submit", accessToken, "{}");
-
-            var walk = JObject.Parse(await Send(HttpMethod.Get, $"tasks-api/api/v1/quickwalks/{walkId}", accessToken, null));
-            Assert.Equal(2, (int)walk["Status"]);
-            var taskId = (string)walk["QuickTasks"][0]["Id"];
-            var task = JObject.Parse(await Send(HttpMethod.Get, $"api/teamtasks/{taskId}", accessToken, null))["data"];
-            Assert.Equal("Mop the entrance", (string)task["title"]);
-            Assert.Equal("Market Square Store", (string)task["locationName"]);
         }
 
         [Fact]
@@ -170,14 +137,6 @@ namespace ZennoVex.Tests.Server
             var response = await _server.Client.SendAsync(request);
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync();
-        }
-
-        private async Task<ActivityNotificationCountDto> Count(string accessToken)
-        {
-            var request = new HttpRequestMessage(HttpMethod.Get, "api/notifications/mobile/count");
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var body = await (await _server.Client.SendAsync(request)).Content.ReadAsStringAsync();
-            return JObject.Parse(body)["data"].ToObject<ActivityNotificationCountDto>();
         }
 
         private async Task<string> PostJson(string url, string json)

@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Splat;
+using Xunit;
+using ZennoVex.Device;
+using ZennoVex.Services.Navigation;
+using ZennoVex.ViewModels.BaseViewModels;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>
+    /// Quick walks, store visits, knowledge base and the activity feed, each driven through its
+    /// screens from the dashboard against the seeded server.
+    /// </summary>
+    [Collection("Phone")]
+    public class ModuleTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public ModuleTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void QuickWalksOfTheLoginLocationAreListedAndASubmittedWalksTaskShowsAsAQuickTask()
+        {
+            _phone.Home();
+            var list = OpenModule("NavigationQuickWalksCell", "Year-end walk, North Region");
+            Assert.Contains("Regional walk, North Region", list);
+
+            TapRow("Regional walk, North Region");
+            _phone.WaitFor("[SummaryQuickWalkSubmitButton]");
+            _phone.Do("tap SummaryQuickWalkSubmitButton");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            Assert.Contains("[SummaryQuickWalkCompleteLabel]", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]"));
+
+            _phone.Home();
+            TapRow("No due date");
+            Assert.Contains("Agree the holiday opening hours", _phone.WaitFor("Agree the holiday opening hours"));
+        }
+
+        [Fact]
+        public void AStoreVisitIsCreatedAfterTheMissingReceiverIsTurnedAwayAndShowsInTheList()
+        {
+            _phone.Home();
+            var list = OpenModule("NavigationStoreVisitCell", "Monthly store check");
+            Assert.Contains("Safety audit", list);
+
+            _phone.Do("tap StoreVisitListCreateButton");
+            _phone.WaitFor("[CreateStoreVisitTypeTag]");
+            _phone.Do("tap CreateStoreVisitTypeTag");
+            _phone.WaitFor("[SelectorLabelItemNameLabel]");
+            TapRow("Safety audit");
+            _phone.WaitFor("[CreateStoreVisitTypeTag]");
+            _phone.Do("tap CreateStoreVisitLocationTag");
+            _phone.WaitFor("[SelectorLabelItemNameLabel]");
+            TapRow("Station Road Store");
+            _phone.WaitFor("[CreateStoreVisitTypeTag]");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("--- toast", _phone.WaitFor("--- toast"));
+
+            _phone.Do("tap CreateStoreVisitReceiverSelectedUserTag");
+            TapRow("Alice Martin");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("Station Road Store", _phone.WaitFor("Station Road Store"));
+        }
+
+        [Fact]
+        public void AKnowledgeBaseIsChosenAndItsTopicsShow()
+        {
+            _phone.Home();
+            var list = OpenModule("NavigationKnowledgeBaseCell", "Store Operations");
+            Assert.Contains("Company News", list);
+
+            TapRow("Store Operations");
+            var topics = _phone.WaitFor("Opening and closing");
+            Assert.Contains("Safety", topics);
+        }
+
+        [Fact]
+        public void TheFeedOpensAnArticleAndMarkingAllReadClearsTheIconsCount()
+        {
+            _phone.Home();
+            Assert.Equal("bar_icon_activity_new.png", ActivityIcon("bar_icon_activity_new.png"));
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            var feed = _phone.WaitFor("[ActivityFeedItemTimeLabel]");
+            Assert.Equal(4, Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel\]").Count);
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+
+            TapRow("ActivityFeedItemNotificationLabel");
+            Assert.Contains("Winter campaign starts on Monday", _phone.WaitFor("Winter campaign starts on Monday"));
+            _phone.Home();
+            Assert.Equal("bar_icon_activity.png", ActivityIcon("bar_icon_activity.png"));
+        }
+
+        /// <summary>Opens the side menu as its bar button does and taps the module's entry.</summary>
+        private string OpenModule(string menuCell, string shown)
+        {
+            var screen = string.Empty;
+            for (var tries = 0; tries < 3 && !screen.Contains(shown); tries++)
+            {
+                _phone.OnMain(() =>
+                {
+                    Locator.Current.GetService<INavigationService>().ToggleSidebarMenu();
+                    return 0;
+                });
+                _phone.WaitFor($"[{menuCell}]");
+                _phone.Do($"tap {menuCell}");
+                screen = _phone.WaitFor(shown);
+            }
+            return screen;
+        }
+
+        /// <summary>Taps the row (list item or tappable view) that holds the text, by the name the screen gives it.</summary>
+        private void TapRow(string text)
+        {
+            var lines = _phone.WaitFor(text).Split('\n');
+            var at = Array.FindIndex(lines, l => l.Contains(text));
+            for (var i = at; i >= 0; i--)
+            {
+                var row = Regex.Match(lines[i], @"^\s*(?:item (\S+):|tap \[(\S+)\])");
+                if (row.Success)
+                {
+                    _phone.Do("tap " + (row.Groups[1].Success ? row.Groups[1].Value : row.Groups[2].Value));
+                    return;
+                }
+            }
+            throw new InvalidOperationException($"no row holds '{text}'");
+        }
+
+        private static string FirstChoice(string screen)
+        {
+            return Regex.Match(screen, @"--- dialog.*\| answer: ([^/\r\n]+?)(?: /|$)", RegexOptions.Multiline).Groups[1].Value.Trim();
+        }
+
+        /// <summary>The dashboard's activity icon as the app sets it from the server's count of unread items.</summary>
+        private string ActivityIcon(string expected)
+        {
+            var end = DateTime.UtcNow.AddSeconds(20);
+            string source = null;
+            while (DateTime.UtcNow < end && (source = _phone.OnMain(() =>
+                (Screen.CurrentPage?.BindingContext as BaseViewModel)?.ToolbarItems.FirstOrDefault(x => x.Source?.StartsWith("bar_icon_activity") == true)?.Source)) != expected)
+            {
+                System.Threading.Thread.Sleep(300);
+            }
+            return source;
+        }
+    }
+}
