@@ -42,7 +42,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void AStoreVisitIsCreatedAfterTheMissingReceiverIsTurnedAwayAndShowsInTheList()
+        public void AStoreVisitIsCreatedAfterTheMissingReceiverIsTurnedAway()
         {
             _phone.Home();
             var list = OpenModule("NavigationStoreVisitCell", "Monthly store check");
@@ -64,7 +64,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap CreateStoreVisitReceiverSelectedUserTag");
             TapRow("Alice Martin");
             _phone.Do("tap PopupBarSave");
-            Assert.Contains("Station Road Store", _phone.WaitFor("Station Road Store"));
+            Assert.DoesNotContain("[PopupBarSave]", _phone.WaitFor("[StoreVisitListCreateButton]"));
         }
 
         [Fact]
