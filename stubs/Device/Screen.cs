@@ -17,6 +17,8 @@ namespace ZennoVex.Device
     public class Screen
     {
         private readonly Dictionary<string, Element> _targets = new Dictionary<string, Element>();
+        private readonly Dictionary<string, int> _repeats = new Dictionary<string, int>();
+        private int _running;
         private string _lastPrinted;
         private Page _lastSeen;
         private DateTime _seenAt;
@@ -116,6 +118,8 @@ namespace ZennoVex.Device
         public string Render()
         {
             _targets.Clear();
+            _repeats.Clear();
+            _running = 0;
             var text = new StringBuilder();
             var page = CurrentPage;
             text.AppendLine($"=== {(string.IsNullOrEmpty(page?.Title) ? page?.GetType().Name ?? "(no page)" : page.Title)} [{page?.GetType().Name}] ===");
@@ -123,7 +127,7 @@ namespace ZennoVex.Device
             {
                 foreach (var item in page.ToolbarItems)
                 {
-                    text.AppendLine($"toolbar {Name(item, item.Text)}: {item.Text}");
+                    text.AppendLine($"toolbar {Name(item, item.Text, "toolbar")}: {item.Text}");
                 }
                 Walk(page, text, 0);
             }
@@ -163,32 +167,32 @@ namespace ZennoVex.Device
                     var shown = label.Text ?? label.FormattedText?.ToString();
                     if (!string.IsNullOrWhiteSpace(shown) || label.GestureRecognizers.Count > 0)
                     {
-                        text.AppendLine($"{pad}label {Name(label, shown)}: {shown}");
+                        text.AppendLine($"{pad}label {Name(label, shown, "label")}: {shown}");
                     }
                     return;
                 case Entry entry:
-                    text.AppendLine($"{pad}entry {Name(entry, entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)} ({entry.Placeholder})");
+                    text.AppendLine($"{pad}entry {Name(entry, entry.Placeholder, "entry")}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)} ({entry.Placeholder})");
                     return;
                 case Editor editor:
-                    text.AppendLine($"{pad}editor {Name(editor, editor.Placeholder)}: {editor.Text} ({editor.Placeholder})");
+                    text.AppendLine($"{pad}editor {Name(editor, editor.Placeholder, "editor")}: {editor.Text} ({editor.Placeholder})");
                     return;
                 case SearchBar search:
-                    text.AppendLine($"{pad}search {Name(search, search.Placeholder)}: {search.Text} ({search.Placeholder})");
+                    text.AppendLine($"{pad}search {Name(search, search.Placeholder, "search")}: {search.Text} ({search.Placeholder})");
                     return;
                 case Button button:
-                    text.AppendLine($"{pad}button {Name(button, button.Text)}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
+                    text.AppendLine($"{pad}button {Name(button, button.Text, "button")}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
                     return;
                 case ImageButton imageButton:
-                    text.AppendLine($"{pad}button {Name(imageButton, null)}");
+                    text.AppendLine($"{pad}button {Name(imageButton, null, "button")}");
                     return;
                 case Switch toggle:
-                    text.AppendLine($"{pad}switch {Name(toggle, null)}: {(toggle.IsToggled ? "on" : "off")}");
+                    text.AppendLine($"{pad}switch {Name(toggle, null, "switch")}: {(toggle.IsToggled ? "on" : "off")}");
                     return;
                 case CheckBox check:
-                    text.AppendLine($"{pad}checkbox {Name(check, null)}: {(check.IsChecked ? "on" : "off")}");
+                    text.AppendLine($"{pad}checkbox {Name(check, null, "checkbox")}: {(check.IsChecked ? "on" : "off")}");
                     return;
                 case Picker picker:
-                    text.AppendLine($"{pad}picker {Name(picker, picker.Title)}: {picker.SelectedItem} ({string.Join(", ", picker.Items)})");
+                    text.AppendLine($"{pad}picker {Name(picker, picker.Title, "picker")}: {picker.SelectedItem} ({string.Join(", ", picker.Items)})");
                     return;
                 case ListView list:
                     WalkItems(list, list.ItemsSource, list.ItemTemplate, text, depth);
@@ -196,14 +200,38 @@ namespace ZennoVex.Device
                 case ItemsView items:
                     WalkItems(items, items.ItemsSource, items.ItemTemplate, text, depth);
                     return;
+                case Syncfusion.ListView.XForms.SfListView sfList when (sfList.Content as ScrollView)?.Content is Layout<View> rows:
+                    // Its rows are the views it built from the template, each tapped as a row: list#0, list#1...
+                    var listName = Unique(string.IsNullOrEmpty(sfList.AutomationId) ? "list" : sfList.AutomationId);
+                    var index = 0;
+                    foreach (var row in rows.Children)
+                    {
+                        if (row.IsVisible && row.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                        {
+                            var id = $"{listName}#{index++}";
+                            _targets[id] = row;
+                            text.AppendLine($"{pad}item [{id}]:");
+                            WalkChildren(row, text, depth + 1);
+                        }
+                        else
+                        {
+                            Walk(row, text, depth);
+                        }
+                    }
+                    return;
             }
             if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
-                text.AppendLine($"{pad}tap {Name(view, null)}");
+                text.AppendLine($"{pad}tap {Name(view, null, "tap")}");
             }
+            WalkChildren(element, text, depth + (element is Layout ? 0 : 1));
+        }
+
+        private void WalkChildren(Element element, StringBuilder text, int depth)
+        {
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
-                Walk(child, text, depth + (element is Layout ? 0 : 1));
+                Walk(child, text, depth);
             }
         }
 
@@ -211,9 +239,10 @@ namespace ZennoVex.Device
         {
             var pad = new string(' ', depth * 2);
             var index = 0;
+            var listName = Unique(string.IsNullOrEmpty(owner.AutomationId) ? "list" : owner.AutomationId);
             foreach (var item in source ?? new object[0])
             {
-                var id = $"{Name(owner, "list")}#{index}";
+                var id = $"{listName}#{index}";
                 _targets[id] = new ItemTarget(owner, item, index);
                 var itemTemplate = template is DataTemplateSelector selector ? selector.SelectTemplate(item, owner) : template;
                 var content = itemTemplate?.CreateContent();
@@ -221,35 +250,40 @@ namespace ZennoVex.Device
                 if (content is TextCell textCell)
                 {
                     textCell.BindingContext = item;
-                    text.AppendLine($"{pad}item {id}: {textCell.Text} {textCell.Detail}");
+                    text.AppendLine($"{pad}item [{id}]: {textCell.Text} {textCell.Detail}");
                 }
                 else if (view != null)
                 {
                     view.BindingContext = item;
-                    text.AppendLine($"{pad}item {id}:");
+                    text.AppendLine($"{pad}item [{id}]:");
                     Walk(view, text, depth + 1);
                 }
                 else
                 {
-                    text.AppendLine($"{pad}item {id}: {item}");
+                    text.AppendLine($"{pad}item [{id}]: {item}");
                 }
                 index++;
             }
         }
 
-        /// <summary>The name a person types to reach an element: its AutomationId, else its text.</summary>
-        private string Name(Element element, string fallback)
+        /// <summary>
+        /// The name a person types to reach an element, printed in brackets: its AutomationId, else its
+        /// text, else its kind and a running number (tap1, tap2...); a repeat takes a suffix (Name_2).
+        /// The same screen gives the same names, as they go in the order shown.
+        /// </summary>
+        private string Name(Element element, string fallback, string kind)
         {
-            var name = !string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback?.Replace(' ', '_');
-            if (string.IsNullOrEmpty(name))
-            {
-                return string.Empty;
-            }
-            if (!_targets.ContainsKey(name))
-            {
-                _targets[name] = element;
-            }
+            var name = !string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback?.Trim().Replace(' ', '_');
+            name = string.IsNullOrEmpty(name) ? $"{kind}{++_running}" : Unique(name);
+            _targets[name] = element;
             return $"[{name}]";
+        }
+
+        private string Unique(string name)
+        {
+            var count = _repeats.TryGetValue(name, out var seen) ? seen + 1 : 1;
+            _repeats[name] = count;
+            return count == 1 ? name : $"{name}_{count}";
         }
 
         public string Execute(string line)
@@ -280,6 +314,7 @@ namespace ZennoVex.Device
                 return "[device] no dialog is open";
             }
             Render();
+            id = id?.Trim('[', ']');
             if (id == null || !_targets.TryGetValue(id, out var target))
             {
                 return $"[device] no '{id}' on this screen";

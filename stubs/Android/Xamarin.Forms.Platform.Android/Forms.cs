@@ -100,9 +100,38 @@ namespace Xamarin.Forms.Platform.Android
             return Color.Default;
         }
 
+        /// <summary>
+        /// What a native view asks for, as the phone's would measure: text takes about half its font
+        /// size a character, wrapped at the width given, a line 1.3 font sizes high, plus the padding of
+        /// an entry or a button; any other view a touch target of 40 by 40.
+        /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
-            return new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 20)));
+            string text;
+            double padding;
+            switch (view)
+            {
+                case Label label:
+                    text = label.Text ?? label.FormattedText?.ToString();
+                    padding = 0;
+                    break;
+                case Button button:
+                    text = button.Text;
+                    padding = 12;
+                    break;
+                case InputView input:
+                    text = string.IsNullOrEmpty(input.Text) ? (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder : input.Text;
+                    padding = 10;
+                    break;
+                default:
+                    return new SizeRequest(new Size(Math.Min(widthConstraint, 40), Math.Min(heightConstraint, 40)));
+            }
+            var fontSize = (view as IFontElement)?.FontSize > 0 ? ((IFontElement)view).FontSize : 14;
+            var textWidth = (text ?? string.Empty).Length * fontSize * 0.5;
+            var width = Math.Min(widthConstraint, textWidth + padding * 2);
+            var lines = string.IsNullOrEmpty(text) ? 1 : Math.Max(1, Math.Ceiling(textWidth / Math.Max(1, width - padding * 2)));
+            var height = Math.Min(heightConstraint, lines * fontSize * 1.3 + padding * 2);
+            return new SizeRequest(new Size(width, height), new Size(Math.Min(width, fontSize), height));
         }
 
         public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)

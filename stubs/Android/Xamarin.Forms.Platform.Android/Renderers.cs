@@ -102,6 +102,7 @@ namespace Xamarin.Forms.Platform.Android
                 element.PropertyChanged += OnElementPropertyChanged;
                 Platform.SetRenderer(element, this);
                 CreateChildRenderers(element);
+                element.ChildAdded += OnElementChildAdded;
             }
             var args = new ElementChangedEventArgs<TElement>(old, element);
             OnElementChanged(args);
@@ -147,10 +148,20 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>A child added later gets its renderer too, as the platform's packager gives it one.</summary>
+        private void OnElementChildAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is VisualElement child && Platform.GetRenderer(child) == null)
+            {
+                AddView(Platform.CreateRendererWithContext(child, Context).View);
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && Element != null)
             {
+                Element.ChildAdded -= OnElementChildAdded;
                 Element.PropertyChanged -= OnElementPropertyChanged;
             }
             base.Dispose(disposing);
@@ -515,6 +526,8 @@ namespace Xamarin.Forms.Platform.Android
         public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value)
         {
             bindable.SetValue(RendererProperty, value);
+            // As on a phone, an element with a renderer takes part in layout (Xamarin.Forms measures and lays out only those).
+            bindable.IsPlatformEnabled = value != null;
         }
 
         /// <summary>The renderer exported for the element's type or its nearest base type ([assembly: ExportRenderer]), else the default one.</summary>

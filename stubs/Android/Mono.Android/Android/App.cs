@@ -387,6 +387,7 @@ namespace Android.App
             activity.OnCreate(null);
             activity.OnStart();
             activity.OnResume();
+            activity.LayOutWindow();
             if (previous != null)
             {
                 previous.OnStop();
@@ -404,6 +405,14 @@ namespace Android.App
         {
             OnStart();
             OnResume();
+            LayOutWindow();
+        }
+
+        /// <summary>As the window is shown once the activity resumes: its views laid out at the display's size.</summary>
+        private void LayOutWindow()
+        {
+            var display = Resources.DisplayMetrics;
+            Window.DecorView.Layout(0, 0, display.WidthPixels, display.HeightPixels);
         }
     }
 }

@@ -190,6 +190,15 @@ namespace AndroidX.DrawerLayout.Widget
             }
         }
 
+        /// <summary>The content and the drawer both take the whole layout, as a drawer covers a phone's screen.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            for (var i = 0; i < ChildCount; i++)
+            {
+                GetChildAt(i).Layout(0, 0, right - left, bottom - top);
+            }
+        }
+
         public int GetDrawerLockMode(int edgeGravity)
         {
             return _lockModes.TryGetValue(edgeGravity, out var mode) ? mode : LockModeUnlocked;
