@@ -28,7 +28,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IconSourceProperty =
             BindableProperty.Create(nameof(IconSource), typeof(string), typeof(IconTitleTextPanel), string.Empty,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IconSourcePropertyChanged(bindable, (string)oldValue, (string)newValue));
 
         private void IconSourcePropertyChanged(BindableObject bindable, string oldValue, string newValue)
@@ -54,7 +54,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty TitleProperty =
             BindableProperty.Create(nameof(Title), typeof(string), typeof(IconTitleTextPanel), string.Empty,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).TitlePropertyChanged(bindable, (string)oldValue, (string)newValue));
 
         private void TitlePropertyChanged(BindableObject bindable, string oldValue, string newValue)
@@ -83,7 +83,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty TitleStyleProperty =
             BindableProperty.Create(nameof(TitleStyle), typeof(Style), typeof(IconTitleTextPanel), Application.Current.Resources[LabelStyle.GreySmallStyle],
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).TitleStylePropertyChanged(bindable, (Style)oldValue, (Style)newValue));
 
         private void TitleStylePropertyChanged(BindableObject bindable, Style oldValue, Style newValue)
@@ -106,7 +106,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty TextProperty =
             BindableProperty.Create(nameof(Text), typeof(string), typeof(IconTitleTextPanel), string.Empty,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).TextPropertyChanged(bindable, (string)oldValue, (string)newValue));
 
         private void TextPropertyChanged(BindableObject bindable, string oldValue, string newValue)
@@ -133,7 +133,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty TextStyleProperty =
             BindableProperty.Create(nameof(TextStyle), typeof(Style), typeof(IconTitleTextPanel), Application.Current.Resources[LabelStyle.DarkNormalStyle],
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).TextStylePropertyChanged(bindable, (Style)oldValue, (Style)newValue));
 
         private void TextStylePropertyChanged(BindableObject bindable, Style oldValue, Style newValue)
@@ -156,7 +156,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IsRequiredProperty =
             BindableProperty.Create(nameof(IsRequired), typeof(bool), typeof(IconTitleTextPanel), false,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IsRequiredPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void IsRequiredPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -184,7 +184,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IsTextStrikethroughProperty =
             BindableProperty.Create(nameof(IsTextStrikethrough), typeof(bool), typeof(IconTitleTextPanel), false,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IsTextStrikethroughPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void IsTextStrikethroughPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -209,7 +209,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty InnerOffsetProperty =
             BindableProperty.Create(nameof(InnerOffset), typeof(Thickness), typeof(IconTitleTextPanel), default(Thickness),
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).InnerOffsetPropertyChanged(bindable, (Thickness)oldValue, (Thickness)newValue));
 
         private void InnerOffsetPropertyChanged(BindableObject bindable, Thickness oldValue, Thickness newValue)
@@ -236,7 +236,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty WithSeparatorProperty =
             BindableProperty.Create(nameof(WithSeparator), typeof(bool), typeof(IconTitleTextPanel), true,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).WithSeparatorPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void WithSeparatorPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -259,7 +259,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IconDetailSourceProperty =
             BindableProperty.Create(nameof(IconDetailSource), typeof(string), typeof(IconTitleTextPanel), "arrow_circle_gray_right.png",
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IconDetailSourcePropertyChanged(bindable, (string)oldValue, (string)newValue));
 
         private void IconDetailSourcePropertyChanged(BindableObject bindable, string oldValue, string newValue)
@@ -281,7 +281,7 @@ namespace ZennoVex.Templates.Panels
         #region IsIconDetailRotated
         public static readonly BindableProperty IsIconDetailRotatedProperty =
             BindableProperty.Create(nameof(IsIconDetailRotated), typeof(bool), typeof(IconTitleTextPanel), false,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IsIconDetailRotatedPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void IsIconDetailRotatedPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -307,7 +307,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty WithArrowProperty =
             BindableProperty.Create(nameof(WithArrow), typeof(bool), typeof(IconTitleTextPanel), true,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).WithArrowPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void WithArrowPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -332,7 +332,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IsLoadingProperty =
             BindableProperty.Create(nameof(IsLoading), typeof(bool), typeof(IconTitleTextPanel), false,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IsLoadingPropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void IsLoadingPropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
@@ -359,7 +359,7 @@ namespace ZennoVex.Templates.Panels
 
         public static readonly BindableProperty IsOpenedStateProperty =
             BindableProperty.Create(nameof(IsOpenedState), typeof(bool), typeof(IconTitleTextPanel), false,
-                BindingMode.TwoWay,
+                BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) => ((IconTitleTextPanel)bindable).IsOpenedStatePropertyChanged(bindable, (bool)oldValue, (bool)newValue));
 
         private void IsOpenedStatePropertyChanged(BindableObject bindable, bool oldValue, bool newValue)
