@@ -153,7 +153,9 @@ namespace ZennoVex.Server.Routes
                 var body = await Api.ReadObject(context.Request);
                 lock (store.Lock)
                 {
-                    var user = store.FindUser(body["userName"]?.ToString() ?? string.Empty);
+                    // The app's prompt asks for the e-mail address and sends it as userName.
+                    var typed = body["userName"]?.ToString() ?? string.Empty;
+                    var user = store.FindUser(typed) ?? store.Items("users").FirstOrDefault(x => string.Equals(x["email"]?.ToString(), typed, StringComparison.OrdinalIgnoreCase));
                     return Api.Raw(new JsonObject
                     {
                         ["Message"] = user == null ? "User not found." : "A link to reset the password has been sent.",

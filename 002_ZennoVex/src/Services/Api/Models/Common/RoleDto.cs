@@ -14,5 +14,11 @@ namespace ZennoVex.Services.Api.Models.Common
 
         [JsonProperty(PropertyName = "updatedAt")]
         public DateTime? UpdatedAt { get; set; }
+
+        [JsonProperty(PropertyName = "permissions")]
+        public ZennoVexCommonRolesPermissionsDto Permissions { get; set; }
+
+        [JsonProperty(PropertyName = "isManagedByUser")]
+        public bool IsManagedByUser { get; set; }
     }
 }

@@ -472,7 +472,7 @@ namespace ZennoVex.Services.App.Services.UserProfiles
 
         public async Task<ForgotPasswordDto> CheckForgotPasswordPossibility(string userName)
         {
-            return await CallApiAsync(async () => await ApiService.CheckForgotPasswordPossibility(userName));
+            return await CallApiAsync(async () => await ApiService.CheckForgotPasswordPossibility(userName), null, false);
         }
 
         public async Task<IList<Location>> GetUserLocations()
