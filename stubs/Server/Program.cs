@@ -40,6 +40,15 @@ namespace ZennoVex.Server
             builder.Services.AddSingleton(tokens);
 
             var app = builder.Build();
+            app.Use(async (context, next) =>
+            {
+                if (options.AnswerDelay > TimeSpan.Zero)
+                {
+                    await System.Threading.Tasks.Task.Delay(options.AnswerDelay);
+                }
+
+                await next();
+            });
             app.MapAccountRoutes(store, tokens);
             app.MapUserProfileRoutes(store);
             app.MapAppRoutes(store);

@@ -37,16 +37,16 @@ namespace ZennoVex.Server.Routes
             });
 
             // GetDomainInfo: DomainInfoDto, raw.
-            app.MapPost("/OrganizationApi/v2/MobileData/checkorganization", () =>
+            app.MapPost("/OrganizationApi/v2/MobileData/checkorganization", (HttpRequest request) =>
             {
                 lock (store.Lock)
                 {
-                    var org = store.Organization;
+                    var org = Organization(store, request);
                     return Api.Raw(new JsonObject
                     {
                         ["authType"] = org["authType"]?.DeepClone() ?? 0,
                         ["loginUrl"] = org["loginUrl"]?.DeepClone(),
-                        ["logoutUrl"] = org["logoutUrl"]?.DeepClone(),
+                        ["logoutUrl"] = string.IsNullOrEmpty(org["logoutUrl"]?.ToString()) ? "" : Site(request) + org["logoutUrl"],
                         ["organizationName"] = org["name"]?.DeepClone(),
                         ["hasSAMLProviders"] = org["hasSAMLProviders"]?.DeepClone() ?? false,
                         ["sendUserNameToIdP"] = org["sendUserNameToIdP"]?.DeepClone() ?? false,
@@ -68,12 +68,17 @@ namespace ZennoVex.Server.Routes
                         return Results.NotFound();
                     }
 
-                    var org = store.Organization;
+                    // A SAML user (authType 3) is sent to the identity provider with the user's name.
+                    var org = Organization(store, request);
+                    var authType = user["authType"]?.GetValue<int>() ?? org["authType"]?.GetValue<int>() ?? 0;
+                    var idpUrl = org["idpUrl"]?.ToString();
                     return Api.Data(new JsonObject
                     {
-                        ["authType"] = user["authType"]?.DeepClone() ?? org["authType"]?.DeepClone() ?? 0,
-                        ["loginUrl"] = org["loginUrl"]?.DeepClone(),
-                        ["logoutUrl"] = org["logoutUrl"]?.DeepClone(),
+                        ["authType"] = authType,
+                        ["loginUrl"] = authType == 3 && !string.IsNullOrEmpty(idpUrl)
+                            ? $"{Site(request)}{idpUrl}?user={Uri.EscapeDataString(user["userName"]!.ToString())}"
+                            : org["loginUrl"]?.DeepClone(),
+                        ["logoutUrl"] = string.IsNullOrEmpty(org["logoutUrl"]?.ToString()) ? "" : Site(request) + org["logoutUrl"],
                         ["organizationName"] = org["name"]?.DeepClone()
                     });
                 }
@@ -166,7 +171,70 @@ namespace ZennoVex.Server.Routes
                 }
             });
 
+            MapIdentityProviderRoutes(app, store, tokens);
             MapPushRoutes(app, store);
+        }
+
+        /// <summary>
+        /// The organisation that the app's domain names: the seed's samlOrganization over the
+        /// organisation when the request's host is its host, else the organisation.
+        /// </summary>
+        private static JsonObject Organization(DataStore store, HttpRequest request)
+        {
+            var saml = store.Object("samlOrganization");
+            if (!string.Equals(saml["host"]?.ToString(), request.Host.Host, StringComparison.OrdinalIgnoreCase))
+            {
+                return store.Organization;
+            }
+
+            var org = (JsonObject)store.Organization.DeepClone();
+            DataStore.Merge(org, saml);
+            return org;
+        }
+
+        private static string Site(HttpRequest request)
+        {
+            return $"{request.Scheme}://{request.Host}";
+        }
+
+        /// <summary>
+        /// The identity provider's pages that the app's web view loads: sign-in (the user named in
+        /// the address is signed in and the tokens are set as cookies, then it goes on to a page of
+        /// its own) and sign-out (the cookies are cleared).
+        /// </summary>
+        private static void MapIdentityProviderRoutes(WebApplication app, DataStore store, TokenIssuer tokens)
+        {
+            app.MapGet("/idp/login", (HttpContext context) =>
+            {
+                var userName = context.Request.Query["user"].ToString();
+                lock (store.Lock)
+                {
+                    var user = store.FindUser(userName);
+                    if (user == null || user["isBlocked"]?.GetValue<bool>() == true)
+                    {
+                        return Page("Sign in", $"<p>No account {System.Net.WebUtility.HtmlEncode(userName)} here.</p><form method=\"get\"><input name=\"user\"/><button>Sign in</button></form>");
+                    }
+
+                    var token = tokens.Issue(user, context.Request.Query["deviceId"].ToString());
+                    context.Response.Cookies.Append("api_token", token["access_token"]!.ToString(), new CookieOptions { Path = "/", Secure = true });
+                    context.Response.Cookies.Append("api_refresh_token", token["refresh_token"]!.ToString(), new CookieOptions { Path = "/", Secure = true });
+                    return Results.Redirect("/idp/signedin");
+                }
+            });
+
+            app.MapGet("/idp/signedin", () => Page("Signed in", "<p>You are signed in.</p>"));
+
+            app.MapGet("/idp/logoff", (HttpContext context) =>
+            {
+                context.Response.Cookies.Delete("api_token", new CookieOptions { Path = "/" });
+                context.Response.Cookies.Delete("api_refresh_token", new CookieOptions { Path = "/" });
+                return Page("Signed out", "<p>You are signed out.</p>");
+            });
+        }
+
+        private static IResult Page(string title, string body)
+        {
+            return Results.Content($"<html><head><title>{title}</title></head><body>{body}</body></html>", "text/html");
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// Fields of a seeded user that are the server's own and never sent.
         /// </summary>
-        private static readonly string[] PrivateFields = { "password", "permissions", "roleIds", "additionalLocationIds", "loginLocationId", "languageId", "isBlocked", "supportGroupIds" };
+        private static readonly string[] PrivateFields = { "password", "permissions", "roleIds", "additionalLocationIds", "loginLocationId", "languageId", "isBlocked", "supportGroupIds", "photoBase64" };
 
         public static void MapUserProfileRoutes(this WebApplication app, DataStore store)
         {
