@@ -53,5 +53,17 @@ namespace ZennoVex.Droid
             // The platform starts the app's flow (Coordinator's platform launch).
             Coordinator.Instance.Launch();
         }
+
+        /// <summary>
+        /// Back goes to the navigation provider, whose page on top closes itself (popping the page or
+        /// closing the modal); with no page pushed the activity's own back closes the app.
+        /// </summary>
+        public override void OnBackPressed()
+        {
+            if (!NavigationProvider.CurrentInstance.OnBackPressed())
+            {
+                base.OnBackPressed();
+            }
+        }
     }
 }

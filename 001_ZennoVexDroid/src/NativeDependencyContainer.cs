@@ -46,7 +46,9 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<IFileProvider>(() => new FileProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IAnalyticsProvider>(() => new AnalyticsProvider());
             Locator.CurrentMutable.RegisterLazySingleton<ILocalizationProvider>(() => new LocalizationProvider());
-            Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => new NavigationProvider());
+            // The one MainActivity registered its containers and drawer with (a new one would leave the
+            // drawer's open and closed events on the old one).
+            Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => NavigationProvider.CurrentInstance);
             Locator.CurrentMutable.Register<HttpClientHandler>(() => new CookiesMessageHandler());
             // Every view model takes the speech recognizer when it is made, the start-up one too.
             Locator.CurrentMutable.RegisterLazySingleton<ISpeechToText>(() => new SpeechToTextProvider());

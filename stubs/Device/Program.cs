@@ -11,7 +11,7 @@ namespace ZennoVex.Device
 {
     public static class Program
     {
-        private const string Help = "commands: tap ID | type ID TEXT | toggle ID | answer CHOICE | back | screen | quit";
+        public const string Help = "commands: tap NAME | type NAME TEXT | toggle NAME | answer CHOICE | back | background | resume | screen | quit";
 
         public static int Main(string[] args)
         {

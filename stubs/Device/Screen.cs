@@ -8,6 +8,8 @@ using System.Threading;
 using Acr.UserDialogs;
 using Android.App;
 using Android.OS;
+using AndroidX.Core.View;
+using AndroidX.DrawerLayout.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using XfApplication = Xamarin.Forms.Application;
@@ -19,6 +21,8 @@ namespace ZennoVex.Device
         private readonly Dictionary<string, Element> _targets = new Dictionary<string, Element>();
         private readonly Dictionary<string, int> _repeats = new Dictionary<string, int>();
         private int _running;
+        private object _prompt;
+        private string _promptText;
         private string _lastPrinted;
         private Page _lastSeen;
         private DateTime _seenAt;
@@ -145,11 +149,12 @@ namespace ZennoVex.Device
             }
             else if (Dialogs.Open is Xamarin.Forms.Internals.PromptArguments prompt)
             {
-                text.AppendLine($"--- dialog: {prompt.Title} | {prompt.Message} | answer: TEXT / {string.Join(" / ", Dialogs.Choices)}");
+                text.AppendLine($"--- dialog: {prompt.Title} | {prompt.Message} | entry [prompt]: {PromptText(prompt) ?? prompt.InitialValue} ({prompt.Placeholder}) | answer: {string.Join(" / ", Dialogs.Choices)}");
             }
             if ((UserDialogs.Instance as UserDialogs)?.Current is UserDialog dialog)
             {
-                text.AppendLine($"--- dialog ({dialog.Kind}): {dialog.Title} | {dialog.Message} | answer: {string.Join(" / ", dialog.Choices ?? new string[0])}");
+                var entry = dialog.Kind == "prompt" ? $" | entry [prompt]: {PromptText(dialog) ?? dialog.Text} ({dialog.Placeholder})" : string.Empty;
+                text.AppendLine($"--- dialog ({dialog.Kind}): {dialog.Title} | {dialog.Message}{entry} | answer: {string.Join(" / ", dialog.Choices ?? new string[0])}");
             }
             return text.ToString().TrimEnd();
         }
@@ -297,7 +302,28 @@ namespace ZennoVex.Device
             }
             if (verb == "back")
             {
-                Activity.Stack.LastOrDefault()?.OnBackPressed();
+                // As Android hands on the back key: to the window's views first, where an open drawer
+                // that isn't locked closes, else to the activity.
+                var activity = Activity.Stack.LastOrDefault();
+                var drawer = activity == null ? null : Find<DrawerLayout>(activity.Window.DecorView);
+                if (drawer != null && drawer.IsDrawerOpen(GravityCompat.Start) && drawer.GetDrawerLockMode(GravityCompat.Start) == DrawerLayout.LockModeUnlocked)
+                {
+                    drawer.CloseDrawer(GravityCompat.Start);
+                }
+                else
+                {
+                    activity?.OnBackPressed();
+                }
+                return null;
+            }
+            if (verb == "background")
+            {
+                Activity.MoveToBackground();
+                return null;
+            }
+            if (verb == "resume")
+            {
+                Activity.BringToForeground();
                 return null;
             }
             if (verb == "answer")
@@ -305,13 +331,21 @@ namespace ZennoVex.Device
                 var choice = line.Substring("answer".Length).Trim();
                 if (Dialogs.Open != null)
                 {
-                    return Dialogs.Answer(choice) ? null : $"[device] no choice '{choice}'";
+                    return Dialogs.Answer(choice, PromptText(Dialogs.Open)) ? null : $"[device] no choice '{choice}'";
                 }
                 if (UserDialogs.Instance is UserDialogs dialogs && dialogs.Current != null)
                 {
-                    return dialogs.Answer(choice, choice) ? null : $"[device] no choice '{choice}'";
+                    return dialogs.Answer(choice, PromptText(dialogs.Current)) ? null : $"[device] no choice '{choice}'";
                 }
                 return "[device] no dialog is open";
+            }
+            var openPrompt = Dialogs.Open as Xamarin.Forms.Internals.PromptArguments ?? (object)((UserDialogs.Instance as UserDialogs)?.Current is UserDialog { Kind: "prompt" } current ? current : null);
+            if (verb == "type" && id?.Trim('[', ']') == "prompt" && openPrompt != null)
+            {
+                // Typed into the open prompt; its buttons take the text with them when answered.
+                _prompt = openPrompt;
+                _promptText = parts.Length > 2 ? parts[2] : string.Empty;
+                return null;
             }
             Render();
             id = id?.Trim('[', ']');
@@ -341,8 +375,31 @@ namespace ZennoVex.Device
                         default: return $"[device] '{id}' can't be toggled";
                     }
                 default:
-                    return "[device] commands: tap ID | type ID TEXT | toggle ID | answer CHOICE | back | screen | quit";
+                    return $"[device] {Program.Help}";
             }
+        }
+
+        /// <summary>What was typed into this prompt, or null.</summary>
+        private string PromptText(object prompt)
+        {
+            return prompt != null && prompt == _prompt ? _promptText : null;
+        }
+
+        private static T Find<T>(Android.Views.View view) where T : Android.Views.View
+        {
+            if (view is T found)
+            {
+                return found;
+            }
+            var group = view as Android.Views.ViewGroup;
+            for (var i = 0; i < (group?.ChildCount ?? 0); i++)
+            {
+                if (Find<T>(group.GetChildAt(i)) is T inner)
+                {
+                    return inner;
+                }
+            }
+            return null;
         }
 
         private static string Tap(Element target)

@@ -40,8 +40,11 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        /// <summary>Answers the open dialog with one of its choices (for a prompt, any other text is the typed value); false when it doesn't fit.</summary>
-        public static bool Answer(string choice)
+        /// <summary>
+        /// Answers the open dialog with one of its choices; a prompt's accept gives the text typed (else its
+        /// initial value), and any other choice is taken as the typed value. False when it doesn't fit.
+        /// </summary>
+        public static bool Answer(string choice, string text = null)
         {
             switch (Open)
             {
@@ -55,7 +58,7 @@ namespace Xamarin.Forms.Platform.Android
                     return true;
                 case PromptArguments prompt:
                     Open = null;
-                    prompt.SetResult(choice == prompt.Cancel ? null : choice == prompt.Accept ? prompt.InitialValue ?? string.Empty : choice);
+                    prompt.SetResult(choice == prompt.Cancel ? null : choice == prompt.Accept ? text ?? prompt.InitialValue ?? string.Empty : choice);
                     return true;
                 default:
                     return false;

@@ -401,6 +401,27 @@ namespace Android.App
             return activity;
         }
 
+        private static Activity _inBackground;
+
+        /// <summary>The home button: the foreground activity pauses and stops while another app is in front.</summary>
+        public static void MoveToBackground()
+        {
+            if (_inBackground == null && _stack.LastOrDefault() is Activity activity)
+            {
+                _inBackground = activity;
+                activity.OnPause();
+                activity.OnStop();
+            }
+        }
+
+        /// <summary>Back to the app from the recent apps: the activity that went to the background starts and resumes.</summary>
+        public static void BringToForeground()
+        {
+            var activity = _inBackground;
+            _inBackground = null;
+            activity?.Resume();
+        }
+
         private void Resume()
         {
             OnStart();
