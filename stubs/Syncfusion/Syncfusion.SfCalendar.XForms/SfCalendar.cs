@@ -1,7 +1,9 @@
-// Stand-in for Syncfusion's SfCalendar: a plain Xamarin.Forms view holding the dates and settings its callers use.
+// Stand-in for Syncfusion's SfCalendar: a plain Xamarin.Forms view holding the dates and settings its callers use,
+// showing the displayed month's days (or the year's months) as labels that a tap selects.
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -32,6 +34,87 @@ namespace Syncfusion.SfCalendar.XForms
         {
             MonthViewSettings = new MonthViewSettings();
             YearViewSettings = new YearViewSettings();
+            Build();
+        }
+
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == nameof(DataSource) && _events != DataSource)
+            {
+                if (_events != null)
+                {
+                    _events.CollectionChanged -= OnEventsChanged;
+                }
+                _events = DataSource;
+                if (_events != null)
+                {
+                    _events.CollectionChanged += OnEventsChanged;
+                }
+            }
+            if (propertyName == nameof(DisplayDate) || propertyName == nameof(SelectedDate) || propertyName == nameof(MinDate) || propertyName == nameof(MaxDate)
+                || propertyName == nameof(EnableDatesInPast) || propertyName == nameof(ViewMode) || propertyName == nameof(ShowHeader)
+                || propertyName == nameof(FirstDayofWeek) || propertyName == nameof(DataSource) || propertyName == nameof(Locale))
+            {
+                Build();
+            }
+        }
+
+        private CalendarEventCollection _events;
+
+        private void OnEventsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) => Build();
+
+        /// <summary>
+        /// The month view: a header with the month (when shown), the day names from FirstDayofWeek, then a
+        /// row for each week with a label for each day (named by its date, yyyy-MM-dd); a day that can be
+        /// picked is tapped, one outside MinDate/MaxDate (or past, without EnableDatesInPast) shows as disabled.
+        /// The year view: the year's months, a tap opens that month.
+        /// </summary>
+        private void Build()
+        {
+            var culture = Locale ?? CultureInfo.CurrentCulture;
+            var display = DisplayDate;
+            var rows = new StackLayout { Spacing = 0 };
+            if (ShowHeader)
+            {
+                rows.Children.Add(new Label { Text = ViewMode == ViewMode.MonthView ? display.ToString("MMMM yyyy", culture) : display.Year.ToString(culture) });
+            }
+            if (ViewMode == ViewMode.YearView)
+            {
+                for (var month = 1; month <= 12; month++)
+                {
+                    var first = new DateTime(display.Year, month, 1);
+                    var label = new Label { Text = culture.DateTimeFormat.GetAbbreviatedMonthName(month), AutomationId = first.ToString("yyyy-MM", CultureInfo.InvariantCulture) };
+                    label.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { DisplayDate = first; ViewMode = ViewMode.MonthView; }) });
+                    rows.Children.Add(label);
+                }
+                Content = rows;
+                return;
+            }
+            var firstDay = ((FirstDayofWeek % 7) + 7) % 7;
+            rows.Children.Add(new Label { Text = string.Join(" ", Enumerable.Range(0, 7).Select(i => culture.DateTimeFormat.GetAbbreviatedDayName((DayOfWeek)((firstDay + i) % 7)))) });
+            StackLayout week = null;
+            var days = DateTime.DaysInMonth(display.Year, display.Month);
+            for (var day = 1; day <= days; day++)
+            {
+                var date = new DateTime(display.Year, display.Month, day);
+                if (week == null || (int)date.DayOfWeek == firstDay)
+                {
+                    week = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0 };
+                    rows.Children.Add(week);
+                }
+                var enabled = date >= MinDate.Date && date <= MaxDate && (EnableDatesInPast || date >= DateTime.Today);
+                var events = DataSource?.Count(e => e.StartTime.Date <= date && e.EndTime.Date >= date) ?? 0;
+                var text = day.ToString(culture) + (events > 0 ? $" ({events})" : string.Empty)
+                    + (SelectedDate?.Date == date ? " (selected)" : string.Empty) + (enabled ? string.Empty : " (disabled)");
+                var label = new Label { Text = text, AutomationId = date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), HorizontalOptions = LayoutOptions.FillAndExpand };
+                if (enabled)
+                {
+                    label.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => Tap(date)) });
+                }
+                week.Children.Add(label);
+            }
+            Content = rows;
         }
 
         public event EventHandler<ViewModeChangedEventArgs> OnViewModeChanged;
