@@ -120,8 +120,9 @@ namespace ZennoVex.Views.QuickWalks.Begin
 
         private void Label_OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Rebuild the name when the label text changes so it never reads stale text.
-            if (e.PropertyName == nameof(label.FormattedText))
+            // Rebuild the name when the label text changes so it never reads stale text; the
+            // XAML sets the text before it creates the switch.
+            if (e.PropertyName == nameof(label.FormattedText) && Switch != null)
             {
                 SetAccessibilityText();
             }
