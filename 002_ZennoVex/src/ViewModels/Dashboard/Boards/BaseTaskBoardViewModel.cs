@@ -267,6 +267,7 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
                 // Filters left from an earlier request are cleared first so a previous section,
                 // department or location does not leak into this one.
                 options.RemoveFilter("preDistLocationIds");
+                options.RemoveFilter("distLocationIds");
                 options.RemoveFilter("distDepartmentId");
                 options.RemoveFilter("mobileduedate");
 
@@ -352,6 +353,7 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
                 options.Skip = 0;
                 options.Take = PAGE_SIZE;
                 options.RemoveFilter("preDistLocationIds");
+                options.RemoveFilter("distLocationIds");
                 options.RemoveFilter("distDepartmentId");
                 options.RemoveFilter("mobileduedate");
 
