@@ -24,7 +24,7 @@ namespace ZennoVex.Server.Routes
             app.MapGet("/api/tickets/new/ticketdata", (HttpContext context) =>
                 Api.Authorized(context, user => Api.Data(new JsonObject
                 {
-                    ["supportGroups"] = Api.Clone(store.Items("supportGroups")),
+                    ["supportGroups"] = new JsonArray(store.Items("supportGroups").Select(x => (JsonNode)WithCategories(store, x)).ToArray()),
                     ["helpInfo"] = store.Organization["ticketHelpInfo"]?.DeepClone(),
                     ["isRequestor"] = true,
                     ["selectedRequestor"] = user["id"]!.ToString(),
@@ -78,7 +78,7 @@ namespace ZennoVex.Server.Routes
                         ["isWaiting"] = false,
                         ["followerIds"] = new JsonArray()
                     });
-                    History(store, ticket, user, "created the ticket", null);
+                    History(store, ticket, user, "created the ticket", null, null);
                     return Api.Data(ticket["id"]!.DeepClone());
                 });
             });
@@ -169,7 +169,7 @@ namespace ZennoVex.Server.Routes
                         followers.Remove(follower);
                     }
 
-                    History(store, ticket, user, "removed a follower", null);
+                    History(store, ticket, user, "removed a follower", null, null);
                     return Api.Data(true);
                 }));
 
@@ -243,7 +243,7 @@ namespace ZennoVex.Server.Routes
                 {
                     var activity = change(ticket, user, body);
                     ticket["lastActionDate"] = DateTime.UtcNow.ToString("o");
-                    History(store, ticket, user, activity, body["comment"]?.ToString());
+                    History(store, ticket, user, activity, body["comment"]?.ToString(), body["addedTime"]?.ToString());
                     return Api.Data(true);
                 });
             });
@@ -343,7 +343,7 @@ namespace ZennoVex.Server.Routes
                 ["agent"] = agent == null ? null : UserRef(agent),
                 ["location"] = store.Find("locations", ticket["locationId"]?.ToString())?.DeepClone(),
                 ["requesterLocation"] = requestor == null ? null : store.Find("locations", requestor["primaryLocationId"]?.ToString())?.DeepClone(),
-                ["supportGroup"] = store.Find("supportGroups", ticket["supportGroupId"]?.ToString())?.DeepClone(),
+                ["supportGroup"] = SupportGroup(store, ticket),
                 ["createdAt"] = ticket["createdAt"]?.DeepClone(),
                 ["dueDate"] = ticket["dueDate"]?.DeepClone(),
                 ["resolutionDueAt"] = ticket["dueDate"]?.DeepClone(),
@@ -359,7 +359,29 @@ namespace ZennoVex.Server.Routes
             };
         }
 
-        private static void History(DataStore store, JsonObject ticket, JsonObject user, string activity, string comment)
+        /// <summary>A support group as the new-ticket data sends it: with its categories (and their forms).</summary>
+        private static JsonObject WithCategories(DataStore store, JsonObject group)
+        {
+            var result = (JsonObject)group.DeepClone();
+            result["categories"] = Api.Clone(store.Items("ticketCategories").Where(x => x["supportGroupId"]?.ToString() == group["id"]!.ToString()));
+            return result;
+        }
+
+        /// <summary>The ticket's support group, with the category the ticket was filed under.</summary>
+        private static JsonObject SupportGroup(DataStore store, JsonObject ticket)
+        {
+            var group = store.Find("supportGroups", ticket["supportGroupId"]?.ToString())?.DeepClone() as JsonObject;
+            var category = store.Find("ticketCategories", ticket["categoryId"]?.ToString());
+            if (group != null && category != null)
+            {
+                group["categoryId"] = category["id"]!.DeepClone();
+                group["categoryName"] = category["name"]?.DeepClone();
+            }
+
+            return group;
+        }
+
+        private static void History(DataStore store, JsonObject ticket, JsonObject user, string activity, string comment, string timeLog)
         {
             store.Add("ticketHistory", new JsonObject
             {
@@ -369,6 +391,7 @@ namespace ZennoVex.Server.Routes
                 ["text"] = string.IsNullOrWhiteSpace(comment) ? null : comment,
                 ["activityText"] = activity,
                 ["summaryText"] = $"{user["fullName"]} {activity}",
+                ["timeLogText"] = timeLog,
                 ["attachments"] = new JsonArray()
             });
         }
