@@ -118,8 +118,8 @@ namespace ZennoVex.Server.Routes
                 {
                     ["all"] = true,
                     ["ticket"] = Dto(store, user, ticket),
-                    ["customFields"] = new JsonArray(),
-                    ["customFormGuid"] = null,
+                    ["customFields"] = ticket["customFormResponse"]?["customFieldsValues"]?.DeepClone() ?? new JsonArray(),
+                    ["customFormGuid"] = ticket["customFormResponse"]?["formGuid"]?.DeepClone(),
                     ["history"] = HistoryOf(store, ticket),
                     ["merged"] = new JsonArray(),
                     ["comments"] = Api.Clone(CommentRoutes.Of(store, "tickets", id.ToString()).Select(CommentRoutes.Dto)),

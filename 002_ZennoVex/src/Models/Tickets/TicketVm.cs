@@ -73,6 +73,8 @@ namespace ZennoVex.Models.Tickets
             {
                 _agent = value;
                 OnPropertyChanged(nameof(Agent));
+                // The list row shows the agent or "Unassigned" by IsAgentAvailable.
+                OnPropertyChanged(nameof(IsAgentAvailable));
             }
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using AutoMapper;
 using ZennoVex.Extensions;
 using ZennoVex.Models.Common;
+using ZennoVex.Services.Api.Models;
 using ZennoVex.Services.Api.Models.Common;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.Data.Models.Common;
@@ -17,6 +18,11 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
             config.CreateMap<SupportGroupCategoryDto, SupportGroupCategory>()
                   .IgnoreAllUnmapped()
                   .ReverseMap();
+
+            // A group's own category list is typed as the generated model; AutoMapper 12 makes no
+            // map for it on the fly.
+            config.CreateMap<ZennoVexApiModelsCommonSupportGroupCategoryModel, SupportGroupCategory>()
+                  .IgnoreAllUnmapped();
 
             config.CreateMap<SupportGroupDto, SupportGroup>()
                   .IgnoreAllUnmapped()
