@@ -99,8 +99,9 @@ namespace ZennoVex.Server.Routes
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
                 {
-                    var start = body["start"]?["rawValue"]?.ToString();
-                    var end = body["end"]?["rawValue"]?.ToString() ?? start;
+                    // A shared date carries its day as "value" (yyyy-MM-dd); "rawValue" only when set so.
+                    var start = (body["start"]?["rawValue"] ?? body["start"]?["value"])?.ToString();
+                    var end = (body["end"]?["rawValue"] ?? body["end"]?["value"])?.ToString() ?? start;
                     if (string.IsNullOrWhiteSpace(body["title"]?.ToString()) || start == null)
                     {
                         return Results.BadRequest();
