@@ -56,6 +56,7 @@ namespace ZennoVex.Server
             app.MapStoreVisitRoutes(store);
             app.MapUseByRoutes(store);
             app.MapCommentRoutes(store);
+            app.MapTaskDetailRoutes(store);
             app.MapLookupRoutes(store);
             app.MapExportRoutes(store);
             app.MapMediaRoutes(store);

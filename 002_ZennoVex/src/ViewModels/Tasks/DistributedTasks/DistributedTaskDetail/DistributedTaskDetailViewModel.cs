@@ -505,7 +505,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                 // subtasks.
                 if (SubtaskList.FirstOrDefault(p => p.IsCompleted == false) != null)
                 {
-                    if (EnumExtensions.DistinctBy(SubtaskList.Select(x => x.Role).ToArray(), x => x.Id)
+                    if (EnumExtensions.DistinctBy(SubtaskList.Select(x => x.Role).ToArray(), x => x?.Id)
                         .All(x => PermissionService.HasSubtaskChangeStatusPermission(Mapper.Map<RoleVm, Role>(x))))
                         actions.Add(AppStrings.MarkAllSubtasksComplete);
                 }
