@@ -60,6 +60,7 @@ namespace ZennoVex.Server
             app.MapExportRoutes(store);
             app.MapMediaRoutes(store);
             app.MapCustomFormRoutes(store);
+            app.MapTaskEditorRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }

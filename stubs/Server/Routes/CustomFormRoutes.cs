@@ -15,8 +15,23 @@ namespace ZennoVex.Server.Routes
     /// </summary>
     public static class CustomFormRoutes
     {
+        /// <summary>
+        /// The app's CustomFormType.Tasks.
+        /// </summary>
+        private const int TaskForm = 4;
+
         public static void MapCustomFormRoutes(this WebApplication app, DataStore store)
         {
+            // The forms a task requirement may take (the task forms), by a part of the name.
+            app.MapGet("/api/customforms/tasks", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var filter = context.Request.Query["filter"].ToString();
+                    return Api.Data(Api.Clone(store.Items("customForms")
+                        .Where(x => x["type"]?.GetValue<int>() == TaskForm)
+                        .Where(x => string.IsNullOrWhiteSpace(filter) || (x["name"]?.ToString() ?? string.Empty).Contains(filter, StringComparison.OrdinalIgnoreCase))));
+                }));
+
             app.MapGet("/api/customforms/{guid}", (HttpContext context, string guid) =>
                 Api.Authorized(context, user => FormResult(Form(store, guid))));
 

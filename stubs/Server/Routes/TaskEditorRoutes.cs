@@ -1,0 +1,407 @@
+// Stands in for the ZennoVex app's back-end server: the task editor, recurring tasks and the task creation lists
+// (Services/Api/Services/Tasks/CorporateTaskApiService, TaskLists/TaskListApiService, DistributedTaskApiService's follow-ups).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace ZennoVex.Server.Routes
+{
+    /// <summary>
+    /// A task is kept as the app posts it (the CorporateTaskWrapperDto's "Task", ids for users, roles,
+    /// owner and category) in "corporateTasks", with one row of the dashboard's "tasks" per assigned
+    /// user or distribution location; it is read back with those ids made into the objects
+    /// CorporateTaskDtoFull reads. Recurring tasks (RecurringTaskDto) are kept in "recurringTasks".
+    /// </summary>
+    public static class TaskEditorRoutes
+    {
+        private const int Draft = 0x1;
+        private const int Distributed = 0x4;
+        private const int Closed = 0x8;
+
+        public static void MapTaskEditorRoutes(this WebApplication app, DataStore store)
+        {
+            app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/AddTask", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    if (body["Task"] is not JsonObject task || string.IsNullOrWhiteSpace(task["title"]?.ToString()))
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    task = (JsonObject)task.DeepClone();
+                    task.Remove("id");
+                    task["creatorId"] = user["id"]!.DeepClone();
+                    task["ownerId"] ??= user["id"]!.DeepClone();
+                    task["createdAt"] = DateTime.UtcNow.ToString("o");
+                    task["status"] = body["DistributeAutomaticaly"]?.GetValue<bool>() == false ? Draft : Distributed;
+                    store.Add("corporateTasks", task);
+                    SetRows(store, task);
+                    return Api.Raw(JsonValue.Create(task["id"]!.ToString()));
+                });
+            });
+
+            app.MapPut("/tasks-api/api/v1/PreDistrTaskEditor/UpdateTask/{id}", async (HttpContext context, string id) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var task = store.Find("corporateTasks", id);
+                    if (task == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    if (body["Task"] is not JsonObject changes || string.IsNullOrWhiteSpace(changes["title"]?.ToString()))
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    changes = (JsonObject)changes.DeepClone();
+                    foreach (var kept in new[] { "id", "creatorId", "createdAt", "status" })
+                    {
+                        changes.Remove(kept);
+                    }
+
+                    DataStore.Merge(task, changes);
+                    task["updatedAt"] = DateTime.UtcNow.ToString("o");
+                    SetRows(store, task);
+                    return Api.Raw(JsonValue.Create(id));
+                });
+            });
+
+            app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTask/{id}", (HttpContext context, string id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("corporateTasks", id);
+                    return task == null ? Results.NotFound() : Api.Raw(Full(store, task));
+                }));
+
+            app.MapPost("/api/recurringtasks/add", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    if (string.IsNullOrWhiteSpace((body["task"]?["name"] ?? body["name"])?.ToString()))
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    var stored = store.Find("recurringTasks", body["id"]?.ToString());
+                    if (stored != null)
+                    {
+                        DataStore.Merge(stored, body);
+                    }
+                    else
+                    {
+                        body.Remove("id");
+                        body["creator"] = QuickTaskRoutes.UserRef(user);
+                        body["owner"] ??= QuickTaskRoutes.UserRef(user);
+                        body["createdAt"] = DateTime.UtcNow.ToString("o");
+                        body["status"] ??= 2;
+                        stored = store.Add("recurringTasks", body);
+                    }
+
+                    stored["updatedAt"] = DateTime.UtcNow.ToString("o");
+                    return Api.Data(stored);
+                });
+            });
+
+            app.MapGet("/api/recurringtasks/{id:long}", (HttpContext context, long id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("recurringTasks", id.ToString());
+                    return task == null ? Results.NotFound() : Api.Data(task);
+                }));
+
+            // The follow-up tasks of the given parent tasks (the tasks posted with a parentTaskId).
+            app.MapPut("/tasks-api/api/v1/MobileSync/GetUpdatedFollowUpTasks", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                    Api.Raw(new JsonArray(FollowUps(store, body).Select(x => (JsonNode)Full(store, x)).ToArray())));
+            });
+
+            app.MapPut("/tasks-api/api/v1/MobileSync/GetAvailableFollowUpTaskIds", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                    Api.Raw(new JsonArray(FollowUps(store, body).Skip(Int(body, "Skip", 0)).Select(x => (JsonNode)x["id"]!.GetValue<long>()).ToArray())));
+            });
+
+            MapListRoutes(app, store);
+        }
+
+        /// <summary>
+        /// The creation list (side menu): advanced tasks (TaskListRequestDto: Type -1 all, 0 role,
+        /// 1 user; Location, Owner, Category, Search, OrderBy/IsDesc, Skip/Take), recurring tasks,
+        /// and the counters of its tabs and status filters.
+        /// </summary>
+        private static void MapListRoutes(WebApplication app, DataStore store)
+        {
+            app.MapPut("/tasks-api/api/v1/TaskList/GetAdvancedTaskList", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var search = body["Search"]?.ToString();
+                    var tasks = Advanced(store, user, Int(body, "Location", 0), Int(body, "Type", -1), Int(body, "Owner", 0), Int(body, "Category", 0))
+                        .Where(x => string.IsNullOrWhiteSpace(search) || (x["title"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase));
+                    Func<JsonObject, string> key = body["OrderBy"]?.ToString() switch
+                    {
+                        "id" => x => x["id"]!.GetValue<long>().ToString("D12"),
+                        "title" => x => x["title"]?.ToString(),
+                        "priority" => x => x["priority"]?.ToString(),
+                        "distributionDate" => x => x["createdAt"]?.ToString(),
+                        _ => x => x["dueDate"]?.ToString()
+                    };
+                    var comparer = Comparer<string>.Create(ElasticSearch.Compare);
+                    var sorted = body["IsDesc"]?.GetValue<bool>() == true ? tasks.OrderByDescending(key, comparer) : tasks.OrderBy(key, comparer);
+                    var page = Api.Page(sorted, Int(body, "Skip", 0), Int(body, "Take", 0));
+                    return Api.Data(new JsonArray(page.OfType<JsonObject>().Select(x => (JsonNode)ListItem(store, x)).ToArray()));
+                });
+            });
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetTabsCounters/{locationId}/{zero}/{creatorId}", (HttpContext context) =>
+                Api.Authorized(context, user => Api.Data(new JsonObject
+                {
+                    ["distributedTasks"] = Advanced(store, user, 0, -1, 0, 0).Count(),
+                    ["quickTasks"] = store.Items("quickTasks").Count(x => x["creator"]?["id"]?.ToString() == user["id"]!.ToString() || x["assigned"]?["id"]?.ToString() == user["id"]!.ToString()),
+                    ["taskTemplates"] = 0,
+                    ["recurringTasks"] = Recurring(store, user, -1, 0).Count(),
+                    ["multiLevelTasks"] = 0,
+                    ["quickWalks"] = store.Items("quickWalks").Count()
+                })));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskStatusesStatistic/{location}/{type}/{owner}/{assigned}/{corp}/{dep}/{category}", (HttpContext context, int location, int type, int owner, int category) =>
+                Api.Authorized(context, user =>
+                {
+                    var tasks = Advanced(store, user, location, type, owner, category).ToList();
+                    int Count(int status) => tasks.Count(x => x["status"]?.GetValue<int>() == status);
+                    return Api.Data(new JsonObject
+                    {
+                        ["draft"] = Count(Draft), ["readyToDistribute"] = 0, ["distributed"] = Count(Distributed), ["closed"] = Count(Closed),
+                        ["reopened"] = 0, ["awaitingReview"] = 0, ["template"] = 0, ["closed30"] = Count(Closed), ["scheduledTasks"] = 0, ["all"] = tasks.Count
+                    });
+                }));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/{type}/{assigned}", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var userId = user["id"]!.ToString();
+                    var tasks = store.Items("quickTasks").Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId).ToList();
+                    var complete = tasks.Count(x => x["status"]?.GetValue<int>() == 0x2);
+                    return Api.Data(new JsonObject { ["distributed"] = tasks.Count - complete, ["completedInLast30Days"] = complete, ["closed"] = complete, ["all"] = tasks.Count });
+                }));
+
+            app.MapGet("/api/recurringtasks/taskslist/{status:int}", (HttpContext context, int status) =>
+                Api.Authorized(context, user =>
+                {
+                    var search = context.Request.Query["searchTerm"].ToString();
+                    var tasks = Recurring(store, user, status, Api.QueryInt(context.Request, "categoryId", 0))
+                        .Where(x => string.IsNullOrWhiteSpace(search) || Name(x).Contains(search, StringComparison.OrdinalIgnoreCase));
+                    var sorted = Api.QueryBool(context.Request, "isDesc", false) ? tasks.OrderByDescending(Name) : tasks.OrderBy(Name);
+                    var page = Api.Page(sorted, Api.QueryInt(context.Request, "skip", 0), Api.QueryInt(context.Request, "take", 0));
+                    return Api.Data(new JsonArray(page.OfType<JsonObject>().Select(x => (JsonNode)new JsonObject
+                    {
+                        ["id"] = x["id"]!.ToString(),
+                        ["name"] = Name(x),
+                        ["priority"] = (x["task"]?["priority"] ?? x["priority"])?.DeepClone() ?? 2,
+                        ["statusStr"] = x["status"]?.GetValue<int>() == 1 ? "Draft" : "Active",
+                        ["owner"] = x["owner"]?.DeepClone(),
+                        ["role"] = (x["task"]?["role"] ?? x["role"])?.DeepClone(),
+                        ["frequency"] = x["recurringSettings"]?["frequency"]?.DeepClone() ?? 1,
+                        ["nextProcessingDate"] = x["nextProcessingDate"]?.DeepClone()
+                    }).ToArray()));
+                }));
+
+            app.MapGet("/api/recurringtasks/statistics", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var tasks = Recurring(store, user, -1, 0).ToList();
+                    var drafts = tasks.Count(x => x["status"]?.GetValue<int>() == 1);
+                    return Api.Data(new JsonObject { ["active"] = tasks.Count - drafts, ["completed"] = 0, ["draft"] = drafts, ["onHold"] = 0, ["total"] = tasks.Count });
+                }));
+        }
+
+        private static IEnumerable<JsonObject> Advanced(DataStore store, JsonObject user, int location, int type, int owner, int category)
+        {
+            var userId = user["id"]!.ToString();
+            return store.Items("corporateTasks")
+                .Where(x => x["isQuickTask"]?.GetValue<bool>() != true)
+                .Where(x => x["creatorId"]?.ToString() == userId || x["ownerId"]?.ToString() == userId)
+                .Where(x => type switch
+                {
+                    0 => IsRoleTask(x),
+                    1 => !IsRoleTask(x),
+                    2 => x["parentStoreVisitId"] != null,
+                    _ => true
+                })
+                .Where(x => location == 0 || x["createdByLocationId"]?.ToString() == location.ToString() || LocationIds(x).Contains(location.ToString()))
+                .Where(x => owner == 0 || x["ownerId"]?.ToString() == owner.ToString())
+                .Where(x => category == 0 || x["categoryId"]?.ToString() == category.ToString());
+        }
+
+        private static IEnumerable<JsonObject> Recurring(DataStore store, JsonObject user, int status, int category)
+        {
+            return store.Items("recurringTasks")
+                .Where(x => x["creator"]?["id"]?.ToString() == user["id"]!.ToString())
+                .Where(x => status <= 0 || x["status"]?.ToString() == status.ToString())
+                .Where(x => category == 0 || (x["task"]?["type"]?["id"] ?? x["type"]?["id"])?.ToString() == category.ToString());
+        }
+
+        private static string Name(JsonObject recurring)
+        {
+            return (recurring["task"]?["name"] ?? recurring["name"])?.ToString() ?? string.Empty;
+        }
+
+        private static IEnumerable<JsonObject> FollowUps(DataStore store, JsonObject body)
+        {
+            var parents = (body["ParentIds"] as JsonArray ?? new JsonArray()).Select(x => x?.ToString()).ToHashSet();
+            return store.Items("corporateTasks").Where(x => parents.Contains(x["parentTaskId"]?.ToString() ?? string.Empty));
+        }
+
+        private static bool IsRoleTask(JsonObject task)
+        {
+            return (task["roles"] as JsonArray)?.Count > 0;
+        }
+
+        private static List<string> LocationIds(JsonObject task)
+        {
+            return (task["distributeToSomeLocations"]?["DistributionLocations"] as JsonArray ?? new JsonArray())
+                .Select(x => x?["LocationId"]?.ToString()).Where(x => x != null).ToList();
+        }
+
+        /// <summary>
+        /// The dashboard's rows of the task: one per assigned user of a user task, one per
+        /// distribution location (or the creating location) of a role task.
+        /// </summary>
+        private static void SetRows(DataStore store, JsonObject task)
+        {
+            var id = task["id"]!.ToString();
+            var rows = store.Collection("tasks");
+            foreach (var old in rows.OfType<JsonObject>().Where(x => x["objectId"]?.ToString() == id && x["corporate"] != null).ToList())
+            {
+                rows.Remove(old);
+            }
+
+            if (task["isQuickTask"]?.GetValue<bool>() == true && !IsRoleTask(task) && !((task["users"] as JsonArray)?.Count > 0))
+            {
+                return;
+            }
+
+            var owner = store.FindUser(task["ownerId"]?.GetValue<long>() ?? 0);
+            var role = IsRoleTask(task) ? store.Find("roles", task["roles"]![0]!["roleId"]?.ToString()) : null;
+            var targets = IsRoleTask(task)
+                ? (LocationIds(task).Count > 0 ? LocationIds(task) : new List<string> { task["createdByLocationId"]?.ToString() }).Select(x => (User: (JsonObject)null, Location: store.Find("locations", x)))
+                : (task["users"] as JsonArray ?? new JsonArray()).Select(x => (User: store.FindUser(x!.GetValue<long>()), Location: store.Find("locations", task["createdByLocationId"]?.ToString())));
+            var priority = task["priority"]?.ToString();
+            foreach (var target in targets.ToList())
+            {
+                rows.Add(new JsonObject
+                {
+                    ["id"] = $"c-{id}-{target.User?["id"] ?? target.Location?["id"]}",
+                    ["objectId"] = id,
+                    ["corporate"] = true,
+                    ["title"] = task["title"]?.DeepClone(),
+                    ["creatorId"] = task["creatorId"]?.ToString(),
+                    ["owner"] = owner?["fullName"]?.DeepClone(),
+                    ["assignedUserId"] = target.User?["id"]?.DeepClone(),
+                    ["assignedUserName"] = target.User?["fullName"]?.DeepClone(),
+                    ["roleName"] = role?["name"]?.DeepClone(),
+                    ["locationId"] = target.Location?["id"]?.DeepClone(),
+                    ["locationName"] = target.Location?["name"]?.DeepClone(),
+                    ["startDate"] = task["startDate"]?.DeepClone(),
+                    ["endDate"] = task["dueDate"]?.DeepClone(),
+                    ["priorityEnum"] = priority,
+                    ["taskStatusEnum"] = "Open",
+                    ["taskTypeEnum"] = IsRoleTask(task) ? "RoleTask" : "UserTask",
+                    ["isCritical"] = priority == "Critical",
+                    ["isComplete"] = false,
+                    ["isClosed"] = false,
+                    ["percentComplete"] = 0
+                });
+            }
+        }
+
+        private static JsonObject ListItem(DataStore store, JsonObject task)
+        {
+            var role = IsRoleTask(task) ? Role(store, task["roles"]![0]!["roleId"]?.ToString()) : null;
+            var users = (task["users"] as JsonArray ?? new JsonArray()).Select(x => store.FindUser(x!.GetValue<long>())).Where(x => x != null).ToList();
+            var locations = LocationIds(task).Select(x => store.Find("locations", x)).Where(x => x != null).ToList();
+            var owner = store.FindUser(task["ownerId"]?.GetValue<long>() ?? 0);
+            return new JsonObject
+            {
+                ["id"] = task["id"]!.DeepClone(),
+                ["title"] = task["title"]?.DeepClone(),
+                ["priority"] = PriorityNumber(task["priority"]?.ToString()),
+                ["statusStr"] = task["status"]?.GetValue<int>() == Draft ? "Draft" : "Distributed",
+                ["createdByLocationId"] = task["createdByLocationId"]?.DeepClone(),
+                ["startDateRaw"] = task["startDate"]?.DeepClone(),
+                ["dueDateRaw"] = task["dueDate"]?.DeepClone(),
+                ["distributionDateRaw"] = task["createdAt"]?.DeepClone(),
+                ["users"] = new JsonArray(users.Select(x => (JsonNode)QuickTaskRoutes.UserRef(x)).ToArray()),
+                ["usersCount"] = users.Count,
+                ["locations"] = Api.Clone(locations),
+                ["role"] = role,
+                ["owner"] = owner == null ? null : QuickTaskRoutes.UserRef(owner),
+                ["estWorkEffort"] = task["estimatedWorkEffort"]?.DeepClone(),
+                ["subTasksCount"] = (task["subtasks"] as JsonArray)?.Count ?? 0,
+                ["updatedAtRaw"] = (task["updatedAt"] ?? task["createdAt"])?.DeepClone(),
+                ["isRoleBasedTask"] = role != null,
+                ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone()
+            };
+        }
+
+        /// <summary>
+        /// The stored task with the posted ids made into objects, as CorporateTaskDtoFull reads it.
+        /// </summary>
+        private static JsonObject Full(DataStore store, JsonObject task)
+        {
+            var full = (JsonObject)task.DeepClone();
+            full["users"] = new JsonArray((task["users"] as JsonArray ?? new JsonArray()).Select(x => store.FindUser(x!.GetValue<long>())).Where(x => x != null).Select(x => (JsonNode)QuickTaskRoutes.UserRef(x)).ToArray());
+            full["roles"] = new JsonArray((task["roles"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => (JsonNode)new JsonObject
+            {
+                ["role"] = Role(store, x["roleId"]?.ToString()),
+                ["department"] = store.Find("departments", x["departmentId"]?.ToString())?.DeepClone(),
+                ["levelId"] = x["levelId"]?.DeepClone()
+            }).ToArray());
+            var creator = store.FindUser(task["creatorId"]?.GetValue<long>() ?? 0);
+            var owner = store.FindUser(task["ownerId"]?.GetValue<long>() ?? 0);
+            full["creator"] = creator == null ? null : QuickTaskRoutes.UserRef(creator);
+            full["owner"] = owner == null ? null : QuickTaskRoutes.UserRef(owner);
+            full["category"] = store.Find("taskCategories", task["categoryId"]?.ToString())?.DeepClone();
+            full["createdByLocation"] = store.Find("locations", task["createdByLocationId"]?.ToString())?.DeepClone();
+            full["supportGroup"] = store.Find("supportGroups", task["supportGroupId"]?.ToString())?.DeepClone();
+            return full;
+        }
+
+        private static JsonObject Role(DataStore store, string id)
+        {
+            var role = (JsonObject)store.Find("roles", id)?.DeepClone();
+            if (role != null)
+            {
+                role["level"] = store.Find("levels", role["levelId"]?.ToString())?.DeepClone();
+            }
+
+            return role;
+        }
+
+        /// <summary>
+        /// The app's TaskPriorities (1 Low, 2 Medium, 4 High, 8 Critical) from the name it posts.
+        /// </summary>
+        private static int PriorityNumber(string name)
+        {
+            return name switch { "Low" => 1, "High" => 4, "Critical" => 8, _ => 2 };
+        }
+
+        private static int Int(JsonObject body, string name, int fallback)
+        {
+            return body[name] is JsonValue value && value.TryGetValue<int>(out var number) ? number : fallback;
+        }
+    }
+}
