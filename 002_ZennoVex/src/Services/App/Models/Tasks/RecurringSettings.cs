@@ -28,6 +28,7 @@ namespace ZennoVex.Services.App.Models.Tasks
         /// </summary>
         private RecurringFrequencies _frequency = RecurringFrequencies.Daily;
 
+        [JsonIgnore]
         public RecurringFrequencies Frequency
         {
             get => _frequency;
@@ -164,6 +165,7 @@ namespace ZennoVex.Services.App.Models.Tasks
 
 		private RecurringFrequencies _distributionDateFrequency = RecurringFrequencies.Daily;
 
+		[JsonIgnore]
 		public RecurringFrequencies DistributionDateFrequency
 		{
 			get => _distributionDateFrequency;
@@ -194,6 +196,7 @@ namespace ZennoVex.Services.App.Models.Tasks
 		/// </summary>
 		private StopDistribution _stop = StopDistribution.Never;
 
+		[JsonIgnore]
 		public StopDistribution Stop
 		{
 			get => _stop;

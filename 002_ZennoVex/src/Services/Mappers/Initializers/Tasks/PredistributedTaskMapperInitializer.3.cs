@@ -178,9 +178,18 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
 
             config.CreateMap<RecurringSettingsVm, RecurringSettings>()
                   .IgnoreAllUnmapped()
-                  .ForMember(dest => dest.StartStopSettings, options => options.MapFrom(src => src))
+                  .ForMember(dest => dest.StartStopSettings, options => options.MapFrom(src => new StartStopSettings
+                  {
+                      StartBeforeDueDateDays = src.StartBeforeDueDateValue,
+                      DistributionBeforeDays = src.DisrtibutionDateValue,
+                      DistributionDateFrequency = (RecurringFrequencies)src.DisrtibutionDateFrequency,
+                      DistributionDateBeforeDate = src.IsStartDate ? 1 : 2,
+                      Stop = (StopDistribution)src.StopDistributionType,
+                      AfterTimes = src.StopDistributionAfterTimes,
+                      OnDateShared = src.StopDistributionDate
+                  }))
                   .ForMember(dest => dest.NextDueDate, options => options.MapFrom(src => src.NextTaskDueDate))
-                  .ForMember(dest => dest.Planning, options => options.MapFrom(src => src))
+                  .ForMember(dest => dest.Planning, options => options.MapFrom(src => new RecurringPlanningSettings { ScheduleDistributionNumber = src.ScheduleDistributionNumber }))
                   .AfterMap((src, dst) =>
                   {
                       // Each frequency block is either built or set to null, so after this map at
