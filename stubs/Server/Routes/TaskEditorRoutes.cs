@@ -189,6 +189,71 @@ namespace ZennoVex.Server.Routes
                     });
                 }));
 
+            // The filter page's choices: counts by type, and the owners, assignees and categories of
+            // the listed tasks.
+            app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskTypesStatistic/{location}/{status}/{owner}/{assigned}/{corp}/{dep}/{category}", (HttpContext context, int location, int owner, int category) =>
+                Api.Authorized(context, user =>
+                {
+                    var tasks = Advanced(store, user, location, -1, owner, category).ToList();
+                    return Api.Data(new JsonObject { ["roles"] = tasks.Count(IsRoleTask), ["users"] = tasks.Count(x => !IsRoleTask(x)), ["storeVisits"] = tasks.Count(x => x["parentStoreVisitId"] != null), ["all"] = tasks.Count });
+                }));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskOwners/{location}/{status}/{type}/{assigned}/{corp}/{dep}/{category}", (HttpContext context, int location, int type, int category) =>
+                Api.Authorized(context, user => Api.Data(new JsonArray(Advanced(store, user, location, type, 0, category)
+                    .Select(x => x["ownerId"]?.ToString()).Distinct().Select(x => store.FindUser(long.TryParse(x, out var id) ? id : 0)).Where(x => x != null)
+                    .Where(x => Matches(context, x["fullName"]?.ToString()))
+                    .Select(x => (JsonNode)QuickTaskRoutes.UserRef(x)).ToArray()))));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskListAssignedToItems/{location}/{status}/{type}/{owner}/{corp}/{dep}/{category}", (HttpContext context, int location, int type, int owner, int category) =>
+                Api.Authorized(context, user =>
+                {
+                    var tasks = Advanced(store, user, location, type, owner, category).ToList();
+                    var assignees = tasks.SelectMany(x => (x["users"] as JsonArray ?? new JsonArray()).Select(u => store.FindUser(u!.GetValue<long>())))
+                        .Concat(tasks.Where(IsRoleTask).Select(x => store.Find("roles", x["roles"]![0]!["roleId"]?.ToString())))
+                        .Where(x => x != null).Distinct()
+                        .Where(x => Matches(context, (x["fullName"] ?? x["name"])?.ToString()));
+                    return Api.Data(new JsonArray(assignees.Select(x => (JsonNode)new JsonObject { ["id"] = x["id"]!.DeepClone(), ["name"] = (x["fullName"] ?? x["name"])?.DeepClone() }).ToArray()));
+                });
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskCategories/{location}/{status}/{type}/{owner}/{assigned}/{corp}/{dep}", (HttpContext context, int location, int type, int owner) =>
+                Api.Authorized(context, user => Api.Data(Api.Clone(Advanced(store, user, location, type, owner, 0)
+                    .Select(x => store.Find("taskCategories", x["categoryId"]?.ToString())).Where(x => x != null).Distinct()
+                    .Where(x => Matches(context, x["name"]?.ToString()))))));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskTypesStatistic/{status}/{assigned}", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var userId = user["id"]!.ToString();
+                    var tasks = store.Items("quickTasks").Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId).ToList();
+                    return Api.Data(new JsonObject
+                    {
+                        ["role"] = tasks.Count(x => x["assignedRole"] != null), ["user"] = tasks.Count(x => x["assigned"] != null),
+                        ["visitFollowUp"] = tasks.Count(x => x["parentStoreVisitId"] != null), ["quickWalk"] = tasks.Count(x => x["parentQuickWalkId"] != null), ["all"] = tasks.Count
+                    });
+                }));
+
+            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskListAssignedToItems/{status}/{type}", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var userId = user["id"]!.ToString();
+                    var assignees = store.Items("quickTasks").Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId)
+                        .Select(x => x["assigned"] as JsonObject).Where(x => x != null).GroupBy(x => x["id"]!.ToString()).Select(x => x.First())
+                        .Where(x => Matches(context, x["fullName"]?.ToString()));
+                    return Api.Data(new JsonArray(assignees.Select(x => (JsonNode)new JsonObject { ["id"] = x["id"]!.DeepClone(), ["name"] = x["fullName"]?.DeepClone() }).ToArray()));
+                }));
+
+            app.MapGet("/api/recurringtasks/categories", (HttpContext context) =>
+                Api.Authorized(context, user =>
+                {
+                    var tasks = Recurring(store, user, Api.QueryInt(context.Request, "status", -1), 0).ToList();
+                    return Api.Data(new JsonArray(store.Items("taskCategories").Select(x => (JsonNode)new JsonObject
+                    {
+                        ["id"] = x["id"]!.DeepClone(),
+                        ["name"] = x["name"]?.DeepClone(),
+                        ["tasksCount"] = tasks.Count(t => (t["task"]?["type"]?["id"] ?? t["type"]?["id"])?.ToString() == x["id"]!.ToString())
+                    }).ToArray()));
+                }));
+
             app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/{type}/{assigned}", (HttpContext context) =>
                 Api.Authorized(context, user =>
                 {
@@ -226,6 +291,12 @@ namespace ZennoVex.Server.Routes
                     var drafts = tasks.Count(x => x["status"]?.GetValue<int>() == 1);
                     return Api.Data(new JsonObject { ["active"] = tasks.Count - drafts, ["completed"] = 0, ["draft"] = drafts, ["onHold"] = 0, ["total"] = tasks.Count });
                 }));
+        }
+
+        private static bool Matches(HttpContext context, string name)
+        {
+            var term = context.Request.Query["term"].ToString().Trim();
+            return term.Length == 0 || (name ?? string.Empty).Contains(term, StringComparison.OrdinalIgnoreCase);
         }
 
         private static IEnumerable<JsonObject> Advanced(DataStore store, JsonObject user, int location, int type, int owner, int category)
