@@ -143,7 +143,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("Isolated storage is not used on this device.");
+            return new IsolatedStorage();
         }
 
         public void OpenUriAction(Uri uri)

@@ -213,7 +213,7 @@ namespace ZennoVex.Server.Routes
                         .Where(x => x != null).Distinct()
                         .Where(x => Matches(context, (x["fullName"] ?? x["name"])?.ToString()));
                     return Api.Data(new JsonArray(assignees.Select(x => (JsonNode)new JsonObject { ["id"] = x["id"]!.DeepClone(), ["name"] = (x["fullName"] ?? x["name"])?.DeepClone() }).ToArray()));
-                });
+                }));
 
             app.MapGet("/tasks-api/api/v1/TaskList/GetAdvancedTaskCategories/{location}/{status}/{type}/{owner}/{assigned}/{corp}/{dep}", (HttpContext context, int location, int type, int owner) =>
                 Api.Authorized(context, user => Api.Data(Api.Clone(Advanced(store, user, location, type, owner, 0)
