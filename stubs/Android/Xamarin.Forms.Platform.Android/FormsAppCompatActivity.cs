@@ -1,6 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity: it holds the loaded application and
 // passes the activity's lifecycle on to it, as the real one does.
-using System.Reflection;
 using AndroidX.AppCompat.App;
 
 namespace Xamarin.Forms.Platform.Android
@@ -19,7 +18,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             Application = application;
             Application.Current = application;
-            Send("SendStart");
+            Application.SendStart();
         }
 
         protected override void OnResume()
@@ -28,14 +27,14 @@ namespace Xamarin.Forms.Platform.Android
             if (_paused)
             {
                 _paused = false;
-                Send("SendResume");
+                Application.SendResume();
             }
         }
 
         protected override void OnPause()
         {
             _paused = true;
-            Send("SendSleep");
+            Application?.SendSleep();
             base.OnPause();
         }
 
@@ -55,12 +54,6 @@ namespace Xamarin.Forms.Platform.Android
             {
                 base.OnBackPressed();
             }
-        }
-
-        private void Send(string lifecycle)
-        {
-            // Application's lifecycle calls are internal to Xamarin.Forms, so this stand-in reaches them by reflection.
-            typeof(Application).GetMethod(lifecycle, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(Application, null);
         }
     }
 }
