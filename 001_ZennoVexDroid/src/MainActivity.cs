@@ -1,10 +1,13 @@
+using System;
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using AndroidX.DrawerLayout.Widget;
 using Splat;
 using Xamarin.Forms.Platform.Android;
+using ZennoVex.Droid.CustomRenderers;
 using ZennoVex.Droid.Providers.Navigation;
 using ZennoVex.Droid.Views;
 using ZennoVex.Providers;
@@ -52,6 +55,15 @@ namespace ZennoVex.Droid
 
             // The platform starts the app's flow (Coordinator's platform launch).
             Coordinator.Instance.Launch();
+        }
+
+        /// <summary>The answers of the apps started for a result (the gallery's picked pictures).</summary>
+        public static event EventHandler<ActivityResultEventArgs> ActivityResultReceived;
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            ActivityResultReceived?.Invoke(this, new ActivityResultEventArgs { RequestCode = requestCode, ResultCode = resultCode, Data = data });
         }
     }
 }

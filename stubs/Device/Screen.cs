@@ -131,6 +131,7 @@ namespace ZennoVex.Device
             {
                 text.AppendLine($"--- toast: {_toast}");
             }
+            Hardware.Render(text);
             if (Dialogs.Open is Xamarin.Forms.Internals.AlertArguments alert)
             {
                 text.AppendLine($"--- dialog: {alert.Title} | {alert.Message} | answer: {string.Join(" / ", Dialogs.Choices)}");
@@ -176,7 +177,7 @@ namespace ZennoVex.Device
                     text.AppendLine($"{pad}search {Name(search, search.Placeholder)}: {search.Text} ({search.Placeholder})");
                     return;
                 case Button button:
-                    text.AppendLine($"{pad}button {Name(button, button.Text)}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
+                    text.AppendLine($"{pad}button {Name(button, string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
                     return;
                 case ImageButton imageButton:
                     text.AppendLine($"{pad}button {Name(imageButton, null)}");
@@ -278,6 +279,10 @@ namespace ZennoVex.Device
                     return dialogs.Answer(choice, choice) ? null : $"[device] no choice '{choice}'";
                 }
                 return "[device] no dialog is open";
+            }
+            if (Hardware.Handles(verb))
+            {
+                return Hardware.Execute(verb, line.Substring(verb.Length).Trim());
             }
             Render();
             if (id == null || !_targets.TryGetValue(id, out var target))

@@ -10,6 +10,7 @@ using ZennoVex.Views.Tasks;
 using ZennoVex.Views.Tasks.CreateEdit;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ContentPage), typeof(ZennoVex.Droid.CustomRenderers.ZennoVexPageRenderer))]
 namespace ZennoVex.Droid.CustomRenderers
 {
     public class ZennoVexPageRenderer : PageRenderer

@@ -32,6 +32,8 @@ namespace Xamarin.Forms.Platform.Android
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new HeadlessDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
+            // As on a phone: the exported renderers, and the effects that Effect.Resolve finds ([assembly: ExportEffect]).
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
             DependencyService.Register<IDeserializer, FolderDeserializer>();
             Dialogs.Subscribe();

@@ -11,6 +11,7 @@ using Android.Content;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
 using AColor = Android.Graphics.Color;
 
@@ -67,7 +68,7 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer where TElement : VisualElement
+    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer, IEffectControlProvider where TElement : VisualElement
     {
         protected VisualElementRenderer(Context context)
             : base(context)
@@ -95,11 +96,13 @@ namespace Xamarin.Forms.Platform.Android
             if (old != null)
             {
                 old.PropertyChanged -= OnElementPropertyChanged;
+                old.ChildAdded -= OnChildAdded;
             }
             Element = element;
             if (element != null)
             {
                 element.PropertyChanged += OnElementPropertyChanged;
+                element.ChildAdded += OnChildAdded;
                 Platform.SetRenderer(element, this);
                 CreateChildRenderers(element);
             }
@@ -107,7 +110,21 @@ namespace Xamarin.Forms.Platform.Android
             OnElementChanged(args);
             ElementChangedGeneric?.Invoke(this, args);
             ElementChanged?.Invoke(this, new VisualElementChangedEventArgs(old, element));
+            EffectUtilities.RegisterEffectControlProvider(this, old, element);
         }
+
+        /// <summary>The element's effects attach to this renderer: the view as their container, the native control as their control.</summary>
+        void IEffectControlProvider.RegisterEffect(Effect effect)
+        {
+            if (effect is PlatformEffect platformEffect)
+            {
+                // PlatformEffect's Container and Control have internal setters in Xamarin.Forms.Core.
+                typeof(PlatformEffect<ViewGroup, AView>).GetProperty(nameof(PlatformEffect.Container)).SetValue(platformEffect, this);
+                typeof(PlatformEffect<ViewGroup, AView>).GetProperty(nameof(PlatformEffect.Control)).SetValue(platformEffect, EffectControl);
+            }
+        }
+
+        protected virtual AView EffectControl => this;
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
         {
@@ -139,11 +156,25 @@ namespace Xamarin.Forms.Platform.Android
         {
             foreach (var child in ((IElementController)element).LogicalChildren.OfType<VisualElement>())
             {
-                if (Platform.GetRenderer(child) == null)
-                {
-                    var renderer = Platform.CreateRendererWithContext(child, Context);
-                    AddView(renderer.View);
-                }
+                CreateChildRenderer(child);
+            }
+        }
+
+        /// <summary>Children added once the element shows (list rows, carousel pages, a layout's new views) get theirs too.</summary>
+        private void OnChildAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is VisualElement child)
+            {
+                CreateChildRenderer(child);
+            }
+        }
+
+        private void CreateChildRenderer(VisualElement child)
+        {
+            if (Platform.GetRenderer(child) == null)
+            {
+                var renderer = Platform.CreateRendererWithContext(child, Context);
+                AddView(renderer.View);
             }
         }
 
@@ -152,6 +183,7 @@ namespace Xamarin.Forms.Platform.Android
             if (disposing && Element != null)
             {
                 Element.PropertyChanged -= OnElementPropertyChanged;
+                Element.ChildAdded -= OnChildAdded;
             }
             base.Dispose(disposing);
         }
@@ -208,6 +240,8 @@ namespace Xamarin.Forms.Platform.Android
         public void MeasureExactly()
         {
         }
+
+        protected override AView EffectControl => (AView)Control ?? this;
 
         protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
@@ -560,11 +594,12 @@ namespace Xamarin.Forms.Platform.Android
                     }
                     foreach (var attribute in assembly.GetCustomAttributes<ExportRendererAttribute>())
                     {
-                        var handler = attribute.Handler;
-                        var target = attribute.Target;
-                        if (handler != null && target != null && typeof(IVisualElementRenderer).IsAssignableFrom(handler))
+                        // ExportRenderer(view type, renderer type): Handler is the view, Target its renderer.
+                        var view = attribute.Handler;
+                        var renderer = attribute.Target;
+                        if (view != null && renderer != null && typeof(IVisualElementRenderer).IsAssignableFrom(renderer))
                         {
-                            exported[target] = handler;
+                            exported[view] = renderer;
                         }
                     }
                 }

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.FastRenderers;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.AutoResizableCarouselView.AutoResizableCarouselView), typeof(ZennoVex.Droid.CustomRenderers.AutoResizableCarouselView.AutoResizableCarouselViewRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.AutoResizableCarouselView
 {
     /// <summary>

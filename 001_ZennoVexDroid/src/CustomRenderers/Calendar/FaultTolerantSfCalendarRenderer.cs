@@ -4,6 +4,7 @@ using Syncfusion.SfCalendar.XForms.Droid;
 using Xamarin.Forms.Platform.Android;
 using ZennoVex.Extensions;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Syncfusion.SfCalendar.XForms.SfCalendar), typeof(ZennoVex.Droid.CustomRenderers.Calendar.FaultTolerantSfCalendarRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.Calendar
 {
 	/// <summary>

@@ -8,6 +8,7 @@ using Microsoft.AppCenter.Crashes;
 using Xamarin.Essentials;
 using CustomLengthEntryForms = ZennoVex.CustomViews.CustomLengthEntry.CustomLengthEntry;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.CustomViews.CustomLengthEntry.CustomLengthEntry), typeof(ZennoVex.Droid.CustomRenderers.CustomLengthEntry.CustomLengthEntryRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.CustomLengthEntry
 {
     /// <summary>

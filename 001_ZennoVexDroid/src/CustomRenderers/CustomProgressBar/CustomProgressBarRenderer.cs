@@ -5,6 +5,7 @@ using Xamarin.Forms.Platform.Android;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.CustomProgressBar.CustomProgressBar), typeof(ZennoVex.Droid.CustomRenderers.CustomProgressBar.CustomProgressBarRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.CustomProgressBar {
     /// <summary>
     /// Replaces the platform progress drawable with the app resource, only for CustomProgressBar

@@ -4,6 +4,7 @@ using Android.Graphics;
 using ZennoVex.Controls.DrawingControls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.DrawingControls.BubbleShape), typeof(ZennoVex.Droid.CustomRenderers.DrawingControls.BubbleShapeRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 	/// <summary>
 	/// Draws a rounded rectangle with a small pointer on the top or bottom edge, placed left,

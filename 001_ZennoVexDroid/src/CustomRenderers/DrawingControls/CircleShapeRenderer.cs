@@ -4,6 +4,7 @@ using Android.Graphics;
 using ZennoVex.Controls.DrawingControls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.DrawingControls.CircleShape), typeof(ZennoVex.Droid.CustomRenderers.DrawingControls.CircleShapeRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 	/// <summary>
 	/// Draws a circle or arc centred in the view, as a stroke or a filled shape.

@@ -14,6 +14,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using EntryForms = ZennoVex.Controls.EntryExtended.EntryExtended;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.EntryExtended.EntryExtended), typeof(ZennoVex.Droid.CustomRenderers.EntryExtended.EntryExtendedRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.EntryExtended {
     /// <summary>
     /// Entry renderer that adds a signed decimal keypad, a resource-based cursor color and optional

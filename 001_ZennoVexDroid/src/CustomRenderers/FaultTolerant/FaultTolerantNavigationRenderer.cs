@@ -6,6 +6,7 @@ using ZennoVex.Extensions;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.NavigationPage), typeof(ZennoVex.Droid.CustomRenderers.FaultTolerant.FaultTolerantNavigationRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.FaultTolerant
 {
     /// <summary>

@@ -11,6 +11,7 @@ using FFImageLoading.Extensions;
 using Android.Runtime;
 using ZennoVex.Templates.Chips;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.GradientContentView.GradientContentView), typeof(ZennoVex.Droid.CustomRenderers.GradientContentView.GradientContentViewRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.GradientContentView
 {
     /// <summary>

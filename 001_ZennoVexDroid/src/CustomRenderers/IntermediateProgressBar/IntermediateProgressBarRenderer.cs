@@ -4,6 +4,7 @@ using Xamarin.Forms.Platform.Android;
 using Android.Content;
 using AProgressBar = Android.Widget.ProgressBar;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.IntermediateProgressBar.IntermediateProgressBar), typeof(ZennoVex.Droid.CustomRenderers.IntermediateProgressBar.IntermediateProgressBarRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.IntermediateProgressBar
 {
     /// <summary>

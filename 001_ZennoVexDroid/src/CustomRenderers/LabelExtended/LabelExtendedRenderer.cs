@@ -11,6 +11,7 @@ using ZennoVex.Controls.LabelExtended;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.LabelExtended.LabelExtendedControl), typeof(ZennoVex.Droid.CustomRenderers.LabelExtended.LabelExtendedRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.LabelExtended
 {
     /// <summary>

@@ -8,6 +8,7 @@ using ZennoVex.Droid.CustomRenderers.Gestures;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.ListViewExtendedControl.ListViewExtended), typeof(ZennoVex.Droid.CustomRenderers.ListViewExtendedControl.ListViewExtendedRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.ListViewExtendedControl
 {
     /// <summary>

@@ -6,6 +6,7 @@ using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 using ZennoVex.Controls.ProgressBarExtended;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.ProgressBarExtended.ProgressBarExtended), typeof(ZennoVex.Droid.CustomRenderers.ProgressBarExtended.ProgressBarExtendedRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.ProgressBarExtended
 {
     public class ProgressBarExtendedRenderer : ProgressBarRenderer

@@ -10,6 +10,7 @@ using ZennoVex.Controls.WebViewAuth;
 using ZennoVex.Extensions;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.WebViewAuth.WebViewAuthView), typeof(ZennoVex.Droid.CustomRenderers.WebViewAuth.WebViewAuthRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.WebViewAuth
 {
     /// <summary>

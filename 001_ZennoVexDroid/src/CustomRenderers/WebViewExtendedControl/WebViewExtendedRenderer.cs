@@ -9,6 +9,7 @@ using ZennoVex.Droid.Utilities;
 using ZennoVex.Extensions;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ZennoVex.Controls.WebViewExtendedControl.WebViewExtended), typeof(ZennoVex.Droid.CustomRenderers.WebViewExtendedControl.WebViewExtendedRenderer))]
 namespace ZennoVex.Droid.CustomRenderers.WebViewExtendedControl
 {
     /// <summary>

@@ -244,8 +244,10 @@ namespace Android.App
 
         public Android.Views.LayoutInflater LayoutInflater => new Android.Views.LayoutInflater(this);
 
-        /// <summary>The intents handed to other apps (implicit ones, or started for a result); nothing on the stand-in answers them.</summary>
+        /// <summary>The intents handed to other apps (implicit ones, or started for a result); the device stand-in shows them and answers (Answer).</summary>
         public static IList<Intent> StartedForResult { get; } = new List<Intent>();
+
+        private static readonly Dictionary<Intent, (Activity Activity, int RequestCode)> _waiting = new Dictionary<Intent, (Activity, int)>();
 
         public void StartActivityForResult(Intent intent, int requestCode)
         {
@@ -256,7 +258,19 @@ namespace Android.App
             else
             {
                 StartedForResult.Add(intent);
+                _waiting[intent] = (this, requestCode);
             }
+        }
+
+        /// <summary>The other app's answer to an intent started for a result: the activity that started it hears OnActivityResult.</summary>
+        public static bool Answer(Intent intent, Result resultCode, Intent data)
+        {
+            if (!_waiting.Remove(intent, out var waiting))
+            {
+                return false;
+            }
+            waiting.Activity.OnActivityResult(waiting.RequestCode, resultCode, data);
+            return true;
         }
 
         public void SetContentView(int layoutResID)

@@ -45,6 +45,8 @@ namespace Android.Content
 
         public virtual Context ApplicationContext => Android.App.Application.Context ?? this;
 
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
+
         public virtual void StartActivity(Type type)
         {
         }
@@ -99,6 +101,8 @@ namespace Android.Content
                     return new Android.Print.PrintManager();
                 case AccessibilityService:
                     return new Android.Views.Accessibility.AccessibilityManager();
+                case CameraService:
+                    return new Android.Hardware.Camera2.CameraManager();
                 default:
                     return null;
             }
@@ -109,6 +113,52 @@ namespace Android.Content
             var path = Path.Combine(DataFolder, name);
             Directory.CreateDirectory(path);
             return new Java.IO.File(path);
+        }
+    }
+
+    /// <summary>Opens what a URI names: a file: URI opens that file of the device.</summary>
+    public class ContentResolver : Java.Lang.Object
+    {
+        public Stream OpenInputStream(Android.Net.Uri uri)
+        {
+            if (uri.Scheme != "file" || !System.IO.File.Exists(uri.Path))
+            {
+                throw new Java.IO.FileNotFoundException(uri.ToString());
+            }
+            return System.IO.File.OpenRead(uri.Path);
+        }
+    }
+
+    /// <summary>The items an answering app hands back (several picked pictures).</summary>
+    public class ClipData : Java.Lang.Object
+    {
+        private readonly List<Item> _items = new List<Item>();
+
+        public ClipData(string label, string[] mimeTypes, Item item)
+        {
+            _items.Add(item);
+        }
+
+        public int ItemCount => _items.Count;
+
+        public void AddItem(Item item)
+        {
+            _items.Add(item);
+        }
+
+        public Item GetItemAt(int index)
+        {
+            return _items[index];
+        }
+
+        public class Item : Java.Lang.Object
+        {
+            public Item(Android.Net.Uri uri)
+            {
+                Uri = uri;
+            }
+
+            public Android.Net.Uri Uri { get; }
         }
     }
 
@@ -176,6 +226,8 @@ namespace Android.Content
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
 
         private readonly List<string> _categories = new List<string>();
 
@@ -206,6 +258,8 @@ namespace Android.Content
         public string Type { get; private set; }
 
         public Android.Net.Uri Data { get; private set; }
+
+        public ClipData ClipData { get; set; }
 
         public ActivityFlags Flags { get; private set; }
 

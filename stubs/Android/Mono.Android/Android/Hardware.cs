@@ -1,6 +1,7 @@
 // Stand-in for Android.Hardware, Android.Hardware.Camera2 and the camera's views (TextureView, Surface,
 // OrientationEventListener) of Mono.Android: the stand-in phone has a rear ("0") and a front ("1") camera that open,
-// configure sessions and complete captures through their callbacks; no frame or image is ever produced.
+// configure sessions and complete captures through their callbacks; a capture for an image reader hands it the
+// picture the lens sees (an image file of the device's data folder that the device stand-in names), else nothing.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -48,6 +49,9 @@ namespace Android.Views
         internal Surface()
         {
         }
+
+        /// <summary>The image reader this surface belongs to, if any: a capture targeting it hands the reader its image.</summary>
+        internal Android.Media.ImageReader Reader { get; set; }
     }
 
     public class TextureView : View
@@ -68,9 +72,28 @@ namespace Android.Views
             void OnSurfaceTextureUpdated(SurfaceTexture surface);
         }
 
-        public ISurfaceTextureListener SurfaceTextureListener { get; set; }
+        private ISurfaceTextureListener _surfaceTextureListener;
+        private bool _surfacePending;
 
-        /// <summary>The stand-in draws nothing, so the surface never becomes available.</summary>
+        /// <summary>As once the view first draws, the surface becomes available (once, on the main looper) after a listener is set.</summary>
+        public ISurfaceTextureListener SurfaceTextureListener
+        {
+            get => _surfaceTextureListener;
+            set
+            {
+                _surfaceTextureListener = value;
+                if (value != null && SurfaceTexture == null && !_surfacePending)
+                {
+                    _surfacePending = true;
+                    Android.Hardware.Camera2.CameraManager.Post(null, () =>
+                    {
+                        SurfaceTexture = new SurfaceTexture();
+                        _surfaceTextureListener?.OnSurfaceTextureAvailable(SurfaceTexture, Width, Height);
+                    });
+                }
+            }
+        }
+
         public bool IsAvailable => SurfaceTexture != null;
 
         public SurfaceTexture SurfaceTexture { get; private set; }
@@ -196,6 +219,9 @@ namespace Android.Hardware.Camera2
 
     public class CameraManager : Java.Lang.Object
     {
+        /// <summary>The image file the cameras see (the device stand-in's photo command sets it); null: they see nothing.</summary>
+        public static string Lens { get; set; }
+
         public string[] GetCameraIdList() => new[] { "0", "1" };
 
         public CameraCharacteristics GetCameraCharacteristics(string cameraId)
@@ -277,12 +303,15 @@ namespace Android.Hardware.Camera2
         public static readonly Key ControlMode = new Key("android.control.mode");
         public static readonly Key ScalerCropRegion = new Key("android.scaler.cropRegion");
 
-        internal CaptureRequest(Dictionary<Key, object> values)
+        internal CaptureRequest(Dictionary<Key, object> values, List<Surface> targets)
         {
             Values = values;
+            Targets = targets;
         }
 
         internal Dictionary<Key, object> Values { get; }
+
+        internal List<Surface> Targets { get; }
 
         public class Builder : Java.Lang.Object
         {
@@ -306,7 +335,7 @@ namespace Android.Hardware.Camera2
 
             public CaptureRequest Build()
             {
-                return new CaptureRequest(new Dictionary<Key, object>(_values));
+                return new CaptureRequest(new Dictionary<Key, object>(_values), new List<Surface>(_targets));
             }
         }
     }
@@ -344,12 +373,21 @@ namespace Android.Hardware.Camera2
             }
         }
 
-        /// <summary>A capture completes at once (with no image: the stand-in camera sees nothing).</summary>
+        /// <summary>A capture completes at once; each image reader it targets gets the JPEG of what the lens sees.</summary>
         public int Capture(CaptureRequest request, CaptureCallback listener, Handler handler)
         {
             if (_device.IsClosed)
             {
                 throw new CameraAccessException("CAMERA_CLOSED");
+            }
+            var lens = CameraManager.Lens;
+            if (lens != null && System.IO.File.Exists(lens))
+            {
+                var picture = System.IO.File.ReadAllBytes(lens);
+                foreach (var target in request.Targets)
+                {
+                    target.Reader?.Deliver(picture);
+                }
             }
             CameraManager.Post(handler, () => listener?.OnCaptureCompleted(this, request, new TotalCaptureResult()));
             return 1;

@@ -71,27 +71,35 @@ namespace Android.OS
         }
     }
 
+    /// <summary>A thread that runs its own looper's messages (the camera's background handler) until it quits.</summary>
     public class HandlerThread : Java.Lang.Thread
     {
         private readonly Looper _looper = new Looper();
+        private readonly string _name;
+        private Thread _thread;
 
         public HandlerThread(string name)
             : base(() => { })
         {
+            _name = name;
         }
 
         public Looper Looper => _looper;
 
         public new void Start()
         {
+            _thread = new Thread(_looper.Run) { IsBackground = true, Name = _name };
+            _thread.Start();
         }
 
         public new void Join()
         {
+            _thread?.Join();
         }
 
         public bool QuitSafely()
         {
+            _looper.Quit();
             return true;
         }
     }
@@ -154,6 +162,22 @@ namespace Android.OS
                 finally
                 {
                     MainLooper.LastActivity = DateTime.UtcNow;
+                }
+            }
+        }
+
+        /// <summary>Runs a handler thread's messages on the calling thread until the looper quits; a failing message doesn't stop it.</summary>
+        internal void Run()
+        {
+            foreach (var action in _queue.GetConsumingEnumerable())
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine($"[device] {Thread.CurrentThread.Name} failed: {ex}");
                 }
             }
         }

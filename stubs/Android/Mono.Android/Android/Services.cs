@@ -342,7 +342,7 @@ namespace Android.Speech
         void OnRmsChanged(float rmsdB);
     }
 
-    /// <summary>The stand-in phone has no recogniser: it is not available, and listening ends in a client error.</summary>
+    /// <summary>The phone's recogniser: it listens once started, and what the device hears (Hear) comes back as its results.</summary>
     public class SpeechRecognizer : Java.Lang.Object
     {
         public const string ResultsRecognition = "results_recognition";
@@ -350,9 +350,12 @@ namespace Android.Speech
 
         private IRecognitionListener _listener;
 
+        /// <summary>The recogniser that listens now, if any; the device stand-in shows it.</summary>
+        public static SpeechRecognizer Listening { get; private set; }
+
         public static bool IsRecognitionAvailable(Context context)
         {
-            return false;
+            return true;
         }
 
         public static SpeechRecognizer CreateSpeechRecognizer(Context context)
@@ -367,7 +370,27 @@ namespace Android.Speech
 
         public void StartListening(Intent recognizerIntent)
         {
-            _listener?.OnError(SpeechRecognizerError.Client);
+            Listening = this;
+            _listener?.OnReadyForSpeech(new Bundle());
+        }
+
+        /// <summary>The words the phone hears: speech begins and ends, then the listener gets them as its one result.</summary>
+        public static bool Hear(string words)
+        {
+            var recognizer = Listening;
+            if (recognizer == null)
+            {
+                return false;
+            }
+            Listening = null;
+            var listener = recognizer._listener;
+            listener?.OnBeginningOfSpeech();
+            listener?.OnEndOfSpeech();
+            var results = new Bundle();
+            results[ResultsRecognition] = new List<string> { words };
+            results[ConfidenceScores] = new[] { 1f };
+            listener?.OnResults(results);
+            return true;
         }
 
         public void StopListening()
@@ -376,6 +399,10 @@ namespace Android.Speech
 
         public void Cancel()
         {
+            if (Listening == this)
+            {
+                Listening = null;
+            }
         }
     }
 
@@ -568,9 +595,13 @@ namespace Android.Media
         }
     }
 
-    /// <summary>Receives the camera's images: the stand-in camera produces none, so no image is ever available.</summary>
+    /// <summary>Receives the camera's images: each capture that targets its surface hands it one, and its listener hears of it.</summary>
     public class ImageReader : Java.Lang.Object
     {
+        private IOnImageAvailableListener _listener;
+        private Handler _handler;
+        private Image _latest;
+
         public interface IOnImageAvailableListener : IJavaObject
         {
             void OnImageAvailable(ImageReader reader);
@@ -580,13 +611,14 @@ namespace Android.Media
         {
             Width = width;
             Height = height;
+            Surface = new Android.Views.Surface { Reader = this };
         }
 
         public int Width { get; }
 
         public int Height { get; }
 
-        public Android.Views.Surface Surface { get; } = new Android.Views.Surface(null);
+        public Android.Views.Surface Surface { get; }
 
         public static ImageReader NewInstance(int width, int height, Android.Graphics.ImageFormatType format, int maxImages)
         {
@@ -595,11 +627,20 @@ namespace Android.Media
 
         public void SetOnImageAvailableListener(IOnImageAvailableListener listener, Handler handler)
         {
+            _listener = listener;
+            _handler = handler;
         }
 
         public Image AcquireLatestImage()
         {
-            return null;
+            return _latest;
+        }
+
+        /// <summary>A capture's image: kept as the latest, and the listener told on its handler (or the main looper).</summary>
+        internal void Deliver(byte[] jpeg)
+        {
+            _latest = new Image(jpeg);
+            Android.Hardware.Camera2.CameraManager.Post(_handler, () => _listener?.OnImageAvailable(this));
         }
 
         public void Close()

@@ -1047,14 +1047,53 @@ namespace Android.Views
             return new LayoutInflater(context);
         }
 
+        /// <summary>
+        /// Builds the views of a layout of the app (res/layout/NAME.xml, carried in the app's assembly as the resource
+        /// "layout/NAME.xml"): each element a view of that class, android:id its Resource.Id value.
+        /// </summary>
         public View Inflate(int resource, ViewGroup root, bool attachToRoot = false)
         {
-            var view = new Android.Widget.FrameLayout(Context ?? root?.Context);
+            var context = Context ?? root?.Context;
+            View view = null;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                var name = ResourceName(assembly, "Layout", resource);
+                using var stream = name == null ? null : assembly.GetManifestResourceStream("layout/" + name + ".xml");
+                if (stream != null)
+                {
+                    view = Build(System.Xml.Linq.XElement.Load(stream), assembly, context);
+                    break;
+                }
+            }
+            view ??= new Android.Widget.FrameLayout(context);
             if (root != null && attachToRoot)
             {
                 root.AddView(view);
             }
             return view;
+        }
+
+        private static View Build(System.Xml.Linq.XElement element, System.Reflection.Assembly app, Context context)
+        {
+            var type = typeof(View).Assembly.GetType("Android.Widget." + element.Name.LocalName) ?? typeof(View).Assembly.GetType("Android.Views." + element.Name.LocalName);
+            var view = (View)Activator.CreateInstance(type, context);
+            var id = element.Attributes().FirstOrDefault(a => a.Name.LocalName == "id")?.Value;
+            if (id != null)
+            {
+                var idName = id.Substring(id.IndexOf('/') + 1);
+                view.Id = (int)app.GetTypes().First(t => t.Name == "Id" && t.DeclaringType?.Name == "Resource").GetField(idName).GetValue(null);
+            }
+            foreach (var child in element.Elements())
+            {
+                ((ViewGroup)view).AddView(Build(child, app, context));
+            }
+            return view;
+        }
+
+        private static string ResourceName(System.Reflection.Assembly assembly, string kind, int value)
+        {
+            var type = assembly.GetTypes().FirstOrDefault(t => t.Name == kind && t.DeclaringType?.Name == "Resource");
+            return type?.GetFields().FirstOrDefault(f => f.IsLiteral && f.GetValue(null) is int v && v == value)?.Name;
         }
     }
 

@@ -1,0 +1,90 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Splat;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using ZennoVex.Device;
+using ZennoVex.Droid.CustomRenderers;
+using ZennoVex.Droid.CustomRenderers.ButtonRoundControl;
+using ZennoVex.Providers.DeviceInfo;
+using ZennoVex.Views.BaseViews.Fragments;
+using AndroidContext = Android.Content.Context;
+
+namespace ZennoVex.Tests.Droid
+{
+    [Collection("Phone")]
+    public class AndroidTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public AndroidTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void TheNewTaskPageHasItsExportedRenderersForEveryViewAndItsEffectsAttached()
+        {
+            _phone.Home();
+            _phone.WaitFor("[DashboardNewTaskButton]");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskPage]");
+            // The chips come in the fragments the page adds once it shows.
+            _phone.WaitFor("[ChipsTagName]");
+
+            _phone.OnMain(() =>
+            {
+                var page = Screen.CurrentPage;
+                Assert.IsType<ZennoVexPageRenderer>(Platform.GetRenderer(page));
+                var views = Descendants(page).Where(v => v.IsVisible).ToList();
+                Assert.All(views, v => Assert.NotNull(Platform.GetRenderer(v)));
+                Assert.Contains(views, v => Platform.GetRenderer(v) is ButtonRoundRenderer);
+
+                // The popup bar's SafeAreaPaddingEffect attached: it pads the bar's top by 20.
+                var bar = Descendants(page).OfType<PopupBar>().First();
+                Assert.Equal(20, ((Layout)bar.Content).Padding.Top);
+
+                // The "All" location chip, added after the page showed, has its place on the screen.
+                var all = views.OfType<Label>().First(l => l.AutomationId == "ChipsTagName" && l.Text?.Contains("All") == true);
+                Locator.Current.GetService<IDeviceInfoProvider>().GetCoordinates(all);
+                return 0;
+            });
+        }
+
+        [Fact]
+        public void APhotoTakenWithTheCameraReachesTheNewTasksAttachments()
+        {
+            File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "android-test-shelf.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+            _phone.Home();
+            _phone.WaitFor("[DashboardNewTaskButton]");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskPage]");
+            Assert.DoesNotContain("[PhotoCarouselItem]", _phone.WaitFor("[PhotoCreate]"));
+            _phone.Do("tap PhotoCreate");
+            var camera = Regex.Match(_phone.WaitFor("--- dialog"), @"answer: (.+?) /").Groups[1].Value;
+            _phone.Do($"answer {camera}");
+            _phone.WaitFor("[quickwalk_rapid_camera.png]");
+
+            _phone.Do("photo android-test-shelf.jpg");
+            _phone.Do("tap quickwalk_rapid_camera.png");
+            var done = Regex.Match(_phone.WaitFor("Done"), @"button \[([^\]]*Done[^\]]*)\]").Groups[1].Value;
+            _phone.Do($"tap {done}");
+
+            Assert.Contains("[PhotoCarouselItem]", _phone.WaitFor("[PhotoCarouselItem]"));
+        }
+
+        private static System.Collections.Generic.IEnumerable<VisualElement> Descendants(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren.OfType<VisualElement>())
+            {
+                yield return child;
+                foreach (var descendant in Descendants(child))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+    }
+}
