@@ -1,6 +1,6 @@
 // Part of the device stand-in: the phone's hardware and the other apps on it: what the camera sees, the gallery's
 // picks, the push messages it receives, the words its microphone hears, and what the app hands to other apps
-// (shares, prints, downloads, notifications), shown on the screen.
+// (shares, prints, downloads, notifications) and the page its web view shows, on the screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,6 +99,15 @@ namespace ZennoVex.Device
                 var inner = Inner(handed);
                 var stream = inner.Extras.TryGetValue(Intent.ExtraStream, out var s) ? s : inner.Data;
                 text.AppendLine($"--- to another app: {inner.Action} {inner.Type} {stream} \"{inner.GetStringExtra(Intent.ExtraSubject)}\"");
+            }
+            var web = Android.Webkit.WebView.Shown;
+            for (var element = (web?.Parent as Xamarin.Forms.Platform.Android.IVisualElementRenderer)?.Element as Xamarin.Forms.Element; element != null; element = element.Parent)
+            {
+                if (element == Screen.CurrentPage)
+                {
+                    text.AppendLine($"--- web: {web.Title} | {web.Url}");
+                    break;
+                }
             }
             var printer = (Android.Print.PrintManager)Application.Context?.GetSystemService(AndroidContext.PrintService);
             var job = (printer?.Jobs ?? new List<string>()).Concat(AndroidX.Print.PrintHelper.Jobs).LastOrDefault();

@@ -182,16 +182,92 @@ namespace Android.Webkit
         {
         }
 
-        /// <summary>Nothing is fetched: the client hears the page start and finish, as it would.</summary>
+        /// <summary>The page the device shows: the last one a web view loaded.</summary>
+        public static WebView Shown { get; private set; }
+
+        public string Title { get; private set; }
+
+        private int _load;
+
+        /// <summary>
+        /// Loads the page over HTTP(S) on a worker thread with the cookies that CookieManager keeps for it, keeps
+        /// the cookies it sets and follows its redirects (each one offered to the client's ShouldOverrideUrlLoading
+        /// first); the client hears the page start, finish or fail on the main looper.
+        /// </summary>
         public void LoadUrl(string url)
         {
-            if (_client != null && _client.ShouldOverrideUrlLoading(this, url))
-            {
-                return;
-            }
+            var load = ++_load;
             Url = url;
+            Shown = this;
             _client?.OnPageStarted(this, url, null);
-            _client?.OnPageFinished(this, url);
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                using var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false, UseCookies = false });
+                try
+                {
+                    while (true)
+                    {
+                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
+                        request.Headers.TryAddWithoutValidation("User-Agent", Settings.UserAgentString);
+                        var cookie = CookieManager.Instance.GetCookie(url);
+                        if (cookie != null)
+                        {
+                            request.Headers.TryAddWithoutValidation("Cookie", cookie);
+                        }
+                        using var response = await http.SendAsync(request);
+                        foreach (var set in response.Headers.TryGetValues("Set-Cookie", out var values) ? values : Enumerable.Empty<string>())
+                        {
+                            CookieManager.Instance.SetCookie(url, set);
+                        }
+                        var body = await response.Content.ReadAsStringAsync();
+                        var next = (int)response.StatusCode / 100 == 3 && response.Headers.Location != null ? new Uri(new Uri(url), response.Headers.Location).ToString() : null;
+                        var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                        var page = url;
+                        Android.Hardware.Camera2.CameraManager.Post(null, () =>
+                        {
+                            if (load != _load)
+                            {
+                                done.SetResult(false);
+                            }
+                            else if (next != null)
+                            {
+                                var overridden = _client != null && _client.ShouldOverrideUrlLoading(this, new WebResourceRequest(next));
+                                if (!overridden)
+                                {
+                                    Url = next;
+                                    _client?.OnPageStarted(this, next, null);
+                                }
+                                done.SetResult(!overridden);
+                            }
+                            else
+                            {
+                                var title = System.Text.RegularExpressions.Regex.Match(body, "<title[^>]*>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                Title = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : page;
+                                if (!response.IsSuccessStatusCode)
+                                {
+                                    _client?.OnReceivedHttpError(this, new WebResourceRequest(page), new WebResourceResponse { StatusCode = (int)response.StatusCode });
+                                }
+                                _client?.OnPageFinished(this, page);
+                                done.SetResult(false);
+                            }
+                        });
+                        if (!await done.Task)
+                        {
+                            return;
+                        }
+                        url = next;
+                    }
+                }
+                catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is UriFormatException)
+                {
+                    var failed = url;
+                    Android.Hardware.Camera2.CameraManager.Post(null, () =>
+                    {
+                        Title = e.Message;
+                        _client?.OnReceivedError(this, new WebResourceRequest(failed), new WebResourceError { Description = e.Message, ErrorCode = -2 });
+                    });
+                }
+            });
         }
 
         public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
@@ -277,6 +353,18 @@ namespace Android.Webkit
         Android.Net.Uri Url { get; }
 
         bool IsForMainFrame { get; }
+    }
+
+    internal sealed class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
+    {
+        public WebResourceRequest(string url)
+        {
+            Url = Android.Net.Uri.Parse(url);
+        }
+
+        public Android.Net.Uri Url { get; }
+
+        public bool IsForMainFrame => true;
     }
 
     public class WebResourceError : Java.Lang.Object
