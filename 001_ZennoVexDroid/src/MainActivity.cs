@@ -65,5 +65,17 @@ namespace ZennoVex.Droid
             base.OnActivityResult(requestCode, resultCode, data);
             ActivityResultReceived?.Invoke(this, new ActivityResultEventArgs { RequestCode = requestCode, ResultCode = resultCode, Data = data });
         }
+
+        /// <summary>
+        /// Back goes to the navigation provider, whose page on top closes itself (popping the page or
+        /// closing the modal); with no page pushed the activity's own back closes the app.
+        /// </summary>
+        public override void OnBackPressed()
+        {
+            if (!NavigationProvider.CurrentInstance.OnBackPressed())
+            {
+                base.OnBackPressed();
+            }
+        }
     }
 }

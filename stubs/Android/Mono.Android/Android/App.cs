@@ -401,6 +401,7 @@ namespace Android.App
             activity.OnCreate(null);
             activity.OnStart();
             activity.OnResume();
+            activity.LayOutWindow();
             if (previous != null)
             {
                 previous.OnStop();
@@ -414,10 +415,39 @@ namespace Android.App
             return activity;
         }
 
+        private static Activity _inBackground;
+
+        /// <summary>The home button: the foreground activity pauses and stops while another app is in front.</summary>
+        public static void MoveToBackground()
+        {
+            if (_inBackground == null && _stack.LastOrDefault() is Activity activity)
+            {
+                _inBackground = activity;
+                activity.OnPause();
+                activity.OnStop();
+            }
+        }
+
+        /// <summary>Back to the app from the recent apps: the activity that went to the background starts and resumes.</summary>
+        public static void BringToForeground()
+        {
+            var activity = _inBackground;
+            _inBackground = null;
+            activity?.Resume();
+        }
+
         private void Resume()
         {
             OnStart();
             OnResume();
+            LayOutWindow();
+        }
+
+        /// <summary>As the window is shown once the activity resumes: its views laid out at the display's size.</summary>
+        private void LayOutWindow()
+        {
+            var display = Resources.DisplayMetrics;
+            Window.DecorView.Layout(0, 0, display.WidthPixels, display.HeightPixels);
         }
     }
 }
