@@ -182,16 +182,92 @@ namespace Android.Webkit
         {
         }
 
-        /// <summary>Nothing is fetched: the client hears the page start and finish, as it would.</summary>
+        /// <summary>The page the device shows: the last one a web view loaded.</summary>
+        public static WebView Shown { get; private set; }
+
+        public string Title { get; private set; }
+
+        private int _load;
+
+        /// <summary>
+        /// Loads the page over HTTP(S) on a worker thread with the cookies that CookieManager keeps for it, keeps
+        /// the cookies it sets and follows its redirects (each one offered to the client's ShouldOverrideUrlLoading
+        /// first); the client hears the page start, finish or fail on the main looper.
+        /// </summary>
         public void LoadUrl(string url)
         {
-            if (_client != null && _client.ShouldOverrideUrlLoading(this, url))
-            {
-                return;
-            }
+            var load = ++_load;
             Url = url;
+            Shown = this;
             _client?.OnPageStarted(this, url, null);
-            _client?.OnPageFinished(this, url);
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                using var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false, UseCookies = false });
+                try
+                {
+                    while (true)
+                    {
+                        var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url);
+                        request.Headers.TryAddWithoutValidation("User-Agent", Settings.UserAgentString);
+                        var cookie = CookieManager.Instance.GetCookie(url);
+                        if (cookie != null)
+                        {
+                            request.Headers.TryAddWithoutValidation("Cookie", cookie);
+                        }
+                        using var response = await http.SendAsync(request);
+                        foreach (var set in response.Headers.TryGetValues("Set-Cookie", out var values) ? values : Enumerable.Empty<string>())
+                        {
+                            CookieManager.Instance.SetCookie(url, set);
+                        }
+                        var body = await response.Content.ReadAsStringAsync();
+                        var next = (int)response.StatusCode / 100 == 3 && response.Headers.Location != null ? new Uri(new Uri(url), response.Headers.Location).ToString() : null;
+                        var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                        var page = url;
+                        Android.Hardware.Camera2.CameraManager.Post(null, () =>
+                        {
+                            if (load != _load)
+                            {
+                                done.SetResult(false);
+                            }
+                            else if (next != null)
+                            {
+                                var overridden = _client != null && _client.ShouldOverrideUrlLoading(this, new WebResourceRequest(next));
+                                if (!overridden)
+                                {
+                                    Url = next;
+                                    _client?.OnPageStarted(this, next, null);
+                                }
+                                done.SetResult(!overridden);
+                            }
+                            else
+                            {
+                                var title = System.Text.RegularExpressions.Regex.Match(body, "<title[^>]*>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                Title = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : page;
+                                if (!response.IsSuccessStatusCode)
+                                {
+                                    _client?.OnReceivedHttpError(this, new WebResourceRequest(page), new WebResourceResponse { StatusCode = (int)response.StatusCode });
+                                }
+                                _client?.OnPageFinished(this, page);
+                                done.SetResult(false);
+                            }
+                        });
+                        if (!await done.Task)
+                        {
+                            return;
+                        }
+                        url = next;
+                    }
+                }
+                catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is UriFormatException)
+                {
+                    var failed = url;
+                    Android.Hardware.Camera2.CameraManager.Post(null, () =>
+                    {
+                        Title = e.Message;
+                        _client?.OnReceivedError(this, new WebResourceRequest(failed), new WebResourceError { Description = e.Message, ErrorCode = -2 });
+                    });
+                }
+            });
         }
 
         public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
@@ -279,6 +355,18 @@ namespace Android.Webkit
         bool IsForMainFrame { get; }
     }
 
+    internal sealed class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
+    {
+        public WebResourceRequest(string url)
+        {
+            Url = Android.Net.Uri.Parse(url);
+        }
+
+        public Android.Net.Uri Url { get; }
+
+        public bool IsForMainFrame => true;
+    }
+
     public class WebResourceError : Java.Lang.Object
     {
         public string Description { get; set; }
@@ -342,7 +430,7 @@ namespace Android.Speech
         void OnRmsChanged(float rmsdB);
     }
 
-    /// <summary>The stand-in phone has no recogniser: it is not available, and listening ends in a client error.</summary>
+    /// <summary>The phone's recogniser: it listens once started, and what the device hears (Hear) comes back as its results.</summary>
     public class SpeechRecognizer : Java.Lang.Object
     {
         public const string ResultsRecognition = "results_recognition";
@@ -350,9 +438,12 @@ namespace Android.Speech
 
         private IRecognitionListener _listener;
 
+        /// <summary>The recogniser that listens now, if any; the device stand-in shows it.</summary>
+        public static SpeechRecognizer Listening { get; private set; }
+
         public static bool IsRecognitionAvailable(Context context)
         {
-            return false;
+            return true;
         }
 
         public static SpeechRecognizer CreateSpeechRecognizer(Context context)
@@ -367,7 +458,27 @@ namespace Android.Speech
 
         public void StartListening(Intent recognizerIntent)
         {
-            _listener?.OnError(SpeechRecognizerError.Client);
+            Listening = this;
+            _listener?.OnReadyForSpeech(new Bundle());
+        }
+
+        /// <summary>The words the phone hears: speech begins and ends, then the listener gets them as its one result.</summary>
+        public static bool Hear(string words)
+        {
+            var recognizer = Listening;
+            if (recognizer == null)
+            {
+                return false;
+            }
+            Listening = null;
+            var listener = recognizer._listener;
+            listener?.OnBeginningOfSpeech();
+            listener?.OnEndOfSpeech();
+            var results = new Bundle();
+            results[ResultsRecognition] = new List<string> { words };
+            results[ConfidenceScores] = new[] { 1f };
+            listener?.OnResults(results);
+            return true;
         }
 
         public void StopListening()
@@ -376,6 +487,10 @@ namespace Android.Speech
 
         public void Cancel()
         {
+            if (Listening == this)
+            {
+                Listening = null;
+            }
         }
     }
 
@@ -568,9 +683,13 @@ namespace Android.Media
         }
     }
 
-    /// <summary>Receives the camera's images: the stand-in camera produces none, so no image is ever available.</summary>
+    /// <summary>Receives the camera's images: each capture that targets its surface hands it one, and its listener hears of it.</summary>
     public class ImageReader : Java.Lang.Object
     {
+        private IOnImageAvailableListener _listener;
+        private Handler _handler;
+        private Image _latest;
+
         public interface IOnImageAvailableListener : IJavaObject
         {
             void OnImageAvailable(ImageReader reader);
@@ -580,13 +699,14 @@ namespace Android.Media
         {
             Width = width;
             Height = height;
+            Surface = new Android.Views.Surface { Reader = this };
         }
 
         public int Width { get; }
 
         public int Height { get; }
 
-        public Android.Views.Surface Surface { get; } = new Android.Views.Surface(null);
+        public Android.Views.Surface Surface { get; }
 
         public static ImageReader NewInstance(int width, int height, Android.Graphics.ImageFormatType format, int maxImages)
         {
@@ -595,11 +715,20 @@ namespace Android.Media
 
         public void SetOnImageAvailableListener(IOnImageAvailableListener listener, Handler handler)
         {
+            _listener = listener;
+            _handler = handler;
         }
 
         public Image AcquireLatestImage()
         {
-            return null;
+            return _latest;
+        }
+
+        /// <summary>A capture's image: kept as the latest, and the listener told on its handler (or the main looper).</summary>
+        internal void Deliver(byte[] jpeg)
+        {
+            _latest = new Image(jpeg);
+            Android.Hardware.Camera2.CameraManager.Post(_handler, () => _listener?.OnImageAvailable(this));
         }
 
         public void Close()
