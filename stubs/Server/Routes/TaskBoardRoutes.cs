@@ -116,7 +116,7 @@ namespace ZennoVex.Server.Routes
 
         /// <summary>
         /// The task views page (searchapi/taskviews): the same tasks searched with the view, the
-        /// "duedate" section (or "archive" for closed tasks) and the request's filters; the flag.
+        /// "duedate" section (preselected "upcoming", or "archive" for closed tasks) and the request's filters; the flag.
         /// </summary>
         public static void MapTaskViewRoutes(this WebApplication app, DataStore store)
         {
@@ -178,7 +178,11 @@ namespace ZennoVex.Server.Routes
             var rows = Searchable(store, user, null);
             foreach (var row in rows)
             {
-                row["duedate"] = row["isClosed"]?.GetValue<bool>() == true ? "archive" : row["mobileduedate"]?.DeepClone();
+                // "upcoming" on this page is every open task (the app groups it into due/overdue and
+                // upcoming); the other sections as on the dashboard, "archive" the closed tasks.
+                var section = row["mobileduedate"]!.ToString();
+                row["duedate"] = row["isClosed"]?.GetValue<bool>() == true ? "archive"
+                    : section == "upcoming" ? section : new JsonArray(section, "upcoming");
             }
 
             return rows;
@@ -194,6 +198,7 @@ namespace ZennoVex.Server.Routes
             var dueNames = DueSections.ToDictionary(x => x.Value, x => x.Name);
             dueNames["archive"] = "Archive";
             var dueFacet = ElasticSearch.Facet("duedate", "Due", ElasticSearch.Filter(rows, request, "duedate"), dueNames);
+            dueFacet["preselectedValue"] = "upcoming";
             return new JsonArray(viewFacet, dueFacet);
         }
 
