@@ -59,9 +59,18 @@ namespace ZennoVex.Server.Routes
                 }));
         }
 
+        /// <summary>
+        /// A distributed task's comments are posted to distributedtasks and read from teamtasks
+        /// (CommentApiService): one kind for both.
+        /// </summary>
+        private static string Kind(string kind)
+        {
+            return kind == "distributedtasks" ? "teamtasks" : kind;
+        }
+
         public static System.Collections.Generic.IEnumerable<JsonObject> Of(DataStore store, string kind, string entityId)
         {
-            return store.Items("comments").Where(x => x["kind"]?.ToString() == kind && x["entityId"]?.ToString() == entityId).OrderBy(x => x["createdAt"]?.ToString());
+            return store.Items("comments").Where(x => Kind(x["kind"]?.ToString()) == Kind(kind) && x["entityId"]?.ToString() == entityId).OrderBy(x => x["createdAt"]?.ToString());
         }
 
         /// <summary>
@@ -71,7 +80,7 @@ namespace ZennoVex.Server.Routes
         {
             return store.Add("comments", new JsonObject
             {
-                ["kind"] = kind,
+                ["kind"] = Kind(kind),
                 ["entityId"] = entityId,
                 ["secondaryId"] = secondaryId,
                 ["user"] = TicketRoutes.UserRef(user),

@@ -128,6 +128,24 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
+            // Follow-up tasks of store visits and quick walks: the corporate tasks whose parentStoreVisitId is asked for.
+            app.MapPut("/tasks-api/api/v1/MobileSync/GetUpdatedFollowUpTasks", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user => Api.Raw(new JsonArray(FollowUps(store, body).Select(x => (JsonNode)new JsonObject
+                {
+                    ["CorporateTask"] = Corporate(store, x),
+                    ["DistrTasks"] = new JsonArray(Children(store, x["objectId"]!.ToString()).Select(child => (JsonNode)Distributed(store, child)).ToArray())
+                }).ToArray())));
+            });
+            app.MapPut("/tasks-api/api/v1/MobileSync/GetAvailableFollowUpTaskIds", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user => Api.Raw(new JsonArray(FollowUps(store, body)
+                    .SelectMany(x => Children(store, x["objectId"]!.ToString()).Prepend(x))
+                    .Skip(body["Skip"]?.GetValue<int>() ?? 0).Select(x => (JsonNode)long.Parse(x["objectId"]!.ToString())).ToArray())));
+            });
+
             MapCorporate(app, store);
             MapValidation(app, store);
             MapStoreVisitTask(app, store);
@@ -310,6 +328,12 @@ namespace ZennoVex.Server.Routes
                 }));
         }
 
+        private static IEnumerable<JsonObject> FollowUps(DataStore store, JsonObject body)
+        {
+            var parents = ElasticSearch.Values(body["ParentIds"]).ToHashSet();
+            return store.Items("tasks").Where(x => x["isCorporate"]?.GetValue<bool>() == true && parents.Contains(x["parentStoreVisitId"]?.ToString())).ToList();
+        }
+
         public static JsonObject Find(DataStore store, string id)
         {
             return store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == id);
@@ -457,7 +481,7 @@ namespace ZennoVex.Server.Routes
                 ["id"] = long.Parse(task["objectId"]!.ToString()),
                 ["resolution"] = resolution.ToString(),
                 ["isOverdue"] = TaskBoardRoutes.DueSection(task) == "overdue",
-                ["commentsCount"] = CommentRoutes.Of(store, "distributedtasks", task["objectId"]!.ToString()).Count(),
+                ["commentsCount"] = CommentRoutes.Of(store, "teamtasks", task["objectId"]!.ToString()).Count(),
                 ["completionDate"] = task["completionDate"]?.DeepClone(),
                 ["location"] = Location(store, task["locationId"]),
                 ["originalUser"] = UserRef(store, task["assignedUserId"]),
@@ -488,12 +512,13 @@ namespace ZennoVex.Server.Routes
                 ["title"] = task["title"]?.DeepClone(),
                 ["description"] = task["description"]?.DeepClone(),
                 ["status"] = task["status"]?.DeepClone() ?? (task["isClosed"]?.GetValue<bool>() == true ? 1 : 0),
-                ["priority"] = task["priority"]?.DeepClone() ?? "Normal",
+                ["priority"] = task["priority"]?.DeepClone() ?? "2",
                 ["dueDate"] = task["endDate"]?.DeepClone(),
                 ["startDate"] = task["startDate"]?.DeepClone(),
                 ["createdAt"] = task["createdAt"]?.DeepClone(),
                 ["distributionDate"] = task["createdAt"]?.DeepClone(),
                 ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone(),
+                ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone(),
                 ["primaryLanguageId"] = 1,
                 ["translations"] = new JsonObject { ["en-US"] = new JsonObject { ["title"] = task["title"]?.DeepClone(), ["description"] = task["description"]?.DeepClone() } },
                 ["distributionTarget"] = role == null ? "users" : "roles",
@@ -570,7 +595,7 @@ namespace ZennoVex.Server.Routes
                     ["location"] = location?.DeepClone(),
                     ["assignedTo"] = UserRef(store, task["assignedUserId"]),
                     ["isUserActions"] = true,
-                    ["priority"] = x["priority"]?.DeepClone() ?? "Normal",
+                    ["priority"] = x["priority"]?.DeepClone() ?? "2",
                     ["estWorkEffort"] = x["estWorkEffort"]?.DeepClone()
                 };
             }).ToArray());
@@ -703,6 +728,12 @@ namespace ZennoVex.Server.Routes
                 ["title"] = task["title"]?.DeepClone(),
                 ["description"] = task["description"]?.DeepClone(),
                 ["visitType"] = type?.DeepClone(),
+                ["parent"] = new JsonObject
+                {
+                    ["id"] = long.Parse(task["objectId"]!.ToString()), ["name"] = task["title"]?.DeepClone(), ["description"] = task["description"]?.DeepClone(),
+                    ["priority"] = task["priority"]?.DeepClone() ?? "2", ["status"] = 0, ["createdAt"] = task["createdAt"]?.DeepClone(), ["creator"] = UserRef(store, task["creatorId"]),
+                    ["isStoreVisit"] = true, ["uniqueGuid"] = task["attachmentsGroupGuid"]?.DeepClone()
+                },
                 ["storeVisit"] = visit == null ? null : StoreVisitRow(store, visit),
                 ["storeVisitId"] = visit?["id"]?.DeepClone(),
                 ["storeVisitLocation"] = Location(store, task["locationId"]),
@@ -719,7 +750,7 @@ namespace ZennoVex.Server.Routes
                 ["createdAt"] = task["createdAt"]?.DeepClone(),
                 ["resolution"] = task["resolution"]?.DeepClone() ?? NotComplete,
                 ["isOverdue"] = TaskBoardRoutes.DueSection(task) == "overdue",
-                ["commentsCount"] = CommentRoutes.Of(store, "distributedtasks", task["objectId"]!.ToString()).Count(),
+                ["commentsCount"] = CommentRoutes.Of(store, "teamtasks", task["objectId"]!.ToString()).Count(),
                 ["attachments"] = new JsonArray()
             };
         }
