@@ -33,6 +33,27 @@ namespace ZennoVex.Server.Routes
                         return Results.BadRequest();
                     }
 
+                    // A quick task is kept with the quick (team) tasks, where the quick list and
+                    // the dashboard read it.
+                    if (task["isQuickTask"]?.GetValue<bool>() == true)
+                    {
+                        var assigned = (task["users"] as JsonArray)?.FirstOrDefault();
+                        var quick = QuickTaskRoutes.Create(store, user, new JsonObject
+                        {
+                            ["title"] = task["title"]?.DeepClone(),
+                            ["description"] = task["description"]?.DeepClone(),
+                            ["priority"] = PriorityNumber(task["priority"]?.ToString()),
+                            ["startDate"] = QuickTaskRoutes.SharedDate(task["startDate"]?.ToString()),
+                            ["dueDate"] = QuickTaskRoutes.SharedDate(task["dueDate"]?.ToString()),
+                            ["assigned"] = assigned == null ? null : new JsonObject { ["id"] = assigned.DeepClone() },
+                            ["selectedLocation"] = task["createdByLocationId"]?.DeepClone(),
+                            ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone(),
+                            ["questionId"] = task["questionId"]?.DeepClone(),
+                            ["sectionId"] = task["sectionId"]?.DeepClone()
+                        });
+                        return Api.Raw(JsonValue.Create(quick["id"]!.ToString()));
+                    }
+
                     task = (JsonObject)task.DeepClone();
                     task.Remove("id");
                     task["creatorId"] = user["id"]!.DeepClone();
@@ -79,6 +100,14 @@ namespace ZennoVex.Server.Routes
                 {
                     var task = store.Find("corporateTasks", id);
                     return task == null ? Results.NotFound() : Api.Raw(Full(store, task));
+                }));
+
+            // A stored task's distribution has run: the workflow is complete.
+            app.MapGet("/tasks-api/api/v1/task-workflow/get-status-for-task/{type}/{id}", (HttpContext context, string id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("corporateTasks", id);
+                    return task == null ? Results.NotFound() : Api.Raw(new JsonObject { ["isCompleted"] = true, ["isFailed"] = false, ["percentCompleted"] = 100, ["steps"] = new JsonArray() });
                 }));
 
             app.MapPost("/api/recurringtasks/add", async (HttpContext context) =>
@@ -303,7 +332,6 @@ namespace ZennoVex.Server.Routes
         {
             var userId = user["id"]!.ToString();
             return store.Items("corporateTasks")
-                .Where(x => x["isQuickTask"]?.GetValue<bool>() != true)
                 .Where(x => x["creatorId"]?.ToString() == userId || x["ownerId"]?.ToString() == userId)
                 .Where(x => type switch
                 {
@@ -358,11 +386,6 @@ namespace ZennoVex.Server.Routes
             foreach (var old in rows.OfType<JsonObject>().Where(x => x["objectId"]?.ToString() == id && x["corporate"] != null).ToList())
             {
                 rows.Remove(old);
-            }
-
-            if (task["isQuickTask"]?.GetValue<bool>() == true && !IsRoleTask(task) && !((task["users"] as JsonArray)?.Count > 0))
-            {
-                return;
             }
 
             var owner = store.FindUser(task["ownerId"]?.GetValue<long>() ?? 0);

@@ -15,6 +15,17 @@ namespace ZennoVex.Tests.Droid
             _phone = phone;
         }
 
+        /// <summary>
+        /// The name of the tappable row printed last before the line holding the text (a
+        /// dashboard section's row holds its count and title labels).
+        /// </summary>
+        private static string TapBefore(string screen, string text)
+        {
+            var lines = screen.Substring(0, screen.IndexOf(text)).Split('\n');
+            var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith("tap ["));
+            return tap.Substring(tap.IndexOf('[') + 1).TrimEnd(']');
+        }
+
         [Fact]
         public void AUserTaskIsTurnedAwayWithoutATitleThenSavedAndShowsInTheCreationListAndOnTheDashboard()
         {
@@ -36,7 +47,8 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("=== TaskCreationListPage", list);
             Assert.Contains("[TaskCreationListItemTitleLabel]: Restock the test aisle", list);
             _phone.Home();
-            Assert.Contains("[TaskCellTitleLabel]: Restock the test aisle", _phone.WaitFor("[TaskCellTitleLabel]: Restock the test aisle"));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+            Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
         }
     }
 }
