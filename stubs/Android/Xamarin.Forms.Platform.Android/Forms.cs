@@ -143,7 +143,8 @@ namespace Xamarin.Forms.Platform.Android
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("Isolated storage is not used on this device.");
+            // Xamarin.Forms caches images loaded from an address here (UriImageSource).
+            return new FolderStorage(Path.Combine(Context.DataFolder, "isolated"));
         }
 
         public void OpenUriAction(Uri uri)
@@ -226,5 +227,33 @@ namespace Xamarin.Forms.Platform.Android
             File.WriteAllText(PropertiesPath, JsonConvert.SerializeObject(properties));
             return Task.CompletedTask;
         }
+    }
+
+    /// <summary>The app's isolated storage as a folder of the device's data.</summary>
+    internal sealed class FolderStorage : IIsolatedStorageFile
+    {
+        private readonly string _root;
+
+        public FolderStorage(string root)
+        {
+            _root = root;
+            Directory.CreateDirectory(root);
+        }
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Path.Combine(_root, path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(_root, path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(_root, path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(_root, path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Path.Combine(_root, path), mode, access, share));
     }
 }
