@@ -40,12 +40,26 @@ namespace Xamarin.Essentials
         public NetworkAccess NetworkAccess { get; }
     }
 
-    /// <summary>The device folder's file "network" holds the access (Internet when absent); a change is reported when it is read.</summary>
+    /// <summary>
+    /// The device folder's file "network" holds the access (Internet when absent); a change is reported
+    /// when it is read, and, once the app listens, within a second on the main thread, as Android's
+    /// connectivity broadcast does.
+    /// </summary>
     public static class Connectivity
     {
         private static NetworkAccess? _last;
+        private static System.Threading.Timer _watch;
+        private static EventHandler<ConnectivityChangedEventArgs> _changed;
 
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
+        {
+            add
+            {
+                _changed += value;
+                _watch ??= new System.Threading.Timer(_ => Looper.MainLooper?.Post(() => _ = NetworkAccess), null, 1000, 1000);
+            }
+            remove => _changed -= value;
+        }
 
         public static NetworkAccess NetworkAccess
         {
@@ -58,7 +72,7 @@ namespace Xamarin.Essentials
                 if (_last.HasValue && _last != access)
                 {
                     _last = access;
-                    ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access));
+                    _changed?.Invoke(null, new ConnectivityChangedEventArgs(access));
                 }
                 _last = access;
                 return access;

@@ -67,7 +67,8 @@ namespace ZennoVex.Server.Routes
                 Start(context, user => TaskRow(store, id)));
             app.MapGet("/api/kbase/{id:long}/exporttopdf/{flag}", (HttpContext context, long id) =>
                 Start(context, user => KnowledgeBase(store, id)));
-            app.MapGet("/api/storevisits/{id:long}/exporttopdf/{flag}/{behavior}", (HttpContext context, long id) =>
+            // The app starts a store visit's export with a POST and no body.
+            app.MapPost("/api/storevisits/{id:long}/exporttopdf/{flag}/{behavior}", (HttpContext context, long id) =>
                 Start(context, user => StoreVisit(store, id)));
             app.MapGet("/api/customforms/response/{guid}/exporttopdf/{flag}", (HttpContext context, string guid) =>
                 Start(context, user => CustomForm(store, guid)));

@@ -697,9 +697,9 @@ namespace ZennoVex.Services.App.Services.DeferredActions
         {
             if (!await deferredActionStrategy.HandleError(action, errorInfo))
             {
-                // A transport error returns here before the retry check below. So, within that
-                // check, only ServiceUnavailable can use the larger transport retry limit.
-                if (ApiError.TransportError == errorInfo.ApiError)
+                // A transport error or no internet returns here before the retry check below. So,
+                // within that check, only ServiceUnavailable can use the larger transport retry limit.
+                if (ApiError.TransportError == errorInfo.ApiError || ApiError.InternetConnectionError == errorInfo.ApiError)
                 {
                     await CheckReplaceable(action);
 
