@@ -1,0 +1,54 @@
+using Xunit;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>
+    /// Creating a task from the dashboard, through the create-task page, against the server stand-in.
+    /// </summary>
+    [Collection("Phone")]
+    public class CreateTaskTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public CreateTaskTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        /// <summary>
+        /// The name of the tappable row printed last before the line holding the text (a
+        /// dashboard section's row holds its count and title labels).
+        /// </summary>
+        private static string TapBefore(string screen, string text)
+        {
+            var lines = screen.Substring(0, screen.IndexOf(text)).Split('\n');
+            var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith("tap ["));
+            return tap.Substring(tap.IndexOf('[') + 1).TrimEnd(']');
+        }
+
+        [Fact]
+        public void AUserTaskIsTurnedAwayWithoutATitleThenSavedAndShowsInTheCreationListAndOnTheDashboard()
+        {
+            _phone.Home();
+            _phone.WaitFor("[DashboardSectionItemCountLabel]");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskAssignedRoleTag]");
+
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("--- dialog (alert)", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+
+            _phone.Do("tap CreateTaskUserTag");
+            Assert.Contains("Alice Martin", _phone.WaitFor("Alice Martin"));
+            _phone.Do("type CreateTaskTitleEntry Restock the test aisle");
+            _phone.Do("tap PopupBarSave");
+
+            var list = _phone.WaitFor("[TaskCreationListItemTitleLabel]: Restock the test aisle");
+            Assert.Contains("=== TaskCreationListPage", list);
+            Assert.Contains("[TaskCreationListItemTitleLabel]: Restock the test aisle", list);
+            _phone.Home();
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+            Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
+        }
+    }
+}
