@@ -202,30 +202,6 @@ namespace ZennoVex.Server.Routes
                         .Where(x => string.IsNullOrEmpty(search) || (x["name"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase))
                         .Select(x => (JsonNode)x).ToArray()));
                 }));
-
-            // Follow-up tasks of store visits (distributed tasks kept in "followUpTasks" with their
-            // parentStoreVisitId): those changed since UpdatedSince, and the ids of all of them.
-            app.MapPut("/tasks-api/api/v1/MobileSync/GetUpdatedFollowUpTasks", async (HttpContext context) =>
-            {
-                var request = await Api.ReadObject(context.Request);
-                return Api.Authorized(context, user =>
-                {
-                    var since = request["UpdatedSince"]?.ToString();
-                    var take = request["Take"]?.GetValue<int>() ?? 0;
-                    var tasks = FollowUps(store, request).Where(x => string.IsNullOrEmpty(since) || ElasticSearch.Compare(x["updatedAt"]?.ToString(), since) > 0);
-                    return Api.Raw(Api.Page(tasks, 0, take));
-                });
-            });
-
-            app.MapPut("/tasks-api/api/v1/MobileSync/GetAvailableFollowUpTaskIds", async (HttpContext context) =>
-            {
-                var request = await Api.ReadObject(context.Request);
-                return Api.Authorized(context, user =>
-                {
-                    var page = Api.Page(FollowUps(store, request), request["Skip"]?.GetValue<int>() ?? 0, request["Take"]?.GetValue<int>() ?? 0);
-                    return Api.Raw(new JsonArray(page.OfType<JsonObject>().Select(x => (JsonNode)x["id"]!.GetValue<long>()).ToArray()));
-                });
-            });
         }
 
         private static IEnumerable<JsonObject> Visible(DataStore store, JsonObject user)
@@ -235,12 +211,6 @@ namespace ZennoVex.Server.Routes
             return store.Items("storeVisits").Where(x =>
                 x["conductorId"]?.ToString() == userId || x["receiverId"]?.ToString() == userId || x["creatorId"]?.ToString() == userId ||
                 (x["isPrivateVisit"]?.GetValue<bool>() != true && locations.Contains(x["locationId"]?.ToString() ?? string.Empty)));
-        }
-
-        private static IEnumerable<JsonObject> FollowUps(DataStore store, JsonObject request)
-        {
-            var parents = (request["ParentIds"] as JsonArray ?? new JsonArray()).Select(x => x?.ToString()).ToHashSet();
-            return store.Items("followUpTasks").Where(x => parents.Contains(x["parentStoreVisitId"]?.ToString()));
         }
 
         private static bool InRange(JsonObject visit, int range)
