@@ -95,7 +95,7 @@ namespace ZennoVex.Server.Routes
                 ["dateUpdatedMonth"] = new DateTime(updated.Year, Math.Max(1, updated.Month), 1).ToString("yyyy-MM-01"),
                 ["creator"] = creator?["fullName"]?.DeepClone(),
                 ["creatorId"] = creator?["id"]?.DeepClone(),
-                ["creator.keyword"] = creator?["id"]?.ToString(),
+                ["creator.keyword"] = creator?["fullName"]?.DeepClone(),
                 ["keywords.keyword"] = article["keywords"]?.DeepClone(),
                 ["articleViewsCount"] = article["views"]?.DeepClone() ?? 0,
                 ["articleCommentsCount"] = store.Items("comments").Count(x => (x["kind"]?.ToString() == "articles" || x["kind"]?.ToString() == "newsarticles") && x["entityId"]?.ToString() == article["id"]!.ToString()),

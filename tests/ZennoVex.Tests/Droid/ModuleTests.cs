@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Splat;
+using Xamarin.Forms;
 using Xunit;
 using ZennoVex.Device;
-using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
 
 namespace ZennoVex.Tests.Droid
@@ -84,9 +83,13 @@ namespace ZennoVex.Tests.Droid
         {
             _phone.Home();
             Assert.Equal("bar_icon_activity_new.png", ActivityIcon("bar_icon_activity_new.png"));
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            var feed = _phone.WaitFor("[ActivityFeedItemTimeLabel]");
-            Assert.Equal(4, Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel\]").Count);
+            var feed = string.Empty;
+            for (var tries = 0; tries < 3 && !feed.Contains("[ActivityFeedPage]"); tries++)
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon");
+                feed = _phone.WaitFor("[ActivityFeedItemTimeLabel]");
+            }
+            Assert.True(Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4, feed);
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
@@ -94,26 +97,52 @@ namespace ZennoVex.Tests.Droid
 
             TapRow("ActivityFeedItemNotificationLabel");
             Assert.Contains("Winter campaign starts on Monday", _phone.WaitFor("Winter campaign starts on Monday"));
+            TapBarLeft();
+            _phone.WaitFor("[ActivityFeedPage]");
+            TapBarLeft();
             _phone.Home();
             Assert.Equal("bar_icon_activity.png", ActivityIcon("bar_icon_activity.png"));
         }
 
-        /// <summary>Opens the side menu as its bar button does and taps the module's entry.</summary>
+        /// <summary>Opens the side menu with its bar button and taps the module's entry.</summary>
         private string OpenModule(string menuCell, string shown)
         {
             var screen = string.Empty;
-            for (var tries = 0; tries < 3 && !screen.Contains(shown); tries++)
+            for (var tries = 0; tries < 4 && !screen.Contains(shown); tries++)
             {
-                _phone.OnMain(() =>
+                TapBarLeft();
+                var end = DateTime.UtcNow.AddSeconds(5);
+                while (!(screen = _phone.OnMain(() => _phone.Screen.Render())).Contains($"[{menuCell}]") && DateTime.UtcNow < end)
                 {
-                    Locator.Current.GetService<INavigationService>().ToggleSidebarMenu();
-                    return 0;
-                });
-                _phone.WaitFor($"[{menuCell}]");
-                _phone.Do($"tap {menuCell}");
-                screen = _phone.WaitFor(shown);
+                    System.Threading.Thread.Sleep(200);
+                }
+                var item = Regex.Match(screen, $@"item \[(\S+)\]:\s*\n\s*label \[{menuCell}\]");
+                if (item.Success)
+                {
+                    _phone.Do("tap " + item.Groups[1].Value);
+                    screen = _phone.WaitFor(shown);
+                }
             }
             return screen;
+        }
+
+        /// <summary>Taps the left of the navigation bar: back where the page has it, else the side menu button.</summary>
+        private void TapBarLeft()
+        {
+            _phone.OnMain(() =>
+            {
+                foreach (var icon in Screen.CurrentPage?.Descendants().Where(x => x.AutomationId == "NavigationMenu") ?? Enumerable.Empty<Element>())
+                {
+                    var bar = icon;
+                    while (bar != null && !(bar is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    {
+                        bar = bar.Parent;
+                    }
+                    (bar as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped((View)bar);
+                    return bar != null;
+                }
+                return false;
+            });
         }
 
         /// <summary>Taps the row (list item or tappable view) that holds the text, by the name the screen gives it.</summary>
@@ -123,14 +152,14 @@ namespace ZennoVex.Tests.Droid
             var at = Array.FindIndex(lines, l => l.Contains(text));
             for (var i = at; i >= 0; i--)
             {
-                var row = Regex.Match(lines[i], @"^\s*(?:item (\S+):|tap \[(\S+)\])");
+                var row = Regex.Match(lines[i], @"^\s*(?:item \[(\S+)\]:|tap \[(\S+)\])");
                 if (row.Success)
                 {
                     _phone.Do("tap " + (row.Groups[1].Success ? row.Groups[1].Value : row.Groups[2].Value));
                     return;
                 }
             }
-            throw new InvalidOperationException($"no row holds '{text}'");
+            throw new InvalidOperationException($"no row holds '{text}':\n{string.Join("\n", lines)}");
         }
 
         private static string FirstChoice(string screen)
