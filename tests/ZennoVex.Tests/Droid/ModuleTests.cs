@@ -79,6 +79,25 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void NewsFilteredByACreatorListsOnlyTheirItemsAndOneOpens()
+        {
+            _phone.Home();
+            OpenModule("NavigationNewsCell", "Winter campaign starts on Monday");
+            _phone.Do("tap " + Regex.Match(_phone.WaitFor("[NewsListFilterLabel]"), @"tap \[(\S+)\]\s*\n\s*label \[NewsListFilterLabel\]").Groups[1].Value);
+            var filter = _phone.WaitFor("[NewsFilterApplyButton]");
+            _phone.Do("tap " + Regex.Match(filter, @"tap \[(\S+)\]\s*\n\s*label \[IconTitleTextPanelTitleLabel_3\]").Groups[1].Value);
+            TapRow("Bob Keller");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("[NewsFilterApplyButton]");
+            _phone.Do("tap NewsFilterApplyButton");
+
+            var list = _phone.WaitFor("Hiring for the holiday season");
+            Assert.DoesNotContain("Winter campaign starts on Monday", list);
+            TapRow("Hiring for the holiday season");
+            Assert.Contains("[KbArticleDetailNewsTitleLabel]: Hiring for the holiday season", _phone.WaitFor("[KbArticleDetailNewsTitleLabel]"));
+        }
+
+        [Fact]
         public void TheFeedOpensAnArticleAndMarkingAllReadClearsTheIconsCount()
         {
             _phone.Home();
