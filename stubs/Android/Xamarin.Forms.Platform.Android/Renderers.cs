@@ -568,7 +568,10 @@ namespace Xamarin.Forms.Platform.Android
         public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
             var rendererType = FindRendererType(element.GetType()) ?? DefaultRendererType(element);
-            var renderer = (IVisualElementRenderer)Activator.CreateInstance(rendererType, context);
+            // As Xamarin.Forms does: the constructor that takes the context, else the parameterless one.
+            var renderer = (IVisualElementRenderer)(rendererType.GetConstructor(new[] { typeof(Context) }) != null
+                ? Activator.CreateInstance(rendererType, context)
+                : Activator.CreateInstance(rendererType));
             renderer.SetElement(element);
             return renderer;
         }
