@@ -430,7 +430,8 @@ namespace ZennoVex.Device
                     }
                     return null;
                 default:
-                    return "[device] nothing happens";
+                    // A finger on a view that takes no tap lands on the nearest view around it that does.
+                    return target.Parent is View parent ? Tap(parent) : "[device] nothing happens";
             }
         }
 

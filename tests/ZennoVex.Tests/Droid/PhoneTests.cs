@@ -89,6 +89,7 @@ namespace ZennoVex.Tests.Droid
                     Locator.Current.GetService<INavigationService>().OpenMainPage();
                     return 0;
                 });
+                Screen.WaitUntilSettled();
             }
             return WaitFor("[DashboardPage]");
         }
@@ -121,6 +122,23 @@ namespace ZennoVex.Tests.Droid
             var answer = OnMain(() => Screen.Execute(command));
             Screen.WaitUntilSettled();
             return answer;
+        }
+
+        /// <summary>
+        /// From the dashboard, the side menu opened as its button opens it, and the entry whose cell is
+        /// named tapped; the screen then shown.
+        /// </summary>
+        public string OpenFromMenu(string cell)
+        {
+            Home();
+            OnMain(() =>
+            {
+                Locator.Current.GetService<INavigationService>().ToggleSidebarMenu();
+                return 0;
+            });
+            var menu = WaitFor($"[{cell}]");
+            Do($"tap {System.Text.RegularExpressions.Regex.Match(menu, $@"item \[(\S+)\]:\s*label \[{cell}\]").Groups[1].Value}");
+            return OnMain(() => Screen.Render());
         }
 
         /// <summary>The screen once it shows the text, or the last screen after 30 s.</summary>
