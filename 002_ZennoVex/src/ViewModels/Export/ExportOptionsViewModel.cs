@@ -252,6 +252,8 @@ namespace ZennoVex.ViewModels.Export
 
         public ExportOptionsViewModel()
         {
+            // Nothing is saved here: each option opens its own preview.
+            IsSaveBtnVisible = false;
         }
 
         #endregion
