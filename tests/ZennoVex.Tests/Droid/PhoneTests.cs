@@ -84,11 +84,18 @@ namespace ZennoVex.Tests.Droid
             }
             else
             {
+                // The dashboard opens anew: the page shown before (perhaps an earlier dashboard) gives way first.
+                var before = OnMain(() => Screen.CurrentPage);
                 OnMain(() =>
                 {
                     Locator.Current.GetService<INavigationService>().OpenMainPage();
                     return 0;
                 });
+                var end = DateTime.UtcNow.AddSeconds(30);
+                while (OnMain(() => Screen.CurrentPage) == before && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(200);
+                }
             }
             return WaitFor("[DashboardPage]");
         }

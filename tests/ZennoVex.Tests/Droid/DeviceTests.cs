@@ -1,0 +1,64 @@
+using System;
+using System.Globalization;
+using Xunit;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>The phone's own keys and views as the app meets them: back through MainActivity, and the calendar's days.</summary>
+    [Collection("Phone")]
+    public class DeviceTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public DeviceTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void BackFromAPushedPageShowsThePageUnderIt()
+        {
+            Assert.Contains("=== DateSelectorPage", OpenDueDateSelector());
+
+            _phone.Do("back");
+
+            Assert.Contains("=== CreateTaskPage", _phone.WaitFor("=== CreateTaskPage"));
+            CloseNewTask();
+        }
+
+        [Fact]
+        public void ADayPickedInTheNextMonthBecomesTheNewTasksDueDate()
+        {
+            var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 15).AddMonths(1);
+            OpenDueDateSelector();
+
+            // The second unnamed button is the calendar's next month.
+            _phone.Do("tap button2");
+            _phone.Do($"tap {day:yyyy-MM-dd}");
+            Assert.Contains($"[{day:yyyy-MM-dd}]: 15 (selected)", _phone.WaitFor("(selected)"));
+            _phone.Do("tap DateSelectorSetDueButton");
+
+            Assert.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), _phone.WaitFor("=== CreateTaskPage"));
+            CloseNewTask();
+        }
+
+        /// <summary>The new task's due date selector, opened from the dashboard (whose new task button shows once it has loaded).</summary>
+        private string OpenDueDateSelector()
+        {
+            _phone.Home();
+            _phone.WaitFor("[DashboardNewTaskButton]");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskDueDateTag]");
+            _phone.Do("tap CreateTaskDueDateTag");
+            return _phone.WaitFor("[DateSelectorSetDueButton]");
+        }
+
+        private void CloseNewTask()
+        {
+            _phone.Do("back");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Yes");
+            _phone.WaitFor("[DashboardPage]");
+        }
+    }
+}
