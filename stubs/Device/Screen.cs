@@ -429,6 +429,9 @@ namespace ZennoVex.Device
                         tap.SendTapped(view);
                     }
                     return null;
+                case View view when !(view is Button || view is ImageButton) && view.Parent is View parent:
+                    // As a finger on a view that takes no taps: the view around it that does gets the tap.
+                    return Tap(parent);
                 default:
                     return "[device] nothing happens";
             }

@@ -105,7 +105,6 @@ namespace Xamarin.Forms.Platform.Android
                 element.ChildAdded += OnChildAdded;
                 Platform.SetRenderer(element, this);
                 CreateChildRenderers(element);
-                element.ChildAdded += OnElementChildAdded;
             }
             var args = new ElementChangedEventArgs<TElement>(old, element);
             OnElementChanged(args);
@@ -179,20 +178,10 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        /// <summary>A child added later gets its renderer too, as the platform's packager gives it one.</summary>
-        private void OnElementChildAdded(object sender, ElementEventArgs e)
-        {
-            if (e.Element is VisualElement child && Platform.GetRenderer(child) == null)
-            {
-                AddView(Platform.CreateRendererWithContext(child, Context).View);
-            }
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && Element != null)
             {
-                Element.ChildAdded -= OnElementChildAdded;
                 Element.PropertyChanged -= OnElementPropertyChanged;
                 Element.ChildAdded -= OnChildAdded;
             }
@@ -568,7 +557,10 @@ namespace Xamarin.Forms.Platform.Android
         public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
             var rendererType = FindRendererType(element.GetType()) ?? DefaultRendererType(element);
-            var renderer = (IVisualElementRenderer)Activator.CreateInstance(rendererType, context);
+            // As Xamarin.Forms does: the constructor that takes the context, else the parameterless one.
+            var renderer = (IVisualElementRenderer)(rendererType.GetConstructor(new[] { typeof(Context) }) != null
+                ? Activator.CreateInstance(rendererType, context)
+                : Activator.CreateInstance(rendererType));
             renderer.SetElement(element);
             return renderer;
         }
