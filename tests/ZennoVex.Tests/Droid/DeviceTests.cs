@@ -32,8 +32,7 @@ namespace ZennoVex.Tests.Droid
             var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 15).AddMonths(1);
             OpenDueDateSelector();
 
-            // The second unnamed button is the calendar's next month.
-            _phone.Do("tap button2");
+            _phone.Do("tap calendar_arrow_right.png");
             _phone.Do($"tap {day:yyyy-MM-dd}");
             Assert.Contains($"[{day:yyyy-MM-dd}]: 15 (selected)", _phone.WaitFor("(selected)"));
             _phone.Do("tap DateSelectorSetDueButton");
