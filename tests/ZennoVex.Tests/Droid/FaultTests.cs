@@ -47,7 +47,7 @@ namespace ZennoVex.Tests.Droid
             Tap(x => x is Label label && label.Text == "Safety audit");
             var screen = _phone.WaitFor("11/28/2026");
             Assert.Contains("[StoreVisitSummaryPage]", screen);
-            Assert.Contains("label [IconTitleTextPanelTextLabel]: 11/28/2026", screen);
+            Assert.Contains("label [IconTitleTextPanelTextLabel_3]: 11/28/2026", screen);
         }
 
         [Fact]
