@@ -38,13 +38,23 @@ namespace Android.Webkit
             {
                 return;
             }
+            // A cookie that expires in the past (as a page's sign-out sets) is removed.
+            var expires = System.Text.RegularExpressions.Regex.Match(value, @"expires=([^;]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            var expired = expires.Success && DateTime.TryParse(expires.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var at) && at < DateTime.UtcNow;
             lock (_cookies)
             {
                 if (!_cookies.TryGetValue(host, out var jar))
                 {
                     _cookies[host] = jar = new Dictionary<string, string>();
                 }
-                jar[pair.Substring(0, index).Trim()] = pair.Substring(index + 1).Trim();
+                if (expired)
+                {
+                    jar.Remove(pair.Substring(0, index).Trim());
+                }
+                else
+                {
+                    jar[pair.Substring(0, index).Trim()] = pair.Substring(index + 1).Trim();
+                }
             }
         }
 
