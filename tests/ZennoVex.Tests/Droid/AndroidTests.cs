@@ -51,6 +51,7 @@ namespace ZennoVex.Tests.Droid
                 Locator.Current.GetService<IDeviceInfoProvider>().GetCoordinates(all);
                 return 0;
             });
+            CloseNewTask();
         }
 
         [Fact]
@@ -73,6 +74,16 @@ namespace ZennoVex.Tests.Droid
             _phone.Do($"tap {done}");
 
             Assert.Contains("[PhotoCarouselItem]", _phone.WaitFor("[PhotoCarouselItem]"));
+            CloseNewTask();
+        }
+
+        /// <summary>The new task page cancelled, its question answered yes, so the dashboard shows again.</summary>
+        private void CloseNewTask()
+        {
+            _phone.Do("tap PopupBarCancel");
+            var yes = Regex.Match(_phone.WaitFor("--- dialog"), @"answer: (.+?) /").Groups[1].Value;
+            _phone.Do($"answer {yes}");
+            _phone.WaitFor("[DashboardPage]");
         }
 
         private static System.Collections.Generic.IEnumerable<VisualElement> Descendants(Element element)
