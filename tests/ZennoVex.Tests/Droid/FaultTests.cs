@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Splat;
 using Xamarin.Forms;
@@ -25,13 +26,11 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ASideMenuEntryOpensItsModule()
         {
-            _phone.Home();
-            OpenMenu();
-            _phone.Do("tap NavigationCalendarCell");
+            Menu.Home(_phone);
+            Menu.Open(_phone, "NavigationCalendarCell");
             Assert.Contains("[CalendarPage]", _phone.WaitFor("[CalendarPage]"));
 
-            OpenMenu();
-            _phone.Do("tap NavigationTicketCell");
+            Menu.Open(_phone, "NavigationTicketCell");
             Assert.Contains("[TicketsListPage]", _phone.WaitFor("[TicketsListPage]"));
         }
 
@@ -40,46 +39,82 @@ namespace ZennoVex.Tests.Droid
         {
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
-            _phone.Home();
-            OpenMenu();
-            _phone.Do("tap NavigationStoreVisitCell");
-            _phone.WaitFor("Safety audit");
-            Tap(x => x is Label label && label.Text == "Safety audit");
+            Menu.Home(_phone);
+            Menu.Open(_phone, "NavigationStoreVisitCell");
+            Menu.TapNear(_phone, "Safety audit");
             var screen = _phone.WaitFor("11/28/2026");
             Assert.Contains("[StoreVisitSummaryPage]", screen);
-            Assert.Contains("label [IconTitleTextPanelTextLabel]: 11/28/2026", screen);
+            Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: 11/28/2026", screen);
         }
 
         [Fact]
         public void AnImagePreviewOpensOnItsPage()
         {
-            _phone.Home();
+            Menu.Home(_phone);
             _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<ImagePreviewViewModel>("https://127.0.0.1/preview-test.png"));
             Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
         }
+    }
 
-        private void OpenMenu()
+    /// <summary>The side menu and the taps on elements the device names only by number.</summary>
+    internal static class Menu
+    {
+        /// <summary>The dashboard once the main page opened anew has settled.</summary>
+        public static string Home(PhoneFixture phone)
         {
-            Tap(x => x.AutomationId == "NavigationMenu");
-            _phone.WaitFor("[SidebarMenuPage]");
+            phone.Home();
+            System.Threading.Thread.Sleep(1500);
+            phone.Screen.WaitUntilSettled();
+            return phone.WaitFor("[DashboardPage]");
         }
 
-        /// <summary>Taps the nearest tappable view around the first element that matches.</summary>
-        private void Tap(Func<Element, bool> match)
+        /// <summary>Opens the side menu and taps the row of the entry with this AutomationId.</summary>
+        public static string Open(PhoneFixture phone, string entry)
         {
-            _phone.OnMain(() =>
+            Tap(phone, x => x.AutomationId == "NavigationMenu");
+            var screen = phone.WaitFor("[SidebarMenuPage]");
+            TapNear(phone, $"[{entry}]");
+            return screen;
+        }
+
+        /// <summary>Taps the row or tappable view printed nearest above the line with this text.</summary>
+        public static void TapNear(PhoneFixture phone, string text)
+        {
+            var lines = phone.WaitFor(text).Split('\n');
+            var at = Array.FindIndex(lines, x => x.Contains(text));
+            while (at > 0 && !lines[at].TrimStart().StartsWith("tap [") && !lines[at].TrimStart().StartsWith("item ["))
             {
-                Element element = Screen.CurrentPage.Descendants().First(match);
-                while (!(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
-                {
-                    element = element.Parent;
-                }
-                foreach (var tap in ((View)element).GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                {
-                    tap.SendTapped((View)element);
-                }
-                return 0;
-            });
+                at--;
+            }
+            phone.Do("tap " + lines[at].Split('[', ']')[1]);
+        }
+
+        /// <summary>Taps the nearest tappable view around the first element that matches, once it shows.</summary>
+        public static void Tap(PhoneFixture phone, Func<Element, bool> match)
+        {
+            for (var tries = 0; tries < 50 && !phone.OnMain(() => TapOnce(match)); tries++)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+            phone.Screen.WaitUntilSettled();
+        }
+
+        private static bool TapOnce(Func<Element, bool> match)
+        {
+            Element element = Screen.CurrentPage?.Descendants().FirstOrDefault(match);
+            while (element != null && !(element is Button) && !(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+            {
+                element = element.Parent;
+            }
+            if (element is Button button)
+            {
+                ((IButtonController)button).SendClicked();
+            }
+            foreach (var tap in (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() ?? new List<TapGestureRecognizer>())
+            {
+                tap.SendTapped((View)element);
+            }
+            return element != null;
         }
     }
 }
