@@ -65,10 +65,12 @@ namespace ZennoVex.Server
             app.MapStoreVisitRoutes(store);
             app.MapUseByRoutes(store);
             app.MapCommentRoutes(store);
+            app.MapTaskDetailRoutes(store);
             app.MapLookupRoutes(store);
             app.MapExportRoutes(store);
             app.MapMediaRoutes(store);
             app.MapCustomFormRoutes(store);
+            app.MapTaskEditorRoutes(store);
             app.MapCommonRoutes(store);
             return app;
         }
