@@ -48,6 +48,17 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void ATaskOpenedFromTheDashboardShowsItsDetail()
+        {
+            // Opening keeps the task locally, its corporate parent's recurring settings serialised.
+            Menu.Home(_phone);
+            Menu.TapNear(_phone, ": Count the cash registers");
+            var screen = _phone.WaitFor("Count every register at closing");
+            Assert.Contains("[DistributedTaskDetailPage]", screen);
+            Assert.Contains("Count every register at closing", screen);
+        }
+
+        [Fact]
         public void AnImagePreviewOpensOnItsPage()
         {
             Menu.Home(_phone);
