@@ -66,9 +66,9 @@ namespace ZennoVex.Tests.Droid
             Menu.Home(_phone);
             Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonLocation tasks");
             Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonKnowledge base");
-            var kb = _phone.WaitFor("Unread");
-            Assert.Contains(": Knowledge base", kb);
-            Assert.Contains(": Updated", kb);
+            var kb = _phone.WaitFor("Unread").Replace("\r", string.Empty);
+            Assert.Contains(": All knowledge bases", kb);
+            Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel\]: Updated", kb);
 
             Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonOrganization tools");
             var tools = _phone.WaitFor("People").Replace("\r", string.Empty);
