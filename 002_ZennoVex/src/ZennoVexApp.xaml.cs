@@ -103,9 +103,14 @@ namespace ZennoVex
             Console.WriteLine("OnResume");
 
             // A missing profile service (null result) is treated the same as an expired session.
+            // An expired session logs out through AccountService.Logout, which starts the sign-in
+            // flow itself, so it is started here only without a profile service.
             if (UserProfileService?.IsSessionExpired(false, true) != false)
             {
-                Coordinator.Instance.Logout();
+                if (UserProfileService == null)
+                {
+                    Coordinator.Instance.Logout();
+                }
                 // Returning here skips re-subscribing to display changes, so after a logout no
                 // display handler is attached.
                 return;

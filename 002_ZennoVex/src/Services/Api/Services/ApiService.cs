@@ -26,7 +26,7 @@ namespace ZennoVex.Services.Api.Services
         private List<CancellationTokenSource> ApiCallCancellationTokens { get; } = new List<CancellationTokenSource>();
 
         private readonly object _cancellationLocker = new object();
-        private DateTime _lastPingTime = DateTime.Now;
+        private DateTime _lastPingTime = DateTime.MinValue;
 
         private const int PingDelaySec = 300;
 
