@@ -23,6 +23,7 @@ namespace ZennoVex.Tests.Server
 
         public string Domain { get; private set; }
         public HttpClient Client { get; private set; }
+        public ServerOptions Options { get; private set; }
 
         public async Task InitializeAsync()
         {
@@ -32,7 +33,8 @@ namespace ZennoVex.Tests.Server
             listener.Stop();
 
             var certFile = Path.Combine(Path.GetTempPath(), $"zennovex-server-{port}.pem");
-            _app = Program.Build(new ServerOptions { Port = port, CertFile = certFile });
+            Options = new ServerOptions { Port = port, CertFile = certFile };
+            _app = Program.Build(Options);
             await _app.StartAsync();
 
             var trusted = X509Certificate2.CreateFromPem(File.ReadAllText(certFile));
