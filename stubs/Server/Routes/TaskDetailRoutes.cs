@@ -21,6 +21,12 @@ namespace ZennoVex.Server.Routes
         private const int Complete = 2;
         private const int NotApplicable = 4;
 
+        // CorporateTaskStatus.
+        private const int Draft = 1;
+        private const int DistributedStatus = 4;
+        private const int Closed = 8;
+        private const int Reopened = 16;
+
         private static readonly string[] RequirementSlots = { null, "CustomFormRequirement", "QualityRatingRequirement", "WorkEffortRequirement", null, "FileUploadRequirement" };
 
         public static void MapTaskDetailRoutes(this WebApplication app, DataStore store)
@@ -128,33 +134,27 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
-            // Follow-up tasks of store visits and quick walks: the corporate tasks whose parentStoreVisitId is asked for.
-            app.MapPut("/tasks-api/api/v1/MobileSync/GetUpdatedFollowUpTasks", async (HttpContext context) =>
-            {
-                var body = await Api.ReadObject(context.Request);
-                return Api.Authorized(context, user => Api.Raw(new JsonArray(FollowUps(store, body).Select(x => (JsonNode)new JsonObject
-                {
-                    ["CorporateTask"] = Corporate(store, x),
-                    ["DistrTasks"] = new JsonArray(Children(store, x["objectId"]!.ToString()).Select(child => (JsonNode)Distributed(store, child)).ToArray())
-                }).ToArray())));
-            });
-            app.MapPut("/tasks-api/api/v1/MobileSync/GetAvailableFollowUpTaskIds", async (HttpContext context) =>
-            {
-                var body = await Api.ReadObject(context.Request);
-                return Api.Authorized(context, user => Api.Raw(new JsonArray(FollowUps(store, body)
-                    .SelectMany(x => Children(store, x["objectId"]!.ToString()).Prepend(x))
-                    .Skip(body["Skip"]?.GetValue<int>() ?? 0).Select(x => (JsonNode)long.Parse(x["objectId"]!.ToString())).ToArray())));
-            });
-
             MapCorporate(app, store);
             MapValidation(app, store);
             MapStoreVisitTask(app, store);
         }
 
+        /// <summary>
+        /// A corporate task itself is read from "corporateTasks" (TaskEditorRoutes); its row in
+        /// "tasks" and the rows of its distributed tasks are changed here with it.
+        /// </summary>
         private static void MapCorporate(WebApplication app, DataStore store)
         {
-            app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTask/{id}", (HttpContext context, string id) =>
-                Api.Authorized(context, user => Find(store, id) is { } task ? Api.Raw(Corporate(store, task)) : Results.NotFound()));
+            lock (store.Lock)
+            {
+                // A seeded corporate task may give its due date as days from the server's start.
+                foreach (var task in store.Items("corporateTasks").Where(x => x["dueDateOffsetDays"] != null))
+                {
+                    task["dueDate"] = DateTime.UtcNow.Date.AddDays(task["dueDateOffsetDays"]!.GetValue<int>()).ToString("yyyy-MM-ddT00:00:00Z");
+                    task.Remove("dueDateOffsetDays");
+                }
+            }
+
             app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTaskDistribution/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Api.Raw(new JsonArray(Children(store, id).Select(x => (JsonNode)Distributed(store, x)).ToArray()))));
             app.MapGet("/api/predistributedtasks/{id}/subtasks", (HttpContext context, string id) =>
@@ -165,7 +165,7 @@ namespace ZennoVex.Server.Routes
                 Api.Authorized(context, user => Find(store, id) is { } task ? Api.Data(DistributionInfo(store, task, locationId)) : Results.NotFound()));
 
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/ForceClose/{id}", (HttpContext context, string id) =>
-                Api.Authorized(context, user => Corporate(store, id, 1, child =>
+                Api.Authorized(context, user => Corporate(store, id, Closed, child =>
                 {
                     if (child["resolution"]?.GetValue<int>() == NotComplete)
                     {
@@ -173,7 +173,7 @@ namespace ZennoVex.Server.Routes
                     }
                 })));
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/Reopen/{id}/{notify}", (HttpContext context, string id, string notify) =>
-                Api.Authorized(context, user => Corporate(store, id, 2, child => SetResolution(store, child, NotComplete, null))));
+                Api.Authorized(context, user => Corporate(store, id, Reopened, child => SetResolution(store, child, NotComplete, null))));
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/Recall/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user =>
                 {
@@ -188,8 +188,13 @@ namespace ZennoVex.Server.Routes
                         store.Collection("tasks").Remove(child);
                     }
 
-                    task["status"] = 5;
-                    task["taskStatusEnum"] = "Recalled";
+                    task["status"] = Draft;
+                    task["taskStatusEnum"] = "Draft";
+                    if (store.Find("corporateTasks", id) is { } corporate)
+                    {
+                        corporate["status"] = Draft;
+                    }
+
                     return Api.Data(true);
                 }));
             app.MapDelete("/tasks-api/api/v1/PreDistrTaskEditor/Delete/{id}", (HttpContext context, string id) =>
@@ -198,6 +203,11 @@ namespace ZennoVex.Server.Routes
                     foreach (var child in Children(store, id).ToList())
                     {
                         store.Collection("tasks").Remove(child);
+                    }
+
+                    if (store.Find("corporateTasks", id) is { } corporate)
+                    {
+                        store.Collection("corporateTasks").Remove(corporate);
                     }
 
                     return Remove(store, id);
@@ -328,12 +338,6 @@ namespace ZennoVex.Server.Routes
                 }));
         }
 
-        private static IEnumerable<JsonObject> FollowUps(DataStore store, JsonObject body)
-        {
-            var parents = ElasticSearch.Values(body["ParentIds"]).ToHashSet();
-            return store.Items("tasks").Where(x => x["isCorporate"]?.GetValue<bool>() == true && parents.Contains(x["parentStoreVisitId"]?.ToString())).ToList();
-        }
-
         public static JsonObject Find(DataStore store, string id)
         {
             return store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == id);
@@ -383,7 +387,7 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// Sets a corporate task's status (1 closed, 2 reopened) and changes each of its distributed tasks.
+        /// Sets a corporate task's status (its row's and its record's) and changes each of its distributed tasks.
         /// </summary>
         private static IResult Corporate(DataStore store, string id, int status, Action<JsonObject> child)
         {
@@ -399,8 +403,13 @@ namespace ZennoVex.Server.Routes
             }
 
             task["status"] = status;
-            task["isClosed"] = status == 1;
-            task["taskStatusEnum"] = status == 1 ? "Closed" : "Open";
+            task["isClosed"] = status == Closed;
+            task["taskStatusEnum"] = status == Closed ? "Closed" : "Open";
+            if (store.Find("corporateTasks", id) is { } corporate)
+            {
+                corporate["status"] = status;
+            }
+
             return Api.Data(true);
         }
 
@@ -511,7 +520,7 @@ namespace ZennoVex.Server.Routes
                 ["id"] = long.Parse(task["objectId"]!.ToString()),
                 ["title"] = task["title"]?.DeepClone(),
                 ["description"] = task["description"]?.DeepClone(),
-                ["status"] = task["status"]?.DeepClone() ?? (task["isClosed"]?.GetValue<bool>() == true ? 1 : 0),
+                ["status"] = task["status"]?.DeepClone() ?? (task["isClosed"]?.GetValue<bool>() == true ? Closed : DistributedStatus),
                 ["priority"] = task["priority"]?.DeepClone() ?? "2",
                 ["dueDate"] = task["endDate"]?.DeepClone(),
                 ["startDate"] = task["startDate"]?.DeepClone(),

@@ -47,18 +47,18 @@ namespace ZennoVex.Tests.Droid
         public void ADistributedTaskShowsItsDetailAndMarkingAllSubtasksCompleteKeepsThem()
         {
             var detail = Open<DistributedTaskDetailViewModel>("9002");
-            var screen = _phone.WaitFor("1 %MobileLeftToComplete% (2 %mobiletotal%)");
+            var screen = _phone.WaitFor("1 Left to complete (2 total)");
             Assert.Contains("Count every register at closing", screen);
-            Assert.Contains("2 %MobileLeftToComplete% (2 %mobiletotal%)", screen);
+            Assert.Contains("2 Left to complete (2 total)", screen);
 
             // The task's options (one subtask has no role), as the toolbar's menu button shows them.
             Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
             _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("%MobileMarkAllSubtasksComplete%", _phone.WaitFor("--- dialog"));
-            _phone.Do("answer %MobileMarkAllSubtasksComplete%");
+            Assert.Contains("Mark all subtasks complete", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Mark all subtasks complete");
             _phone.WaitFor("answer: OK");
             _phone.Do("answer OK");
-            Assert.Contains("%MobileAllComplete% (2 %mobiletotal%)", _phone.WaitFor("%MobileAllComplete%"));
+            Assert.Contains("All complete (2 total)", _phone.WaitFor("All complete"));
         }
 
         [Fact]
@@ -116,16 +116,16 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("--- toast: Successful", _phone.WaitFor("--- toast"));
 
             detail = Open<DistributedTaskDetailViewModel>("9001");
-            Assert.Contains("2 %MobileLeftToComplete% (3 %mobiletotal%)", _phone.WaitFor("(3 %mobiletotal%)"));
+            Assert.Contains("2 Left to complete (3 total)", _phone.WaitFor("(3 total)"));
             Until(() => detail.Requirements?.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().Any() == true);
             _phone.OnMain(() => { detail.RequirementSelect(detail.Requirements.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().First()); return 0; });
-            Assert.Contains("0 %MobileStars%", _phone.WaitFor("[RatingPageSaveButton]"));
+            Assert.Contains("0 Stars", _phone.WaitFor("[RatingPageSaveButton]"));
 
             // Four stars, as a tap on the fourth star sets them.
             _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.TaskDetails.Rating.RatingViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).RatingValue = 4);
             _phone.Do("tap RatingPageSaveButton");
             Open<DistributedTaskDetailViewModel>("9001");
-            Assert.Contains("1 %MobileLeftToComplete% (3 %mobiletotal%)", _phone.WaitFor("1 %MobileLeftToComplete% (3"));
+            Assert.Contains("1 Left to complete (3 total)", _phone.WaitFor("1 Left to complete (3"));
         }
 
         [Fact]
