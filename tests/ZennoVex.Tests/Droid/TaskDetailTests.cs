@@ -62,11 +62,32 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void ACorporateTaskShowsItsDetail()
+        public void ACorporateTaskShowsItsDetailIsForceClosedAndReopened()
         {
-            Open<CorporateTaskDetailViewModel>("9101");
+            var detail = Open<CorporateTaskDetailViewModel>("9101");
             var screen = _phone.WaitFor("Dress both windows");
             Assert.Contains("Set up the Christmas windows", screen);
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Force close");
+            Assert.Contains("Force close confirm", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Yes");
+
+            // Closed, it offers to be reopened instead.
+            Thread.Sleep(1000);
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Reopen task / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Reopen task");
+            Assert.Contains("Reopen and notify", _phone.WaitFor("--- dialog (actionsheet):  |"));
+            _phone.Do("answer Dont notify");
+            detail = Open<CorporateTaskDetailViewModel>("9101");
+            _phone.WaitFor("Dress both windows");
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
         }
 
         [Fact]
