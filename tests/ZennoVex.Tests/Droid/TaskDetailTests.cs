@@ -62,6 +62,31 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void AQuestionAskedOnATaskIsTurnedAwayEmptyThenShowsInItsSupportMessages()
+        {
+            var detail = Open<DistributedTaskDetailViewModel>("9003");
+            _phone.WaitFor("Walk every fire exit");
+            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            _phone.WaitFor("[AskQuestionQuestionEditor]");
+
+            // Saved empty (the page's save), the app asks for the required fields.
+            var ask = _phone.OnMain(() => (ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.TicketIntegration.AskQuestionViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
+            _phone.OnMain(() => ask.Save());
+            Assert.Contains("Required fields", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+            _phone.Do("type AskQuestionSubjectEditor Exit 2 is blocked");
+            _phone.Do("type AskQuestionQuestionEditor Who moves the pallets?");
+            _phone.OnMain(() => ask.Save());
+            Until(() => detail.TaskDetail?.TicketId > 0);
+
+            // Asked once, the same action opens the support messages of its ticket.
+            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            var screen = _phone.WaitFor("SupportMessagesCommentsHeaderRequesterLabel]: Alice Martin");
+            Assert.Contains("[SupportMessagesPage]", screen);
+            _phone.Do("tap PopupBarCancel");
+        }
+
+        [Fact]
         public void ACorporateTaskShowsItsDetailIsForceClosedAndReopened()
         {
             var detail = Open<CorporateTaskDetailViewModel>("9101");
@@ -160,6 +185,16 @@ namespace ZennoVex.Tests.Droid
             Until(() => comments.Comments?.Count > 0);
             Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentsCreateButton]"));
             Assert.Equal(new[] { "The winter kit is in the stock room.", "Thanks, I start tomorrow." }, comments.Comments.Select(x => x.Text).OrderByDescending(x => x.Length));
+
+            _phone.Do("tap CommentsCreateButton");
+            _phone.WaitFor("[NewCommentTextEditor]");
+            _phone.Do("type NewCommentTextEditor The display is done.");
+            _phone.Do("tap NewCommentPhotoButton");
+            Assert.Contains("answer: Camera / Gallery / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
+            _phone.Do("tap PopupBarSave");
+            Until(() => comments.Comments?.Count == 3);
+            Assert.Contains("The display is done.", comments.Comments.Select(x => x.Text));
         }
     }
 }
