@@ -139,6 +139,7 @@ namespace ZennoVex.Device
             {
                 text.AppendLine($"--- toast: {_toast}");
             }
+            Hardware.Render(text);
             if (Dialogs.Open is Xamarin.Forms.Internals.AlertArguments alert)
             {
                 text.AppendLine($"--- dialog: {alert.Title} | {alert.Message} | answer: {string.Join(" / ", Dialogs.Choices)}");
@@ -185,7 +186,7 @@ namespace ZennoVex.Device
                     text.AppendLine($"{pad}search {Name(search, search.Placeholder, "search")}: {search.Text} ({search.Placeholder})");
                     return;
                 case Button button:
-                    text.AppendLine($"{pad}button {Name(button, button.Text, "button")}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
+                    text.AppendLine($"{pad}button {Name(button, string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text, "button")}: {button.Text}{(button.IsEnabled ? string.Empty : " (disabled)")}");
                     return;
                 case ImageButton imageButton:
                     text.AppendLine($"{pad}button {Name(imageButton, null, "button")}");
@@ -339,6 +340,10 @@ namespace ZennoVex.Device
                 }
                 return "[device] no dialog is open";
             }
+            if (Hardware.Handles(verb))
+            {
+                return Hardware.Execute(verb, line.Substring(verb.Length).Trim());
+            }
             var openPrompt = Dialogs.Open as Xamarin.Forms.Internals.PromptArguments ?? (object)((UserDialogs.Instance as UserDialogs)?.Current is UserDialog { Kind: "prompt" } current ? current : null);
             if (verb == "type" && id?.Trim('[', ']') == "prompt" && openPrompt != null)
             {
@@ -425,7 +430,8 @@ namespace ZennoVex.Device
                     }
                     return null;
                 default:
-                    return "[device] nothing happens";
+                    // A finger on a view that takes no tap lands on the nearest view around it that does.
+                    return target.Parent is View parent ? Tap(parent) : "[device] nothing happens";
             }
         }
 
