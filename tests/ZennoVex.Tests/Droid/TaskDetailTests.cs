@@ -47,26 +47,72 @@ namespace ZennoVex.Tests.Droid
         public void ADistributedTaskShowsItsDetailAndMarkingAllSubtasksCompleteKeepsThem()
         {
             var detail = Open<DistributedTaskDetailViewModel>("9002");
-            var screen = _phone.WaitFor("1 %MobileLeftToComplete% (2 %mobiletotal%)");
+            var screen = _phone.WaitFor("1 Left to complete (2 total)");
             Assert.Contains("Count every register at closing", screen);
-            Assert.Contains("2 %MobileLeftToComplete% (2 %mobiletotal%)", screen);
+            Assert.Contains("2 Left to complete (2 total)", screen);
 
             // The task's options (one subtask has no role), as the toolbar's menu button shows them.
             Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
             _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("%MobileMarkAllSubtasksComplete%", _phone.WaitFor("--- dialog"));
-            _phone.Do("answer %MobileMarkAllSubtasksComplete%");
+            Assert.Contains("Mark all subtasks complete", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Mark all subtasks complete");
             _phone.WaitFor("answer: OK");
             _phone.Do("answer OK");
-            Assert.Contains("%MobileAllComplete% (2 %mobiletotal%)", _phone.WaitFor("%MobileAllComplete%"));
+            Assert.Contains("All complete (2 total)", _phone.WaitFor("All complete"));
         }
 
         [Fact]
-        public void ACorporateTaskShowsItsDetail()
+        public void AQuestionAskedOnATaskIsTurnedAwayEmptyThenShowsInItsSupportMessages()
         {
-            Open<CorporateTaskDetailViewModel>("9101");
+            var detail = Open<DistributedTaskDetailViewModel>("9003");
+            _phone.WaitFor("Walk every fire exit");
+            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            _phone.WaitFor("[AskQuestionQuestionEditor]");
+
+            // Saved empty (the page's save), the app asks for the required fields.
+            var ask = _phone.OnMain(() => (ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.TicketIntegration.AskQuestionViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
+            _phone.OnMain(() => ask.Save());
+            Assert.Contains("Required fields", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+            _phone.Do("type AskQuestionSubjectEditor Exit 2 is blocked");
+            _phone.Do("type AskQuestionQuestionEditor Who moves the pallets?");
+            _phone.OnMain(() => ask.Save());
+            Until(() => detail.TaskDetail?.TicketId > 0);
+
+            // Asked once, the same action opens the support messages of its ticket.
+            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            var screen = _phone.WaitFor("SupportMessagesCommentsHeaderRequesterLabel]: Alice Martin");
+            Assert.Contains("[SupportMessagesPage]", screen);
+            _phone.Do("tap PopupBarCancel");
+        }
+
+        [Fact]
+        public void ACorporateTaskShowsItsDetailIsForceClosedAndReopened()
+        {
+            var detail = Open<CorporateTaskDetailViewModel>("9101");
             var screen = _phone.WaitFor("Dress both windows");
             Assert.Contains("Set up the Christmas windows", screen);
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Force close");
+            Assert.Contains("Force close confirm", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Yes");
+
+            // Closed, it offers to be reopened instead.
+            Thread.Sleep(1000);
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Reopen task / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Reopen task");
+            Assert.Contains("Reopen and notify", _phone.WaitFor("--- dialog (actionsheet):  |"));
+            _phone.Do("answer Dont notify");
+            detail = Open<CorporateTaskDetailViewModel>("9101");
+            _phone.WaitFor("Dress both windows");
+            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
+            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
+            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
         }
 
         [Fact]
@@ -116,16 +162,16 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("--- toast: Successful", _phone.WaitFor("--- toast"));
 
             detail = Open<DistributedTaskDetailViewModel>("9001");
-            Assert.Contains("2 %MobileLeftToComplete% (3 %mobiletotal%)", _phone.WaitFor("(3 %mobiletotal%)"));
+            Assert.Contains("2 Left to complete (3 total)", _phone.WaitFor("(3 total)"));
             Until(() => detail.Requirements?.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().Any() == true);
             _phone.OnMain(() => { detail.RequirementSelect(detail.Requirements.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().First()); return 0; });
-            Assert.Contains("0 %MobileStars%", _phone.WaitFor("[RatingPageSaveButton]"));
+            Assert.Contains("0 Stars", _phone.WaitFor("[RatingPageSaveButton]"));
 
             // Four stars, as a tap on the fourth star sets them.
             _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.TaskDetails.Rating.RatingViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).RatingValue = 4);
             _phone.Do("tap RatingPageSaveButton");
             Open<DistributedTaskDetailViewModel>("9001");
-            Assert.Contains("1 %MobileLeftToComplete% (3 %mobiletotal%)", _phone.WaitFor("1 %MobileLeftToComplete% (3"));
+            Assert.Contains("1 Left to complete (3 total)", _phone.WaitFor("1 Left to complete (3"));
         }
 
         [Fact]
@@ -139,6 +185,16 @@ namespace ZennoVex.Tests.Droid
             Until(() => comments.Comments?.Count > 0);
             Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentsCreateButton]"));
             Assert.Equal(new[] { "The winter kit is in the stock room.", "Thanks, I start tomorrow." }, comments.Comments.Select(x => x.Text).OrderByDescending(x => x.Length));
+
+            _phone.Do("tap CommentsCreateButton");
+            _phone.WaitFor("[NewCommentTextEditor]");
+            _phone.Do("type NewCommentTextEditor The display is done.");
+            _phone.Do("tap NewCommentPhotoButton");
+            Assert.Contains("answer: Camera / Gallery / Cancel", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
+            _phone.Do("tap PopupBarSave");
+            Until(() => comments.Comments?.Count == 3);
+            Assert.Contains("The display is done.", comments.Comments.Select(x => x.Text));
         }
     }
 }
