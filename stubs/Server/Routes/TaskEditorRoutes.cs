@@ -60,6 +60,7 @@ namespace ZennoVex.Server.Routes
                     task["ownerId"] ??= user["id"]!.DeepClone();
                     task["createdAt"] = DateTime.UtcNow.ToString("o");
                     task["status"] = body["DistributeAutomaticaly"]?.GetValue<bool>() == false ? Draft : Distributed;
+                    task["id"] = Math.Max(store.NextId("corporateTasks"), store.Items("tasks").Select(x => long.TryParse(x["objectId"]?.ToString(), out var n) ? n + 1 : 0).DefaultIfEmpty(1).Max());
                     store.Add("corporateTasks", task);
                     SetRows(store, task);
                     return Api.Raw(JsonValue.Create(task["id"]!.ToString()));
@@ -94,13 +95,6 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(JsonValue.Create(id));
                 });
             });
-
-            app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTask/{id}", (HttpContext context, string id) =>
-                Api.Authorized(context, user =>
-                {
-                    var task = store.Find("corporateTasks", id);
-                    return task == null ? Results.NotFound() : Api.Raw(Full(store, task));
-                }));
 
             // A stored task's distribution has run: the workflow is complete.
             app.MapGet("/tasks-api/api/v1/task-workflow/get-status-for-task/{type}/{id}", (HttpContext context, string id) =>
@@ -376,49 +370,83 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// The dashboard's rows of the task: one per assigned user of a user task, one per
-        /// distribution location (or the creating location) of a role task.
+        /// The task as the rows of "tasks" that TaskDetailRoutes and the dashboard read: the
+        /// definition (isCorporate, objectId = the task's id) and one distributed row (parentId) per
+        /// assigned user of a user task, or per distribution location (else the creating location)
+        /// of a role task.
         /// </summary>
         private static void SetRows(DataStore store, JsonObject task)
         {
             var id = task["id"]!.ToString();
             var rows = store.Collection("tasks");
-            foreach (var old in rows.OfType<JsonObject>().Where(x => x["objectId"]?.ToString() == id && x["corporate"] != null).ToList())
+            foreach (var old in rows.OfType<JsonObject>().Where(x => x["editor"] != null && (x["objectId"]?.ToString() == id || x["parentId"]?.ToString() == id)).ToList())
             {
                 rows.Remove(old);
             }
 
             var owner = store.FindUser(task["ownerId"]?.GetValue<long>() ?? 0);
-            var role = IsRoleTask(task) ? store.Find("roles", task["roles"]![0]!["roleId"]?.ToString()) : null;
-            var targets = IsRoleTask(task)
-                ? (LocationIds(task).Count > 0 ? LocationIds(task) : new List<string> { task["createdByLocationId"]?.ToString() }).Select(x => (User: (JsonObject)null, Location: store.Find("locations", x)))
-                : (task["users"] as JsonArray ?? new JsonArray()).Select(x => (User: store.FindUser(x!.GetValue<long>()), Location: store.Find("locations", task["createdByLocationId"]?.ToString())));
+            var roleId = IsRoleTask(task) ? task["roles"]![0]!["roleId"]?.DeepClone() : null;
+            var role = store.Find("roles", roleId?.ToString());
+            var location = store.Find("locations", task["createdByLocationId"]?.ToString());
             var priority = task["priority"]?.ToString();
-            foreach (var target in targets.ToList())
+            var subtasks = new JsonArray((task["subtasks"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select((x, i) => (JsonNode)new JsonObject
             {
-                rows.Add(new JsonObject
+                ["id"] = long.Parse(id) * 100 + i + 1, ["name"] = x["title"]?.DeepClone(), ["description"] = x["description"]?.DeepClone(), ["priority"] = x["priority"]?.DeepClone(), ["roleId"] = x["roleId"]?.DeepClone()
+            }).ToArray());
+            var requirements = new JsonArray(new[] { ("CustomFormRequirement", "1"), ("QualityRatingRequirement", "2"), ("WorkEffortRequirement", "3"), ("FileUploadRequirement", "5") }
+                .Where(x => task[x.Item1] is JsonObject).Select(x => (JsonNode)new JsonObject
                 {
-                    ["id"] = $"c-{id}-{target.User?["id"] ?? target.Location?["id"]}",
-                    ["objectId"] = id,
-                    ["corporate"] = true,
+                    ["type"] = x.Item2, ["title"] = task[x.Item1]!["Title"]?.DeepClone(), ["optional"] = task[x.Item1]!["Optional"]?.DeepClone(), ["cf_guid"] = task[x.Item1]!["CustomFormGuid"]?.DeepClone()
+                }).ToArray());
+            JsonObject Row(string objectId, string parentId, JsonObject user, JsonObject at)
+            {
+                return new JsonObject
+                {
+                    ["id"] = $"t-{objectId}",
+                    ["objectId"] = objectId,
+                    ["parentId"] = parentId,
+                    ["editor"] = true,
                     ["title"] = task["title"]?.DeepClone(),
+                    ["description"] = task["description"]?.DeepClone(),
                     ["creatorId"] = task["creatorId"]?.ToString(),
                     ["owner"] = owner?["fullName"]?.DeepClone(),
-                    ["assignedUserId"] = target.User?["id"]?.DeepClone(),
-                    ["assignedUserName"] = target.User?["fullName"]?.DeepClone(),
+                    ["assignedUserId"] = user?["id"]?.DeepClone(),
+                    ["assignedUserName"] = user?["fullName"]?.DeepClone(),
+                    ["roleId"] = roleId?.DeepClone(),
                     ["roleName"] = role?["name"]?.DeepClone(),
-                    ["locationId"] = target.Location?["id"]?.DeepClone(),
-                    ["locationName"] = target.Location?["name"]?.DeepClone(),
+                    ["locationId"] = at?["id"]?.DeepClone(),
+                    ["locationName"] = at?["name"]?.DeepClone(),
                     ["startDate"] = task["startDate"]?.DeepClone(),
                     ["endDate"] = task["dueDate"]?.DeepClone(),
+                    ["priority"] = priority,
                     ["priorityEnum"] = priority,
                     ["taskStatusEnum"] = "Open",
-                    ["taskTypeEnum"] = IsRoleTask(task) ? "RoleTask" : "UserTask",
+                    ["taskTypeEnum"] = roleId != null ? "RoleTask" : "UserTask",
+                    ["isCorporate"] = parentId == null,
                     ["isCritical"] = priority == "Critical",
                     ["isComplete"] = false,
                     ["isClosed"] = false,
-                    ["percentComplete"] = 0
-                });
+                    ["status"] = 0,
+                    ["resolution"] = 1,
+                    ["percentComplete"] = 0,
+                    ["createdAt"] = task["createdAt"]?.DeepClone(),
+                    ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone(),
+                    ["subtasks"] = subtasks.DeepClone(),
+                    ["requirements"] = requirements.DeepClone(),
+                    ["subtaskCount"] = subtasks.Count
+                };
+            }
+
+            var definition = Row(id, null, null, location);
+            definition.Remove("resolution");
+            rows.Add(definition);
+            var targets = roleId != null
+                ? (LocationIds(task).Count > 0 ? LocationIds(task) : new List<string> { task["createdByLocationId"]?.ToString() }).Select(x => (User: (JsonObject)null, Location: store.Find("locations", x)))
+                : (task["users"] as JsonArray ?? new JsonArray()).Select(x => (User: store.FindUser(x!.GetValue<long>()), Location: location));
+            var next = long.Parse(id) * 1000;
+            foreach (var target in targets.ToList())
+            {
+                rows.Add(Row((++next).ToString(), id, target.User, target.Location));
             }
         }
 

@@ -21,6 +21,8 @@ namespace ZennoVex.Tests.Droid
         /// </summary>
         private static string TapBefore(string screen, string text)
         {
+            screen = screen.Substring(screen.LastIndexOf("=== "));
+            Assert.Contains(text, screen);
             var lines = screen.Substring(0, screen.IndexOf(text)).Split('\n');
             var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith("tap ["));
             return tap.Substring(tap.IndexOf('[') + 1).TrimEnd(']');
@@ -43,12 +45,50 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CreateTaskTitleEntry Restock the test aisle");
             _phone.Do("tap PopupBarSave");
 
-            var list = _phone.WaitFor("[TaskCreationListItemTitleLabel]: Restock the test aisle");
+            _phone.WaitFor("=== TaskCreationListPage");
+            var list = _phone.WaitFor("]: Restock the test aisle");
             Assert.Contains("=== TaskCreationListPage", list);
-            Assert.Contains("[TaskCreationListItemTitleLabel]: Restock the test aisle", list);
+            Assert.Contains("]: Restock the test aisle", list);
             _phone.Home();
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
             Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
+        }
+            [Fact]
+        public void TheCreationListFiltersItsTasksByTypeAndSortsThemOnItsOwnPages()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskUserTag]");
+            _phone.Do("tap CreateTaskUserTag");
+            _phone.Do("type CreateTaskTitleEntry Filter me out");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("=== TaskCreationListPage");
+            _phone.WaitFor("]: Filter me out");
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Filter tasks");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Type"), "]: Type"));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Role task"), "]: Role task"));
+            _phone.Do("tap TaskCreationListFilterApplyButton");
+            Assert.DoesNotContain("]: Filter me out", _phone.WaitFor("No tasks found"));
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Filter tasks");
+            _phone.WaitFor("[TaskCreationListFilterResetButton]");
+            _phone.Do("tap TaskCreationListFilterResetButton");
+            _phone.Do("tap TaskCreationListFilterApplyButton");
+            Assert.Contains("]: Filter me out", _phone.WaitFor("]: Filter me out"));
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Sort tasks");
+            var sorting = _phone.WaitFor("]: Title");
+            Assert.Contains("=== SortingPage", sorting);
+            _phone.Do("tap " + TapBefore(sorting, "]: Subtasks"));
+            Assert.Contains("=== TaskCreationListPage", _phone.WaitFor("]: Filter me out"));
         }
     }
 }
