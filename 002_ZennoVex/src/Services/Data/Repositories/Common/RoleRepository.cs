@@ -21,8 +21,8 @@ namespace ZennoVex.Services.Data.Repositories.Common
             // Keeps only roles the user manages whose level matches one of the given level ids.
             var predicate = PredicateBuilder.Create<RoleData>(x => x.IsManagedByUser);
 
-            // Starts from False so each Or adds a match; with no level ids the result stays false
-            // and no roles are returned.
+            // Starts from False so each Or adds a match; without level ids every managed role is
+            // kept (RoleService asks so for a user who sees every level).
             var levelPredicate = PredicateBuilder.False<RoleData>();
 
             if (levelIds?.Any() == true)
@@ -35,9 +35,9 @@ namespace ZennoVex.Services.Data.Repositories.Common
 
                     levelPredicate = levelPredicate.Or(x => x.LevelId == longLevelId);
                 }
-            }
 
-            predicate = predicate.And(levelPredicate);
+                predicate = predicate.And(levelPredicate);
+            }
 
             predicate.Compile();
 
