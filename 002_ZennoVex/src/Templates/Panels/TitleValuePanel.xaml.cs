@@ -84,7 +84,7 @@ namespace ZennoVex.Templates.Panels
             returnType: typeof(string),
             declaringType: typeof(TitleValuePanel),
             defaultValue: string.Empty,
-            defaultBindingMode: BindingMode.TwoWay,
+            defaultBindingMode: BindingMode.OneWay,
             propertyChanged: (bindable, oldValue, newValue) => ((TitleValuePanel)bindable).ValuePropertyChanged(bindable, (string)oldValue, (string)newValue));
         public string Value
         {
