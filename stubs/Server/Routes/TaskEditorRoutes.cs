@@ -134,6 +134,52 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
+            // The next instances of a schedule (RecurringSettingsDto): from the next due date, one
+            // step of the frequency (days, weeks, months, years times "every") apart; each starts
+            // its days before the due date and is distributed its days before the start.
+            app.MapPut("/api/recurringtasks/0/scheduledtodistribution", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    if (!DateTime.TryParse(body["nextDueDate"]?.ToString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var due))
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    var frequency = Int(body, "frequency", 1);
+                    var every = Math.Max(1, (body[new[] { "daily", "weekly", "monthly", "yearly" }[Math.Clamp(frequency, 1, 4) - 1]]?["every"] as JsonValue)?.GetValue<int>() ?? 1);
+                    var stop = body["startStopSettings"] as JsonObject ?? new JsonObject();
+                    var entries = new JsonArray();
+                    for (var i = 0; i < Math.Max(1, (body["planning"]?["scheduleDistributionNumber"] as JsonValue)?.GetValue<int>() ?? 1); i++)
+                    {
+                        var next = frequency switch { 2 => due.AddDays(7 * every * i), 3 => due.AddMonths(every * i), 4 => due.AddYears(every * i), _ => due.AddDays(every * i) };
+                        var start = next.AddDays(-Int(stop, "startBeforeDueDateDays", 0));
+                        entries.Add(new JsonObject
+                        {
+                            ["distributeOn"] = start.AddDays(-Int(stop, "distributionBeforeDays", 0)).ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                            ["dueDate"] = next.ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                            ["startDate"] = start.ToString("yyyy-MM-ddTHH:mm:ssZ")
+                        });
+                    }
+
+                    return Api.Data(new JsonObject { ["scheduledEntries"] = entries });
+                });
+            });
+
+            app.MapPut("/api/recurringtasks/{id:long}/activate", (HttpContext context, long id) =>
+                Api.Authorized(context, user =>
+                {
+                    var task = store.Find("recurringTasks", id.ToString());
+                    if (task == null)
+                    {
+                        return Results.NotFound();
+                    }
+
+                    task["status"] = 2;
+                    return Api.Data(true);
+                }));
+
             app.MapGet("/api/recurringtasks/{id:long}", (HttpContext context, long id) =>
                 Api.Authorized(context, user =>
                 {
