@@ -1,0 +1,318 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>
+    /// Tickets and the calendar, each job driven through the app's screens from the side menu.
+    /// </summary>
+    [Collection("Phone")]
+    public class TicketCalendarTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public TicketCalendarTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void TicketListSwitchesGroupFiltersByStatusAndGroupAndSortsByTitle()
+        {
+            var screen = Tickets("All support groups", "All open", "IT Helpdesk");
+            Assert.Contains("Register 2 does not print receipts", screen);
+            Assert.Contains("Scanner at checkout 1 loses its connection", screen);
+            Assert.DoesNotContain("Light in the stock room flickers", screen);
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[TicketSortListView#1]");
+            screen = SortBy("Title", "Asc");
+            Assert.True(screen.IndexOf("Register 2 does not") < screen.IndexOf("Scanner at checkout 1"), screen);
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[TicketSortListView#1]");
+            screen = SortBy("Title", "Desc");
+            Assert.True(screen.IndexOf("Scanner at checkout 1") < screen.IndexOf("Register 2 does not"), screen);
+        }
+
+        [Fact]
+        public void CreatedTicketKeepsItsGroupCategoryFormAndHighPriorityAndIsListedAsRequested()
+        {
+            Tickets("My support groups", "All open", null);
+            _phone.Do("tap TicketListItemCreateButton");
+            _phone.Do("tap CreateTicketForTag");
+            _phone.WaitFor("IT Helpdesk");
+            _phone.Do("tap list#0");
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Hardware");
+            _phone.Do("tap list#1");
+            var screen = _phone.WaitFor("[CreateTicketMoreInformationRequiredLabel]");
+            _phone.Do("tap " + TapBefore(screen, "[CreateTicketMoreInformationRequiredLabel]"));
+            _phone.WaitFor("[CustomFormsSingleLineValueEntry]");
+            _phone.Do("type CustomFormsSingleLineValueEntry TM-88 till printer");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[CreateTicketMoreInformationLabel]");
+            _phone.Do("tap CreateTicketPriorityTag");
+            screen = _phone.WaitFor("]: Urgent");
+            _phone.Do("tap " + FirstTapBefore(screen, "]: High"));
+            Assert.Contains("]: High", _phone.WaitFor("[CreateTicketPriorityTag]"));
+
+            // A ticket without a subject is turned away by the app.
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("--- dialog (alert): Required fields", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+            _phone.Do("type CreateTicketTitleEntry Printer jams (create test)");
+            _phone.Do("type CreateTicketDescriptionEditor Every morning.");
+            _phone.Do("tap PopupBarSave");
+
+            screen = _phone.WaitFor("Printer jams (create test)");
+            Assert.Contains("TicketListGroupFilterLabel]: My requested tickets", screen);
+            screen = OpenTicket(screen, "Printer jams (create test)");
+            Assert.Contains("TicketDetailPriorityValueLabel]: High", screen);
+            Assert.Contains("TicketDetailGroupNameLabel]: IT Helpdesk", screen);
+            _phone.Do("tap " + TapBefore(screen, "]: More information"));
+            Assert.Contains("TM-88 till printer", _phone.WaitFor("TM-88 till printer"));
+        }
+
+        [Fact]
+        public void TicketDetailShowsCommentsAndTimeLogAndTakesTwoFollowersAndLetsOneGo()
+        {
+            var screen = OpenTicket(Tickets("My support groups", "All open", null), "Register 2 does not print receipts");
+            Assert.Contains("Comments\n  label [CircleViewTextLabel]: 1", _phone.WaitFor("Comments\n  label [CircleViewTextLabel]: 1"));
+            _phone.Do("tap TicketDetailTimeDropdownHeader");
+            Assert.Contains("TicketDetailTimeDropdownItemTimeLabel]: 0 hrs 30 min", _phone.WaitFor("0 hrs 30 min"));
+
+            foreach (var follower in new[] { "Bob Keller", "Carol Diaz" })
+            {
+                _phone.Do("tap TicketDetailFollowersDropdownHeader");
+                _phone.WaitFor("[TicketDetailFollowersDropdownAddFollowerButton]");
+                _phone.Do("tap TicketDetailFollowersDropdownAddFollowerButton");
+                screen = _phone.WaitFor(follower);
+                _phone.Do("tap " + Row(screen, follower, "list"));
+                _phone.WaitFor("[TicketDetailStatusNameLabel]");
+            }
+            _phone.Do("tap TicketDetailFollowersDropdownHeader");
+            screen = _phone.WaitFor("FollowersDropdownItemUserNameLabel_2");
+            Assert.Contains("FollowersDropdownItemUserNameLabel]: Bob Keller", screen);
+            Assert.Contains("FollowersDropdownItemUserNameLabel_2]: Carol Diaz", screen);
+
+            _phone.Do("tap TicketDetailFollowersDropdownItemCloseImage_2");
+            _phone.WaitFor("You are attempting to remove follower");
+            _phone.Do("answer Yes");
+            Assert.Contains("Followers\n  label [CircleViewTextLabel_3]: 1", _phone.WaitFor("CircleViewTextLabel_3]: 1"));
+
+            _phone.Do("tap " + TapBefore(screen, "]: Comments"));
+            Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentPage]"));
+        }
+
+        [Fact]
+        public void AssigningAnAgentShowsTheAgentInTheListRow()
+        {
+            var screen = OpenTicket(Tickets("All support groups", "All open", null), "Scanner at checkout 1 loses its connection");
+            Assert.Contains("button [TicketDetailActionButton]: Assign ticket", screen);
+            _phone.Do("tap TicketDetailActionButton");
+            _phone.WaitFor("Alice Martin");
+            _phone.Do("tap list#0");
+            _phone.WaitFor("Assigned to Alice Martin");
+            _phone.Do("tap tap1");
+
+            var row = string.Empty;
+            for (var end = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < end && !row.Contains("AgentNameLabel"); Thread.Sleep(300))
+            {
+                row = RowText(_phone.WaitFor("Scanner at checkout 1 loses its connection"), "Scanner at checkout 1 loses its connection");
+            }
+            Assert.Contains("AgentNameLabel", row);
+            Assert.Contains("Alice Martin", row.Substring(row.IndexOf("AgentNameLabel")));
+            Assert.DoesNotContain("Unassigned", row);
+        }
+
+        [Fact]
+        public void AResolvedTicketIsReopenedAndResolvedAgain()
+        {
+            var screen = OpenTicket(Tickets("My requested tickets", "Resolved", null), "New e-mail address for the store");
+            Assert.Contains("TicketDetailStatusNameLabel]: Resolved", screen);
+            _phone.Do("tap TicketDetailActionButton");
+            screen = _phone.WaitFor("Resolve ticket");
+            Assert.Contains("TicketDetailStatusNameLabel]: Reopened", screen);
+
+            _phone.Do("tap TicketDetailActionButton");
+            screen = _phone.WaitFor("[TicketListListView#0]");
+            Assert.Contains("New e-mail address for the store", screen);
+            Assert.Contains("TicketListTicketFilterLabel", screen);
+        }
+
+        [Fact]
+        public void FullTicketDetailShowsCategoryGroupAndPriority()
+        {
+            OpenTicket(Tickets("My support groups", "All open", null), "Register 2 does not print receipts");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("Full ticket details"), "]: Full ticket details"));
+            var screen = _phone.WaitFor("[TicketFullDetailPage]");
+            screen = _phone.WaitFor("Hardware");
+            Assert.Contains("Hardware", screen);
+            Assert.Contains("IT Helpdesk", screen);
+            Assert.Contains("High", screen);
+        }
+
+        [Fact]
+        public void CalendarOptionsShowOnlyEventsOfTheChosenType()
+        {
+            Calendar();
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            var screen = _phone.WaitFor("TYPE");
+            _phone.Do("tap " + TapBefore(screen, "]: TYPE"));
+            screen = _phone.WaitFor("]: Event");
+            _phone.Do("tap " + TapBefore(screen, "]: Event"));
+            _phone.Do("tap CalendarOptionsApplyButton");
+            screen = _phone.WaitFor("[CalendarEventList#0]");
+            Assert.Contains("Regional meeting", screen);
+            Assert.DoesNotContain("Quick task", screen);
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[CalendarOptionsResetButton]");
+            _phone.Do("tap CalendarOptionsResetButton");
+            _phone.Do("tap CalendarOptionsApplyButton");
+            Assert.Contains("Quick task", _phone.WaitFor("Quick task"));
+        }
+
+        [Fact]
+        public void CreatedEventForTwoRolesIsShownInTheMonth()
+        {
+            Calendar();
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            var screen = _phone.WaitFor("[CreateEventTitleEntry]");
+            Assert.Contains("CreateEventDateFromTag", screen);
+
+            // An event without a title is turned away by the app.
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("--- dialog (alert): Required fields", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+
+            _phone.Do("type CreateEventTitleEntry Window cleaning (event test)");
+            _phone.Do("tap " + TapBefore(screen, "[AddMoreAssignmentsView]"));
+            screen = _phone.WaitFor("Associate");
+            _phone.Do("tap " + Row(screen, "Store Manager", "list"));
+            _phone.Do("tap " + Row(screen, "Associate", "list"));
+            _phone.Do("tap PopupBarSave");
+            screen = _phone.WaitFor("[CreateEventTitleEntry]");
+            Assert.Contains("Store Manager", screen);
+            Assert.Contains("Associate", screen);
+            _phone.Do("tap PopupBarSave");
+
+            screen = _phone.WaitFor("Window cleaning (event test)");
+            Assert.Contains("[CalendarPage]", screen);
+            Assert.Contains("Window cleaning (event test)", screen);
+        }
+
+        [Fact]
+        public void AnEventOfTheMonthOpensItsDetail()
+        {
+            var screen = Calendar();
+            _phone.Do("tap " + Row(screen, "Regional meeting", "CalendarEventList"));
+            screen = _phone.WaitFor("Regional Manager, Store Manager");
+            Assert.Contains("[EventDetailPage]", screen);
+            Assert.Contains("EventDetailEventTitleLabel]: Regional meeting", screen);
+            Assert.Contains("All store managers of the North Region.", screen);
+            Assert.Contains("North Region / Harbour Street Store", screen);
+        }
+
+        /// <summary>
+        /// The ticket list from the side menu, switched to the group, filtered by the status
+        /// (and the support group, or all when null).
+        /// </summary>
+        private string Tickets(string group, string status, string supportGroup)
+        {
+            _phone.Home();
+            _phone.Do("tap tap1");
+            _phone.WaitFor("[NavigationTicketCell]");
+            _phone.Do("tap NavigationMenuList#9");
+            _phone.WaitFor("[TicketListTicketFilterLabel]");
+            _phone.Do("tap tap3");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer " + group);
+            _phone.WaitFor("]: " + group);
+            _phone.Do("tap tap4");
+            _phone.WaitFor("[TicketFilterResetButton]");
+            _phone.Do("tap TicketFilterResetButton");
+            _phone.Do("tap TicketFilterStatusDropdownHeader");
+            var screen = _phone.WaitFor("]: Closed");
+            _phone.Do("tap " + TapBefore(screen, "]: " + status));
+            if (supportGroup != null)
+            {
+                screen = _phone.WaitFor("]: SUPPORT GROUP");
+                _phone.Do("tap " + TapBefore(screen, "]: SUPPORT GROUP"));
+                screen = _phone.WaitFor(supportGroup);
+                _phone.Do("tap " + Row(screen, supportGroup, "list"));
+                _phone.WaitFor("]: " + supportGroup);
+            }
+            _phone.Do("tap TicketFilterApplyButton");
+            return _phone.WaitFor("[TicketListListView#0]");
+        }
+
+        private string OpenTicket(string list, string title)
+        {
+            _phone.Do("tap " + Row(list, title, "TicketListListView"));
+            return _phone.WaitFor("[TicketDetailActionButton]");
+        }
+
+        private string SortBy(string field, string order)
+        {
+            var screen = _phone.WaitFor("[TicketSortListView#4]");
+            var row = RowText(screen, field);
+            var icon = row.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("tap [TicketSortItem" + order + "Icon"));
+            _phone.Do("tap " + icon.Substring(5, icon.Length - 6));
+            _phone.Do("tap PopupBarSave");
+            return _phone.WaitFor("[TicketListListView#1]");
+        }
+
+        private string Calendar()
+        {
+            _phone.Home();
+            _phone.Do("tap tap1");
+            _phone.WaitFor("[NavigationCalendarCell]");
+            _phone.Do("tap NavigationMenuList#5");
+            return _phone.WaitFor("Regional meeting");
+        }
+
+        /// <summary>The name of the list row (list#N) that shows the text.</summary>
+        private static string Row(string screen, string text, string list)
+        {
+            var lines = screen.Split('\n');
+            var at = Array.FindIndex(lines, x => x.Contains(text));
+            var item = lines.Take(at + 1).Last(x => x.Contains("item [" + list + "#"));
+            return item.Substring(item.IndexOf('[') + 1, item.IndexOf(']') - item.IndexOf('[') - 1);
+        }
+
+        /// <summary>The lines of the list row that shows the text.</summary>
+        private static string RowText(string screen, string text)
+        {
+            var lines = screen.Split('\n');
+            var at = Array.FindIndex(lines, x => x.Contains(text));
+            var start = Array.FindLastIndex(lines, at, x => x.TrimStart().StartsWith("item ["));
+            var end = Array.FindIndex(lines, at + 1, x => x.TrimStart().StartsWith("item [") || !x.StartsWith("    "));
+            return string.Join("\n", lines.Skip(start).Take((end < 0 ? lines.Length : end) - start));
+        }
+
+        /// <summary>The name of the last unnamed tap printed before the text (the panel around it).</summary>
+        private static string TapBefore(string screen, string text)
+        {
+            var lines = screen.Split('\n');
+            var at = Array.FindIndex(lines, x => x.Contains(text));
+            Assert.True(at > 0, $"no '{text}' on:\n{screen}");
+            var tap = lines.Take(at).Last(x => x.TrimStart().StartsWith("tap [tap"));
+            return tap.Trim().Substring(5).TrimEnd(']');
+        }
+
+        /// <summary>The first of the unnamed taps printed right before the text (a row and its panel).</summary>
+        private static string FirstTapBefore(string screen, string text)
+        {
+            var lines = screen.Split('\n');
+            var at = Array.FindIndex(lines, x => x.Contains(text));
+            while (at > 0 && lines[at - 1].TrimStart().StartsWith("tap [tap"))
+            {
+                at--;
+            }
+            return lines[at].Trim().Substring(5).TrimEnd(']');
+        }
+    }
+}
