@@ -8,6 +8,7 @@ using ZennoVex.Droid.Providers.File;
 using ZennoVex.Droid.Providers.ImageService;
 using ZennoVex.Droid.Providers.Keyboard;
 using ZennoVex.Droid.Providers.Localization;
+using ZennoVex.Droid.Providers.MultiMediaPickerService;
 using ZennoVex.Droid.Providers.Navigation;
 using ZennoVex.Droid.Providers.Networking;
 using ZennoVex.Droid.Providers.Picture;
@@ -24,6 +25,7 @@ using ZennoVex.Providers.File;
 using ZennoVex.Providers.ImageService;
 using ZennoVex.Providers.Keyboard;
 using ZennoVex.Providers.Localization;
+using ZennoVex.Providers.MultiMediaPickerService;
 using ZennoVex.Providers.Picture;
 using ZennoVex.Providers.PushNotifications.PushNotificationRegistration;
 using ZennoVex.Providers.SharePreview;
@@ -46,7 +48,9 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<IFileProvider>(() => new FileProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IAnalyticsProvider>(() => new AnalyticsProvider());
             Locator.CurrentMutable.RegisterLazySingleton<ILocalizationProvider>(() => new LocalizationProvider());
-            Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => new NavigationProvider());
+            // The one MainActivity registered its containers and drawer with (a new one would leave the
+            // drawer's open and closed events on the old one).
+            Locator.CurrentMutable.RegisterLazySingleton<INavigationProvider>(() => NavigationProvider.CurrentInstance);
             Locator.CurrentMutable.Register<HttpClientHandler>(() => new CookiesMessageHandler());
             // Every view model takes the speech recognizer when it is made, the start-up one too.
             Locator.CurrentMutable.RegisterLazySingleton<ISpeechToText>(() => new SpeechToTextProvider());
@@ -58,6 +62,7 @@ namespace ZennoVex.Droid
             Locator.CurrentMutable.RegisterLazySingleton<IImageServiceProvider>(() => new ImageServiceProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IKeyboardProvider>(() => new KeyboardProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IPicture>(() => new PictureProvider());
+            Locator.CurrentMutable.RegisterLazySingleton<IMultiMediaPickerService>(() => new MultiMediaPickerService());
             Locator.CurrentMutable.RegisterLazySingleton<IPushNotificationRegister>(() => new PushNotificationProvider());
             Locator.CurrentMutable.RegisterLazySingleton<ISharePreview>(() => new SharePreviewProvider());
             Locator.CurrentMutable.RegisterLazySingleton<IToastNotifier>(() => new ToastNotifierProvider());
