@@ -279,7 +279,7 @@ namespace ZennoVex.Device
         /// </summary>
         private string Name(Element element, string fallback, string kind)
         {
-            var name = !string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback?.Trim().Replace(' ', '_');
+            var name = (!string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback)?.Trim().Replace(' ', '_');
             name = string.IsNullOrEmpty(name) ? $"{kind}{++_running}" : Unique(name);
             _targets[name] = element;
             return $"[{name}]";
