@@ -496,7 +496,8 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
+    /// <summary>Loads the element's source (an address, or HTML) into the native web view, again whenever the source changes.</summary>
+    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>, IWebViewDelegate
     {
         public WebViewRenderer(Context context)
             : base(context)
@@ -519,10 +520,29 @@ namespace Xamarin.Forms.Platform.Android
             if (e.NewElement != null)
             {
                 Control.SetWebViewClient(GetWebViewClient());
-                if (e.NewElement.Source is UrlWebViewSource url && !string.IsNullOrEmpty(url.Url))
-                {
-                    Control.LoadUrl(url.Url);
-                }
+                e.NewElement.Source?.Load(this);
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == WebView.SourceProperty.PropertyName)
+            {
+                Element.Source?.Load(this);
+            }
+        }
+
+        public void LoadHtml(string html, string baseUrl)
+        {
+            Control.LoadDataWithBaseURL(baseUrl ?? "file:///android_asset/", html, "text/html", "UTF-8", null);
+        }
+
+        public void LoadUrl(string url)
+        {
+            if (!string.IsNullOrEmpty(url))
+            {
+                Control.LoadUrl(url);
             }
         }
     }

@@ -285,10 +285,22 @@ namespace Android.Webkit
             LoadUrl(url);
         }
 
+        /// <summary>Shows the HTML given: the client hears the page start and finish once the caller's callback has returned, as on a phone.</summary>
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
+            var load = ++_load;
             Url = baseUrl;
-            _client?.OnPageFinished(this, baseUrl);
+            Shown = this;
+            var title = System.Text.RegularExpressions.Regex.Match(data ?? string.Empty, "<title[^>]*>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            Title = title.Success ? System.Net.WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : baseUrl;
+            Android.Hardware.Camera2.CameraManager.Post(null, () =>
+            {
+                if (load == _load)
+                {
+                    _client?.OnPageStarted(this, baseUrl, null);
+                    _client?.OnPageFinished(this, baseUrl);
+                }
+            });
         }
 
         public void EvaluateJavascript(string script, IValueCallback resultCallback)
