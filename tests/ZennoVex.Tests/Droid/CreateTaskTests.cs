@@ -90,5 +90,33 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(sorting, "]: Subtasks"));
             Assert.Contains("=== TaskCreationListPage", _phone.WaitFor("]: Filter me out"));
         }
+            [Fact]
+        public void ARecurringTaskForALevelsRoleIsSavedWithItsScheduleAndListedUnderRecurring()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskRecurringTaskTag]");
+            _phone.Do("tap CreateTaskRecurringTaskTag");
+            _phone.Do("tap CreateTaskAssignedLevelTag");
+            var levels = _phone.WaitFor("]: Region");
+            Assert.Contains("]: Store", levels);
+            _phone.Do("tap list#0");
+            _phone.WaitFor("=== CreateTaskPage");
+            _phone.Do("type CreateTaskTitleEntry Weekly test fridge check");
+            var page = _phone.WaitFor("]: Associate");
+            Assert.Contains("]: Store", page);
+
+            _phone.Do("tap " + TapBefore(page, "]: Recurring settings"));
+            Assert.Contains("]: Frequency", _phone.WaitFor("=== RecurringSettingsPage"));
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("=== CreateTaskPage");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            var list = _phone.WaitFor("]: Weekly test fridge check");
+            Assert.Contains("]: Weekly test fridge check", list);
+            Assert.DoesNotContain("Recurring(0)", list);
+        }
     }
 }
