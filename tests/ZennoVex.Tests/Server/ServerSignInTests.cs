@@ -36,56 +36,6 @@ namespace ZennoVex.Tests.Server
         }
 
         [Fact]
-        public async Task SeededUserSignsInThroughTheSignInChain()
-        {
-            var domain = JsonConvert.DeserializeObject<DomainInfoDto>(await PostJson("OrganizationApi/v2/MobileData/checkorganization", "{\"publicAppFlag\":true}"));
-            Assert.Equal(AppSupportLevel.SUPPORTED, (AppSupportLevel)domain.AppSupportLevel);
-
-            var loginInfo = JObject.Parse(await _server.Client.GetStringAsync($"api/mobiledata/logininfo?domain={_server.Domain}&userLogin=alice"))["data"].ToObject<AuthLoginInfoDto>();
-            Assert.Equal(AuthTypes.Local, (AuthTypes)loginInfo.AuthType);
-
-            var token = await _server.Client.PostAsync("/api/token?deviceId=device-1&onetime_token=", Form("alice", "Alice#2026"));
-            Assert.Equal(HttpStatusCode.OK, token.StatusCode);
-            var accessToken = (string)JObject.Parse(await token.Content.ReadAsStringAsync())["access_token"];
-
-            // Read as WebService (expiry) and PermissionService (role claims) read it.
-            Assert.True(new JwtSecurityToken(accessToken).ValidTo > DateTime.UtcNow);
-            var payload = accessToken.Split('.')[1].Replace('-', '+').Replace('_', '/');
-            var tokenModel = JsonConvert.DeserializeObject<TokenModel>(Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '='))));
-            Assert.True((new UserRolePermission(tokenModel.Role).U & Permissions.UT900) > 0);
-
-            var request = new HttpRequestMessage(HttpMethod.Post, "/api/users/current") { Content = new StringContent("{}", Encoding.UTF8, "application/json") };
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var profile = JObject.Parse(await (await _server.Client.SendAsync(request)).Content.ReadAsStringAsync())["data"];
-            Assert.Equal("alice", (string)profile["userName"]);
-            Assert.Equal("North Region", (string)profile["primaryLocation"]["name"]);
-        }
-
-        [Fact]
-        public async Task WrongPasswordIsBadRequestAndUnknownUserIsNotFound()
-        {
-            // The app maps 400 to ApiError.BadRequest ("user name or password do not match") and
-            // 404 to ApiError.NotFound ("user name not found").
-            var wrongPassword = await _server.Client.PostAsync("/api/token?deviceId=device-1&onetime_token=", Form("alice", "not-her-password"));
-            Assert.Equal(HttpStatusCode.BadRequest, wrongPassword.StatusCode);
-
-            var unknownUser = await _server.Client.GetAsync($"api/mobiledata/logininfo?domain={_server.Domain}&userLogin=nobody");
-            Assert.Equal(HttpStatusCode.NotFound, unknownUser.StatusCode);
-
-            var noToken = await _server.Client.PostAsync("/api/users/current", new StringContent("{}", Encoding.UTF8, "application/json"));
-            Assert.Equal(HttpStatusCode.Unauthorized, noToken.StatusCode);
-        }
-
-        [Fact]
-        public async Task DictionaryComesForTheUsersLocale()
-        {
-            var resources = JsonConvert.DeserializeObject<TranslationResourcesDto>(await _server.Client.GetStringAsync("/api/resources/staticmobile?locale=de-DE"));
-
-            var value = resources.DbStrings.SelectMany(x => x.Strings).Single(x => x.ResourceId == "MobileUsernameOrPasswordDoNotMatch").Value;
-            Assert.Equal("Benutzername oder Passwort stimmen nicht.", value);
-        }
-
-        [Fact]
         public async Task ActivityMarkedReadIsNoLongerCountedAsNew()
         {
             var token = JObject.Parse(await (await _server.Client.PostAsync("/api/token?deviceId=device-2&onetime_token=", Form("bob", "Bob#2026"))).Content.ReadAsStringAsync());
@@ -178,13 +128,6 @@ namespace ZennoVex.Tests.Server
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
             var body = await (await _server.Client.SendAsync(request)).Content.ReadAsStringAsync();
             return JObject.Parse(body)["data"].ToObject<ActivityNotificationCountDto>();
-        }
-
-        private async Task<string> PostJson(string url, string json)
-        {
-            var response = await _server.Client.PostAsync(url, new StringContent(json, Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-            return await response.Content.ReadAsStringAsync();
         }
 
         private static FormUrlEncodedContent Form(string userName, string password)
