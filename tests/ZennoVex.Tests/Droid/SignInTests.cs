@@ -90,9 +90,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
             var log = Capture(() =>
             {
-                Session(x => x.SetForegroundTimeout(2));
-                Thread.Sleep(2500);
-                TapMenuEntry("NavigationCalendarCell");
+                Session(x => x.SetForegroundTimeout(1));
+                Thread.Sleep(1500);
+                _phone.Do("tap DashboardNewTaskButton");
                 AnswerSessionExpired();
             });
             Assert.Single(Regex.Matches(log, "OnAppearing : SimpleAuthPage"));
@@ -144,12 +144,12 @@ namespace ZennoVex.Tests.Droid
             _phone.OnMain(() =>
             {
                 // The menu icon's tap, as FaultTests gives it.
-                Element element = Screen.CurrentPage.Descendants().First(x => x.AutomationId == "NavigationMenu");
-                while (!(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                Element element = Screen.CurrentPage?.Descendants().FirstOrDefault(x => x.AutomationId == "NavigationMenu");
+                while (element != null && !(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                 {
                     element = element.Parent;
                 }
-                foreach (var tap in ((View)element).GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                foreach (var tap in (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() ?? new System.Collections.Generic.List<TapGestureRecognizer>())
                 {
                     tap.SendTapped((View)element);
                 }
@@ -165,15 +165,28 @@ namespace ZennoVex.Tests.Droid
             return _phone.WaitFor(page);
         }
 
-        /// <summary>Opens the side menu and taps the row of the entry.</summary>
+        /// <summary>
+        /// Opens the side menu and taps the entry's row, once the main page that Home() opens anew
+        /// has settled (the menu of the page it replaces opens nothing).
+        /// </summary>
         private void TapMenuEntry(string cell)
         {
-            var menu = OpenMenu();
-            _phone.Do("tap " + Regex.Match(menu, @"item \[(NavigationMenuList#\d+)\]:\n\s+label \[" + cell + @"\]").Groups[1].Value);
+            for (var attempt = 0; attempt < 3; attempt++)
+            {
+                Thread.Sleep(3000);
+                var menu = OpenMenu();
+                var row = Regex.Match(menu, @"item \[(NavigationMenuList#\d+)\]:\n\s+label \[" + cell + @"\]");
+                if (row.Success && string.IsNullOrEmpty(_phone.Do("tap " + row.Groups[1].Value)))
+                {
+                    return;
+                }
+            }
+            Assert.Fail("No menu entry " + cell);
         }
 
         private string AskForNewPassword(string address)
         {
+            _phone.WaitFor("[ForgotPassword]: Forgot password?\n");
             _phone.Do("tap ForgotPassword");
             _phone.WaitFor("entry [prompt]");
             _phone.Do("type prompt " + address);
