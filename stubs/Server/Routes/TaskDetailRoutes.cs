@@ -155,11 +155,6 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
-            // A task's distribution is done when it is stored here, so its workflow has completed.
-            app.MapGet("/tasks-api/api/v1/task-workflow/get-status-for-task/{type}/{id}", (HttpContext context, string type, string id) =>
-                Api.Authorized(context, user => store.Find("corporateTasks", id) == null && Find(store, id) == null
-                    ? Results.NotFound()
-                    : Api.Raw(new JsonObject { ["isCompleted"] = true, ["isFailed"] = false, ["percentCompleted"] = 100, ["steps"] = new JsonArray() })));
             app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTaskDistribution/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Api.Raw(new JsonArray(Children(store, id).Select(x => (JsonNode)Distributed(store, x)).ToArray()))));
             app.MapGet("/api/predistributedtasks/{id}/subtasks", (HttpContext context, string id) =>
