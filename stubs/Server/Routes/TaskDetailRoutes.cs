@@ -140,8 +140,8 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// A corporate task itself is read from "corporateTasks" (TaskEditorRoutes); its row in
-        /// "tasks" and the rows of its distributed tasks are changed here with it.
+        /// A corporate task is read from its row in "tasks"; the task editor's record of it in
+        /// "corporateTasks" (TaskEditorRoutes) is changed here with it.
         /// </summary>
         private static void MapCorporate(WebApplication app, DataStore store)
         {
@@ -155,6 +155,8 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
+            app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTask/{id}", (HttpContext context, string id) =>
+                Api.Authorized(context, user => Find(store, id) is { } task ? Api.Raw(Corporate(store, task)) : Results.NotFound()));
             app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTaskDistribution/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Api.Raw(new JsonArray(Children(store, id).Select(x => (JsonNode)Distributed(store, x)).ToArray()))));
             app.MapGet("/api/predistributedtasks/{id}/subtasks", (HttpContext context, string id) =>

@@ -133,7 +133,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void AStoreVisitTaskShowsItsVisitAndConductsOne()
+        public void AStoreVisitTaskConductsAVisitAndAnotherLinksOne()
         {
             var task = Open<StoreVisitTaskViewModel>("9302");
             var screen = _phone.WaitFor("[StoreVisitTaskConductButton]");
@@ -146,6 +146,15 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("[StoreVisitTaskTitleLabel]");
             Assert.Contains("Market Square Store", screen);
             Assert.DoesNotContain("[StoreVisitTaskConductButton]", screen);
+
+            // The other task links a visit it already has at its store.
+            Open<StoreVisitTaskViewModel>("9301");
+            _phone.WaitFor("[StoreVisitTaskAlreadyCreatedLabel]");
+            _phone.Do("tap StoreVisitTaskAlreadyCreatedLabel");
+            Assert.Contains("Harbour Street Store", _phone.WaitFor("[SelectorLinkedItemLocationLabel]"));
+            _phone.Do("tap list#0");
+            _phone.Do("tap PopupBarCancel");
+            Assert.Contains("[StoreVisitTaskLocationLabel]: Harbour Street Store", _phone.WaitFor("[StoreVisitTaskLocationLabel]"));
         }
 
         [Fact]
