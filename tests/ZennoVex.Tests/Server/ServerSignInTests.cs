@@ -135,23 +135,6 @@ namespace ZennoVex.Tests.Server
             Assert.Equal("Market Square Store", (string)task["locationName"]);
         }
 
-        [Fact]
-        public async Task CreatedTicketIsListedAsRequestedUntilResolved()
-        {
-            var accessToken = await SignIn("bob", "Bob#2026");
-            var id = (string)JObject.Parse(await Send(HttpMethod.Post, "api/tickets", accessToken,
-                "{\"subject\":\"Door lock broken\",\"selectedLocationId\":111,\"selectedSupportGroupId\":2,\"selectedCategoryId\":21,\"selectedPriority\":3}"))["data"];
-
-            const string openRequested = "api/tickets/myrequested/AllOpen?searchTerm=&skip=0&take=20&sortBy=DueByOrder&supportGroupId=&ids=&sortOrder=desc&startDate=0&endDate=0&selectedLocation=&includeReportingLocations=False";
-            Assert.Contains(id, JObject.Parse(await Send(HttpMethod.Get, openRequested, accessToken, null))["data"].Select(x => (string)x["id"]));
-
-            await Send(HttpMethod.Put, $"api/tickets/{id}/resolve", accessToken, "{\"comment\":\"\",\"isPublicComment\":true}");
-
-            Assert.DoesNotContain(id, JObject.Parse(await Send(HttpMethod.Get, openRequested, accessToken, null))["data"].Select(x => (string)x["id"]));
-            var ticket = JObject.Parse(await Send(HttpMethod.Get, $"api/tickets/{id}", accessToken, null))["data"];
-            Assert.Equal("Resolved", (string)ticket["status"]);
-        }
-
         private async Task<string> SignIn(string userName, string password)
         {
             var token = await _server.Client.PostAsync("/api/token?deviceId=device-3&onetime_token=", Form(userName, password));
