@@ -279,7 +279,7 @@ namespace ZennoVex.Device
         /// </summary>
         private string Name(Element element, string fallback, string kind)
         {
-            var name = !string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback?.Trim().Replace(' ', '_');
+            var name = (!string.IsNullOrEmpty(element.AutomationId) ? element.AutomationId : fallback)?.Trim().Replace(' ', '_');
             name = string.IsNullOrEmpty(name) ? $"{kind}{++_running}" : Unique(name);
             _targets[name] = element;
             return $"[{name}]";
@@ -430,7 +430,8 @@ namespace ZennoVex.Device
                     }
                     return null;
                 default:
-                    return "[device] nothing happens";
+                    // A finger on a view that takes no tap lands on the nearest view around it that does.
+                    return target.Parent is View parent ? Tap(parent) : "[device] nothing happens";
             }
         }
 

@@ -105,7 +105,6 @@ namespace Xamarin.Forms.Platform.Android
                 element.ChildAdded += OnChildAdded;
                 Platform.SetRenderer(element, this);
                 CreateChildRenderers(element);
-                element.ChildAdded += OnElementChildAdded;
             }
             var args = new ElementChangedEventArgs<TElement>(old, element);
             OnElementChanged(args);
@@ -179,20 +178,10 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        /// <summary>A child added later gets its renderer too, as the platform's packager gives it one.</summary>
-        private void OnElementChildAdded(object sender, ElementEventArgs e)
-        {
-            if (e.Element is VisualElement child && Platform.GetRenderer(child) == null)
-            {
-                AddView(Platform.CreateRendererWithContext(child, Context).View);
-            }
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && Element != null)
             {
-                Element.ChildAdded -= OnElementChildAdded;
                 Element.PropertyChanged -= OnElementPropertyChanged;
                 Element.ChildAdded -= OnChildAdded;
             }
@@ -496,7 +485,8 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
+    /// <summary>Loads the element's source (an address, or HTML) into the native web view, again whenever the source changes.</summary>
+    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>, IWebViewDelegate
     {
         public WebViewRenderer(Context context)
             : base(context)
@@ -519,10 +509,29 @@ namespace Xamarin.Forms.Platform.Android
             if (e.NewElement != null)
             {
                 Control.SetWebViewClient(GetWebViewClient());
-                if (e.NewElement.Source is UrlWebViewSource url && !string.IsNullOrEmpty(url.Url))
-                {
-                    Control.LoadUrl(url.Url);
-                }
+                e.NewElement.Source?.Load(this);
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (Control != null && e.PropertyName == WebView.SourceProperty.PropertyName)
+            {
+                Element.Source?.Load(this);
+            }
+        }
+
+        public void LoadHtml(string html, string baseUrl)
+        {
+            Control.LoadDataWithBaseURL(baseUrl ?? "file:///android_asset/", html, "text/html", "UTF-8", null);
+        }
+
+        public void LoadUrl(string url)
+        {
+            if (!string.IsNullOrEmpty(url))
+            {
+                Control.LoadUrl(url);
             }
         }
     }
