@@ -163,19 +163,18 @@ namespace ZennoVex.Server.Routes
             });
         }
 
+        // The app sends the open article's id (ExportOptionsViewModel, KnowledgeBaseModule).
         private static (string, IEnumerable<string>)? KnowledgeBase(DataStore store, long id)
         {
-            var kbase = store.Find("knowledgeBases", id.ToString());
-            if (kbase == null)
+            var article = store.Find("articles", id.ToString());
+            if (article == null)
             {
                 return null;
             }
 
-            var lines = store.Items("articles").Where(x => x["kbaseId"]?.ToString() == id.ToString())
-                .SelectMany(article => new[] { string.Empty, $"{article["title"]}" }
-                    .Concat((article["sections"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
-                        .SelectMany(section => new[] { $"  {section["title"]}", "  " + System.Text.RegularExpressions.Regex.Replace(section["content"]?.ToString() ?? string.Empty, "<[^>]+>", string.Empty) })));
-            return ($"{kbase["name"]}", lines.ToList());
+            var lines = (article["sections"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                .SelectMany(section => new[] { $"  {section["title"]}", "  " + System.Text.RegularExpressions.Regex.Replace(section["content"]?.ToString() ?? string.Empty, "<[^>]+>", string.Empty) });
+            return ($"{article["title"]}", lines.ToList());
         }
 
         private static (string, IEnumerable<string>)? StoreVisit(DataStore store, long id)
