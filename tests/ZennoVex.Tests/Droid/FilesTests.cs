@@ -1,11 +1,13 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using ZennoVex.Device;
+using ZennoVex.ViewModels.Users;
 using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
 {
-    /// <summary>Use-by discard, exports from other modules, driven through the screens.</summary>
+    /// <summary>Use-by discard, an article's export and a profile photo from the gallery, driven through the screens.</summary>
     [Collection("Phone")]
     public class FilesTests
     {
@@ -50,6 +52,27 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap ExportArticlePanel");
             _phone.WaitFor("[PdfPreviewPage]");
             Assert.True(File.Exists(Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "How to open the store.pdf")));
+        }
+
+        [Fact]
+        public void AProfilePhotoPickedFromTheGalleryIsUploadedAndShownOnTheSettingsPage()
+        {
+            File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "files-profile.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC"));
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            _phone.WaitFor("[SettingsUserImage]");
+            System.Threading.Thread.Sleep(1000);
+            var before = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage);
+            _phone.Do("tap SettingsUserImage");
+            _phone.Do("answer Gallery");
+            _phone.Do("gallery files-profile.png");
+
+            var shown = false;
+            for (var i = 0; i < 50 && !shown; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                shown = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage is Xamarin.Forms.ImageSource now && now != before);
+            }
+            Assert.True(shown);
         }
     }
 }
