@@ -8,12 +8,12 @@ namespace ZennoVex.Views.TaskViews.Options.Fragments
     public partial class DropDownOptionFragment : ContentView
     {
         /// <summary>
-        /// Source is OneWayToSource, so a value set from XAML or code is what drives the fragment;
-        /// everything else is rewired in SourcePropertyChanged.
+        /// Source follows the bound option one way; everything else is rewired in
+        /// SourcePropertyChanged.
         /// </summary>
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(propertyName: nameof(Source),
             returnType: typeof(object), declaringType: typeof(DropDownOptionFragment), defaultValue: default(object),
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             propertyChanged: (bindable, oldValue, newValue) =>
                 ((DropDownOptionFragment) bindable).SourcePropertyChanged(bindable, oldValue, newValue));
 
