@@ -1,0 +1,40 @@
+using Xunit;
+
+namespace ZennoVex.Tests.Droid
+{
+    /// <summary>The options of a task view change what the Tasks page lists (issue 20).</summary>
+    [Collection("Phone")]
+    public class TaskViewTests
+    {
+        private readonly PhoneFixture _phone;
+
+        public TaskViewTests(PhoneFixture phone)
+        {
+            _phone = phone;
+        }
+
+        [Fact]
+        public void TheDueDateOptionChangesWhatTheTasksPageLists()
+        {
+            Menu.Home(_phone);
+            Menu.Open(_phone, "NavigationTasksCell");
+            _phone.WaitFor("[TaskViewPageFilterLabel]");
+            _phone.Do("tap TaskViewPageFilterLabel");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel]");
+            _phone.Do("tap tap1");
+            Menu.TapNear(_phone, "[IconTitleCounterPanelTitleLabel]: Overdue");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel]: Overdue");
+            _phone.Do("tap TaskViewOptionsApplyButton");
+            var overdue = _phone.WaitFor(": Critical tasks");
+            Assert.Contains("Count the cash registers", overdue);
+            Assert.DoesNotContain("Rearrange the winter display", overdue);
+
+            _phone.Do("tap TaskViewPageFilterLabel");
+            _phone.WaitFor("[TaskViewOptionsResetButton]");
+            _phone.Do("tap TaskViewOptionsResetButton");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel]: Upcoming");
+            _phone.Do("tap TaskViewOptionsApplyButton");
+            Assert.Contains("Rearrange the winter display", _phone.WaitFor(": Upcomming tasks"));
+        }
+    }
+}
