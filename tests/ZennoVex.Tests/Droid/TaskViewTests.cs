@@ -36,5 +36,28 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TaskViewOptionsApplyButton");
             Assert.Contains("Rearrange the winter display", _phone.WaitFor(": Upcomming tasks"));
         }
+
+        [Fact]
+        public void ADepartmentManagersDepartmentsBoardShowsItsSectionsAndCounts()
+        {
+            Menu.Home(_phone);
+            Menu.Open(_phone, "NavigationLogoutCell");
+            _phone.WaitFor("[UsernameInput]");
+            _phone.Do("type UsernameInput dave");
+            _phone.Do("type PasswordInput Dave#2026");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Don't allow");
+            _phone.WaitFor("DashboardSectionItemTitleLabel_5");
+            System.Threading.Thread.Sleep(1500);
+            _phone.Screen.WaitUntilSettled();
+            Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonDepartment tasks");
+            var board = _phone.WaitFor("[DashboardSectionItemTitleLabel_10]").Replace("\r", string.Empty);
+            Assert.Contains("[DashboardTitleLabel_2]: Open tasks of my departments", board);
+            Assert.Matches(@": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", board);
+
+            Menu.Open(_phone, "NavigationLogoutCell");
+            _phone.WaitFor("[UsernameInput]");
+            Menu.Home(_phone);
+        }
     }
 }
