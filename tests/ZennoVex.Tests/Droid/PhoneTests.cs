@@ -22,6 +22,10 @@ using ZennoVex.Services.Navigation;
 using ZennoVex.Tests.Server;
 using AndroidContext = Android.Content.Context;
 
+// The app's services live in one Splat locator for the whole process: the tests that register
+// services of their own don't run beside the phone.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
@@ -35,7 +39,8 @@ namespace ZennoVex.Tests.Droid
     /// <summary>
     /// The phone as the device stand-in plays it: the server started and its certificate trusted,
     /// then the app started from SplashScreen on its own main thread, driven through the device's screen,
-    /// and alice signed in through the login screens (a wrong password first).
+    /// and alice signed in through the login screens (a wrong password first; what the first sign-in
+    /// showed is kept).
     /// </summary>
     public sealed class PhoneFixture : IAsyncLifetime
     {
@@ -64,9 +69,11 @@ namespace ZennoVex.Tests.Droid
             WaitFor("[UsernameInput]");
             Do("type UsernameInput alice");
             Do("type PasswordInput wrong");
-            WrongPasswordScreen = WaitFor("--- toast");
+            var wrongPassword = WaitFor("--- toast");
+            WrongPasswordScreen ??= wrongPassword;
             Do("type PasswordInput Alice#2026");
-            NotificationsScreen = WaitFor("--- dialog");
+            var notifications = WaitFor("--- dialog");
+            NotificationsScreen ??= notifications;
             Do("answer Don't allow");
             WaitFor("[DashboardPage]");
         }
