@@ -226,7 +226,7 @@ namespace ZennoVex.Device
                     }
                     return;
             }
-            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || Clickable(view) != null))
             {
                 text.AppendLine($"{pad}tap {Name(view, null, "tap")}");
             }
@@ -423,6 +423,10 @@ namespace ZennoVex.Device
                 case ItemTarget item:
                     item.Select();
                     return null;
+                case View view when Clickable(view) is Android.Views.View native:
+                    // Its renderer listens for clicks on its native view (LongTapGestureRecognizerImageRenderer...).
+                    native.PerformClick();
+                    return null;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                     {
@@ -433,6 +437,26 @@ namespace ZennoVex.Device
                     // A finger on a view that takes no tap lands on the nearest view around it that does.
                     return target.Parent is View parent ? Tap(parent) : "[device] nothing happens";
             }
+        }
+
+        /// <summary>The native view of the element's renderer (it or its control) that has click listeners, or null.</summary>
+        private static Android.Views.View Clickable(View view)
+        {
+            var native = Platform.GetRenderer(view)?.View;
+            if (native?.HasOnClickListeners == true)
+            {
+                return native;
+            }
+            var group = native as Android.Views.ViewGroup;
+            for (var i = 0; i < (group?.ChildCount ?? 0); i++)
+            {
+                var child = group.GetChildAt(i);
+                if (!(child is IVisualElementRenderer) && child.HasOnClickListeners)
+                {
+                    return child;
+                }
+            }
+            return null;
         }
 
         /// <summary>A list's item: tapping selects it as a finger on the row would.</summary>

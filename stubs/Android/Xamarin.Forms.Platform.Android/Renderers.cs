@@ -483,6 +483,62 @@ namespace Xamarin.Forms.Platform.Android
         {
             return new global::Android.Widget.ListView(Context);
         }
+
+        private readonly List<IVisualElementRenderer> _rows = new List<IVisualElementRenderer>();
+
+        /// <summary>
+        /// Its rows are the cells the list makes from its template: each row's view gets its renderer, as the adapter
+        /// gives it one on a phone, again when the items change (a recycling list makes its cells anew).
+        /// </summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement != null)
+            {
+                ((ITemplatedItemsView<Cell>)e.OldElement).TemplatedItems.CollectionChanged -= OnRowsChanged;
+            }
+            if (e.NewElement != null)
+            {
+                ((ITemplatedItemsView<Cell>)e.NewElement).TemplatedItems.CollectionChanged += OnRowsChanged;
+                CreateRowRenderers();
+            }
+        }
+
+        private void OnRowsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            CreateRowRenderers();
+        }
+
+        private void CreateRowRenderers()
+        {
+            var cells = new List<Cell>();
+            var rows = ((ITemplatedItemsView<Cell>)Element).TemplatedItems;
+            for (var i = 0; i < rows.Count; i++)
+            {
+                if (Element.IsGroupingEnabled)
+                {
+                    var group = rows.GetGroup(i);
+                    cells.Add(group.HeaderContent);
+                    cells.AddRange(group);
+                }
+                else
+                {
+                    cells.Add(rows[i]);
+                }
+            }
+            var views = cells.OfType<ViewCell>().Select(c => c.View).Where(v => v != null).ToList();
+            foreach (var old in _rows.Where(r => !views.Contains(r.Element)).ToList())
+            {
+                _rows.Remove(old);
+                RemoveView(old.View);
+            }
+            foreach (var view in views.Where(v => Platform.GetRenderer(v) == null))
+            {
+                var renderer = Platform.CreateRendererWithContext(view, Context);
+                _rows.Add(renderer);
+                AddView(renderer.View);
+            }
+        }
     }
 
     /// <summary>Loads the element's source (an address, or HTML) into the native web view, again whenever the source changes.</summary>
@@ -597,6 +653,8 @@ namespace Xamarin.Forms.Platform.Android
                     return typeof(EditorRenderer);
                 case Button _:
                     return typeof(ButtonRenderer);
+                case ListView _:
+                    return typeof(ListViewRenderer);
                 case Page _:
                     return typeof(PageRenderer);
                 default:

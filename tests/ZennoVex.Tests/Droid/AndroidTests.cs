@@ -77,6 +77,46 @@ namespace ZennoVex.Tests.Droid
             CloseNewTask();
         }
 
+        [Fact]
+        public void TheRowsOfAPlainListViewHaveTheirRenderers()
+        {
+            _phone.OpenFromMenu("NavigationTicketCell");
+            _phone.WaitFor("[TicketListListView#0]");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[TicketSortListView#1]");
+
+            _phone.OnMain(() =>
+            {
+                var list = Descendants(Screen.CurrentPage).OfType<ListView>().First(l => l.AutomationId == "TicketSortListView");
+                // The rows are the cells the list's renderer made (as an adapter does), one for each ticket field.
+                var native = (Android.Views.ViewGroup)Platform.GetRenderer(list).View;
+                var rows = Enumerable.Range(0, native.ChildCount).Select(i => native.GetChildAt(i)).OfType<IVisualElementRenderer>().Select(r => r.Element).Where(e => e.Parent is ViewCell).ToList();
+                Assert.Equal(list.ItemsSource.Cast<object>().Count(), rows.Count);
+                Assert.All(rows.SelectMany(Descendants), v => Assert.NotNull(Platform.GetRenderer(v)));
+                return 0;
+            });
+            _phone.Do("back");
+        }
+
+        [Fact]
+        public void SpokenWordsFillTheQuickWalksVoiceTool()
+        {
+            _phone.OpenFromMenu("NavigationQuickWalksCell");
+            _phone.Do("tap QuickWalkListCreateButton");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer OK");
+            _phone.WaitFor("[BeginQuickWalkVoiceIcon]");
+            _phone.Do("tap BeginQuickWalkVoiceIcon");
+            var tool = _phone.WaitFor("[VoiceCreatorTextEditor]");
+            // The microphone is the view under the editor that takes a tap.
+            _phone.Do("tap " + Regex.Match(tool, @"editor \[VoiceCreatorTextEditor\].*\n\s*tap \[(\w+)\]").Groups[1].Value);
+            _phone.WaitFor("--- listening");
+
+            _phone.Do("speak count the android test crates");
+            Assert.Contains("editor [VoiceCreatorTextEditor]: count the android test crates", _phone.WaitFor("android test crates"));
+            _phone.Do("tap VoiceCreatorCancelButton");
+        }
+
         /// <summary>The new task page cancelled, its question answered yes, so the dashboard shows again.</summary>
         private void CloseNewTask()
         {
