@@ -117,6 +117,53 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap VoiceCreatorCancelButton");
         }
 
+        [Fact]
+        public void TwoPicturesPickedFromTheGalleryReachTheNewTasksAttachments()
+        {
+            foreach (var name in new[] { "android-test-gallery1.jpg", "android-test-gallery2.jpg" })
+            {
+                File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, name), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+            }
+            _phone.Home();
+            _phone.WaitFor("[DashboardNewTaskButton]");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[PhotoCreate]");
+            _phone.Do("tap PhotoCreate");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Gallery");
+            _phone.WaitFor("--- gallery");
+
+            _phone.Do("gallery android-test-gallery1.jpg android-test-gallery2.jpg");
+            var screen = _phone.WaitFor("[PhotoCarouselItem_2]");
+            Assert.Contains("[PhotoCarouselItem]", screen);
+            Assert.Contains("[PhotoCarouselItem_2]", screen);
+            CloseNewTask();
+        }
+
+        [Fact]
+        public void APushMessageIsShownAsTheAppsNotificationWhenTheUserTakesThem()
+        {
+            _phone.Home();
+            var permissions = Locator.Current.GetService<ZennoVex.Modules.Permissions.IPermissionsModule>();
+            // As the sign-in's notifications question answered Allow.
+            _phone.OnMain(() => { permissions.UpdateReceiveNotifications(true); return 0; });
+            try
+            {
+                _phone.Do("push Android test: stock arrives at gate 2");
+                Assert.Contains("--- notification:  | Android test: stock arrives at gate 2", _phone.WaitFor("Android test: stock"));
+            }
+            finally
+            {
+                _phone.OnMain(() =>
+                {
+                    permissions.UpdateReceiveNotifications(false);
+                    var notifications = (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(AndroidContext.NotificationService);
+                    notifications.Cancel(ZennoVex.Droid.Providers.PushNotifications.FCMClient.ZennoVexFirbaseMessagingService.DefaultNotificationId);
+                    return 0;
+                });
+            }
+        }
+
         /// <summary>The new task page cancelled, its question answered yes, so the dashboard shows again.</summary>
         private void CloseNewTask()
         {
