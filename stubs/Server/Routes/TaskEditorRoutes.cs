@@ -478,13 +478,15 @@ namespace ZennoVex.Server.Routes
                     ["createdAt"] = task["createdAt"]?.DeepClone(),
                     ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone(),
                     ["subtasks"] = subtasks.DeepClone(),
-                    ["requirements"] = requirements.DeepClone(),
+                    // Each row's requirements carry ids of their own, as the distributed task's detail reads them.
+                    ["requirements"] = new JsonArray(requirements.OfType<JsonObject>().Select((x, i) => { var requirement = (JsonObject)x.DeepClone(); requirement["id"] = long.Parse(objectId) * 100 + 50 + i; return (JsonNode)requirement; }).ToArray()),
                     ["subtaskCount"] = subtasks.Count
                 };
             }
 
             var definition = Row(id, null, null, location);
             definition.Remove("resolution");
+            definition["status"] = task["status"]?.DeepClone();
             rows.Add(definition);
             var targets = roleId != null
                 ? (LocationIds(task).Count > 0 ? LocationIds(task) : new List<string> { task["createdByLocationId"]?.ToString() }).Select(x => (User: (JsonObject)null, Location: store.Find("locations", x)))

@@ -23,7 +23,7 @@ namespace ZennoVex.Templates.Chips
             typeof(ChipsRoundIconTagView),
             string.Empty,
             propertyChanged: (bindable, oldValue, newValue) => ((ChipsTagView) bindable).TextPropertyChanged(bindable, (string) oldValue, (string) newValue),
-            defaultBindingMode: BindingMode.TwoWay
+            defaultBindingMode: BindingMode.OneWay
         );
 
         /// <summary>

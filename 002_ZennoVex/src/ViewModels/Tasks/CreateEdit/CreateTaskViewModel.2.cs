@@ -343,9 +343,9 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
                 var result = true;
                 var predistrTask = Mapper.Map<CorporateTaskVm, CorporateTask>(CorporateTask);
-                // A department without an Id is the placeholder, so the whole list is dropped
-                // rather than sent.
-                if(predistrTask.DistributionDepartments?.Any(x => x.Id == null) == true)
+                // A department without an Id is the placeholder (a role read back without a
+                // department gives none), so the whole list is dropped rather than sent.
+                if(predistrTask.DistributionDepartments?.Any(x => x?.Id == null) == true)
                     predistrTask.DistributionDepartments?.Clear();
                 // When CreateTaskAutomatically is false the mapped task goes to OnUpdateCallback
                 // and nothing is sent to the service here.
