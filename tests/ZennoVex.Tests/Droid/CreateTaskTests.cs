@@ -19,13 +19,19 @@ namespace ZennoVex.Tests.Droid
         /// The name of the tappable row printed last before the line holding the text (a
         /// dashboard section's row holds its count and title labels).
         /// </summary>
-        private static string TapBefore(string screen, string text)
+        private static string TapBefore(string screen, string text, string kind = "tap [")
         {
             screen = screen.Substring(screen.LastIndexOf("=== "));
             Assert.Contains(text, screen);
             var lines = screen.Substring(0, screen.IndexOf(text)).Split('\n');
-            var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith("tap ["));
-            return tap.Substring(tap.IndexOf('[') + 1).TrimEnd(']');
+            var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith(kind));
+            return tap.Substring(tap.IndexOf('[') + 1, tap.IndexOf(']') - tap.IndexOf('[') - 1);
+        }
+
+        /// <summary>Opens the creation list's row of that title.</summary>
+        private void OpenListed(string title)
+        {
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + title), "]: " + title, "item ["));
         }
 
         [Fact]
@@ -53,7 +59,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
             Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
         }
-            [Fact]
+
+        [Fact]
         public void TheCreationListFiltersItsTasksByTypeAndSortsThemOnItsOwnPages()
         {
             _phone.Home();
@@ -90,7 +97,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(sorting, "]: Subtasks"));
             Assert.Contains("=== TaskCreationListPage", _phone.WaitFor("]: Filter me out"));
         }
-            [Fact]
+
+        [Fact]
         public void ARecurringTaskForALevelsRoleIsSavedWithItsScheduleAndListedUnderRecurring()
         {
             _phone.Home();
@@ -117,6 +125,89 @@ namespace ZennoVex.Tests.Droid
             var list = _phone.WaitFor("]: Weekly test fridge check");
             Assert.Contains("]: Weekly test fridge check", list);
             Assert.DoesNotContain("Recurring(0)", list);
+        }
+
+        [Fact]
+        public void ANewTaskTakesTwoSubtasksAndTwoRequirementsFromItsAdvancedSection()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskAssignedRoleTag]");
+            _phone.Do("type CreateTaskTitleEntry Test task with parts");
+
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Subtasks"), "]: Subtasks"));
+            _phone.Do("tap Add_subtask");
+            _phone.WaitFor("[CreateSubTaskTitleEntry]");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("=== CreateEditSubtaskPage", _phone.WaitFor("--- toast"));
+            _phone.Do("type CreateSubTaskTitleEntry Unpack the test boxes");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("]: Unpack the test boxes");
+            _phone.Do("tap Add_subtask");
+            _phone.WaitFor("[CreateSubTaskTitleEntry]");
+            _phone.Do("type CreateSubTaskTitleEntry Label the test shelves");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("]: Label the test shelves");
+
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Requirements"), "]: Requirements"));
+            foreach (var (kind, title) in new[] { ("Quality rating", "Rate the test display"), ("File upload", "Photo of the test shelf") })
+            {
+                _phone.Do("tap CreateTaskRequirementAdd");
+                _phone.WaitFor("--- dialog");
+                _phone.Do("answer " + kind);
+                _phone.WaitFor("entry [prompt]");
+                _phone.Do("type prompt " + title);
+                _phone.Do("answer OK");
+                if (kind == "File upload")
+                {
+                    _phone.WaitFor("Just optional");
+                    _phone.Do("answer Required");
+                }
+                _phone.WaitFor("]: " + title);
+            }
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            OpenListed("Test task with parts");
+            var detail = _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Test task with parts");
+            Assert.Contains("=== CorporateTaskDetailPage", detail);
+            Assert.Matches(@"Subtasks\s+label \[\w+\]: 2\s", detail);
+            Assert.Matches(@"Requirements\s+label \[\w+\]: 2\s", detail);
+        }
+
+        [Fact]
+        public void ASavedTaskIsEditedFromItsDetailWithItsTitleRequiredAndListedUnderItsNewTitle()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskUserTag]");
+            _phone.Do("tap CreateTaskUserTag");
+            _phone.Do("type CreateTaskTitleEntry Edit me in a test");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("=== TaskCreationListPage");
+
+            OpenListed("Edit me in a test");
+            var detail = _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
+            Assert.Contains("=== CorporateTaskDetailPage", detail);
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Edit");
+            Assert.Contains("[PopupBarSave]: Save", _phone.WaitFor("[PopupBarSave]: Save"));
+
+            _phone.Do("type CreateTaskTitleEntry ");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("--- dialog (alert)");
+            _phone.Do("answer OK");
+            _phone.Do("type CreateTaskTitleEntry Edited in a test");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            var list = _phone.WaitFor("]: Edited in a test");
+            Assert.Contains("]: Edited in a test", list);
+            Assert.DoesNotContain("]: Edit me in a test", list);
         }
     }
 }
