@@ -64,6 +64,13 @@ namespace ZennoVex.Server.Routes
                     });
                 });
             });
+            // GetUsersAsync: who the task can be given to, the users of its location (primary or additional).
+            app.MapGet("/api/distributedtasks/{id}/users", (HttpContext context, string id) =>
+                Api.Authorized(context, user => Find(store, id) is { } task
+                    ? Api.Data(new JsonArray(store.Items("users")
+                        .Where(x => x["primaryLocationId"]?.ToString() == task["locationId"]?.ToString() || (x["additionalLocationIds"] as JsonArray)?.Any(l => l?.ToString() == task["locationId"]?.ToString()) == true)
+                        .Select(x => (JsonNode)TicketRoutes.UserRef(x)).ToArray()))
+                    : Results.NotFound()));
             app.MapDelete("/tasks-api/api/v1/DistrTask/Delete/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Remove(store, id)));
 
@@ -166,6 +173,18 @@ namespace ZennoVex.Server.Routes
             app.MapGet("/api/predistributedtasks/{id}/distributioninfo/{locationId}", (HttpContext context, string id, string locationId) =>
                 Api.Authorized(context, user => Find(store, id) is { } task ? Api.Data(DistributionInfo(store, task, locationId)) : Results.NotFound()));
 
+            // GetSurveyResultsGalleryItems: each distributed task's custom-form requirement, by location.
+            app.MapPut("/api/predistributedtasks/{id}/requirementsurveyresults", (HttpContext context, string id) =>
+                Api.Authorized(context, user =>
+                {
+                    var items = Children(store, id).SelectMany(child => Items(child, "requirements").Where(x => x["type"]?.ToString() == "1").Select(requirement => (JsonNode)new JsonObject
+                    {
+                        ["location"] = Location(store, child["locationId"]), ["responseGuid"] = child["customFormResponseGuid"]?.DeepClone(),
+                        ["completed"] = requirement["status"]?.ToString() == "1", ["requirementId"] = requirement["id"]!.DeepClone(),
+                        ["distrTaskId"] = child["objectId"]!.DeepClone(), ["assignedTo"] = child["assignedUserName"]?.DeepClone()
+                    })).ToArray();
+                    return Api.Data(new JsonObject { ["fields"] = new JsonArray(), ["items"] = new JsonArray(items), ["totalItems"] = items.Length, ["totalSurveyResults"] = items.Length });
+                }));
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/ForceClose/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Corporate(store, id, Closed, child =>
                 {

@@ -96,12 +96,12 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
-            // A stored task's distribution has run: the workflow is complete.
+            // A stored task's distribution has run: the workflow is complete (failed where the task says "distributionFailed").
             app.MapGet("/tasks-api/api/v1/task-workflow/get-status-for-task/{type}/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user =>
                 {
                     var task = store.Find("corporateTasks", id);
-                    return task == null ? Results.NotFound() : Api.Raw(new JsonObject { ["isCompleted"] = true, ["isFailed"] = false, ["percentCompleted"] = 100, ["steps"] = new JsonArray() });
+                    return task == null ? Results.NotFound() : Api.Raw(new JsonObject { ["isCompleted"] = true, ["isFailed"] = task["distributionFailed"]?.GetValue<bool>() == true, ["percentCompleted"] = 100, ["steps"] = new JsonArray() });
                 }));
 
             app.MapPost("/api/recurringtasks/add", async (HttpContext context) =>

@@ -37,6 +37,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail
         private string _department = string.Empty;
         private string _distributionDepartment = string.Empty;
         private CorporateTaskVm _taskData;
+        private string _taskId;
         private string _estimatedWorkEffort = string.Empty;
         private string _averageWorkEffort;
         private string _averageRating;
@@ -328,22 +329,19 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail
             // stays null.
             if (navigationData is string taskId && !string.IsNullOrWhiteSpace(taskId))
             {
+                _taskId = taskId;
                 Subscribe<CorporateTask, CorporateTaskVm>(CorporateTaskService, OnCorporateTaskLoaded, taskId);
             }
         }
 
-        /// <summary>
-        /// TaskData.Id is read without a null check, so this depends on a task having been
-        /// delivered first.
-        /// </summary>
         public override async Task LoadData()
         {
             await base.LoadData();
             // Recurring tasks are synchronized through their own endpoint.
             if (IsRecurringTask)
-                await CorporateTaskService.SynchronizeRecurringAsync(TaskData.Id);
+                await CorporateTaskService.SynchronizeRecurringAsync(_taskId);
             else
-                await CorporateTaskService.SynchronizeAsync(TaskData.Id);
+                await CorporateTaskService.SynchronizeAsync(_taskId);
         }
         #endregion
 

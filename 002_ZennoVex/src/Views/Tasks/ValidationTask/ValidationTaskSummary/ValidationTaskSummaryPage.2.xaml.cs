@@ -2,6 +2,7 @@ using Syncfusion.ListView.XForms;
 using ZennoVex.Controls.DropDownControl;
 using ZennoVex.Controls.ExpandableWebView;
 using ZennoVex.Controls.ScaledCachedImage;
+using ZennoVex.Controls.ViewCells;
 using ZennoVex.Resources;
 using ZennoVex.Templates.Panels;
 using ZennoVex.Views.BaseViews;
@@ -10,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidationTaskSummaryPage : BasePage
     {
         private DropDownView ReadyDropDown;
@@ -209,11 +209,11 @@ namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
             };
             contentLayout.Children.Add(separator);
 
-            var readyItemTemplate = new DataTemplate(LoadReadyItemTemplate);
-            LeftSwipeTemplate = new DataTemplate(LoadLeftSwipeTemplate);
-            var validatedItemTemplate = new DataTemplate(LoadValidatedItemTemplate);
-            RightSwipeTemplate = new DataTemplate(LoadRightSwipeTemplate);
-            var notReadyItemTemplate = new DataTemplate(LoadNotReadyItemTemplate);
+            var readyItemTemplate = CreateReadyItemTemplate();
+            LeftSwipeTemplate = CreateValidateSwipeTemplate();
+            var validatedItemTemplate = new DataTemplate(LoadDataTemplate);
+            RightSwipeTemplate = CreateValidatedItemUndoTemplate();
+            var notReadyItemTemplate = CreateNotReadyLocationTemplate();
 
             ReadyDropDown = new DropDownView
             {
@@ -397,6 +397,56 @@ namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
             Grid.SetColumn(value, 1);
             Grid.SetRow(value, 1);
             return value;
+        }
+
+        /// <summary>
+        /// A not-ready location: the location on a dark bar over a white divider (from piece .7).
+        /// </summary>
+        private DataTemplate CreateNotReadyLocationTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var locationLabel = new Label
+                {
+                    AutomationId = AutomationIds.ValidationTaskSummaryNotReadyValidateItemLocationLabel,
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Start,
+                    Style = (Style)FindStaticResource("LightNormalSemiboldStyle")
+                };
+                locationLabel.SetBinding(Label.TextProperty, "LocationDepartmentText");
+                Grid.SetRow(locationLabel, 0);
+                Grid.SetColumn(locationLabel, 1);
+
+                var headerGrid = new Grid
+                {
+                    HeightRequest = 50,
+                    ColumnSpacing = 0,
+                    RowSpacing = 0,
+                    BackgroundColor = (Color)FindStaticResource("BlueDarkColor"),
+                    ColumnDefinitions =
+                    {
+                        new ColumnDefinition { Width = new GridLength(42) },
+                        new ColumnDefinition { Width = GridLength.Star }
+                    }
+                };
+                headerGrid.Children.Add(locationLabel);
+
+                var layout = new StackLayout
+                {
+                    Spacing = 0
+                };
+                layout.Children.Add(headerGrid);
+                layout.Children.Add(new BoxView
+                {
+                    HeightRequest = 0.5,
+                    Color = Color.White
+                });
+
+                return new SelectableViewCell
+                {
+                    View = layout
+                };
+            });
         }
     }
 }

@@ -77,25 +77,5 @@ namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
 				return layout;
 			});
 		}
-
-		/// <summary>
-		/// Page resources are searched before application resources, so a page key overrides an
-		/// app-wide one. A key found in neither returns null; unboxing that into Color throws,
-		/// while a null Style leaves the label unstyled.
-		/// </summary>
-		private object FindStaticResource(string key)
-		{
-			if (Resources.TryGetValue(key, out var value))
-			{
-				return value;
-			}
-
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-			{
-				return value;
-			}
-
-			return null;
-		}
 	}
 }

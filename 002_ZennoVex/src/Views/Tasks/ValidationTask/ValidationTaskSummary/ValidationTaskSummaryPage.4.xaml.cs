@@ -6,18 +6,11 @@ using ZennoVex.Views.BaseViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static ZennoVex.Resources.AppStrings;
-using static ZennoVex.Resources.CommonStrings;
 
 namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidationTaskSummaryPage : BasePage
     {
-        public ValidationTaskSummaryPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the swipe view for a ready item: a blue row background with a fixed 100-unit
         /// green "Validate" cell at the right edge.

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidationTaskSummaryPage : BasePage
     {
         /// <summary>

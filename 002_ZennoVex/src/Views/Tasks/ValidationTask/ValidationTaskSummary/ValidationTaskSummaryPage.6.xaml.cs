@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidationTaskSummaryPage : BasePage
     {
         // Row template for a validated item with an undo area on its right side.
@@ -55,20 +54,6 @@ namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskSummary
                 itemGrid.Children.Add(undoStack);
                 return itemGrid;
             });
-        }
-
-        /// <summary>
-        /// Looks in the page's own resources first, then falls back to the application resources; a
-        /// key found in neither makes the indexer throw.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -68,7 +68,7 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
             subtaskHeader.SetValue(IconTitleTextPanel.InnerOffsetProperty, new Thickness(8, 0));
             subtaskHeader.SetBinding(IconTitleTextPanel.IsOpenedStateProperty, new Binding("IsExpanded", source: subtaskDropDown));
             subtaskDropDown.HeaderContent = subtaskHeader;
-            subtaskDropDown.SetValue(DropDownView.ItemTemplateProperty, new DataTemplate(typeof(IconTitleTextPanel)));
+            subtaskDropDown.SetValue(DropDownView.ItemTemplateProperty, new DataTemplate(CreateSubtaskItemView));
             mainStack.Children.Add(subtaskDropDown);
 
             var requirementsDropDown = new DropDownView
