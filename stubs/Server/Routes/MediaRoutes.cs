@@ -113,6 +113,8 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
+            app.MapTicketAttachmentRoutes(store);
+
             app.MapGet("/core/services/media/asset/file/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user =>
                 {
@@ -120,6 +122,66 @@ namespace ZennoVex.Server.Routes
                     return asset == null
                         ? Results.NotFound()
                         : Results.File(Convert.FromBase64String(asset["bytes"]!.ToString()), asset["contentType"]?.ToString() ?? "application/octet-stream", asset["fileName"]?.ToString());
+                }));
+        }
+
+        /// <summary>
+        /// The tickets' own attachment store (old storage; also every ticket comment's picture):
+        /// files posted to a ticket are kept in "ticketAttachments" and served back by file name.
+        /// </summary>
+        public static void MapTicketAttachmentRoutes(this WebApplication app, DataStore store)
+        {
+            app.MapPost("/api/tickets/{id}/attachments", async (HttpContext context, string id) =>
+            {
+                var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
+                var uploads = new System.Collections.Generic.List<(IFormFile File, byte[] Bytes)>();
+                foreach (var file in form?.Files ?? (IFormFileCollection)new FormFileCollection())
+                {
+                    using var memory = new MemoryStream();
+                    await file.CopyToAsync(memory);
+                    uploads.Add((file, memory.ToArray()));
+                }
+
+                return Api.Authorized(context, user =>
+                {
+                    if (uploads.Count == 0)
+                    {
+                        return Results.BadRequest();
+                    }
+
+                    var saved = uploads.Select(upload =>
+                    {
+                        var extension = Path.GetExtension(upload.File.FileName).TrimStart('.');
+                        return (JsonNode)store.Add("ticketAttachments", new JsonObject
+                        {
+                            ["ticketId"] = id,
+                            ["fileName"] = upload.File.FileName,
+                            ["displayName"] = upload.File.FileName,
+                            ["mimeType"] = upload.File.ContentType,
+                            ["fileExtension"] = extension,
+                            ["isImage"] = upload.File.ContentType?.StartsWith("image/") == true,
+                            ["size"] = upload.Bytes.Length,
+                            ["createdAt"] = DateTime.UtcNow.ToString("o"),
+                            ["user"] = TicketRoutes.UserRef(user),
+                            ["bytes"] = Convert.ToBase64String(upload.Bytes)
+                        }).DeepClone();
+                    }).ToArray();
+                    foreach (var attachment in saved.OfType<JsonObject>())
+                    {
+                        attachment.Remove("bytes");
+                    }
+
+                    return Api.Data(new JsonArray(saved));
+                });
+            });
+
+            app.MapGet("/api/tickets/{id}/attachments/{fileName}", (HttpContext context, string id, string fileName) =>
+                Api.Authorized(context, user =>
+                {
+                    var attachment = store.Items("ticketAttachments").LastOrDefault(x => x["fileName"]?.ToString() == fileName);
+                    return attachment == null
+                        ? Results.NotFound()
+                        : Results.File(Convert.FromBase64String(attachment["bytes"]!.ToString()), attachment["mimeType"]?.ToString() ?? "application/octet-stream", fileName);
                 }));
         }
 

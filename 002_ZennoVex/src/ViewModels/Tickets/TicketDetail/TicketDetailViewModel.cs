@@ -183,8 +183,8 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
 
             try
             {
-                // BeginInvokeOnMainThread only queues this block. The task sync and attachment
-                // sync below, and the finally that clears IsBusy, can run before it finishes.
+                // BeginInvokeOnMainThread only queues this block. The task sync below, and the
+                // finally that clears IsBusy, can run before it finishes.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Takes the id from the ticket itself, so later service calls use the id that
@@ -209,6 +209,9 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
                             _ticketDetail.UniqueGuid,
                             AttachmentService.AttachmentsByOwningEntityId);
                     }
+
+                    // Needs _ticketDetail, which InvalidateState above has set.
+                    await SynchronizeAttachments();
 
                     // Must come after InvalidateState, since every value below reads TicketDetail.
                     SetupTicketDetailsProperties();
@@ -236,8 +239,6 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
                         await DistributedTaskService.SynchronizeAsync(ticketItem.TaskId.Value.ToString());
                     }
                 }
-
-                await SynchronizeAttachments();
             }
             catch (Exception e)
             {
