@@ -226,7 +226,7 @@ namespace ZennoVex.Device
                     }
                     return;
             }
-            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || Clicked(view) != null))
             {
                 text.AppendLine($"{pad}tap {Name(view, null, "tap")}");
             }
@@ -423,6 +423,10 @@ namespace ZennoVex.Device
                 case ItemTarget item:
                     item.Select();
                     return null;
+                case View view when Clicked(view) is Android.Views.View native:
+                    // A view whose renderer listens for clicks on its native view (an image button's renderer).
+                    native.PerformClick();
+                    return null;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                     {
@@ -433,6 +437,14 @@ namespace ZennoVex.Device
                     // A finger on a view that takes no tap lands on the nearest view around it that does.
                     return target.Parent is View parent ? Tap(parent) : "[device] nothing happens";
             }
+        }
+
+        /// <summary>The native view of the element's renderer when something listens for its clicks, else null.</summary>
+        private static Android.Views.View Clicked(View view)
+        {
+            var renderer = Platform.GetRenderer(view);
+            var native = renderer?.GetType().GetProperty("Control")?.GetValue(renderer) as Android.Views.View ?? renderer?.View;
+            return native != null && native.HasOnClickListeners ? native : null;
         }
 
         /// <summary>A list's item: tapping selects it as a finger on the row would.</summary>

@@ -175,7 +175,7 @@ namespace ZennoVex.Server.Routes
         {
             var locations = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
             return store.Items("quickWalks").Where(x =>
-                x["Creator"]?["id"]?.ToString() == user["id"]!.ToString() || locations.Contains(x["Location"]?["id"]?.ToString() ?? string.Empty));
+                x["Creator"]?["id"]?.ToString() == user["id"]!.ToString() || locations.Contains(x["Location"]?["id"]?.ToString() ?? string.Empty)).Select(Numbered);
         }
 
         private static IResult WithWalk(HttpContext context, DataStore store, long id, Func<JsonObject, JsonObject, IResult> handler)
@@ -183,7 +183,7 @@ namespace ZennoVex.Server.Routes
             return Api.Authorized(context, user =>
             {
                 var walk = store.Items("quickWalks").FirstOrDefault(x => x["Id"]?.ToString() == id.ToString());
-                return walk == null ? Results.NotFound() : handler(user, walk);
+                return walk == null ? Results.NotFound() : handler(user, Numbered(walk));
             });
         }
 
@@ -196,6 +196,23 @@ namespace ZennoVex.Server.Routes
             foreach (var pair in body)
             {
                 walk[char.ToUpperInvariant(pair.Key[0]) + pair.Key.Substring(1)] = pair.Value?.DeepClone();
+            }
+
+            return walk;
+        }
+
+        /// <summary>
+        /// A walk's quick tasks sent without an id (0) get one of their own, the walk's id times 1000 plus
+        /// a running number: the app keeps its quick tasks by id.
+        /// </summary>
+        private static JsonObject Numbered(JsonObject walk)
+        {
+            var first = (walk["Id"]?.GetValue<long>() ?? 0) * 1000;
+            var tasks = (walk["QuickTasks"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
+            var next = tasks.Select(x => x["Id"]?.GetValue<long>() ?? 0).Where(x => x > first && x < first + 1000).DefaultIfEmpty(first).Max();
+            foreach (var task in tasks.Where(x => (x["Id"]?.GetValue<long>() ?? 0) == 0))
+            {
+                task["Id"] = ++next;
             }
 
             return walk;

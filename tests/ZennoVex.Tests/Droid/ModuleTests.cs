@@ -41,6 +41,49 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void AQuickWalkBegunWithTextTasksIsEditedSubmittedForceClosedAndDeleted()
+        {
+            _phone.OpenFromMenu("NavigationQuickWalksCell");
+            _phone.Do("tap QuickWalkListCreateButton");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.Do("type BeginQuickWalkTitleEntry");
+            _phone.Do("tap BeginQuickWalkTextIcon");
+            Assert.Contains("Title is required", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+            _phone.Do("type BeginQuickWalkTitleEntry Module walk");
+            _phone.Do("tap BeginQuickWalkTextIcon");
+            AddTextTask("Module walk shelves");
+            _phone.Do("tap CreateQuickWalkTextImage");
+            AddTextTask("Module walk till rolls");
+            _phone.Do("tap CreateQuickWalkCreateButton");
+            _phone.WaitFor("[SummaryQuickWalkTextButton]");
+            _phone.Do("tap SummaryQuickWalkTextButton");
+            AddTextTask("Module walk window");
+            _phone.Do("tap CreateQuickWalkCreateButton");
+            var summary = _phone.WaitFor("[SummaryQuickWalkItemTitleLabel_3]");
+            Assert.Contains("Module walk shelves", summary);
+            Assert.Contains("Module walk window", summary);
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("type EditQuickWalkTitleEntry Module walk, edited");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("[SummaryQuickWalkTitleLabel]: Module walk, edited");
+            _phone.Do("tap SummaryQuickWalkSubmitButton");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.Do("answer OK");
+            Assert.Contains("Filter closed", _phone.WaitFor("Filter closed"));
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.Do("answer OK");
+
+            _phone.Home();
+            Assert.DoesNotContain("Module walk, edited", OpenModule("NavigationQuickWalksCell", "Year-end walk, North Region"));
+        }
+
+        [Fact]
         public void AStoreVisitIsCreatedAfterTheMissingReceiverIsTurnedAway()
         {
             _phone.Home();
@@ -181,7 +224,16 @@ namespace ZennoVex.Tests.Droid
             throw new InvalidOperationException($"no row holds '{text}':\n{string.Join("\n", lines)}");
         }
 
-        private static string FirstChoice(string screen)
+        /// <summary>Types a task title into the open text tool and saves it.</summary>
+        private void AddTextTask(string title)
+        {
+            _phone.WaitFor("[TextCreatorTextEntry]");
+            _phone.Do("type TextCreatorTextEntry " + title);
+            _phone.Do("tap TextCreatorSaveButton");
+            _phone.WaitFor(title);
+        }
+
+                private static string FirstChoice(string screen)
         {
             return Regex.Match(screen, @"--- dialog.*\| answer: ([^/\r\n]+?)(?: /|$)", RegexOptions.Multiline).Groups[1].Value.Trim();
         }

@@ -386,6 +386,8 @@ namespace Android.Views
 
         public bool LongClickable { get; set; }
 
+        public bool HasOnClickListeners => Click != null;
+
         public bool ClipToOutline { get; set; }
 
         public bool VerticalScrollBarEnabled { get; set; } = true;

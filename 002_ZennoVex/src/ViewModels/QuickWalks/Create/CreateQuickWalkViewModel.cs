@@ -349,7 +349,8 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
             }
             else
             {
-                QuickWalk.CopyPropertiesFrom(newQuickWalk);
+                // The tasks come from their own subscription (OnTasksChanged); the stored walk has none.
+                QuickWalk.CopyPropertiesFrom(newQuickWalk, true);
             }
 
             // QuickWalk.Id is only known after the first update, so the task list subscription is
