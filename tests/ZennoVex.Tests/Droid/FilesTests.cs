@@ -7,7 +7,7 @@ using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
 {
-    /// <summary>Use-by discard, an article's export and a profile photo from the gallery, driven through the screens.</summary>
+    /// <summary>Use-by discard, an article's export, pictures from the gallery (profile, ticket, event), attachment previews and the language rows, driven through the screens.</summary>
     [Collection("Phone")]
     public class FilesTests
     {
@@ -73,6 +73,130 @@ namespace ZennoVex.Tests.Droid
                 shown = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage is Xamarin.Forms.ImageSource now && now != before);
             }
             Assert.True(shown);
+        }
+
+        [Fact]
+        public void ATicketKeepsTwoGalleryPicturesAndItsSeededImagePdfAndDocumentOpenTheirPreviews()
+        {
+            var screen = Tickets("My requested tickets");
+            _phone.Do("tap TicketListItemCreateButton");
+            _phone.WaitFor("[PhotoCreate]");
+            Pick("PhotoCreate", "files-ticket-1.png", "files-ticket-2.png");
+            _phone.Do("tap CreateTicketForTag");
+            _phone.WaitFor("IT Helpdesk");
+            _phone.Do("tap list#0");
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Software");
+            _phone.Do("tap list#2");
+            _phone.Do("type CreateTicketTitleEntry Shelf photos (files test)");
+            _phone.Do("type CreateTicketDescriptionEditor Two pictures.");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("[TicketListItemCreateButton]");
+
+            screen = OpenTicket(Tickets("My requested tickets"), "Shelf photos (files test)");
+            Assert.Matches(@"AttachmentDropdownItemName_2\]: \S+\.jpg", screen);
+            Assert.DoesNotContain("AttachmentDropdownItemName_3]", screen);
+
+            screen = OpenTicket(Tickets("All support groups"), "Light in the stock room flickers");
+            foreach (var (name, shown) in new[] { ("Stock room lamp.png", "[ImagePreviewPage]"), ("Lamp check.pdf", "[PdfPreviewPage]"), ("Lamp order.txt", "--- dialog (actionsheet): Options") })
+            {
+                _phone.Do("tap " + Regex.Match(screen, $@"label \[(\S+)\]: {Regex.Escape(name)}").Groups[1].Value);
+                Assert.Contains(shown, _phone.WaitFor(shown));
+                _phone.Do(shown.StartsWith("---") ? "answer View" : "back");
+                screen = OpenAttachments();
+            }
+            Assert.Contains("--- to another app: android.intent.action.VIEW text/plain", screen);
+        }
+
+        [Fact]
+        public void AnEventKeepsTwoGalleryPicturesShownInItsDetail()
+        {
+            _phone.OpenFromMenu("NavigationCalendarCell");
+            _phone.WaitFor("Regional meeting");
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("[CreateEventTitleEntry]");
+            _phone.Do("type CreateEventTitleEntry Shelf photos (files event)");
+            Pick("PhotoCreate", "files-event-1.png", "files-event-2.png");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("[CalendarPage]");
+            var screen = _phone.WaitFor("Shelf photos (files event)");
+            _phone.Do("tap " + Regex.Match(screen, @"item \[(\S+)\]:\s*label \[\S+\]: Shelf photos \(files event\)").Groups[1].Value);
+            screen = _phone.WaitFor("[EventDetailAttachmentsHeader]");
+            _phone.Do("tap EventDetailAttachmentsHeader");
+            screen = _phone.WaitFor("[EventDetailAttachmentsItemPanel_2]");
+            Assert.DoesNotContain("[EventDetailAttachmentsItemPanel_3]", screen);
+            _phone.Do("tap EventDetailAttachmentsItemPanel");
+            Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
+        }
+
+        [Fact]
+        public void TheLanguageRowsShowTheirNamesAndOneFoundBySearchIsTakenOn()
+        {
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            var screen = _phone.WaitFor("[SettingsLanguageValueLabel]");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[SettingsLanguageLabel\]").Groups[1].Value);
+            screen = _phone.WaitFor("Deutsch (Deutschland)");
+            Assert.Contains("[SelectorMarkedItemNameLabel]: English (United States)", screen);
+            _phone.Do("type Search Deu");
+            Assert.DoesNotContain("English", _phone.WaitFor("Search]: Deu"));
+            _phone.Do("tap list#0");
+            screen = _phone.WaitFor("[SettingsLanguageLabel]: SPRACHE");
+            Assert.Contains("[SettingsLanguageValueLabel]: Deutsch (Deutschland)", screen);
+
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[SettingsLanguageLabel\]").Groups[1].Value);
+            _phone.WaitFor("English (United States)");
+            _phone.Do("tap list#0");
+            Assert.Contains("[SettingsLanguageLabel]: LANGUAGE", _phone.WaitFor("[SettingsLanguageLabel]: LANGUAGE"));
+        }
+
+        /// <summary>Two pictures handed to the app from the gallery through the photo button.</summary>
+        private void Pick(string button, params string[] files)
+        {
+            foreach (var file in files)
+            {
+                File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, file), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC"));
+            }
+            _phone.Do("tap " + button);
+            _phone.Do("answer Gallery");
+            _phone.Do("gallery " + string.Join(" ", files));
+            _phone.WaitFor("[PhotoCarouselItem_2]");
+            // The photo button is disabled (and Save turned away) until the pictures are taken in.
+            _phone.WaitFor("[PhotoCreate]: \n");
+        }
+
+        /// <summary>The ticket list of the group, with every open ticket.</summary>
+        private string Tickets(string group)
+        {
+            _phone.OpenFromMenu("NavigationTicketCell");
+            var screen = _phone.WaitFor("[TicketListTicketFilterLabel]");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListGroupFilterLabel\]").Groups[1].Value);
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer " + group);
+            _phone.WaitFor("]: " + group);
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListTicketFilterLabel\]").Groups[1].Value);
+            _phone.WaitFor("[TicketFilterResetButton]");
+            _phone.Do("tap TicketFilterResetButton");
+            _phone.Do("tap TicketFilterStatusDropdownHeader");
+            screen = _phone.WaitFor("]: Closed");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[\S+\]: All open").Groups[1].Value);
+            _phone.Do("tap TicketFilterApplyButton");
+            return _phone.WaitFor("[TicketListListView#0]");
+        }
+
+        /// <summary>The ticket's detail with its attachments shown.</summary>
+        private string OpenTicket(string list, string title)
+        {
+            _phone.Do("tap " + Regex.Match(list, $@"item \[(\S+)\]:\s*label \[\S+\]: {Regex.Escape(title)}").Groups[1].Value);
+            _phone.WaitFor("[TicketDetailActionButton]");
+            return OpenAttachments();
+        }
+
+        private string OpenAttachments()
+        {
+            _phone.WaitFor("[TicketDetailAttachmentDropdownHeader]");
+            _phone.Do("tap TicketDetailAttachmentDropdownHeader");
+            return _phone.WaitFor("[TicketDetailAttachmentDropdownItemName]");
         }
     }
 }
