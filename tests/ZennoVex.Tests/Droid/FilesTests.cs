@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using ZennoVex.Device;
@@ -148,6 +149,37 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("English (United States)");
             _phone.Do("tap list#0");
             Assert.Contains("[SettingsLanguageLabel]: LANGUAGE", _phone.WaitFor("[SettingsLanguageLabel]: LANGUAGE"));
+        }
+
+        [Fact]
+        public void APhotoEditedFromThePhotoCreatorIsSavedTurnedIntoTheNewTicket()
+        {
+            // Two pixels side by side: turned a quarter, one above the other.
+            File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "files-wide.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR4nGP4zwAE/wEHAAH/4iOeWQAAAABJRU5ErkJggg=="));
+            Tickets("My requested tickets");
+            _phone.Do("tap TicketListItemCreateButton");
+            _phone.WaitFor("[PhotoCreate]");
+            _phone.Do("tap PhotoCreate");
+            _phone.Do("answer Camera");
+            _phone.WaitFor("[quickwalk_rapid_camera.png]");
+            _phone.Do("photo files-wide.png");
+            _phone.Do("tap quickwalk_rapid_camera.png");
+            _phone.WaitFor("[Edit]");
+            _phone.Do("tap Edit");
+            _phone.WaitFor("[ImageEditorRotate]");
+            // Nothing edited yet: Save keeps the editor open.
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("[ImageEditorRotate]", _phone.WaitFor("[ImageEditorPage]"));
+            _phone.Do("tap ImageEditorRotate");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("[PhotoCarouselItem]");
+            var saved = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.Tickets.TicketCreate.CreateTicketViewModel)?.Images.Single().ImageId + ".jpg");
+            var bytes = File.ReadAllBytes(Directory.GetFiles(AndroidContext.DataFolder, saved, SearchOption.AllDirectories).Single());
+            Assert.Equal(new byte[] { 0, 0, 0, 1, 0, 0, 0, 2 }, bytes.Skip(16).Take(8).ToArray());
+            _phone.Do("tap PopupBarCancel");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Yes");
         }
 
         /// <summary>Two pictures handed to the app from the gallery through the photo button.</summary>

@@ -341,9 +341,8 @@ namespace ZennoVex.Services.Navigation
                 }
             }
 
-            // GetPageType is applied only to popToVm; the sender fallback uses the view model type
-            // itself.
-            var popTypeVm = popToVm?.GetPageType() ?? sender?.GetType();
+            // A view model type either way; PreparePopToPageTransaction finds its page.
+            var popTypeVm = popToVm ?? sender?.GetType();
             var transaction = new NavigationTransaction();
             if (popTypeVm != null)
             {
