@@ -209,5 +209,32 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Edited in a test", list);
             Assert.DoesNotContain("]: Edit me in a test", list);
         }
+
+        [Fact]
+        public void ACustomFormIsPickedAsANewTasksRequirementUnderTheTitleTypedForIt()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskAssignedRoleTag]");
+            _phone.Do("type CreateTaskTitleEntry Test task with a form");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Requirements"), "]: Requirements"));
+            _phone.Do("tap CreateTaskRequirementAdd");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Custom form");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Shelf check"), "]: Shelf check", "item ["));
+            _phone.WaitFor("entry [prompt]");
+            _phone.Do("type prompt Fill in the test shelf form");
+            _phone.Do("answer OK");
+            var page = _phone.WaitFor("]: Fill in the test shelf form");
+            Assert.Contains("=== CreateTaskPage", page);
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            OpenListed("Test task with a form");
+            _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Test task with a form");
+            _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
+            Assert.Contains("Fill in the test shelf form", _phone.WaitFor("Fill in the test shelf form"));
+        }
     }
 }

@@ -427,8 +427,8 @@ namespace ZennoVex.ViewModels.Popups.Selectors
         }
 
         /// <summary>
-        /// async void because it is invoked from a Command. When OnUpdateCallback returns false,
-        /// the popup stays open.
+        /// async void because it is invoked from a Command. When OnUpdateCallback returns true
+        /// (handled there: cancelled, failed, or another page opened), the popup stays open.
         /// </summary>
         protected virtual async void ItemSelected(object param)
         {
@@ -441,7 +441,7 @@ namespace ZennoVex.ViewModels.Popups.Selectors
                     notifiable.NeedToNotifyUser = NeedNotifyUser;
                 }
 
-                if (OnUpdateCallback == null || await OnUpdateCallback(selectedItem))
+                if (OnUpdateCallback == null || !await OnUpdateCallback(selectedItem))
                 {
                     await NavigationService.CloseAsync(this, true, selectedItem);
                 }
