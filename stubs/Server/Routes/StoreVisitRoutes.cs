@@ -306,7 +306,28 @@ namespace ZennoVex.Server.Routes
                 ["numberOfTasks"] = visit["numberOfTasks"]?.DeepClone() ?? 0,
                 ["conductorType"] = 0,
                 ["receiverType"] = 0,
-                ["uniqueGuid"] = visit["uniqueGuid"]?.DeepClone()
+                ["uniqueGuid"] = visit["uniqueGuid"]?.DeepClone(),
+                ["customForm"] = VisitForm(visitType == null ? null : store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visitType["guid"]?.ToString()))
+            };
+        }
+
+        /// <summary>
+        /// The visit type's form as the visit details carry it (StoreVisitsCustomFormDto): its fields in one section.
+        /// </summary>
+        private static JsonObject VisitForm(JsonObject form)
+        {
+            return form == null ? null : new JsonObject
+            {
+                ["guid"] = form["guid"]!.DeepClone(),
+                ["type"] = form["type"]?.ToString(),
+                ["name"] = form["name"]?.DeepClone(),
+                ["sections"] = new JsonArray(new JsonObject
+                {
+                    ["id"] = 1,
+                    ["name"] = form["name"]?.DeepClone(),
+                    ["numberOfFields"] = (form["fields"] as JsonArray)?.Count ?? 0,
+                    ["fields"] = form["fields"]?.DeepClone() ?? new JsonArray()
+                })
             };
         }
     }

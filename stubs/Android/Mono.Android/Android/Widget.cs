@@ -395,7 +395,7 @@ namespace Android.Widget
 
         public bool Indeterminate { get; set; }
 
-        public Drawable ProgressDrawable { get; set; }
+        public Drawable ProgressDrawable { get; set; } = new Drawable();
 
         public Drawable IndeterminateDrawable { get; set; }
 
