@@ -503,8 +503,10 @@ namespace Android.Speech
             return true;
         }
 
+        /// <summary>Listening ends: the device no longer offers the microphone to this recogniser.</summary>
         public void StopListening()
         {
+            Cancel();
         }
 
         public void Cancel()
