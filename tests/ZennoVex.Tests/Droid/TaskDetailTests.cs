@@ -1,21 +1,21 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Splat;
 using Xunit;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.Comments;
-using ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail;
-using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail;
 using ZennoVex.ViewModels.Tasks.StoreVisitTask;
 using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary;
+using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
-    /// The seed's tasks opened as the task boards open them (the app's navigation with the task's
-    /// id), then driven through their screens.
+    /// The seed's tasks opened from the dashboard, the task views and the task creation list, then
+    /// driven through their screens.
     /// </summary>
     [Collection("Phone")]
     public class TaskDetailTests
@@ -27,34 +27,50 @@ namespace ZennoVex.Tests.Droid
             _phone = phone;
         }
 
-        private TViewModel Open<TViewModel>(object id, Action<TViewModel> init = null) where TViewModel : BaseViewModel
+        private TViewModel Open<TViewModel>(object id) where TViewModel : BaseViewModel
         {
             _phone.Home();
-            var opened = _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync(id, init));
+            var opened = _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<TViewModel>(id));
             return opened.Wait(TimeSpan.FromSeconds(30)) ? opened.Result : throw new TimeoutException();
         }
 
-        private void Until(Func<bool> done)
+        /// <summary>A task of the task views' list (0 my open tasks, 1 of my locations) opened.</summary>
+        private string FromTaskViews(int view, string title)
         {
-            var end = DateTime.UtcNow.AddSeconds(30);
-            while (!_phone.OnMain(done) && DateTime.UtcNow < end)
-            {
-                Thread.Sleep(200);
-            }
+            _phone.OpenFromMenu("NavigationTasksCell");
+            _phone.Do("tap TaskViewPageNameLabel");
+            _phone.WaitFor("[SelectorMarkedItemNameLabel_4]");
+            _phone.Do($"tap list#{view}");
+            Menu.TapNear(_phone, ": " + title);
+            return _phone.WaitFor("[NavigationBarToolBarItemIcon]");
+        }
+
+        /// <summary>A corporate task of the task creation list opened.</summary>
+        private string FromCreationList(string title)
+        {
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            Menu.TapNear(_phone, ": " + title);
+            return _phone.WaitFor("[CorporateTaskDetailTitleLabel]: " + title);
+        }
+
+        /// <summary>The task's options, the last button of its toolbar; the dialog they show.</summary>
+        private string Options()
+        {
+            var screen = _phone.WaitFor("[NavigationBarToolBarItemIcon");
+            _phone.Do("tap " + Regex.Matches(screen, @"tap \[(NavigationBarToolBarItemIcon\w*)\]").Last().Groups[1].Value);
+            return _phone.WaitFor("--- dialog");
         }
 
         [Fact]
-        public void ADistributedTaskShowsItsDetailAndMarkingAllSubtasksCompleteKeepsThem()
+        public void ADistributedTaskShowsItsSubtaskRowsAndMarkingAllSubtasksCompleteKeepsThem()
         {
-            var detail = Open<DistributedTaskDetailViewModel>("9002");
-            var screen = _phone.WaitFor("1 Left to complete (2 total)");
-            Assert.Contains("Count every register at closing", screen);
-            Assert.Contains("2 Left to complete (2 total)", screen);
+            Menu.Home(_phone);
+            Menu.TapNear(_phone, ": Count the cash registers");
+            var screen = _phone.WaitFor("[IconTitleTextPanelTitleLabel_5]: Count register 1");
+            Assert.Contains("Count register 2", screen);
+            Assert.Contains("1 Left to complete (2 total)", screen);
 
-            // The task's options (one subtask has no role), as the toolbar's menu button shows them.
-            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
-            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("Mark all subtasks complete", _phone.WaitFor("--- dialog"));
+            Assert.Contains("Mark all subtasks complete", Options());
             _phone.Do("answer Mark all subtasks complete");
             _phone.WaitFor("answer: OK");
             _phone.Do("answer OK");
@@ -64,78 +80,164 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AQuestionAskedOnATaskIsTurnedAwayEmptyThenShowsInItsSupportMessages()
         {
-            var detail = Open<DistributedTaskDetailViewModel>("9003");
-            _phone.WaitFor("Walk every fire exit");
-            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            FromTaskViews(1, "Check the fire exits");
+            Menu.TapNear(_phone, ": Question about task");
             _phone.WaitFor("[AskQuestionQuestionEditor]");
-
-            // Saved empty (the page's save), the app asks for the required fields.
-            var ask = _phone.OnMain(() => (ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.TicketIntegration.AskQuestionViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
-            _phone.OnMain(() => ask.Save());
+            _phone.Do("tap PopupBarSave");
             Assert.Contains("Required fields", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
             _phone.Do("type AskQuestionSubjectEditor Exit 2 is blocked");
             _phone.Do("type AskQuestionQuestionEditor Who moves the pallets?");
-            _phone.OnMain(() => ask.Save());
-            Until(() => detail.TaskDetail?.TicketId > 0);
+            _phone.Do("tap PopupBarSave");
 
-            // Asked once, the same action opens the support messages of its ticket.
-            _phone.OnMain(() => { detail.OpenTicketCommand.Execute(null); return 0; });
+            // Asked once, the same panel opens the support messages of its ticket.
+            Menu.TapNear(_phone, ": Support messages");
             var screen = _phone.WaitFor("SupportMessagesCommentsHeaderRequesterLabel]: Alice Martin");
             Assert.Contains("[SupportMessagesPage]", screen);
             _phone.Do("tap PopupBarCancel");
         }
 
         [Fact]
-        public void ACorporateTaskShowsItsDetailIsForceClosedAndReopened()
+        public void ACorporateTaskIsForceClosedAndReopened()
         {
-            var detail = Open<CorporateTaskDetailViewModel>("9101");
-            var screen = _phone.WaitFor("Dress both windows");
-            Assert.Contains("Set up the Christmas windows", screen);
-            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
-            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            FromCreationList("Set up the Christmas windows");
+            Assert.Contains("answer: Nudge receivers / Force close / Edit / Delete / Cancel", Options());
             _phone.Do("answer Force close");
             Assert.Contains("Force close confirm", _phone.WaitFor("--- dialog"));
             _phone.Do("answer Yes");
 
             // Closed, it offers to be reopened instead.
             Thread.Sleep(1000);
-            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
-            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("answer: Reopen task / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            FromCreationList("Set up the Christmas windows");
+            Assert.Contains("answer: Reopen task / Delete / Cancel", Options());
             _phone.Do("answer Reopen task");
             Assert.Contains("Reopen and notify", _phone.WaitFor("--- dialog (actionsheet):  |"));
             _phone.Do("answer Dont notify");
-            detail = Open<CorporateTaskDetailViewModel>("9101");
-            _phone.WaitFor("Dress both windows");
-            Until(() => detail.ToolbarItems.Any(x => x.ItemAutomationId == "ToolbarButtonItemMore"));
-            _phone.OnMain(() => { detail.ToolbarItems.First(x => x.ItemAutomationId == "ToolbarButtonItemMore").OnTap(); return 0; });
-            Assert.Contains("answer: Force close / Edit / Delete / Cancel", _phone.WaitFor("--- dialog"));
+            FromCreationList("Set up the Christmas windows");
+            Assert.Contains("answer: Nudge receivers / Force close / Edit / Delete / Cancel", Options());
             _phone.Do("answer Cancel");
         }
 
         [Fact]
-        public void AValidationTaskListsItsLocationsAndValidatingOneMovesItToValidated()
+        public void ACorporateTaskShowsItsFullDetailDistributionAndSurveyGalleryAndNudgesItsReceivers()
         {
-            var summary = Open<ValidationTaskSummaryViewModel>(9201);
-            Until(() => summary.ReadyToValidateItems?.Count > 0);
-            Assert.Equal("Harbour Street Store", summary.ReadyToValidateItems.Single().LocationName);
+            FromCreationList("Set up the Christmas windows");
+            Menu.TapNear(_phone, ": Full task details");
+            Assert.Contains("Store Manager", _phone.WaitFor("RESPONSIBILITY"));
+            _phone.Do("tap NavigationClose");
+
+            // Its distribution: both stores' tasks.
+            Menu.TapNear(_phone, ": Distributed to location");
+            var screen = _phone.WaitFor("[CorporateTaskLocationTreeListView#1]");
+            Assert.Contains("[CorporateTaskLocationTreeItemCountLabel_2]: 1 task", screen);
+            _phone.Do("back");
+
+            // The custom form's results, one per store.
+            _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
+            Menu.TapNear(_phone, ": Fill in the safety audit");
+            screen = _phone.WaitFor("[SurveyGalleryPage]");
+            Assert.Equal(2, _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems.Count));
+            _phone.Do("back");
+
+            // A nudge without a message is turned away.
+            Options();
+            _phone.Do("answer Nudge receivers");
+            _phone.WaitFor("[NudgePage]");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("Required fields", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Ok");
+            _phone.Do("type NewCommentTextEditor Please finish the windows today.");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("[CorporateTaskDetailPage]", _phone.WaitFor("[CorporateTaskDetailPage]"));
+        }
+
+        [Fact]
+        public void ADistributedTaskOfACorporateOneIsGivenToAUserShowsItsFullDetailAndIsMarkedNA()
+        {
+            FromCreationList("Check the emergency lights");
+            Menu.TapNear(_phone, ": Distributed to location");
+            _phone.WaitFor("[CorporateTaskLocationTreeListView#0]");
+            _phone.Do("tap CorporateTaskLocationTreeListView#0");
+            _phone.WaitFor("[NavigationBarToolBarItemIcon_3]");
+
+            // The user button lists the store's two users.
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            Assert.Contains("Dave Novak", _phone.WaitFor("[SelectorIconItemNameLabel_2]"));
+            _phone.Do("tap list#1");
+            _phone.WaitFor("[DistributedTaskDetailAssignedLabel]: Assigned to Dave Novak");
+            Menu.TapNear(_phone, ": Full task details");
+            Assert.Contains("Dave Novak", _phone.WaitFor("ASSIGNED TO"));
+            _phone.Do("tap PopupBarCancel");
+
+            Assert.Contains("Mark task as NA", Options());
+            _phone.Do("answer Mark task as NA");
+            Assert.Contains("0 active, 0 complete, 1 na", _phone.WaitFor("1 na"));
+
+            // The corporate task is deleted with its distributed tasks.
+            _phone.Do("back");
+            Assert.Contains("Delete", Options());
+            _phone.Do("answer Delete");
+            Assert.DoesNotContain("Check the emergency lights", _phone.WaitFor("[TaskCreationListPage]"));
+        }
+
+        [Fact]
+        public void ACorporateTaskWhoseDistributionFailedIsRecalledAndAQuickTaskIsDeletedByItsCreator()
+        {
+            FromCreationList("Hang the sale banners");
+            Assert.Contains("answer: Recall task / Cancel", _phone.WaitFor("--- dialog (confirm): Distribution error"));
+            _phone.Do("answer Recall task");
+            Assert.Contains("--- toast: Successful", _phone.WaitFor("[TaskCreationListPage]"));
+
+            FromTaskViews(0, "Return the old price guns");
+            Assert.Contains("Delete quick task", Options());
+            _phone.Do("answer Delete quick task");
+            _phone.WaitFor("Delete task warning");
+            _phone.Do("answer OK");
+            Assert.Contains("[TaskViewsPage]", _phone.WaitFor("--- toast: Delete task success"));
+        }
+
+        [Fact]
+        public void AValidationTaskListsItsLocationsOpensTheirDetailsAndMoreAndValidatesOne()
+        {
+            FromTaskViews(1, "Price audit before the sale");
+            var summary = _phone.OnMain(() => (ValidationTaskSummaryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
+            Assert.Contains("[ValidationTaskSummaryTitleLabel]: Price audit before the sale", _phone.WaitFor("[ValidationTaskSummaryTitleLabel]"));
+            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ReadyToValidateItems?.SingleOrDefault()?.LocationName));
             Assert.Equal("Market Square Store", summary.NotReadyToValidateItems.Single().LocationName);
 
-            // A swipe's validate item, then its undo.
+            // A ready location's details (its row's tap), then the task's more page and full details.
+            _phone.OnMain(() => { summary.TaskSelectCommand.Execute(new Syncfusion.ListView.XForms.ItemTappedEventArgs { ItemData = summary.ReadyToValidateItems.Single() }); return 0; });
+            Assert.Contains("[ValidationTaskDetailsPage]", _phone.WaitFor("[ValidationTaskDetailsPage]"));
+            _phone.Do("back");
+            Menu.TapNear(_phone, ": More on this task");
+            _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
+            _phone.Do("tap ValidationTaskMoreSubtasksCountPanel");
+            Assert.Contains("2 subtasks (1 active, 1 complete, 0 na)", _phone.WaitFor("[ValidationTaskMoreSubtasksItemCountLabel]"));
+            Menu.TapNear(_phone, ": Full task details");
+            Assert.Contains("Store Manager", _phone.WaitFor("RESPONSIBILITY"));
+
+            // A swipe's validate item (the device shows no swipe views), then its undo.
             _phone.OnMain(() => { summary.ValidateTaskCommand.Execute(summary.ReadyToValidateItems.Single()); return 0; });
-            Until(() => summary.ValidatedItems?.Count == 1);
-            Assert.Equal("Harbour Street Store", summary.ValidatedItems.Single().LocationName);
+            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ValidatedItems?.SingleOrDefault()?.LocationName));
             _phone.OnMain(() => { summary.UndoValidateTaskCommand.Execute(summary.ValidatedItems.Single()); return 0; });
-            Until(() => summary.ReadyToValidateItems?.Count == 1);
-            Assert.Empty(summary.ValidatedItems);
+            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ReadyToValidateItems?.SingleOrDefault()?.LocationName));
+        }
+
+        private T WaitUntil<T>(Func<T> value) where T : class
+        {
+            var end = DateTime.UtcNow.AddSeconds(30);
+            T found;
+            while ((found = _phone.OnMain(value)) == null && DateTime.UtcNow < end)
+            {
+                Thread.Sleep(200);
+            }
+            return found;
         }
 
         [Fact]
         public void AStoreVisitTaskConductsAVisitAndAnotherLinksOne()
         {
-            var task = Open<StoreVisitTaskViewModel>("9302");
+            Open<StoreVisitTaskViewModel>("9302");
             var screen = _phone.WaitFor("[StoreVisitTaskConductButton]");
             Assert.Contains("Safety audit at Market Square", screen);
 
@@ -158,52 +260,48 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void WorkEffortIsAddedAndTheTaskRatedFromItsRequirementRows()
+        public void WorkEffortIsAddedAndTheTaskRatedFromItsRequirementRowsAndACommentKeepsAPicture()
         {
-            var detail = Open<DistributedTaskDetailViewModel>("9001");
-            Until(() => detail.Requirements?.OfType<ZennoVex.Models.Tasks.Requirements.ActualWorkEffortRequirementVm>().Any() == true);
-            _phone.OnMain(() => { detail.RequirementSelect(detail.Requirements.OfType<ZennoVex.Models.Tasks.Requirements.ActualWorkEffortRequirementVm>().First()); return 0; });
-            var screen = _phone.WaitFor("[WorkEffortPageSaveButton]");
-            Assert.Contains("[WorkEffortViewMinutesEntry]", screen);
+            FromTaskViews(0, "Rearrange the winter display");
+            _phone.WaitFor("[TaskDetailRequirementHeader]");
+            _phone.Do("tap TaskDetailRequirementHeader");
+
+            // Minutes over 59 are turned away as they are typed.
+            Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time");
+            _phone.WaitFor("[WorkEffortPageSaveButton]");
+            _phone.Do("type WorkEffortViewMinutesEntry 75");
+            Assert.Contains("Please limit your minutes", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
             _phone.Do("type WorkEffortViewHoursEntry 1");
             _phone.Do("type WorkEffortViewMinutesEntry 30");
             _phone.Do("tap WorkEffortPageSaveButton");
             Assert.Contains("--- toast: Successful", _phone.WaitFor("--- toast"));
 
-            detail = Open<DistributedTaskDetailViewModel>("9001");
-            Assert.Contains("2 Left to complete (3 total)", _phone.WaitFor("(3 total)"));
-            Until(() => detail.Requirements?.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().Any() == true);
-            _phone.OnMain(() => { detail.RequirementSelect(detail.Requirements.OfType<ZennoVex.Models.Tasks.Requirements.QualityRatingRequirementVm>().First()); return 0; });
-            Assert.Contains("0 Stars", _phone.WaitFor("[RatingPageSaveButton]"));
-
-            // Four stars, as a tap on the fourth star sets them.
-            _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.TaskDetails.Rating.RatingViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).RatingValue = 4);
+            // Four stars, the fourth star tapped.
+            Menu.TapNear(_phone, "[QualityRatingRequirementTitleLabel]: Rate the result");
+            var stars = _phone.WaitFor("[RatingPageSaveButton]").Split('\n');
+            Assert.Contains("0 Stars", stars[Array.FindIndex(stars, x => x.Contains("[0_Stars]"))]);
+            _phone.Do("tap " + stars[Array.FindIndex(stars, x => x.Contains("[0_Stars]")) - 2].Split('[', ']')[1]);
+            Assert.Contains("4 Stars", _phone.WaitFor("4 Stars"));
             _phone.Do("tap RatingPageSaveButton");
-            Open<DistributedTaskDetailViewModel>("9001");
             Assert.Contains("1 Left to complete (3 total)", _phone.WaitFor("1 Left to complete (3"));
-        }
 
-        [Fact]
-        public void TheCommentsOfATaskAreListedAndANewOneIsKept()
-        {
-            var comments = Open<CommentViewModel>(null, vm =>
-            {
-                vm.CommentType = ZennoVex.Services.App.Models.Common.CommentType.DistributedTask;
-                vm.Id = "9001";
-            });
-            Until(() => comments.Comments?.Count > 0);
-            Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentsCreateButton]"));
-            Assert.Equal(new[] { "The winter kit is in the stock room.", "Thanks, I start tomorrow." }, comments.Comments.Select(x => x.Text).OrderByDescending(x => x.Length));
-
+            // A comment with a picture from the gallery.
+            File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "details-display.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+            _phone.Do("tap TaskDetailCommentsHeader");
+            _phone.WaitFor("[CommentsCreateButton]");
+            var comments = _phone.OnMain(() => (ZennoVex.ViewModels.Comments.CommentViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
+            Assert.NotNull(WaitUntil(() => comments.Comments?.FirstOrDefault(x => x.Text == "Thanks, I start tomorrow.")));
             _phone.Do("tap CommentsCreateButton");
             _phone.WaitFor("[NewCommentTextEditor]");
             _phone.Do("type NewCommentTextEditor The display is done.");
             _phone.Do("tap NewCommentPhotoButton");
             Assert.Contains("answer: Camera / Gallery / Cancel", _phone.WaitFor("--- dialog"));
-            _phone.Do("answer Cancel");
+            _phone.Do("answer Gallery");
+            _phone.Do("gallery details-display.jpg");
             _phone.Do("tap PopupBarSave");
-            Until(() => comments.Comments?.Count == 3);
-            Assert.Contains("The display is done.", comments.Comments.Select(x => x.Text));
+            var kept = WaitUntil(() => comments.Comments?.FirstOrDefault(x => x.Text == "The display is done."));
+            Assert.Single(kept.Attachments);
         }
     }
 }
