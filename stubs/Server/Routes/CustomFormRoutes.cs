@@ -68,7 +68,7 @@ namespace ZennoVex.Server.Routes
                     var percent = fields == 0 ? 0 : Math.Min(100, Math.Round(100.0 * answered / fields, 1));
                     visit["percentComplete"] = percent;
                     visit["updatedAt"] = DateTime.UtcNow.ToString("o");
-                    return Api.Raw(new JsonObject { ["score"] = null, ["percentCompleted"] = percent, ["hasAverageScore"] = false, ["taskCreationResult"] = null });
+                    return Api.Raw(new JsonObject { ["score"] = 0, ["percentCompleted"] = percent, ["hasAverageScore"] = false, ["taskCreationResult"] = null });
                 });
             });
 
