@@ -43,7 +43,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(new JsonObject
                     {
                         ["storeVisits"] = new JsonArray(visible.Where(x => ids.Contains(x["id"]!.ToString())).Select(x => (JsonNode)Details(store, x)).ToArray()),
-                        ["customFormResponses"] = new JsonArray(store.Items("customFormResponses").Where(x => ids.Contains(x["storeVisitId"]?.ToString() ?? string.Empty)).Select(x => (JsonNode)CustomFormRoutes.Answers(x)).ToArray()),
+                        ["customFormResponses"] = new JsonArray(store.Items("customFormResponses").Where(x => ids.Contains(x["storeVisitId"]?.ToString() ?? string.Empty)).Select(x => (JsonNode)Answers(x)).ToArray()),
                         ["miscData"] = new JsonArray(),
                         ["defaultFieldsVisiblityState"] = new JsonArray(),
                         ["allStoreVisitIds"] = new JsonArray(visible.Select(x => (JsonNode)x["id"]!.ToString()).ToArray())
@@ -309,6 +309,16 @@ namespace ZennoVex.Server.Routes
                 ["uniqueGuid"] = visit["uniqueGuid"]?.DeepClone(),
                 ["customForm"] = VisitForm(visitType == null ? null : store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visitType["guid"]?.ToString()))
             };
+        }
+
+        /// <summary>
+        /// A visit's answers with the visit they belong to (the app keeps them by its id).
+        /// </summary>
+        private static JsonObject Answers(JsonObject response)
+        {
+            var answers = CustomFormRoutes.Answers(response);
+            answers["storeVisit"] = new JsonObject { ["id"] = response["storeVisitId"]?.DeepClone() };
+            return answers;
         }
 
         /// <summary>

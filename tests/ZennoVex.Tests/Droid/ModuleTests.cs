@@ -84,7 +84,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void AStoreVisitIsCreatedAfterTheMissingReceiverIsTurnedAway()
+        public void AStoreVisitCreatedAfterTheMissingReceiverIsTurnedAwayIsListedConductedCompletedAndReopened()
         {
             _phone.Home();
             var list = OpenModule("NavigationStoreVisitCell", "Monthly store check");
@@ -107,6 +107,22 @@ namespace ZennoVex.Tests.Droid
             TapRow("Alice Martin");
             _phone.Do("tap PopupBarSave");
             Assert.DoesNotContain("[PopupBarSave]", _phone.WaitFor("[StoreVisitListCreateButton]"));
+
+            TapRow("Location: Station Road Store");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            Assert.Contains("Are all fire exits free?", _phone.WaitFor("[CustomFormsDoneButton]"));
+            TapRow(": Yes");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[StoreVisitSummaryPercentValueLabel]: 100%");
+            _phone.Do("tap StoreVisitSummaryCompleteButton");
+            _phone.Do("tap " + DateTime.Today.ToString("yyyy-MM-dd"));
+            _phone.Do("tap StoreVisitCompleteButton");
+            TapRow("Location: Station Road Store");
+            Assert.Contains("[StoreVisitSummaryCompleteButton]: Reopen", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: Completed"));
+            _phone.Do("tap StoreVisitSummaryCompleteButton");
+            Assert.Contains("[StoreVisitSummaryCompleteButton]: Complete", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: InProgress"));
         }
 
         [Fact]
