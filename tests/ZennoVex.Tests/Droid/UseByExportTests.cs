@@ -84,5 +84,56 @@ namespace ZennoVex.Tests.Droid
             }
             Assert.Contains("[UseByProductCellPrimaryActionButton_3]: Reduced", _phone.WaitFor("_3]: Reduced"));
         }
+
+        [Fact]
+        public void AnInspectionSubmittedAtAnotherStoreDropsItsDueTimeAndSubmitWhileTheRegionsStaysOpen()
+        {
+            var region = Inspection(null);
+            Location("Station Road Store");
+            try
+            {
+                Inspection(region);
+                _phone.Do("tap UseByInspectionSubmitButton");
+                var screen = _phone.WaitFor("[UseByInspectionPage]");
+                for (var i = 0; i < 50 && screen.Contains("[UseByInspectionSubmitButton]"); i++)
+                {
+                    System.Threading.Thread.Sleep(200);
+                    screen = _phone.OnMain(() => _phone.Screen.Render());
+                }
+                Assert.DoesNotContain("[UseByInspectionSubmitButton]", screen);
+                Assert.DoesNotContain("]: DUE", screen);
+            }
+            finally
+            {
+                Location("North Region");
+            }
+            Assert.Equal(region, Inspection(null));
+            Assert.Contains("[UseByInspectionSubmitButton]", _phone.WaitFor("[UseByInspectionSubmitButton]"));
+        }
+
+        /// <summary>The id of the use-by inspection shown, once it is another than the one given.</summary>
+        private string Inspection(string other)
+        {
+            _phone.OpenFromMenu("NavigationUseByCell");
+            _phone.WaitFor("[UseByInspectionSubmitButton]");
+            string id = null;
+            for (var i = 0; i < 50 && (id == null || id == other); i++)
+            {
+                System.Threading.Thread.Sleep(200);
+                id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id);
+            }
+            Assert.NotEqual(other, id);
+            return id;
+        }
+
+        private void Location(string name)
+        {
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            var screen = _phone.WaitFor("[SettingsLocationValueLabel]");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[SettingsLocationLabel\]").Groups[1].Value);
+            screen = _phone.WaitFor(name);
+            _phone.Do("tap " + Regex.Match(screen, $@"item \[(\S+)\]:\s*label \[\S+\]: {name}").Groups[1].Value);
+            _phone.WaitFor("[SettingsLocationValueLabel]: " + name);
+        }
     }
 }
