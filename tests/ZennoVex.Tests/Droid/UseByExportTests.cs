@@ -86,6 +86,26 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void ABakeryProductIsTakenOffShowThenDiscardedWithoutADate()
+        {
+            _phone.OpenFromMenu("NavigationUseByCell");
+            _phone.WaitFor("[UseByInspectionCategoriesItemNameLabel_2]: Bakery");
+            _phone.Do("tap UseByInspectionCategoriesItemNameLabel_2");
+            _phone.WaitFor("Rye bread");
+
+            _phone.Do("tap UseByProductCellSecondaryActionButton");
+            _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_3");
+            Assert.Contains("[UseByProductCellPrimaryActionButton]: Off show", _phone.WaitFor("]: Off show"));
+            _phone.Do("tap UseByProductCellSecondaryActionButton");
+            _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_2");
+            _phone.WaitFor("[No_date]");
+            _phone.Do("tap No_date");
+            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton]: Done");
+            Assert.Contains("[UseByProductCellPrimaryActionButton]: Done", screen);
+            Assert.Contains("[UseByProductCellDateValueLabel]: -", screen);
+        }
+
+        [Fact]
         public void AnInspectionSubmittedAtAnotherStoreDropsItsDueTimeAndSubmitWhileTheRegionsStaysOpen()
         {
             var region = Inspection(null);
