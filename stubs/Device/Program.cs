@@ -11,7 +11,7 @@ namespace ZennoVex.Device
 {
     public static class Program
     {
-        public const string Help = "commands: tap NAME | type NAME TEXT | toggle NAME | answer CHOICE | back | background | resume | screen | quit";
+        public const string Help = "commands: tap NAME | type NAME TEXT | toggle NAME | swipe NAME left|right | answer CHOICE | back | background | resume | screen | quit";
 
         public static int Main(string[] args)
         {

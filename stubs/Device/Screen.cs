@@ -379,6 +379,19 @@ namespace ZennoVex.Device
                         case CheckBox check: check.IsChecked = !check.IsChecked; return null;
                         default: return $"[device] '{id}' can't be toggled";
                     }
+                case "swipe":
+                    // A finger moved across the view lands on the nearest view around it that takes that swipe.
+                    var direction = parts.Length > 2 && parts[2] == "right" ? SwipeDirection.Right : SwipeDirection.Left;
+                    for (var view = target as View ?? target.Parent as View; view != null; view = view.Parent as View)
+                    {
+                        var swipe = view.GestureRecognizers.OfType<SwipeGestureRecognizer>().FirstOrDefault(x => x.Direction.HasFlag(direction));
+                        if (swipe != null)
+                        {
+                            swipe.SendSwiped(view, direction);
+                            return null;
+                        }
+                    }
+                    return "[device] nothing happens";
                 default:
                     return $"[device] {Program.Help}";
             }

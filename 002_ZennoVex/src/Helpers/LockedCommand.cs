@@ -22,7 +22,12 @@ namespace ZennoVex.Helpers
         private readonly Func<object, bool> _canExecute;
         private readonly Func<object, Task> _execute;
         private readonly string _commandName;
-        private readonly WeakEventManager _weakEventManager = new WeakEventManager();
+
+        /// <summary>
+        /// Static like the lock: a control bound to one instance that asked while another instance
+        /// of the same name ran is told to re-query when that run ends.
+        /// </summary>
+        private static readonly WeakEventManager _weakEventManager = new WeakEventManager();
 
         #endregion
 

@@ -51,7 +51,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(new JsonObject
                     {
                         ["results"] = ElasticSearch.Page(matching, request),
-                        ["facets"] = new JsonArray(viewFacet, ElasticSearch.Facet("entityTypeEnum", "Type", matching)),
+                        ["facets"] = new JsonArray(viewFacet, ElasticSearch.Facet("entityTypeEnum", "Type", ElasticSearch.Filter(rows, request, "taskViews", "entityTypeEnum"))),
                         ["total"] = matching.Count
                     });
                 });

@@ -101,7 +101,7 @@ namespace ZennoVex.Server.Routes
                         .Select(group => (JsonNode)new JsonObject
                         {
                             ["distDepartmentID"] = group.Key,
-                            ["name"] = group.First()["distDepartment"]?.DeepClone(),
+                            ["name"] = ElasticSearch.Values(group.First()["distDepartment"]).FirstOrDefault(),
                             ["numberTasks"] = group.Count(),
                             ["numberComplete"] = group.Count(x => x["isComplete"]?.GetValue<bool>() == true),
                             ["numberOverdue"] = group.Count(x => x["mobileduedate"]?.ToString() == "overdue"),
@@ -109,7 +109,11 @@ namespace ZennoVex.Server.Routes
                             ["numberDueTodayPlus6"] = group.Count(x => x["mobileduedate"]?.ToString() is "today" or "next6days"),
                             ["numberNA"] = group.Count(x => x["isNa"]?.GetValue<bool>() == true)
                         });
-                    return Api.Raw(new JsonObject { ["results"] = new JsonArray(results.ToArray()), ["facets"] = new JsonArray() });
+                    return Api.Raw(new JsonObject
+                    {
+                        ["results"] = new JsonArray(results.ToArray()),
+                        ["facets"] = new JsonArray(ElasticSearch.Facet("mobileduedate", "Due", matching, DueSections.ToDictionary(x => x.Value, x => x.Name)))
+                    });
                 });
             });
         }
@@ -199,7 +203,7 @@ namespace ZennoVex.Server.Routes
             dueNames["archive"] = "Archive";
             var dueFacet = ElasticSearch.Facet("duedate", "Due", ElasticSearch.Filter(rows, request, "duedate"), dueNames);
             dueFacet["preselectedValue"] = "upcoming";
-            return new JsonArray(viewFacet, dueFacet);
+            return new JsonArray(viewFacet, dueFacet, ElasticSearch.Facet("priorityEnum", "Priority", ElasticSearch.Filter(rows, request, "priorityEnum")));
         }
 
         /// <summary>

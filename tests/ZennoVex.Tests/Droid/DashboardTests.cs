@@ -60,21 +60,26 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[CreateTaskPage]", _phone.WaitFor("[CreateTaskPage]"));
         }
 
-        [Fact(Skip = "Passes alone and on the device, but not after the other phone tests have changed the shared app's state")]
-        public void TheBoardChooserShowsTheKnowledgeBaseAndTheOrganisationTools()
+        [Fact]
+        public void TheBoardChooserSwitchesToEachBoard()
         {
-            Menu.Home(_phone);
-            Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonLocation tasks");
-            Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonKnowledge base");
+            // The boards load as they are chosen, so a section label's running number depends on
+            // how many boards before it have loaded.
+            _phone.Home();
+            _phone.Do("tap DashboardBoardItemButtonLocation_tasks");
+            Assert.Contains("at North Region", _phone.WaitFor("at North Region"));
+            _phone.Do("tap DashboardBoardItemButtonKnowledge_base");
             var kb = _phone.WaitFor("Unread").Replace("\r", string.Empty);
             Assert.Contains(": All knowledge bases", kb);
-            Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel\]: Updated", kb);
+            Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: Updated", kb);
 
-            Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonOrganization tools");
+            _phone.Do("tap DashboardBoardItemButtonOrganization_tools");
             var tools = _phone.WaitFor("People").Replace("\r", string.Empty);
-            Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: All tools", tools);
+            Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: All tools", tools);
             Assert.Contains("Operations", tools);
-            Assert.Contains("People", tools);
+
+            _phone.Do("tap DashboardBoardItemButtonMy_tasks");
+            Assert.Contains("Count the cash registers", _phone.WaitFor("Count the cash registers"));
         }
 
         [Fact]

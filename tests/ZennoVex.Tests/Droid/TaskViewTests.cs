@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -38,26 +41,114 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void ADepartmentManagersDepartmentsBoardShowsItsSectionsAndCounts()
+        public void TheDueDateSortTurnsTheOrderOfTheTasksPageAround()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationLogoutCell");
+            _phone.OpenFromMenu("NavigationTasksCell");
+            Filter("[TaskViewPageFilterLabel]", "]: DUE", "]: Next 6 days", "TextLabel]: Next 6 days");
+            var first = SortByDueDate(null);
+            var second = SortByDueDate(first);
+            Assert.NotEqual(first, second);
+            Reset();
+        }
+
+        [Fact]
+        public void ThePriorityFilterListsOnlyTasksOfTheChosenPriority()
+        {
+            _phone.OpenFromMenu("NavigationTasksCell");
+            Filter("Rearrange the winter display", "]: PRIORITY", "]: High", "TextLabel_2]: High");
+            var high = _phone.WaitFor("Count the cash registers");
+            for (var end = DateTime.UtcNow.AddSeconds(20); high.Contains("Rearrange the winter display") && DateTime.UtcNow < end; Thread.Sleep(300))
+            {
+                high = _phone.WaitFor("Count the cash registers");
+            }
+            Assert.Contains("Safety audit at Market Square", high);
+            Assert.DoesNotContain("Rearrange the winter display", high);
+            Reset();
+            Assert.Contains("Rearrange the winter display", _phone.WaitFor("Rearrange the winter display"));
+        }
+
+        [Fact]
+        public void ADepartmentManagersDepartmentsBoardListsTheDepartmentsAndADepartmentsTasks()
+        {
+            _phone.OpenFromMenu("NavigationLogoutCell");
             _phone.WaitFor("[UsernameInput]");
             _phone.Do("type UsernameInput dave");
             _phone.Do("type PasswordInput Dave#2026");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Don't allow");
-            _phone.WaitFor("DashboardSectionItemTitleLabel_5");
-            System.Threading.Thread.Sleep(1500);
-            _phone.Screen.WaitUntilSettled();
-            Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonDepartment tasks");
-            var board = _phone.WaitFor("[DashboardSectionItemTitleLabel_10]").Replace("\r", string.Empty);
-            Assert.Contains("[DashboardTitleLabel_2]: Open tasks of my departments", board);
-            Assert.Matches(@": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", board);
+            try
+            {
+                _phone.WaitFor("DashboardSectionItemTitleLabel_5");
+                var board = string.Empty;
+                for (var end = DateTime.UtcNow.AddSeconds(30); !board.Contains("[Visual_Merchandising]") && DateTime.UtcNow < end;)
+                {
+                    // A tap before the boards have settled is let go, as a finger's would be.
+                    _phone.Do("tap DashboardBoardItemButtonDepartment_tasks");
+                    Thread.Sleep(2000);
+                    board = _phone.OnMain(() => _phone.Screen.Render()).Replace("\r", string.Empty);
+                }
+                Assert.Contains("]: Open tasks of my departments", board);
+                Assert.Matches(@": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", board);
+                Assert.Contains("[Safety]: Safety", board);
 
-            Menu.Open(_phone, "NavigationLogoutCell");
-            _phone.WaitFor("[UsernameInput]");
-            Menu.Home(_phone);
+                var lines = board.Split('\n');
+                _phone.Do("tap " + lines.Take(Array.FindIndex(lines, x => x.Contains("[Visual_Merchandising]"))).Last(x => x.Contains("item [list_2#")).Trim().Substring(6).TrimEnd(':', ']'));
+                _phone.WaitFor("In Visual Merchandising");
+                _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+                Assert.Contains("[TaskCellDepartmentLabel]: Visual Merchandising", _phone.WaitFor("Rearrange the winter display"));
+            }
+            finally
+            {
+                _phone.OpenFromMenu("NavigationLogoutCell");
+                _phone.WaitFor("[UsernameInput]");
+                _phone.Home();
+            }
+        }
+
+        /// <summary>The Tasks page's options opened once it shows the text, the option's value chosen (its panel then shows it) and applied.</summary>
+        private void Filter(string shown, string option, string value, string panel)
+        {
+            _phone.WaitFor(shown);
+            _phone.Do("tap TaskViewPageFilterLabel");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor(option), option));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor(value), value));
+            _phone.WaitFor(panel);
+            _phone.Do("tap TaskViewOptionsApplyButton");
+        }
+
+        private void Reset()
+        {
+            _phone.Do("tap TaskViewPageFilterLabel");
+            _phone.WaitFor("[TaskViewOptionsResetButton]");
+            _phone.Do("tap TaskViewOptionsResetButton");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel]: Upcoming");
+            _phone.Do("tap TaskViewOptionsApplyButton");
+        }
+
+        /// <summary>
+        /// The sort page opened from the Tasks page's toolbar and the due date's last order tapped (the
+        /// chosen order shows none); whether the Tasks page then lists the nearer visit first, once that
+        /// differs from the order before.
+        /// </summary>
+        private bool? SortByDueDate(bool? before)
+        {
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[Sort_filter_work_effort]"), "[Sort_filter_work_effort]"));
+            bool? nearerFirst = null;
+            for (var end = DateTime.UtcNow.AddSeconds(20); (nearerFirst == null || nearerFirst == before) && DateTime.UtcNow < end; Thread.Sleep(300))
+            {
+                var screen = _phone.WaitFor("Safety audit");
+                nearerFirst = screen.Contains("[TaskViewsPage]") && screen.Contains("Monthly store check") ? screen.IndexOf("Monthly store check") < screen.IndexOf("Safety audit") : null;
+            }
+            return nearerFirst;
+        }
+
+        /// <summary>The name of the last unnamed tap printed before the text's last line (the panel around it).</summary>
+        private static string TapBefore(string screen, string text)
+        {
+            var lines = screen.Split('\n');
+            var tap = lines.Take(Array.FindLastIndex(lines, x => x.Contains(text))).Last(x => x.TrimStart().StartsWith("tap [tap"));
+            return tap.Trim().Substring(5).TrimEnd(']');
         }
     }
 }

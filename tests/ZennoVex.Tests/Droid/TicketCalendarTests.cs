@@ -151,7 +151,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("High", screen);
         }
 
-        [Fact(Skip = "The calendar's options page often opens with \"Content not available\" (its task-view option missing); reported, not mended yet")]
+        [Fact]
         public void CalendarOptionsShowOnlyEventsOfTheChosenType()
         {
             Calendar();
@@ -170,7 +170,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Quick task", _phone.WaitFor("Quick task"));
         }
 
-        [Fact(Skip = "Passes on its own; after the other phone tests the event page's Save stays disabled and nothing is posted; not found yet")]
+        [Fact]
         public void CreatedEventForTwoRolesIsShownInTheMonth()
         {
             Calendar();
@@ -200,6 +200,31 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("Window cleaning (event test)");
             Assert.True(screen.Contains("[CalendarPage]"), screen);
             Assert.Contains("Window cleaning (event test)", screen);
+        }
+
+        [Fact]
+        public void AnEventDatedInTheNextMonthIsShownThereAfterSwipingTheCalendarOn()
+        {
+            var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 15).AddMonths(1);
+            Calendar();
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("[CreateEventTitleEntry]");
+            _phone.Do("type CreateEventTitleEntry Inventory count (month test)");
+            _phone.Do("tap CreateEventDateFromTag");
+            _phone.WaitFor("[DateSelectorSetDueButton]");
+            _phone.Do("tap calendar_arrow_right.png");
+            _phone.Do($"tap {day:yyyy-MM-dd}");
+            _phone.Do("tap DateSelectorSetDueButton");
+            var screen = _phone.WaitFor("[CreateEventTitleEntry]");
+            Assert.Equal(2, screen.Split(day.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)).Length - 1);
+            _phone.WaitFor("[PopupBarSave]: Save\n");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("Regional meeting");
+            _phone.Do("swipe CalendarEventItemTitleLabel left");
+            screen = _phone.WaitFor("Inventory count (month test)");
+            Assert.Contains($"{day:MMMM_yyyy}]", screen);
+            Assert.Contains("Inventory count (month test)", screen);
         }
 
         [Fact]
