@@ -18,8 +18,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TheSideMenuOffersTheModulesTheUserMayUse()
         {
-            Menu.Home(_phone);
-            var alices = Menu.Open(_phone, "NavigationLogoutCell");
+            var alices = _phone.OpenFromMenu("NavigationLogoutCell");
             Assert.Contains("[NavigationStoreVisitCell]", alices);
             Assert.Contains("[NavigationNewsCell]", alices);
 
@@ -30,19 +29,19 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Nicht erlauben");
             _phone.WaitFor("[DashboardPage]");
-            var bobs = Menu.Open(_phone, "NavigationLogoutCell");
+            var bobs = _phone.OpenFromMenu("NavigationLogoutCell");
             Assert.Contains("[NavigationTasksCell]", bobs);
             Assert.DoesNotContain("[NavigationStoreVisitCell]", bobs);
             Assert.DoesNotContain("[NavigationNewsCell]", bobs);
             Assert.DoesNotContain("[NavigationUseByCell]", bobs);
             _phone.WaitFor("[UsernameInput]");
-            Menu.Home(_phone);
+            _phone.Home();
         }
 
         [Fact]
         public void TheMyTasksBoardListsASectionsTasksSearchesThemAndStartsANewTask()
         {
-            Menu.Home(_phone);
+            _phone.Home();
             var board = _phone.WaitFor("DashboardSectionItemTitleLabel_5");
             Assert.Contains("label [DashboardTitleLabel]: My open tasks", board);
             Assert.Contains("label [DashboardSectionItemCountLabel]: 1\n    label [DashboardSectionItemTitleLabel]: Overdue", board.Replace("\r", string.Empty));
@@ -63,7 +62,7 @@ namespace ZennoVex.Tests.Droid
         [Fact(Skip = "Passes alone and on the device, but not after the other phone tests have changed the shared app's state")]
         public void TheBoardChooserShowsTheKnowledgeBaseAndTheOrganisationTools()
         {
-            Menu.Home(_phone);
+            _phone.Home();
             Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonLocation tasks");
             Menu.Tap(_phone, x => x.AutomationId == "DashboardBoardItemButtonKnowledge base");
             var kb = _phone.WaitFor("Unread").Replace("\r", string.Empty);
@@ -80,8 +79,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TheTasksPageListsTheViewsTasksAndAnotherViewListsOthers()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationTasksCell");
+            _phone.OpenFromMenu("NavigationTasksCell");
             var mine = _phone.WaitFor("Count the cash registers");
             Assert.Contains("[My_open_tasks]", mine);
             Assert.DoesNotContain("Check the fire exits", mine);

@@ -26,22 +26,20 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ASideMenuEntryOpensItsModule()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationCalendarCell");
+            _phone.OpenFromMenu("NavigationCalendarCell");
             Assert.Contains("[CalendarPage]", _phone.WaitFor("[CalendarPage]"));
 
-            Menu.Open(_phone, "NavigationTicketCell");
+            _phone.OpenFromMenu("NavigationTicketCell");
             Assert.Contains("[TicketsListPage]", _phone.WaitFor("[TicketsListPage]"));
         }
 
-        [Fact(Skip = "Passes alone and on the device, but not after the other phone tests have changed the shared app's state")]
+        [Fact]
         public void ACompletedStoreVisitsSummaryShowsItsCompletionDate()
         {
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationStoreVisitCell");
-            Menu.TapNear(_phone, "Safety audit");
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            Menu.TapNear(_phone, "]: 100%");
             var screen = _phone.WaitFor("11/28/2026");
             Assert.Contains("[StoreVisitSummaryPage]", screen);
             Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: 11/28/2026", screen);
@@ -51,7 +49,7 @@ namespace ZennoVex.Tests.Droid
         public void ATaskOpenedFromTheDashboardShowsItsDetail()
         {
             // Opening keeps the task locally, its corporate parent's recurring settings serialised.
-            Menu.Home(_phone);
+            _phone.Home();
             Menu.TapNear(_phone, ": Count the cash registers");
             var screen = _phone.WaitFor("Count every register at closing");
             Assert.Contains("[DistributedTaskDetailPage]", screen);
@@ -61,33 +59,15 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnImagePreviewOpensOnItsPage()
         {
-            Menu.Home(_phone);
+            _phone.Home();
             _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<ImagePreviewViewModel>("https://127.0.0.1/preview-test.png"));
             Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
         }
     }
 
-    /// <summary>The side menu and the taps on elements the device names only by number.</summary>
+    /// <summary>The taps on elements the device names only by number.</summary>
     internal static class Menu
     {
-        /// <summary>The dashboard once the main page opened anew has settled.</summary>
-        public static string Home(PhoneFixture phone)
-        {
-            phone.Home();
-            System.Threading.Thread.Sleep(1500);
-            phone.Screen.WaitUntilSettled();
-            return phone.WaitFor("[DashboardPage]");
-        }
-
-        /// <summary>Opens the side menu and taps the row of the entry with this AutomationId.</summary>
-        public static string Open(PhoneFixture phone, string entry)
-        {
-            Tap(phone, x => x.AutomationId == "NavigationMenu");
-            var screen = phone.WaitFor("[SidebarMenuPage]");
-            TapNear(phone, $"[{entry}]");
-            return screen;
-        }
-
         /// <summary>Taps the row or tappable view printed nearest above the line with this text.</summary>
         public static void TapNear(PhoneFixture phone, string text)
         {

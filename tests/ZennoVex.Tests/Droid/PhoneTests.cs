@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Android.OS;
 using Splat;
 using Xunit;
@@ -72,9 +74,13 @@ namespace ZennoVex.Tests.Droid
             var wrongPassword = WaitFor("--- toast");
             WrongPasswordScreen ??= wrongPassword;
             Do("type PasswordInput Alice#2026");
-            var notifications = WaitFor("--- dialog");
-            NotificationsScreen ??= notifications;
-            Do("answer Don't allow");
+            // The notifications question comes with the first sign-in only.
+            var notifications = WaitFor("--- dialog", "[DashboardPage]");
+            if (notifications.Contains("--- dialog"))
+            {
+                NotificationsScreen ??= notifications;
+                Do("answer Don't allow");
+            }
             WaitFor("[DashboardPage]");
         }
 
@@ -84,6 +90,12 @@ namespace ZennoVex.Tests.Droid
         /// </summary>
         public string Home()
         {
+            // A dialog that a test left open is dismissed as its cancel button would.
+            var open = OnMain(() => (UserDialogs.Instance as UserDialogs)?.Current);
+            while (open != null && Do($"answer {open.Cancel ?? open.Choices.Last()}") == null)
+            {
+                open = OnMain(() => (UserDialogs.Instance as UserDialogs)?.Current);
+            }
             var screen = OnMain(() => Screen.Render());
             if (screen.Contains("[DomainInput]") || screen.Contains("[UsernameInput]"))
             {
@@ -98,7 +110,8 @@ namespace ZennoVex.Tests.Droid
                 });
                 Screen.WaitUntilSettled();
             }
-            return WaitFor("[DashboardPage]");
+            // The first board's title shows once the dashboard has loaded.
+            return WaitFor("[DashboardTitleLabel]");
         }
 
         public Task DisposeAsync()
@@ -133,7 +146,7 @@ namespace ZennoVex.Tests.Droid
 
         /// <summary>
         /// From the dashboard, the side menu opened as its button opens it, and the entry whose cell is
-        /// named tapped; the screen then shown.
+        /// named tapped; the menu as it showed.
         /// </summary>
         public string OpenFromMenu(string cell)
         {
@@ -145,15 +158,15 @@ namespace ZennoVex.Tests.Droid
             });
             var menu = WaitFor($"[{cell}]");
             Do($"tap {System.Text.RegularExpressions.Regex.Match(menu, $@"item \[(\S+)\]:\s*label \[{cell}\]").Groups[1].Value}");
-            return OnMain(() => Screen.Render());
+            return menu;
         }
 
-        /// <summary>The screen once it shows the text, or the last screen after 30 s.</summary>
-        public string WaitFor(string text)
+        /// <summary>The screen once it shows one of the texts, or the last screen after 30 s.</summary>
+        public string WaitFor(params string[] texts)
         {
             var end = DateTime.UtcNow.AddSeconds(30);
             string screen;
-            while (!(screen = OnMain(() => Screen.Render())).Contains(text) && DateTime.UtcNow < end)
+            while (!texts.Any((screen = OnMain(() => Screen.Render())).Contains) && DateTime.UtcNow < end)
             {
                 Thread.Sleep(200);
             }

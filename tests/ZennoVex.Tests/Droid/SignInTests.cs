@@ -1,12 +1,9 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Splat;
-using Xamarin.Forms;
 using Xunit;
-using ZennoVex.Device;
 using ZennoVex.Services.App.Services.UserProfiles;
 
 namespace ZennoVex.Tests.Droid
@@ -25,7 +22,7 @@ namespace ZennoVex.Tests.Droid
             _phone = phone;
         }
 
-        [Fact(Skip = "Passes alone and on the device, but signing out and in again depends on what the other phone tests left in the one shared app")]
+        [Fact]
         public void ForgotPasswordSendsTheAddressAndShowsTheServersAnswerForUnknownAndKnownUsers()
         {
             SignOut();
@@ -36,14 +33,14 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
-        [Fact(Skip = "Passes alone and on the device, but after the other phone tests the account list's sign-in sometimes stays on the sign-in screen")]
+        [Fact]
         public void SigningOutFromTheSideMenuEndsOnTheSignInScreenOrOnASharedDeviceOnTheAccountListWhereAliceSignsInAgain()
         {
             Assert.Contains("[SimpleAuthPage]", SignOut());
 
             SetPreferences(null, toggleSharedDevice: true);
-            _phone.WaitFor("Alice Martin");
-            _phone.Do("tap list#0");
+            // The last one signed in comes first: after bob's SAML sign-in that is bob.
+            Menu.TapNear(_phone, "label [Alice_Martin]");
             _phone.WaitFor("entry [prompt]");
             _phone.Do("type prompt Alice#2026");
             _phone.Do("answer OK");
@@ -55,7 +52,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
-        [Fact(Skip = "Passes alone and on the device, but signing out and in again depends on what the other phone tests left in the one shared app")]
+        [Fact]
         public void BobSignsInThroughSamlFromTheUserSelectorAndTheSsoLogoutEndsOnTheSignInScreen()
         {
             SignOut();
@@ -64,7 +61,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[UserSelectorPage]");
             _phone.Do("type SamlUsernameInput bob");
             _phone.Do("tap SamlLogin");
-            var screen = WaitForEither("[DashboardPage]", "--- dialog");
+            var screen = _phone.WaitFor("[DashboardPage]", "--- dialog");
             if (screen.Contains("--- dialog"))
             {
                 _phone.Do("answer Nicht erlauben");
@@ -72,19 +69,24 @@ namespace ZennoVex.Tests.Droid
 
             // bob's German dashboard and menu: News, Use-by and Store visit are not his.
             Assert.Contains("label [Übersicht]: Übersicht", _phone.WaitFor("[DashboardPage]"));
-            var menu = OpenMenu();
+            string menu = null, screenAfter = null;
+            var log = Capture(() =>
+            {
+                menu = _phone.OpenFromMenu("NavigationLogoutCell");
+                screenAfter = _phone.WaitFor("[SimpleAuthPage]");
+            });
             Assert.Contains("[NavigationTicketCell]: Tickets", menu);
             Assert.DoesNotContain("NavigationNewsCell", menu);
-            _phone.Do("back");
 
-            TapMenuEntry("NavigationLogoutCell");
-            Assert.Contains("https://localhost:", _phone.WaitFor("--- web: "));
-            Assert.Contains("[SimpleAuthPage]", _phone.WaitFor("[SimpleAuthPage]"));
+            // The SSO logout page's web view passed the identity provider's sign-off page.
+            Assert.Contains("OnAppearing : SSOLogoutPage", log);
+            Assert.Contains($"https://localhost:{_phone.Server.Domain.Split(':')[1]}/idp/logoff", log);
+            Assert.Contains("[SimpleAuthPage]", screenAfter);
             SetPreferences(_phone.Server.Domain, toggleSharedDevice: false);
             _phone.Home();
         }
 
-        [Fact(Skip = "Passes alone and on the device, but signing out and in again depends on what the other phone tests left in the one shared app")]
+        [Fact]
         public void AnIdleSessionExpiresAtTheNextTapAndTheSignInScreenOpensOnce()
         {
             _phone.Home();
@@ -99,7 +101,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
-        [Fact(Skip = "Passes alone and on the device, but not always after the other phone tests: the resume sometimes finds the session still open")]
+        [Fact]
         public void ASessionExpiredInTheBackgroundEndsOnResumeAndTheSignInScreenOpensOnce()
         {
             _phone.Home();
@@ -115,14 +117,14 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
-        [Fact(Skip = "Passes alone and on the device, but signing out and in again depends on what the other phone tests left in the one shared app")]
+        [Fact]
         public void SlowAnswersShowTheConnectionWarningBarAndItsDetailPage()
         {
             _phone.Home();
             _phone.Server.Options.AnswerDelay = TimeSpan.FromSeconds(2.5);
             try
             {
-                TapMenuEntry("NavigationTicketCell");
+                _phone.OpenFromMenu("NavigationTicketCell");
                 var screen = _phone.WaitFor("Internet connection low");
                 Assert.Contains("[TicketsListPage]", screen);
                 Assert.Contains("label [Internet_connection_low]: Internet connection low", screen);
@@ -139,49 +141,10 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
-        private string OpenMenu()
-        {
-            _phone.OnMain(() =>
-            {
-                // The menu icon's tap, as FaultTests gives it.
-                Element element = Screen.CurrentPage?.Descendants().FirstOrDefault(x => x.AutomationId == "NavigationMenu");
-                while (element != null && !(element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
-                {
-                    element = element.Parent;
-                }
-                foreach (var tap in (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() ?? new System.Collections.Generic.List<TapGestureRecognizer>())
-                {
-                    tap.SendTapped((View)element);
-                }
-                return 0;
-            });
-            return _phone.WaitFor("[SidebarMenuPage]");
-        }
-
         private string SignOut(string page = "[SimpleAuthPage]")
         {
-            _phone.Home();
-            TapMenuEntry("NavigationLogoutCell");
+            _phone.OpenFromMenu("NavigationLogoutCell");
             return _phone.WaitFor(page);
-        }
-
-        /// <summary>
-        /// Opens the side menu and taps the entry's row, once the main page that Home() opens anew
-        /// has settled (the menu of the page it replaces opens nothing).
-        /// </summary>
-        private void TapMenuEntry(string cell)
-        {
-            for (var attempt = 0; attempt < 3; attempt++)
-            {
-                Thread.Sleep(3000);
-                var menu = OpenMenu();
-                var row = Regex.Match(menu, @"item \[(NavigationMenuList#\d+)\]:\n\s+label \[" + cell + @"\]");
-                if (row.Success && string.IsNullOrEmpty(_phone.Do("tap " + row.Groups[1].Value)))
-                {
-                    return;
-                }
-            }
-            Assert.Fail("No menu entry " + cell);
         }
 
         private string AskForNewPassword(string address)
@@ -191,12 +154,14 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("entry [prompt]");
             _phone.Do("type prompt " + address);
             _phone.Do("answer OK");
-            return _phone.WaitFor("| answer: OK\n");
+            return _phone.WaitFor("--- dialog (alert)");
         }
 
         /// <summary>The login preferences from the sign-in screen: a domain typed, the shared device switched.</summary>
         private void SetPreferences(string domain, bool toggleSharedDevice)
         {
+            _phone.Screen.WaitUntilSettled();
+            _phone.WaitFor("[AuthentificationPageSettings]");
             _phone.Do("tap AuthentificationPageSettings");
             _phone.WaitFor("[LoginPreferencesPage]");
             if (domain != null)
@@ -208,7 +173,7 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do("toggle SharedDeviceSwitch");
             }
             _phone.Do("tap SaveButton");
-            WaitForEither("[SimpleAuthPage]", "[SharedDeviceAuthPage]");
+            _phone.WaitFor("[SimpleAuthPage]", "[SharedDeviceAuthPage]");
         }
 
         private void AnswerSessionExpired()
@@ -219,24 +184,18 @@ namespace ZennoVex.Tests.Droid
             Thread.Sleep(2000);
         }
 
+        /// <summary>
+        /// A session timeout changed once the app's own calls are over: every call counts as
+        /// activity, and the main page that Home() opened syncs roles and departments 5 s later.
+        /// </summary>
         private void Session(Action<Services.App.Models.UserProfile.UserSession> change)
         {
+            Thread.Sleep(6000);
             _phone.OnMain(() =>
             {
                 change(Locator.Current.GetService<IUserProfileService>().Settings.Session);
                 return 0;
             });
-        }
-
-        private string WaitForEither(string first, string second)
-        {
-            var end = DateTime.UtcNow.AddSeconds(30);
-            string screen;
-            while (!(screen = _phone.OnMain(() => _phone.Screen.Render())).Contains(first) && !screen.Contains(second) && DateTime.UtcNow < end)
-            {
-                Thread.Sleep(200);
-            }
-            return screen;
         }
 
         /// <summary>What the app writes to the console while the work runs.</summary>

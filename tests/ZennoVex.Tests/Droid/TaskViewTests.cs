@@ -16,8 +16,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TheDueDateOptionChangesWhatTheTasksPageLists()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationTasksCell");
+            _phone.OpenFromMenu("NavigationTasksCell");
             _phone.WaitFor("[TaskViewPageFilterLabel]");
             _phone.Do("tap TaskViewPageFilterLabel");
             _phone.WaitFor("[IconTitleTextPanelTextLabel]");
@@ -40,8 +39,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ADepartmentManagersDepartmentsBoardShowsItsSectionsAndCounts()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationLogoutCell");
+            _phone.OpenFromMenu("NavigationLogoutCell");
             _phone.WaitFor("[UsernameInput]");
             _phone.Do("type UsernameInput dave");
             _phone.Do("type PasswordInput Dave#2026");
@@ -55,9 +53,9 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[DashboardTitleLabel_2]: Open tasks of my departments", board);
             Assert.Matches(@": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", board);
 
-            Menu.Open(_phone, "NavigationLogoutCell");
+            _phone.OpenFromMenu("NavigationLogoutCell");
             _phone.WaitFor("[UsernameInput]");
-            Menu.Home(_phone);
+            _phone.Home();
         }
     }
 }

@@ -37,6 +37,7 @@ namespace ZennoVex.ViewModels.Login.SimpleAuth
         private int _suggestionViewHeight;
         private bool _isPreferencesAvailable;
         private bool _isAuthenticationSuccess;
+        private ICommand _loginCommand, _openPreferencesCommand, _forgotPasswordCommand, _logInViaSamlCommand;
 
         public string UserNameValue
         {
@@ -123,14 +124,14 @@ namespace ZennoVex.ViewModels.Login.SimpleAuth
         }
 
         /// <summary>
-        /// Each read builds a new LockedCommand, so a binding gets a fresh instance every time it
-        /// reads the property; the IsLoading check in Login still turns away a second tap while a
-        /// login is running.
+        /// Each command is built once: the bindings read them again when OnViewInitialized re-raises
+        /// every property, and a new instance read while the command runs would stay disabled. The
+        /// IsLoading check in Login still turns away a second tap while a login is running.
         /// </summary>
-        public ICommand LoginCommand => new LockedCommand(Login);
-        public ICommand OpenPreferencesCommand => new LockedCommand(OpenPreferences);
-        public ICommand ForgotPasswordCommand => new LockedCommand(ForgotPassword);
-        public ICommand LogInViaSAMLCommand => new LockedCommand(LogInViaSAML);
+        public ICommand LoginCommand => _loginCommand ??= new LockedCommand(Login);
+        public ICommand OpenPreferencesCommand => _openPreferencesCommand ??= new LockedCommand(OpenPreferences);
+        public ICommand ForgotPasswordCommand => _forgotPasswordCommand ??= new LockedCommand(ForgotPassword);
+        public ICommand LogInViaSAMLCommand => _logInViaSamlCommand ??= new LockedCommand(LogInViaSAML);
 
         public override void Initialize(object navigationData = null)
         {
