@@ -64,7 +64,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ADistributedTaskShowsItsSubtaskRowsAndMarkingAllSubtasksCompleteKeepsThem()
         {
-            Menu.Home(_phone);
+            _phone.Home();
             Menu.TapNear(_phone, ": Count the cash registers");
             var screen = _phone.WaitFor("[IconTitleTextPanelTitleLabel_5]: Count register 1");
             Assert.Contains("Count register 2", screen);
