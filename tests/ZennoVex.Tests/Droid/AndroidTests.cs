@@ -164,6 +164,39 @@ namespace ZennoVex.Tests.Droid
             }
         }
 
+        [Fact]
+        public void ASeededTicketsPictureIsPrintedAndDownloadedFromItsPreview()
+        {
+            _phone.OpenFromMenu("NavigationTicketCell");
+            var screen = _phone.WaitFor("[TicketListGroupFilterLabel]");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListGroupFilterLabel\]").Groups[1].Value);
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer All support groups");
+            // Every open ticket of the groups, whatever filter an earlier test left.
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListTicketFilterLabel\]").Groups[1].Value);
+            _phone.WaitFor("[TicketFilterResetButton]");
+            _phone.Do("tap TicketFilterResetButton");
+            _phone.Do("tap TicketFilterStatusDropdownHeader");
+            screen = _phone.WaitFor("]: Closed");
+            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[\S+\]: All open").Groups[1].Value);
+            _phone.Do("tap TicketFilterApplyButton");
+            screen = _phone.WaitFor("Light in the stock room flickers");
+            _phone.Do("tap " + Regex.Match(screen, @"item \[(\S+)\]:\s*label \[\S+\]: Light in the stock room flickers").Groups[1].Value);
+            _phone.WaitFor("[TicketDetailAttachmentDropdownHeader]");
+            _phone.Do("tap TicketDetailAttachmentDropdownHeader");
+            screen = _phone.WaitFor("Stock room lamp.png");
+            _phone.Do("tap " + Regex.Match(screen, @"label \[(\S+)\]: Stock room lamp\.png").Groups[1].Value);
+            _phone.WaitFor("[ImagePreviewPage]");
+
+            foreach (var (choice, line) in new[] { ("Print", "--- printing: ZennoVex"), ("Download", "Download/Stock room lamp.png") })
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon");
+                Assert.Contains("answer: Share / Print / Download / Cancel", _phone.WaitFor("--- dialog"));
+                _phone.Do("answer " + choice);
+                Assert.Contains(line, _phone.WaitFor(line));
+            }
+        }
+
         /// <summary>The new task page cancelled, its question answered yes, so the dashboard shows again.</summary>
         private void CloseNewTask()
         {
