@@ -32,6 +32,24 @@ namespace ZennoVex.Server.Routes
                         .Where(x => string.IsNullOrWhiteSpace(filter) || (x["name"]?.ToString() ?? string.Empty).Contains(filter, StringComparison.OrdinalIgnoreCase))));
                 }));
 
+            // A form built in the app's simple form builder is kept as a task form and served back.
+            app.MapPost("/api/customforms/save", async (HttpContext context) =>
+            {
+                var body = await Api.ReadObject(context.Request);
+                return Api.Authorized(context, user =>
+                {
+                    var form = (JsonObject)body.DeepClone();
+                    if (string.IsNullOrWhiteSpace(form["guid"]?.ToString()))
+                    {
+                        form["guid"] = Guid.NewGuid().ToString();
+                    }
+
+                    form["type"] = TaskForm;
+                    store.Add("customForms", form);
+                    return Api.Data(form.DeepClone());
+                });
+            });
+
             app.MapGet("/api/customforms/{guid}", (HttpContext context, string guid) =>
                 Api.Authorized(context, user => FormResult(Form(store, guid))));
 

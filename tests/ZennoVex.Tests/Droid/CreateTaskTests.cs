@@ -25,6 +25,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains(text, screen);
             var lines = screen.Substring(0, screen.IndexOf(text)).Split('\n');
             var tap = System.Array.FindLast(lines, x => x.TrimStart().StartsWith(kind));
+            Assert.True(tap != null, screen);
             return tap.Substring(tap.IndexOf('[') + 1, tap.IndexOf(']') - tap.IndexOf('[') - 1);
         }
 
