@@ -126,7 +126,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void AKnowledgeBaseIsChosenAndItsTopicsShow()
+        public void AKnowledgeBasesTopicOpensIntoAnArticleThatTakesACommentAndASearchForNothingFindsNoArticles()
         {
             _phone.Home();
             var list = OpenModule("NavigationKnowledgeBaseCell", "Store Operations");
@@ -135,6 +135,19 @@ namespace ZennoVex.Tests.Droid
             TapRow("Store Operations");
             var topics = _phone.WaitFor("Opening and closing");
             Assert.Contains("Safety", topics);
+            _phone.Do("type Search_articles zzzz");
+            Assert.Contains("[KbTopicListNoDataLabel]", _phone.WaitFor("[KbTopicListNoDataLabel]"));
+            _phone.Do("tap search_cross.png");
+
+            TapRow("Opening and closing");
+            TapRow("How to open the store");
+            Assert.Contains("[KbArticleSectionTitleLabel]: Before 8:00", _phone.WaitFor("[KbArticleSectionTitleLabel]"));
+            _phone.Do("tap KbArticleDetailCommentsCount");
+            _phone.Do("tap " + (_phone.WaitFor("[KbArticleDetailAddCommentButton]").Contains("[KbArticleDetailAddCommentButton]") ? "KbArticleDetailAddCommentButton" : "CommentsCreateButton"));
+            _phone.WaitFor("[NewCommentTextEditor]");
+            _phone.Do("type NewCommentTextEditor Keys are in the office safe");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("[ImageTitleTextPanelTitleLabel]: Alice Martin", _phone.WaitFor("[ImageTitleTextPanelTitleLabel]: Alice Martin"));
         }
 
         [Fact]

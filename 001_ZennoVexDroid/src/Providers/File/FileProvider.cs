@@ -39,14 +39,24 @@ namespace ZennoVex.Droid.Providers.File
         }
 
         /// <summary>
-        /// Reads an APK asset. An empty asset gives null, and a missing one makes Open throw.
+        /// Reads an APK asset. An empty or missing asset gives null: the web pages' CSS then names
+        /// their font (SourceSansPro-Regular.ttf.woff, not in this repository) without its data and
+        /// falls back to sans-serif.
         /// </summary>
         public string ReadBase64FromBundleResource(string fileName)
         {
             AssetManager assets = Android.App.Application.Context.Assets;
             using (MemoryStream ms = new MemoryStream())
             {
-                assets.Open(fileName).CopyTo(ms);
+                try
+                {
+                    assets.Open(fileName).CopyTo(ms);
+                }
+                catch (Java.IO.FileNotFoundException)
+                {
+                    return null;
+                }
+
                 var data = ms.ToArray();
                 if (data.Any())
                 {
