@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xunit;
 using ZennoVex.Device;
+using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.ViewModels.BaseViewModels;
 
 namespace ZennoVex.Tests.Droid
@@ -151,10 +152,19 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void NewsFilteredByACreatorListsOnlyTheirItemsAndOneOpens()
+        public void NewsOfACategoryAndNewsFilteredByACreatorListOnlyTheirItemsAndOneOpens()
         {
             _phone.Home();
             OpenModule("NavigationNewsCell", "Winter campaign starts on Monday");
+            var categories = Regex.Match(_phone.WaitFor("[NewsListCategoryLabel]"), @"tap \[(\S+)\]\s*\n\s*label \[NewsListCategoryLabel\]").Groups[1].Value;
+            _phone.Do("tap " + categories);
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Store Operations");
+            Assert.DoesNotContain("Winter campaign starts on Monday", _phone.WaitFor("[NewsListCategoryLabel]: Store Operations"));
+            _phone.Do("tap " + categories);
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer All categories");
+            _phone.WaitFor("Winter campaign starts on Monday");
             _phone.Do("tap " + Regex.Match(_phone.WaitFor("[NewsListFilterLabel]"), @"tap \[(\S+)\]\s*\n\s*label \[NewsListFilterLabel\]").Groups[1].Value);
             var filter = _phone.WaitFor("[NewsFilterApplyButton]");
             _phone.Do("tap " + Regex.Match(filter, @"tap \[(\S+)\]\s*\n\s*label \[IconTitleTextPanelTitleLabel_3\]").Groups[1].Value);
@@ -170,7 +180,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void TheFeedOpensAnArticleAndMarkingAllReadClearsTheIconsCount()
+        public void TheFeedMarksAnOpenedItemReadAndMarkingAllReadClearsTheIconsCount()
         {
             _phone.Home();
             Assert.Equal("bar_icon_activity_new.png", ActivityIcon("bar_icon_activity_new.png"));
@@ -181,18 +191,25 @@ namespace ZennoVex.Tests.Droid
                 feed = _phone.WaitFor("[ActivityFeedItemTimeLabel]");
             }
             Assert.True(Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4, feed);
-
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            var unread = Unread();
 
             TapRow("ActivityFeedItemNotificationLabel");
             Assert.Contains("Winter campaign starts on Monday", _phone.WaitFor("Winter campaign starts on Monday"));
             TapBarLeft();
             _phone.WaitFor("[ActivityFeedPage]");
-            TapBarLeft();
+            Assert.Equal(unread - 1, Unread());
+
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Home();
             Assert.Equal("bar_icon_activity.png", ActivityIcon("bar_icon_activity.png"));
+        }
+
+        /// <summary>The feed's items not yet read, as the open feed page holds them.</summary>
+        private int Unread()
+        {
+            return _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as ActivityFeedViewModel)?.ActivitySource.Count(x => !x.IsRead) ?? -1);
         }
 
         /// <summary>Opens the side menu with its bar button and taps the module's entry.</summary>
