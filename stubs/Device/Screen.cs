@@ -226,7 +226,7 @@ namespace ZennoVex.Device
                     }
                     return;
             }
-            if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || Clicked(view) != null))
+            if (element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || Clickable(view) != null))
             {
                 text.AppendLine($"{pad}tap {Name(view, null, "tap")}");
             }
@@ -379,6 +379,19 @@ namespace ZennoVex.Device
                         case CheckBox check: check.IsChecked = !check.IsChecked; return null;
                         default: return $"[device] '{id}' can't be toggled";
                     }
+                case "swipe":
+                    // A finger moved across the view lands on the nearest view around it that takes that swipe.
+                    var direction = parts.Length > 2 && parts[2] == "right" ? SwipeDirection.Right : SwipeDirection.Left;
+                    for (var view = target as View ?? target.Parent as View; view != null; view = view.Parent as View)
+                    {
+                        var swipe = view.GestureRecognizers.OfType<SwipeGestureRecognizer>().FirstOrDefault(x => x.Direction.HasFlag(direction));
+                        if (swipe != null)
+                        {
+                            swipe.SendSwiped(view, direction);
+                            return null;
+                        }
+                    }
+                    return "[device] nothing happens";
                 default:
                     return $"[device] {Program.Help}";
             }
@@ -423,8 +436,8 @@ namespace ZennoVex.Device
                 case ItemTarget item:
                     item.Select();
                     return null;
-                case View view when Clicked(view) is Android.Views.View native:
-                    // A view whose renderer listens for clicks on its native view (an image button's renderer).
+                case View view when Clickable(view) is Android.Views.View native:
+                    // Its renderer listens for clicks on its native view (LongTapGestureRecognizerImageRenderer...).
                     native.PerformClick();
                     return null;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
@@ -439,12 +452,24 @@ namespace ZennoVex.Device
             }
         }
 
-        /// <summary>The native view of the element's renderer when something listens for its clicks, else null.</summary>
-        private static Android.Views.View Clicked(View view)
+        /// <summary>The native view of the element's renderer (it or its control) that has click listeners, or null.</summary>
+        private static Android.Views.View Clickable(View view)
         {
-            var renderer = Platform.GetRenderer(view);
-            var native = renderer?.GetType().GetProperty("Control")?.GetValue(renderer) as Android.Views.View ?? renderer?.View;
-            return native != null && native.HasOnClickListeners ? native : null;
+            var native = Platform.GetRenderer(view)?.View;
+            if (native?.HasOnClickListeners == true)
+            {
+                return native;
+            }
+            var group = native as Android.Views.ViewGroup;
+            for (var i = 0; i < (group?.ChildCount ?? 0); i++)
+            {
+                var child = group.GetChildAt(i);
+                if (!(child is IVisualElementRenderer) && child.HasOnClickListeners)
+                {
+                    return child;
+                }
+            }
+            return null;
         }
 
         /// <summary>A list's item: tapping selects it as a finger on the row would.</summary>

@@ -386,8 +386,6 @@ namespace Android.Views
 
         public bool LongClickable { get; set; }
 
-        public bool HasOnClickListeners => Click != null;
-
         public bool ClipToOutline { get; set; }
 
         public bool VerticalScrollBarEnabled { get; set; } = true;
@@ -423,6 +421,8 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
 
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+
+        public bool HasOnClickListeners => Click != null;
 
         public bool PerformClick()
         {
