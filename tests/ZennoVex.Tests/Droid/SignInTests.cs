@@ -45,7 +45,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type prompt Alice#2026");
             _phone.Do("answer OK");
             Assert.Contains("[DashboardPage]", _phone.WaitFor("[DashboardPage]"));
-            var accounts = SignOut("[SharedDeviceAuthPage]");
+            var accounts = SignOut("label [Alice_Martin]");
+            Assert.Contains("[SharedDeviceAuthPage]", accounts);
             Assert.Contains("label [Alice_Martin]: Alice Martin", accounts);
 
             SetPreferences(null, toggleSharedDevice: true);
