@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Splat;
 using Xamarin.Forms;
 using Xunit;
@@ -38,8 +39,10 @@ namespace ZennoVex.Tests.Droid
         {
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
+            // The seeded one: other tests make visits of the same type, one completed and reopened.
             _phone.OpenFromMenu("NavigationStoreVisitCell");
-            Menu.TapNear(_phone, "]: 100%");
+            var list = _phone.WaitFor("Market Square Store");
+            _phone.Do("tap " + Regex.Match(list, @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value);
             var screen = _phone.WaitFor("11/28/2026");
             Assert.Contains("[StoreVisitSummaryPage]", screen);
             Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: 11/28/2026", screen);
