@@ -19,8 +19,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TheDueDateOptionChangesWhatTheTasksPageLists()
         {
-            Menu.Home(_phone);
-            Menu.Open(_phone, "NavigationTasksCell");
+            _phone.OpenFromMenu("NavigationTasksCell");
             _phone.WaitFor("[TaskViewPageFilterLabel]");
             _phone.Do("tap TaskViewPageFilterLabel");
             _phone.WaitFor("[IconTitleTextPanelTextLabel]");
