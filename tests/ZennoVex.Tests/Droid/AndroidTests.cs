@@ -190,6 +190,8 @@ namespace ZennoVex.Tests.Droid
 
             foreach (var (choice, line) in new[] { ("Print", "--- printing: ZennoVex"), ("Download", "Download/Stock room lamp.png") })
             {
+                // The options icon shows once the picture is loaded.
+                _phone.WaitFor("[NavigationBarToolBarItemIcon]");
                 _phone.Do("tap NavigationBarToolBarItemIcon");
                 Assert.Contains("answer: Share / Print / Download / Cancel", _phone.WaitFor("--- dialog"));
                 _phone.Do("answer " + choice);
