@@ -89,7 +89,7 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
-            // GetTaskDepartments: the tasks of the view counted by department.
+            // GetTaskDepartments: the tasks of the view counted by department, and by due section.
             app.MapPost("/searchapi/taskviews/mobiledashboard/departments", async (HttpContext context) =>
             {
                 var request = await Api.ReadObject(context.Request);
@@ -120,7 +120,8 @@ namespace ZennoVex.Server.Routes
 
         /// <summary>
         /// The task views page (searchapi/taskviews): the same tasks searched with the view, the
-        /// "duedate" section (preselected "upcoming", or "archive" for closed tasks) and the request's filters; the flag.
+        /// "duedate" section (preselected "upcoming", or "archive" for closed tasks) and the request's filters,
+        /// the priorities as a facet; the flag.
         /// </summary>
         public static void MapTaskViewRoutes(this WebApplication app, DataStore store)
         {

@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -66,8 +68,15 @@ namespace ZennoVex.Tests.Droid
             // The boards load as they are chosen, so a section label's running number depends on
             // how many boards before it have loaded.
             _phone.Home();
-            _phone.Do("tap DashboardBoardItemButtonLocation_tasks");
-            Assert.Contains("at North Region", _phone.WaitFor("at North Region"));
+            var location = string.Empty;
+            for (var end = DateTime.UtcNow.AddSeconds(30); !location.Contains("at North Region") && DateTime.UtcNow < end;)
+            {
+                // A tap before the dashboard has opened its first board is undone by that opening.
+                _phone.Do("tap DashboardBoardItemButtonLocation_tasks");
+                Thread.Sleep(2000);
+                location = _phone.OnMain(() => _phone.Screen.Render());
+            }
+            Assert.Contains("at North Region", location);
             _phone.Do("tap DashboardBoardItemButtonKnowledge_base");
             var kb = _phone.WaitFor("Unread").Replace("\r", string.Empty);
             Assert.Contains(": All knowledge bases", kb);
