@@ -18,14 +18,7 @@ namespace ZennoVex.Server.Routes
         {
             app.MapPost("/core/services/media/asset/upload", async (HttpContext context) =>
             {
-                var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
-                var uploads = new System.Collections.Generic.List<(IFormFile File, byte[] Bytes)>();
-                foreach (var file in form?.Files ?? (IFormFileCollection)new FormFileCollection())
-                {
-                    using var memory = new MemoryStream();
-                    await file.CopyToAsync(memory);
-                    uploads.Add((file, memory.ToArray()));
-                }
+                var (form, uploads) = await ReadUploads(context);
 
                 return Api.Authorized(context, user =>
                 {
@@ -125,6 +118,20 @@ namespace ZennoVex.Server.Routes
                 }));
         }
 
+        /// <summary>The posted form and each file's bytes, read before the call is authorised.</summary>
+        private static async System.Threading.Tasks.Task<(IFormCollection Form, System.Collections.Generic.List<(IFormFile File, byte[] Bytes)> Uploads)> ReadUploads(HttpContext context)
+        {
+            var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
+            var uploads = new System.Collections.Generic.List<(IFormFile File, byte[] Bytes)>();
+            foreach (var file in form?.Files ?? (IFormFileCollection)new FormFileCollection())
+            {
+                using var memory = new MemoryStream();
+                await file.CopyToAsync(memory);
+                uploads.Add((file, memory.ToArray()));
+            }
+            return (form, uploads);
+        }
+
         /// <summary>
         /// The tickets' own attachment store (old storage; also every ticket comment's picture):
         /// files posted to a ticket are kept in "ticketAttachments" and served back by file name.
@@ -133,14 +140,7 @@ namespace ZennoVex.Server.Routes
         {
             app.MapPost("/api/tickets/{id}/attachments", async (HttpContext context, string id) =>
             {
-                var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
-                var uploads = new System.Collections.Generic.List<(IFormFile File, byte[] Bytes)>();
-                foreach (var file in form?.Files ?? (IFormFileCollection)new FormFileCollection())
-                {
-                    using var memory = new MemoryStream();
-                    await file.CopyToAsync(memory);
-                    uploads.Add((file, memory.ToArray()));
-                }
+                var (_, uploads) = await ReadUploads(context);
 
                 return Api.Authorized(context, user =>
                 {
