@@ -171,7 +171,7 @@ namespace ZennoVex.Tests.Droid
 
             _phone.WaitFor("=== TaskCreationListPage");
             OpenListed("Test task with parts");
-            var detail = _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Test task with parts");
+            var detail = _phone.WaitUntil(screen => screen.Contains("[CorporateTaskDetailTitleLabel]: Test task with parts") && System.Text.RegularExpressions.Regex.IsMatch(screen, @"Subtasks\s+label \[\w+\]: 2\s"));
             Assert.Contains("=== CorporateTaskDetailPage", detail);
             Assert.Matches(@"Subtasks\s+label \[\w+\]: 2\s", detail);
             Assert.Matches(@"Requirements\s+label \[\w+\]: 2\s", detail);

@@ -52,7 +52,9 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[ExportArticlePanel]");
             _phone.Do("tap ExportArticlePanel");
             _phone.WaitFor("[PdfPreviewPage]");
-            Assert.True(File.Exists(Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "How to open the store.pdf")));
+            var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "How to open the store.pdf");
+            _phone.WaitUntil(_ => File.Exists(kept));
+            Assert.True(File.Exists(kept));
         }
 
         [Fact]

@@ -162,11 +162,14 @@ namespace ZennoVex.Tests.Droid
         }
 
         /// <summary>The screen once it shows one of the texts, or the last screen after 30 s.</summary>
-        public string WaitFor(params string[] texts)
+        public string WaitFor(params string[] texts) => WaitUntil(screen => texts.Any(screen.Contains));
+
+        /// <summary>The screen once it is shown as wanted, or the last screen after 30 s.</summary>
+        public string WaitUntil(Func<string, bool> shown)
         {
             var end = DateTime.UtcNow.AddSeconds(30);
             string screen;
-            while (!texts.Any((screen = OnMain(() => Screen.Render())).Contains) && DateTime.UtcNow < end)
+            while (!shown(screen = OnMain(() => Screen.Render())) && DateTime.UtcNow < end)
             {
                 Thread.Sleep(200);
             }

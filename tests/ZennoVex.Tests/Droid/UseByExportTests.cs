@@ -59,7 +59,9 @@ namespace ZennoVex.Tests.Droid
 
             _phone.Do("tap ExportTaskDetailPanel");
             Assert.Contains("[PdfPreviewPage]", _phone.WaitFor("[PdfPreviewPage]"));
-            Assert.True(File.Exists(Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Task Count the cash registers.pdf")));
+            var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Task Count the cash registers.pdf");
+            _phone.WaitUntil(_ => File.Exists(kept));
+            Assert.True(File.Exists(kept));
         }
 
         [Fact]
