@@ -96,6 +96,7 @@ namespace ZennoVex.Server.Routes
                         requirement["status"] = body["status"]?.DeepClone() ?? 1;
                         requirement["files"] = body["files"]?.DeepClone() ?? requirement["files"]?.DeepClone();
                         requirement["updatedAt"] = DateTime.UtcNow.ToString("o");
+                        requirement["completedById"] = user["id"]!.DeepClone();
                     }
                 }));
             });
@@ -185,6 +186,20 @@ namespace ZennoVex.Server.Routes
                     })).ToArray();
                     return Api.Data(new JsonObject { ["fields"] = new JsonArray(), ["items"] = new JsonArray(items), ["totalItems"] = items.Length, ["totalSurveyResults"] = items.Length });
                 }));
+            // GetAttachementRequirmentGalleryItems: each distributed task's file-upload requirement
+            // (its files are the media assets "tasks/{attachmentsGroupGuid}" owned by the task's id).
+            app.MapPost("/api/predistributedtasks/{id}/taskrequirements", (HttpContext context, string id) =>
+                Api.Authorized(context, user => Api.Data(new JsonObject
+                {
+                    ["taskRequirements"] = new JsonArray(Children(store, id).SelectMany(child => Items(child, "requirements").Where(x => x["type"]?.ToString() == "5").Select(requirement => (JsonNode)new JsonObject
+                    {
+                        ["requirementId"] = requirement["id"]!.DeepClone(), ["distributedTaskId"] = long.Parse(child["objectId"]!.ToString()),
+                        ["locationId"] = child["locationId"]?.DeepClone(), ["locationName"] = child["locationName"]?.DeepClone(),
+                        ["completedBy"] = UserRef(store, requirement["completedById"])?["fullName"]?.DeepClone(), ["completedAt"] = requirement["updatedAt"]?.DeepClone(), ["requirementTitle"] = requirement["title"]?.DeepClone(),
+                        ["requirementStatus"] = requirement["status"]?.DeepClone() ?? 0, ["distributedToIndividuals"] = child["roleId"] == null,
+                        ["assignedTo"] = child["assignedUserName"]?.DeepClone(), ["resolution"] = child["resolution"]?.DeepClone() ?? NotComplete
+                    })).ToArray())
+                })));
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/ForceClose/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Corporate(store, id, Closed, child =>
                 {

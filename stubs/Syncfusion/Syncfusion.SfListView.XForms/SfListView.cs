@@ -48,6 +48,7 @@ namespace Syncfusion.ListView.XForms
         private readonly StackLayout _itemsLayout = new StackLayout { Spacing = 0 };
         private readonly ScrollView _scrollView;
         private INotifyCollectionChanged _observedSource;
+        private View _swipeView;
 
         public SfListView()
         {
@@ -107,8 +108,14 @@ namespace Syncfusion.ListView.XForms
 
         public void RefreshView() => BuildItems();
 
+        /// <summary>Closes the open swipe: its view goes from under the row.</summary>
         public void ResetSwipe(bool animate = true)
         {
+            if (_swipeView != null)
+            {
+                _itemsLayout.Children.Remove(_swipeView);
+                _swipeView = null;
+            }
         }
 
         public void SelectItems(System.Collections.Generic.IEnumerable<object> items)
@@ -126,7 +133,7 @@ namespace Syncfusion.ListView.XForms
 
         internal void ScrollToRow(int index, ScrollToPosition position, bool animated)
         {
-            var rows = _itemsLayout.Children.Where(x => x.BindingContext != null && !(x.BindingContext is GroupResult)).ToList();
+            var rows = _itemsLayout.Children.Where(x => x.BindingContext != null && !(x.BindingContext is GroupResult) && x != _swipeView).ToList();
             if (index >= 0 && index < rows.Count)
             {
                 _scrollView.ScrollToAsync(rows[index], ToXamarinPosition(position), animated);
@@ -186,6 +193,7 @@ namespace Syncfusion.ListView.XForms
             }
 
             _itemsLayout.Children.Clear();
+            _swipeView = null;
             VisualContainer.RowHeights.Clear();
 
             if (HeaderTemplate != null)
@@ -219,6 +227,14 @@ namespace Syncfusion.ListView.XForms
                 var rowIndex = index++;
                 var tap = new TapGestureRecognizer { Command = new Command(() => OnItemTapped(item, rowIndex)) };
                 view.GestureRecognizers.Add(tap);
+                if (AllowSwiping && RightSwipeTemplate != null)
+                {
+                    // A row swiped from right to left shows the right swipe template's view under it.
+                    var swipe = new SwipeGestureRecognizer { Direction = SwipeDirection.Left };
+                    swipe.Swiped += (sender, e) => OnSwiped(view, item);
+                    view.GestureRecognizers.Add(swipe);
+                }
+
                 var size = AutoFitMode == AutoFitMode.None ? ItemSize : -1;
                 var query = new QueryItemSizeEventArgs { ItemData = item, ItemIndex = rowIndex, ItemSize = size > 0 ? size : ItemSize };
                 QueryItemSize?.Invoke(this, query);
@@ -259,6 +275,20 @@ namespace Syncfusion.ListView.XForms
             }
 
             return view;
+        }
+
+        private void OnSwiped(View row, object item)
+        {
+            var args = new SwipeStartedEventArgs { ItemData = item };
+            SwipeStarted?.Invoke(this, args);
+            if (args.Cancel)
+            {
+                return;
+            }
+
+            ResetSwipe();
+            _swipeView = CreateView(RightSwipeTemplate, item);
+            _itemsLayout.Children.Insert(_itemsLayout.Children.IndexOf(row) + 1, _swipeView);
         }
 
         private void OnItemTapped(object item, int position)

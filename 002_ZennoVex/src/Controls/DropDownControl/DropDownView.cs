@@ -59,6 +59,12 @@ namespace ZennoVex.Controls.DropDownControl
                 {
                     Command = _tapCommand
                 });
+                // Expanded before the header had its size, the drop content is measured once it has.
+                _headerContent.SizeChanged += (sender, e) =>
+                {
+                    if (IsExpanded && !_isMeasured)
+                        MeasureLayout();
+                };
             }
         }
         double _minViewHeight = -1;
