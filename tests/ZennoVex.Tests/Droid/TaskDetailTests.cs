@@ -8,7 +8,6 @@ using Xunit;
 using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.Tasks.StoreVisitTask;
-using ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskSummary;
 using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
@@ -197,30 +196,56 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void AValidationTaskListsItsLocationsOpensTheirDetailsAndMoreAndValidatesOne()
+        public void AValidationTaskListsItsLocationsOpensTheirDetailsAndMoreAndValidatesOneBySwipe()
         {
             FromTaskViews(1, "Price audit before the sale");
-            var summary = _phone.OnMain(() => (ValidationTaskSummaryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
-            Assert.Contains("[ValidationTaskSummaryTitleLabel]: Price audit before the sale", _phone.WaitFor("[ValidationTaskSummaryTitleLabel]"));
-            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ReadyToValidateItems?.SingleOrDefault()?.LocationName));
-            Assert.Equal("Market Square Store", summary.NotReadyToValidateItems.Single().LocationName);
+            var screen = _phone.WaitUntil(x => x.Contains("[ValidationTaskSummaryValidateReadyItemLocationLabel]: Harbour Street Store"));
+            Assert.Contains("[ValidationTaskSummaryTitleLabel]: Price audit before the sale", screen);
+            Assert.Contains("Not ready to validate\n  label [CircleViewTextLabel_3]: 1", screen);
 
-            // A ready location's details (its row's tap), then the task's more page and full details.
-            _phone.OnMain(() => { summary.TaskSelectCommand.Execute(new Syncfusion.ListView.XForms.ItemTappedEventArgs { ItemData = summary.ReadyToValidateItems.Single() }); return 0; });
-            Assert.Contains("[ValidationTaskDetailsPage]", _phone.WaitFor("[ValidationTaskDetailsPage]"));
+            // A ready location's row opens its details.
+            _phone.Do("tap ValidationTaskSummaryValidateReadyItemsList#0");
+            _phone.WaitFor("[ValidationTaskDetailsPage]");
             _phone.Do("back");
+
+            // Swiped, the row offers Validate; the validated row's swipe offers Undo.
+            _phone.WaitFor("[ValidationTaskSummaryValidateReadyItemsList#0]");
+            _phone.Do("swipe ValidationTaskSummaryValidateReadyItemsList#0 left");
+            _phone.Do("tap ValidationTaskSummaryValidateReadyItemsValidateLabel");
+            _phone.WaitFor("Already validated\n  label [CircleViewTextLabel_2]: 1");
+            _phone.Do("tap ValidationTaskSummaryValidatedCountPanel");
+            Assert.Contains("Harbour Street Store", _phone.WaitFor("[ValidationTaskSummaryValidatedItemsList#0]"));
+            _phone.Do("swipe ValidationTaskSummaryValidatedItemsList#0 left");
+            _phone.Do("tap ValidationTaskSummaryValidatedItemUndoLabel");
+            Assert.Contains("Ready to validate\n  label [CircleViewTextLabel]: 1", _phone.WaitFor("Already validated\n  label [CircleViewTextLabel_2]: 0"));
+
             Menu.TapNear(_phone, ": More on this task");
             _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
             _phone.Do("tap ValidationTaskMoreSubtasksCountPanel");
             Assert.Contains("2 subtasks (1 active, 1 complete, 0 na)", _phone.WaitFor("[ValidationTaskMoreSubtasksItemCountLabel]"));
             Menu.TapNear(_phone, ": Full task details");
             Assert.Contains("Store Manager", _phone.WaitFor("RESPONSIBILITY"));
+        }
 
-            // A swipe's validate item (the device shows no swipe views), then its undo.
-            _phone.OnMain(() => { summary.ValidateTaskCommand.Execute(summary.ReadyToValidateItems.Single()); return 0; });
-            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ValidatedItems?.SingleOrDefault()?.LocationName));
-            _phone.OnMain(() => { summary.UndoValidateTaskCommand.Execute(summary.ValidatedItems.Single()); return 0; });
-            Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ReadyToValidateItems?.SingleOrDefault()?.LocationName));
+        [Fact]
+        public void ACorporateTaskGivenToTwoUsersListsThemAndTheirRequirementPictures()
+        {
+            FromCreationList("Photograph the new shelf layout");
+            Assert.Contains("2 assignees (1 complete, 1 open, 0 overdue)", _phone.WaitFor("2 assignees"));
+            Menu.TapNear(_phone, ": Assignees");
+            var screen = _phone.WaitFor("[CorporateTaskAssigneeListView#1]");
+            Assert.Contains("Bob Keller", screen);
+            Assert.Contains("Dave Novak", screen);
+            _phone.Do("back");
+
+            // Each user's picture of the file-upload requirement.
+            _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
+            Menu.TapNear(_phone, ": Upload a photo of the shelves");
+            _phone.WaitFor("[AttachmentsGalleryPage]");
+            Assert.Contains("Uploaded by Bob Keller on", _phone.WaitFor("Uploaded by Dave Novak on"));
+            _phone.Do("tap list#1");
+            Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
+            _phone.Do("back");
         }
 
         private T WaitUntil<T>(Func<T> value) where T : class
