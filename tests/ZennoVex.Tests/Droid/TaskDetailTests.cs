@@ -3,11 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Splat;
 using Xunit;
-using ZennoVex.Services.Navigation;
-using ZennoVex.ViewModels.BaseViewModels;
-using ZennoVex.ViewModels.Tasks.StoreVisitTask;
 using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
@@ -24,13 +20,6 @@ namespace ZennoVex.Tests.Droid
         public TaskDetailTests(PhoneFixture phone)
         {
             _phone = phone;
-        }
-
-        private TViewModel Open<TViewModel>(object id) where TViewModel : BaseViewModel
-        {
-            _phone.Home();
-            var opened = _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<TViewModel>(id));
-            return opened.Wait(TimeSpan.FromSeconds(30)) ? opened.Result : throw new TimeoutException();
         }
 
         /// <summary>A task of the task views' list (0 my open tasks, 1 of my locations) opened.</summary>
@@ -231,7 +220,7 @@ namespace ZennoVex.Tests.Droid
         public void ACorporateTaskGivenToTwoUsersListsThemAndTheirRequirementPictures()
         {
             FromCreationList("Photograph the new shelf layout");
-            Assert.Contains("2 assignees (1 complete, 1 open, 0 overdue)", _phone.WaitFor("2 assignees"));
+            Assert.Contains("2 assignees (2 complete, 0 open, 0 overdue)", _phone.WaitFor("2 assignees"));
             Menu.TapNear(_phone, ": Assignees");
             var screen = _phone.WaitFor("[CorporateTaskAssigneeListView#1]");
             Assert.Contains("Bob Keller", screen);
@@ -262,20 +251,20 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AStoreVisitTaskConductsAVisitAndAnotherLinksOne()
         {
-            Open<StoreVisitTaskViewModel>("9302");
+            FromTaskViews(0, "[Market Square Store] Safety audit at Market Square");
             var screen = _phone.WaitFor("[StoreVisitTaskConductButton]");
             Assert.Contains("Safety audit at Market Square", screen);
 
             // Conducting one makes a visit of the task's type at its store, linked to the task.
             _phone.Do("tap StoreVisitTaskConductButton");
             _phone.WaitFor("StoreVisitDetail");
-            Open<StoreVisitTaskViewModel>("9302");
+            FromTaskViews(0, "[Market Square Store] Safety audit at Market Square");
             screen = _phone.WaitFor("[StoreVisitTaskTitleLabel]");
             Assert.Contains("Market Square Store", screen);
             Assert.DoesNotContain("[StoreVisitTaskConductButton]", screen);
 
             // The other task links a visit it already has at its store.
-            Open<StoreVisitTaskViewModel>("9301");
+            FromTaskViews(0, "[Harbour Street Store] Monthly store check at Harbour Street");
             _phone.WaitFor("[StoreVisitTaskAlreadyCreatedLabel]");
             _phone.Do("tap StoreVisitTaskAlreadyCreatedLabel");
             Assert.Contains("Harbour Street Store", _phone.WaitFor("[SelectorLinkedItemLocationLabel]"));

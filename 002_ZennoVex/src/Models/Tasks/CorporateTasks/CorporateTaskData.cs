@@ -91,6 +91,7 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
 
             Id = Data.Id;
             Title = Data.Title;
+            Priority = (PriorityVm) Data.Priority;
             // Rounded to one decimal for display; for example, 66.666 becomes 66.7. A null value
             // shows 0.
             PercentComplete = Math.Round(Data.PercentComplete ?? 0.0, 1);
