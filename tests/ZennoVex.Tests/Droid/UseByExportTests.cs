@@ -28,11 +28,14 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]");
 
             _phone.Do("tap UseByProductCellPrimaryActionButton");
+            _phone.WaitFor($"[{System.DateTime.Today.AddDays(7):yyyy-MM-dd}]");
             _phone.Do($"tap {System.DateTime.Today.AddDays(7):yyyy-MM-dd}");
+            _phone.WaitFor($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}");
             _phone.Do("tap UseByProductCellSecondaryActionButton_2");
+            _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel]");
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel");
 
-            var screen = _phone.WaitFor("Reduced");
+            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]: Reduced");
             Assert.Contains($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}", screen);
             Assert.Contains("[UseByProductCellPrimaryActionButton_2]: Reduced", screen);
         }
