@@ -31,8 +31,8 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[DashboardNewTaskButton]");
             _phone.Do("tap DashboardNewTaskButton");
             _phone.WaitFor("[CreateTaskPage]");
-            // The chips come in the fragments the page adds once it shows.
-            _phone.WaitFor("[ChipsTagName]");
+            // The chips come in the fragments the page adds once it shows; the "All" location chip last.
+            _phone.WaitUntil(x => Regex.IsMatch(x, @"\[ChipsTagName(_\d+)?\]: [^\n]*All"));
 
             _phone.OnMain(() =>
             {
@@ -167,24 +167,12 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ASeededTicketsPictureIsPrintedAndDownloadedFromItsPreview()
         {
-            _phone.OpenFromMenu("NavigationTicketCell");
-            var screen = _phone.WaitFor("[TicketListGroupFilterLabel]");
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListGroupFilterLabel\]").Groups[1].Value);
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer All support groups");
             // Every open ticket of the groups, whatever filter an earlier test left.
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListTicketFilterLabel\]").Groups[1].Value);
-            _phone.WaitFor("[TicketFilterResetButton]");
-            _phone.Do("tap TicketFilterResetButton");
-            _phone.Do("tap TicketFilterStatusDropdownHeader");
-            screen = _phone.WaitFor("]: Closed");
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[\S+\]: All open").Groups[1].Value);
-            _phone.Do("tap TicketFilterApplyButton");
-            screen = _phone.WaitFor("Light in the stock room flickers");
-            _phone.Do("tap " + Regex.Match(screen, @"item \[(\S+)\]:\s*label \[\S+\]: Light in the stock room flickers").Groups[1].Value);
+            TicketCalendarTests.Tickets(_phone, "All support groups", "All open", null);
+            TicketCalendarTests.OpenTicket(_phone, "Light in the stock room flickers");
             _phone.WaitFor("[TicketDetailAttachmentDropdownHeader]");
             _phone.Do("tap TicketDetailAttachmentDropdownHeader");
-            screen = _phone.WaitFor("Stock room lamp.png");
+            var screen = _phone.WaitFor("Stock room lamp.png");
             _phone.Do("tap " + Regex.Match(screen, @"label \[(\S+)\]: Stock room lamp\.png").Groups[1].Value);
             _phone.WaitFor("[ImagePreviewPage]");
 

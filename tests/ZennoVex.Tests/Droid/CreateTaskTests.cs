@@ -117,7 +117,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Store", page);
 
             _phone.Do("tap " + TapBefore(page, "]: Recurring settings"));
-            Assert.Contains("]: Frequency", _phone.WaitFor("=== RecurringSettingsPage"));
+            Assert.Contains("]: Frequency", _phone.WaitUntil(x => x.Contains("=== RecurringSettingsPage") && x.Contains("]: Frequency")));
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("=== CreateTaskPage");
             _phone.Do("tap PopupBarSave");

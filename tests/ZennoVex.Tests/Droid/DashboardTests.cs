@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -44,7 +45,7 @@ namespace ZennoVex.Tests.Droid
         public void TheMyTasksBoardListsASectionsTasksSearchesThemAndStartsANewTask()
         {
             _phone.Home();
-            var board = _phone.WaitFor("DashboardSectionItemTitleLabel_5");
+            var board = _phone.WaitUntil(x => x.Contains("DashboardSectionItemTitleLabel_5") && x.Contains("label [DashboardTitleLabel]: My open tasks") && x.Replace("\r", string.Empty).Contains("label [DashboardSectionItemCountLabel]: 1\n    label [DashboardSectionItemTitleLabel]: Overdue"));
             Assert.Contains("label [DashboardTitleLabel]: My open tasks", board);
             Assert.Contains("label [DashboardSectionItemCountLabel]: 1\n    label [DashboardSectionItemTitleLabel]: Overdue", board.Replace("\r", string.Empty));
 
@@ -77,14 +78,14 @@ namespace ZennoVex.Tests.Droid
             }
             Assert.Contains("at North Region", location);
             _phone.Do("tap DashboardBoardItemButtonKnowledge_base");
-            var kb = _phone.WaitFor("Unread").Replace("\r", string.Empty);
+            var kb = _phone.WaitUntil(x => x.Contains(": All knowledge bases") && Regex.IsMatch(x.Replace("\r", string.Empty), @": \d+\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: Updated")).Replace("\r", string.Empty);
             Assert.Contains(": All knowledge bases", kb);
             // Other tests read articles, so the counts are the server's of the moment.
             Assert.Matches(@": \d+\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: Updated", kb);
 
             _phone.Do("tap DashboardBoardItemButtonOrganization_tools");
             _phone.WaitFor("People");
-            var tools = _phone.WaitFor(": All tools").Replace("\r", string.Empty);
+            var tools = _phone.WaitUntil(x => x.Contains("Operations") && Regex.IsMatch(x.Replace("\r", string.Empty), @": 2\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: All tools")).Replace("\r", string.Empty);
             Assert.Matches(@": 2\n\s*label \[DashboardSectionItemTitleLabel(_\d+)?\]: All tools", tools);
             Assert.Contains("Operations", tools);
 

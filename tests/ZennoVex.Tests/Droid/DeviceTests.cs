@@ -37,7 +37,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains($"[{day:yyyy-MM-dd}]: 15 (selected)", _phone.WaitFor("(selected)"));
             _phone.Do("tap DateSelectorSetDueButton");
 
-            Assert.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), _phone.WaitFor("=== CreateTaskPage"));
+            Assert.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), _phone.WaitUntil(x => x.Contains("=== CreateTaskPage") && x.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture))));
             CloseNewTask();
         }
 

@@ -32,7 +32,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[No_date]");
             _phone.Do($"tap {System.DateTime.Today:yyyy-MM-dd}");
 
-            var screen = _phone.WaitFor($"[UseByProductCellDateValueLabel]: {System.DateTime.Today:MM/dd/yyyy}");
+            var screen = _phone.WaitUntil(x => x.Contains($"[UseByProductCellDateValueLabel]: {System.DateTime.Today:MM/dd/yyyy}") && x.Contains("[UseByProductCellPrimaryActionButton]: Done"));
             Assert.Contains("[UseByProductCellPrimaryActionButton]: Done", screen);
         }
 
@@ -63,8 +63,9 @@ namespace ZennoVex.Tests.Droid
             File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "files-profile.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC"));
             _phone.OpenFromMenu("NavigationSettingsCell");
             _phone.WaitFor("[SettingsUserImage]");
-            System.Threading.Thread.Sleep(1000);
-            var before = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage);
+            // The page's own picture (the photo or the placeholder) is set once the profile has loaded.
+            Xamarin.Forms.ImageSource before = null;
+            _phone.WaitUntil(_ => (before = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage)) != null);
             _phone.Do("tap SettingsUserImage");
             _phone.Do("answer Gallery");
             _phone.Do("gallery files-profile.png");
@@ -81,7 +82,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ATicketKeepsTwoGalleryPicturesAndItsSeededImagePdfAndDocumentOpenTheirPreviews()
         {
-            var screen = Tickets("My requested tickets");
+            TicketCalendarTests.Tickets(_phone, "My requested tickets", "All open", null);
             _phone.Do("tap TicketListItemCreateButton");
             _phone.WaitFor("[PhotoCreate]");
             Pick("PhotoCreate", "files-ticket-1.png", "files-ticket-2.png");
@@ -96,11 +97,14 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("[TicketListItemCreateButton]");
 
-            screen = OpenTicket(Tickets("My requested tickets"), "Shelf photos (files test)");
+            TicketCalendarTests.Tickets(_phone, "My requested tickets", "All open", null);
+            OpenTicket("Shelf photos (files test)");
+            var screen = _phone.WaitUntil(x => Regex.IsMatch(x, @"AttachmentDropdownItemName_2\]: \S+\.jpg"));
             Assert.Matches(@"AttachmentDropdownItemName_2\]: \S+\.jpg", screen);
             Assert.DoesNotContain("AttachmentDropdownItemName_3]", screen);
 
-            screen = OpenTicket(Tickets("All support groups"), "Light in the stock room flickers");
+            TicketCalendarTests.Tickets(_phone, "All support groups", "All open", null);
+            screen = OpenTicket("Light in the stock room flickers");
             foreach (var (name, shown) in new[] { ("Stock room lamp.png", "[ImagePreviewPage]"), ("Lamp check.pdf", "[PdfPreviewPage]"), ("Lamp order.txt", "--- dialog (actionsheet): Options") })
             {
                 _phone.Do("tap " + Regex.Match(screen, $@"label \[(\S+)\]: {Regex.Escape(name)}").Groups[1].Value);
@@ -108,7 +112,7 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do(shown.StartsWith("---") ? "answer View" : "back");
                 screen = OpenAttachments();
             }
-            Assert.Contains("--- to another app: android.intent.action.VIEW text/plain", screen);
+            Assert.Contains("--- to another app: android.intent.action.VIEW text/plain", _phone.WaitFor("--- to another app: android.intent.action.VIEW text/plain"));
         }
 
         [Fact]
@@ -142,9 +146,9 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("Deutsch (Deutschland)");
             Assert.Contains("[SelectorMarkedItemNameLabel]: English (United States)", screen);
             _phone.Do("type Search Deu");
-            Assert.DoesNotContain("English", _phone.WaitFor("Search]: Deu"));
+            Assert.DoesNotContain("English", _phone.WaitUntil(x => x.Contains("Search]: Deu") && !x.Contains("English")));
             _phone.Do("tap list#0");
-            screen = _phone.WaitFor("[SettingsLanguageLabel]: SPRACHE");
+            screen = _phone.WaitUntil(x => x.Contains("[SettingsLanguageLabel]: SPRACHE") && x.Contains("[SettingsLanguageValueLabel]: Deutsch (Deutschland)"));
             Assert.Contains("[SettingsLanguageValueLabel]: Deutsch (Deutschland)", screen);
 
             _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[SettingsLanguageLabel\]").Groups[1].Value);
@@ -158,7 +162,7 @@ namespace ZennoVex.Tests.Droid
         {
             // Two pixels side by side: turned a quarter, one above the other.
             File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "files-wide.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR4nGP4zwAE/wEHAAH/4iOeWQAAAABJRU5ErkJggg=="));
-            Tickets("My requested tickets");
+            TicketCalendarTests.Tickets(_phone, "My requested tickets", "All open", null);
             _phone.Do("tap TicketListItemCreateButton");
             _phone.WaitFor("[PhotoCreate]");
             _phone.Do("tap PhotoCreate");
@@ -177,6 +181,7 @@ namespace ZennoVex.Tests.Droid
 
             _phone.WaitFor("[PhotoCarouselItem]");
             var saved = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.Tickets.TicketCreate.CreateTicketViewModel)?.Images.Single().ImageId + ".jpg");
+            _phone.WaitUntil(_ => Directory.GetFiles(AndroidContext.DataFolder, saved, SearchOption.AllDirectories).Length == 1);
             var bytes = File.ReadAllBytes(Directory.GetFiles(AndroidContext.DataFolder, saved, SearchOption.AllDirectories).Single());
             Assert.Equal(new byte[] { 0, 0, 0, 1, 0, 0, 0, 2 }, bytes.Skip(16).Take(8).ToArray());
             _phone.Do("tap PopupBarCancel");
@@ -199,30 +204,10 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[PhotoCreate]: \n");
         }
 
-        /// <summary>The ticket list of the group, with every open ticket.</summary>
-        private string Tickets(string group)
-        {
-            _phone.OpenFromMenu("NavigationTicketCell");
-            var screen = _phone.WaitFor("[TicketListTicketFilterLabel]");
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListGroupFilterLabel\]").Groups[1].Value);
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer " + group);
-            _phone.WaitFor("]: " + group);
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[TicketListTicketFilterLabel\]").Groups[1].Value);
-            _phone.WaitFor("[TicketFilterResetButton]");
-            _phone.Do("tap TicketFilterResetButton");
-            _phone.Do("tap TicketFilterStatusDropdownHeader");
-            screen = _phone.WaitFor("]: Closed");
-            _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[\S+\]: All open").Groups[1].Value);
-            _phone.Do("tap TicketFilterApplyButton");
-            return _phone.WaitFor("[TicketListListView#0]");
-        }
-
         /// <summary>The ticket's detail with its attachments shown.</summary>
-        private string OpenTicket(string list, string title)
+        private string OpenTicket(string title)
         {
-            _phone.Do("tap " + Regex.Match(list, $@"item \[(\S+)\]:\s*label \[\S+\]: {Regex.Escape(title)}").Groups[1].Value);
-            _phone.WaitFor("[TicketDetailActionButton]");
+            TicketCalendarTests.OpenTicket(_phone, title);
             return OpenAttachments();
         }
 

@@ -26,8 +26,8 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void QuickWalksOfTheLoginLocationAreListedAndASubmittedWalksTaskShowsAsAQuickTask()
         {
-            _phone.Home();
-            var list = OpenModule("NavigationQuickWalksCell", "Year-end walk, North Region");
+            _phone.OpenFromMenu("NavigationQuickWalksCell");
+            var list = _phone.WaitFor("Year-end walk, North Region");
             Assert.Contains("Regional walk, North Region", list);
 
             TapRow("Regional walk, North Region");
@@ -80,15 +80,15 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer OK");
 
-            _phone.Home();
-            Assert.DoesNotContain("Module walk, edited", OpenModule("NavigationQuickWalksCell", "Year-end walk, North Region"));
+            _phone.OpenFromMenu("NavigationQuickWalksCell");
+            Assert.DoesNotContain("Module walk, edited", _phone.WaitFor("Year-end walk, North Region"));
         }
 
         [Fact]
         public void AStoreVisitCreatedAfterTheMissingReceiverIsTurnedAwayIsListedConductedCompletedAndReopened()
         {
-            _phone.Home();
-            var list = OpenModule("NavigationStoreVisitCell", "Monthly store check");
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            var list = _phone.WaitFor("Monthly store check");
             Assert.Contains("Safety audit", list);
 
             _phone.Do("tap StoreVisitListCreateButton");
@@ -113,7 +113,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
-            Assert.Contains("Are all fire exits free?", _phone.WaitFor("[CustomFormsDoneButton]"));
+            Assert.Contains("Are all fire exits free?", _phone.WaitUntil(x => x.Contains("[CustomFormsDoneButton]") && x.Contains("Are all fire exits free?")));
             TapRow(": Yes");
             _phone.Do("tap CustomFormsDoneButton");
             _phone.WaitFor("[StoreVisitSummaryPercentValueLabel]: 100%");
@@ -129,8 +129,8 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AKnowledgeBasesTopicOpensIntoAnArticleThatTakesACommentAndASearchForNothingFindsNoArticles()
         {
-            _phone.Home();
-            var list = OpenModule("NavigationKnowledgeBaseCell", "Store Operations");
+            _phone.OpenFromMenu("NavigationKnowledgeBaseCell");
+            var list = _phone.WaitFor("Store Operations");
             Assert.Contains("Company News", list);
 
             TapRow("Store Operations");
@@ -154,13 +154,13 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void NewsOfACategoryAndNewsFilteredByACreatorListOnlyTheirItemsAndOneOpens()
         {
-            _phone.Home();
-            OpenModule("NavigationNewsCell", "Winter campaign starts on Monday");
+            _phone.OpenFromMenu("NavigationNewsCell");
+            _phone.WaitFor("Winter campaign starts on Monday");
             var categories = Regex.Match(_phone.WaitFor("[NewsListCategoryLabel]"), @"tap \[(\S+)\]\s*\n\s*label \[NewsListCategoryLabel\]").Groups[1].Value;
             _phone.Do("tap " + categories);
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Store Operations");
-            Assert.DoesNotContain("Winter campaign starts on Monday", _phone.WaitFor("[NewsListCategoryLabel]: Store Operations"));
+            Assert.DoesNotContain("Winter campaign starts on Monday", _phone.WaitUntil(x => x.Contains("[NewsListCategoryLabel]: Store Operations") && !x.Contains("Winter campaign starts on Monday")));
             _phone.Do("tap " + categories);
             _phone.WaitFor("--- dialog");
             _phone.Do("answer All categories");
@@ -173,7 +173,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[NewsFilterApplyButton]");
             _phone.Do("tap NewsFilterApplyButton");
 
-            var list = _phone.WaitFor("Hiring for the holiday season");
+            var list = _phone.WaitUntil(x => x.Contains("Hiring for the holiday season") && !x.Contains("Winter campaign starts on Monday"));
             Assert.DoesNotContain("Winter campaign starts on Monday", list);
             TapRow("Hiring for the holiday season");
             Assert.Contains("[KbArticleDetailNewsTitleLabel]: Hiring for the holiday season", _phone.WaitFor("[KbArticleDetailNewsTitleLabel]"));
@@ -188,7 +188,7 @@ namespace ZennoVex.Tests.Droid
             for (var tries = 0; tries < 3 && !feed.Contains("[ActivityFeedPage]"); tries++)
             {
                 _phone.Do("tap NavigationBarToolBarItemIcon");
-                feed = _phone.WaitFor("[ActivityFeedItemTimeLabel]");
+                feed = _phone.WaitUntil(x => Regex.Matches(x, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4);
             }
             Assert.True(Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4, feed);
             var unread = Unread();
@@ -197,6 +197,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Winter campaign starts on Monday", _phone.WaitFor("Winter campaign starts on Monday"));
             TapBarLeft();
             _phone.WaitFor("[ActivityFeedPage]");
+            _phone.WaitUntil(_ => Unread() == unread - 1);
             Assert.Equal(unread - 1, Unread());
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
@@ -210,28 +211,6 @@ namespace ZennoVex.Tests.Droid
         private int Unread()
         {
             return _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as ActivityFeedViewModel)?.ActivitySource.Count(x => !x.IsRead) ?? -1);
-        }
-
-        /// <summary>Opens the side menu with its bar button and taps the module's entry.</summary>
-        private string OpenModule(string menuCell, string shown)
-        {
-            var screen = string.Empty;
-            for (var tries = 0; tries < 4 && !screen.Contains(shown); tries++)
-            {
-                TapBarLeft();
-                var end = DateTime.UtcNow.AddSeconds(5);
-                while (!(screen = _phone.OnMain(() => _phone.Screen.Render())).Contains($"[{menuCell}]") && DateTime.UtcNow < end)
-                {
-                    System.Threading.Thread.Sleep(200);
-                }
-                var item = Regex.Match(screen, $@"item \[(\S+)\]:\s*\n\s*label \[{menuCell}\]");
-                if (item.Success)
-                {
-                    _phone.Do("tap " + item.Groups[1].Value);
-                    screen = _phone.WaitFor(shown);
-                }
-            }
-            return screen;
         }
 
         /// <summary>Taps the left of the navigation bar: back where the page has it, else the side menu button.</summary>

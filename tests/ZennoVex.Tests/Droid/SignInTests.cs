@@ -69,7 +69,7 @@ namespace ZennoVex.Tests.Droid
             }
 
             // bob's German dashboard and menu: News, Use-by and Store visit are not his.
-            Assert.Contains("label [Übersicht]: Übersicht", _phone.WaitFor("[DashboardPage]"));
+            Assert.Contains("label [Übersicht]: Übersicht", _phone.WaitUntil(x => x.Contains("[DashboardPage]") && x.Contains("label [Übersicht]: Übersicht")));
             string menu = null, screenAfter = null;
             var log = Capture(() =>
             {

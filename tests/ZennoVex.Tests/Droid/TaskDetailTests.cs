@@ -66,7 +66,7 @@ namespace ZennoVex.Tests.Droid
         {
             _phone.Home();
             Menu.TapNear(_phone, ": Count the cash registers");
-            var screen = _phone.WaitFor("[IconTitleTextPanelTitleLabel_5]: Count register 1");
+            var screen = _phone.WaitUntil(x => new[] { "[IconTitleTextPanelTitleLabel_5]: Count register 1", "Count register 2", "1 Left to complete (2 total)" }.All(x.Contains));
             Assert.Contains("Count register 2", screen);
             Assert.Contains("1 Left to complete (2 total)", screen);
 
@@ -123,7 +123,7 @@ namespace ZennoVex.Tests.Droid
         {
             FromCreationList("Set up the Christmas windows");
             Menu.TapNear(_phone, ": Full task details");
-            Assert.Contains("Store Manager", _phone.WaitFor("RESPONSIBILITY"));
+            Assert.Contains("Store Manager", _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager")));
             _phone.Do("tap NavigationClose");
 
             // Its distribution: both stores' tasks.
@@ -136,6 +136,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
             Menu.TapNear(_phone, ": Fill in the safety audit");
             screen = _phone.WaitFor("[SurveyGalleryPage]");
+            _phone.WaitUntil(_ => _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems?.Count) == 2);
             Assert.Equal(2, _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems.Count));
             _phone.Do("back");
 
@@ -166,7 +167,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap list#1");
             _phone.WaitFor("[DistributedTaskDetailAssignedLabel]: Assigned to Dave Novak");
             Menu.TapNear(_phone, ": Full task details");
-            Assert.Contains("Dave Novak", _phone.WaitFor("ASSIGNED TO"));
+            Assert.Contains("Dave Novak", _phone.WaitUntil(x => x.Contains("ASSIGNED TO") && x.Contains("Dave Novak")));
             _phone.Do("tap PopupBarCancel");
 
             Assert.Contains("Mark task as NA", Options());
@@ -177,7 +178,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("back");
             Assert.Contains("Delete", Options());
             _phone.Do("answer Delete");
-            Assert.DoesNotContain("Check the emergency lights", _phone.WaitFor("[TaskCreationListPage]"));
+            Assert.DoesNotContain("Check the emergency lights", _phone.WaitUntil(x => x.Contains("[TaskCreationListPage]") && x.Contains("Set up the Christmas windows") && !x.Contains("Check the emergency lights")));
         }
 
         [Fact]
@@ -186,7 +187,7 @@ namespace ZennoVex.Tests.Droid
             FromCreationList("Hang the sale banners");
             Assert.Contains("answer: Recall task / Cancel", _phone.WaitFor("--- dialog (confirm): Distribution error"));
             _phone.Do("answer Recall task");
-            Assert.Contains("--- toast: Successful", _phone.WaitFor("[TaskCreationListPage]"));
+            Assert.Contains("--- toast: Successful", _phone.WaitUntil(x => x.Contains("[TaskCreationListPage]") && x.Contains("--- toast: Successful")));
 
             FromTaskViews(0, "Return the old price guns");
             Assert.Contains("Delete quick task", Options());
@@ -200,8 +201,8 @@ namespace ZennoVex.Tests.Droid
         public void AValidationTaskListsItsLocationsOpensTheirDetailsAndMoreAndValidatesOne()
         {
             FromTaskViews(1, "Price audit before the sale");
-            var summary = _phone.OnMain(() => (ValidationTaskSummaryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
             Assert.Contains("[ValidationTaskSummaryTitleLabel]: Price audit before the sale", _phone.WaitFor("[ValidationTaskSummaryTitleLabel]"));
+            var summary = _phone.OnMain(() => (ValidationTaskSummaryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext);
             Assert.Equal("Harbour Street Store", WaitUntil(() => summary.ReadyToValidateItems?.SingleOrDefault()?.LocationName));
             Assert.Equal("Market Square Store", summary.NotReadyToValidateItems.Single().LocationName);
 
@@ -214,7 +215,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap ValidationTaskMoreSubtasksCountPanel");
             Assert.Contains("2 subtasks (1 active, 1 complete, 0 na)", _phone.WaitFor("[ValidationTaskMoreSubtasksItemCountLabel]"));
             Menu.TapNear(_phone, ": Full task details");
-            Assert.Contains("Store Manager", _phone.WaitFor("RESPONSIBILITY"));
+            Assert.Contains("Store Manager", _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager")));
 
             // A swipe's validate item (the device shows no swipe views), then its undo.
             _phone.OnMain(() => { summary.ValidateTaskCommand.Execute(summary.ReadyToValidateItems.Single()); return 0; });
@@ -245,7 +246,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap StoreVisitTaskConductButton");
             _phone.WaitFor("StoreVisitDetail");
             Open<StoreVisitTaskViewModel>("9302");
-            screen = _phone.WaitFor("[StoreVisitTaskTitleLabel]");
+            screen = _phone.WaitUntil(x => x.Contains("[StoreVisitTaskTitleLabel]") && x.Contains("Market Square Store") && !x.Contains("[StoreVisitTaskConductButton]"));
             Assert.Contains("Market Square Store", screen);
             Assert.DoesNotContain("[StoreVisitTaskConductButton]", screen);
 
@@ -256,7 +257,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Harbour Street Store", _phone.WaitFor("[SelectorLinkedItemLocationLabel]"));
             _phone.Do("tap list#0");
             _phone.Do("tap PopupBarCancel");
-            Assert.Contains("[StoreVisitTaskLocationLabel]: Harbour Street Store", _phone.WaitFor("[StoreVisitTaskLocationLabel]"));
+            Assert.Contains("[StoreVisitTaskLocationLabel]: Harbour Street Store", _phone.WaitFor("[StoreVisitTaskLocationLabel]: Harbour Street Store"));
         }
 
         [Fact]

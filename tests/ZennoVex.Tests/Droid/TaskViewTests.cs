@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -27,7 +28,7 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, "[IconTitleCounterPanelTitleLabel]: Overdue");
             _phone.WaitFor("[IconTitleTextPanelTextLabel]: Overdue");
             _phone.Do("tap TaskViewOptionsApplyButton");
-            var overdue = _phone.WaitFor(": Critical tasks");
+            var overdue = _phone.WaitUntil(x => x.Contains(": Critical tasks") && x.Contains("Count the cash registers") && !x.Contains("Rearrange the winter display"));
             Assert.Contains("Count the cash registers", overdue);
             Assert.DoesNotContain("Rearrange the winter display", overdue);
 
@@ -36,7 +37,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TaskViewOptionsResetButton");
             _phone.WaitFor("[IconTitleTextPanelTextLabel]: Upcoming");
             _phone.Do("tap TaskViewOptionsApplyButton");
-            Assert.Contains("Rearrange the winter display", _phone.WaitFor(": Upcomming tasks"));
+            Assert.Contains("Rearrange the winter display", _phone.WaitUntil(x => x.Contains(": Upcomming tasks") && x.Contains("Rearrange the winter display")));
         }
 
         [Fact]
@@ -86,6 +87,7 @@ namespace ZennoVex.Tests.Droid
                     Thread.Sleep(2000);
                     board = _phone.OnMain(() => _phone.Screen.Render()).Replace("\r", string.Empty);
                 }
+                board = _phone.WaitUntil(x => x.Contains("]: Open tasks of my departments") && x.Contains("[Safety]: Safety") && Regex.IsMatch(x.Replace("\r", string.Empty), @": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days")).Replace("\r", string.Empty);
                 Assert.Contains("]: Open tasks of my departments", board);
                 Assert.Matches(@": 3\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", board);
                 Assert.Contains("[Safety]: Safety", board);

@@ -21,25 +21,28 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TicketListSwitchesGroupFiltersByStatusAndGroupAndSortsByTitle()
         {
-            var screen = Tickets("All support groups", "All open", "IT Helpdesk");
+            Tickets(_phone, "All support groups", "All open", "IT Helpdesk");
+            var screen = _phone.WaitUntil(x => x.Contains("Register 2 does not print receipts") && x.Contains("Scanner at checkout 1 loses its connection"));
             Assert.Contains("Register 2 does not print receipts", screen);
             Assert.Contains("Scanner at checkout 1 loses its connection", screen);
             Assert.DoesNotContain("Light in the stock room flickers", screen);
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("[TicketSortListView#1]");
-            screen = SortBy("Title", "Asc");
+            SortBy("Title", "Asc");
+            screen = _phone.WaitUntil(x => Before(x, "Register 2 does not", "Scanner at checkout 1"));
             Assert.True(screen.IndexOf("Register 2 does not") < screen.IndexOf("Scanner at checkout 1"), screen);
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("[TicketSortListView#1]");
-            screen = SortBy("Title", "Desc");
+            SortBy("Title", "Desc");
+            screen = _phone.WaitUntil(x => Before(x, "Scanner at checkout 1", "Register 2 does not"));
             Assert.True(screen.IndexOf("Scanner at checkout 1") < screen.IndexOf("Register 2 does not"), screen);
         }
 
         [Fact]
         public void CreatedTicketKeepsItsGroupCategoryAndHighPriorityAndIsListedAsRequested()
         {
-            Tickets("My support groups", "All open", null);
+            Tickets(_phone, "My support groups", "All open", null);
             _phone.Do("tap TicketListItemCreateButton");
             _phone.Do("tap CreateTicketForTag");
             _phone.WaitFor("IT Helpdesk");
@@ -63,9 +66,10 @@ namespace ZennoVex.Tests.Droid
 
             screen = _phone.WaitFor("TicketListGroupFilterLabel]: My requested tickets");
             Assert.True(screen.Contains("TicketListGroupFilterLabel]: My requested tickets"), screen);
-            screen = Tickets("My requested tickets", "All open", null);
-            Assert.Contains("TicketListItemNameLabel]: Printer jams (create test)", screen);
-            screen = OpenTicket(screen, "Printer jams (create test)");
+            Tickets(_phone, "My requested tickets", "All open", null);
+            Assert.Contains("TicketListItemNameLabel]: Printer jams (create test)", _phone.WaitFor("TicketListItemNameLabel]: Printer jams (create test)"));
+            OpenTicket(_phone, "Printer jams (create test)");
+            screen = _phone.WaitUntil(x => x.Contains("TicketDetailPriorityValueLabel]: High") && x.Contains("TicketDetailGroupNameLabel]: IT Helpdesk"));
             Assert.Contains("TicketDetailPriorityValueLabel]: High", screen);
             Assert.Contains("TicketDetailGroupNameLabel]: IT Helpdesk", screen);
             _phone.Do("tap " + TapBefore(screen, "]: Full ticket details"));
@@ -75,7 +79,8 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void TicketDetailShowsCommentsAndTimeLogAndTakesTwoFollowersAndLetsOneGo()
         {
-            var screen = OpenTicket(Tickets("My support groups", "All open", null), "Register 2 does not print receipts");
+            Tickets(_phone, "My support groups", "All open", null);
+            var screen = OpenTicket(_phone, "Register 2 does not print receipts");
             Assert.Contains("Comments\n  label [CircleViewTextLabel]: 1", _phone.WaitFor("Comments\n  label [CircleViewTextLabel]: 1"));
             _phone.Do("tap TicketDetailTimeDropdownHeader");
             Assert.Contains("TicketDetailTimeDropdownItemTimeLabel]: 0 hrs 30 min", _phone.WaitFor("0 hrs 30 min"));
@@ -106,8 +111,9 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AssigningAnAgentShowsTheAgentInTheListRow()
         {
-            var screen = OpenTicket(Tickets("All support groups", "All open", null), "Scanner at checkout 1 loses its connection");
-            Assert.Contains("button [TicketDetailActionButton]: Assign ticket", screen);
+            Tickets(_phone, "All support groups", "All open", null);
+            OpenTicket(_phone, "Scanner at checkout 1 loses its connection");
+            Assert.Contains("button [TicketDetailActionButton]: Assign ticket", _phone.WaitFor("button [TicketDetailActionButton]: Assign ticket"));
             _phone.Do("tap TicketDetailActionButton");
             _phone.WaitFor("Alice Martin");
             _phone.Do("tap list#0");
@@ -127,10 +133,11 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AResolvedTicketIsReopenedAndResolvedAgain()
         {
-            var screen = OpenTicket(Tickets("My requested tickets", "Resolved", null), "New e-mail address for the store");
-            Assert.Contains("TicketDetailStatusNameLabel]: Resolved", screen);
+            Tickets(_phone, "My requested tickets", "Resolved", null);
+            OpenTicket(_phone, "New e-mail address for the store");
+            Assert.Contains("TicketDetailStatusNameLabel]: Resolved", _phone.WaitFor("TicketDetailStatusNameLabel]: Resolved"));
             _phone.Do("tap TicketDetailActionButton");
-            screen = _phone.WaitFor("Resolve ticket");
+            var screen = _phone.WaitUntil(x => x.Contains("Resolve ticket") && x.Contains("TicketDetailStatusNameLabel]: Reopened"));
             Assert.Contains("TicketDetailStatusNameLabel]: Reopened", screen);
 
             _phone.Do("tap TicketDetailActionButton");
@@ -142,10 +149,11 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void FullTicketDetailShowsCategoryGroupAndPriority()
         {
-            OpenTicket(Tickets("My support groups", "All open", null), "Register 2 does not print receipts");
+            Tickets(_phone, "My support groups", "All open", null);
+            OpenTicket(_phone, "Register 2 does not print receipts");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("Full ticket details"), "]: Full ticket details"));
-            var screen = _phone.WaitFor("[TicketFullDetailPage]");
-            screen = _phone.WaitFor("Hardware");
+            _phone.WaitFor("[TicketFullDetailPage]");
+            var screen = _phone.WaitUntil(x => x.Contains("Hardware") && x.Contains("IT Helpdesk") && x.Contains("High"));
             Assert.Contains("Hardware", screen);
             Assert.Contains("IT Helpdesk", screen);
             Assert.Contains("High", screen);
@@ -160,7 +168,7 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("]: Event");
             _phone.Do("tap " + TapBefore(screen, "]: Event"));
             _phone.Do("tap CalendarOptionsApplyButton");
-            screen = _phone.WaitFor("CalendarEventList#0]:\n    label [CalendarEventItemTitleLabel]: Regional meeting");
+            screen = _phone.WaitUntil(x => x.Contains("CalendarEventList#0]:\n    label [CalendarEventItemTitleLabel]: Regional meeting") && !x.Contains("Quick task"));
             Assert.Contains("Regional meeting", screen);
             Assert.DoesNotContain("Quick task", screen);
 
@@ -190,7 +198,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + Row(screen, "Store Manager", "list"));
             _phone.Do("tap " + Row(screen, "Associate", "list"));
             _phone.Do("tap PopupBarSave");
-            screen = _phone.WaitFor("[CreateEventTitleEntry]");
+            screen = _phone.WaitUntil(x => x.Contains("[CreateEventTitleEntry]") && x.Contains("Store Manager") && x.Contains("Associate"));
             Assert.Contains("Store Manager", screen);
             Assert.Contains("Associate", screen);
             _phone.WaitFor("[PopupBarSave]: Save\n");
@@ -215,8 +223,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap calendar_arrow_right.png");
             _phone.Do($"tap {day:yyyy-MM-dd}");
             _phone.Do("tap DateSelectorSetDueButton");
-            var screen = _phone.WaitFor("[CreateEventTitleEntry]");
-            Assert.Equal(2, screen.Split(day.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)).Length - 1);
+            var date = day.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            var screen = _phone.WaitUntil(x => x.Contains("[CreateEventTitleEntry]") && x.Split(date).Length == 3);
+            Assert.Equal(2, screen.Split(date).Length - 1);
             _phone.WaitFor("[PopupBarSave]: Save\n");
             _phone.Do("tap PopupBarSave");
 
@@ -232,7 +241,7 @@ namespace ZennoVex.Tests.Droid
         {
             var screen = Calendar();
             _phone.Do("tap " + Row(screen, "Regional meeting", "CalendarEventList"));
-            screen = _phone.WaitFor("Regional Manager, Store Manager");
+            screen = _phone.WaitUntil(x => new[] { "Regional Manager, Store Manager", "EventDetailEventTitleLabel]: Regional meeting", "All store managers of the North Region.", "North Region / Harbour Street Store" }.All(x.Contains));
             Assert.Contains("[EventDetailPage]", screen);
             Assert.Contains("EventDetailEventTitleLabel]: Regional meeting", screen);
             Assert.Contains("All store managers of the North Region.", screen);
@@ -243,42 +252,30 @@ namespace ZennoVex.Tests.Droid
         /// The ticket list from the side menu, switched to the group, filtered by the status
         /// (and the support group, or all when null).
         /// </summary>
-        private string Tickets(string group, string status, string supportGroup)
+        internal static string Tickets(PhoneFixture phone, string group, string status, string supportGroup)
         {
-            Menu("NavigationTicketCell");
-            _phone.WaitFor("[TicketListTicketFilterLabel]");
-            _phone.Do("tap tap3");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer " + group);
-            _phone.WaitFor("]: " + group);
-            _phone.Do("tap tap4");
-            _phone.WaitFor("[TicketFilterResetButton]");
-            _phone.Do("tap TicketFilterResetButton");
-            _phone.Do("tap TicketFilterStatusDropdownHeader");
-            var screen = _phone.WaitFor("]: Closed");
-            _phone.Do("tap " + TapBefore(screen, "]: " + status));
+            phone.OpenFromMenu("NavigationTicketCell");
+            var screen = phone.WaitFor("[TicketListTicketFilterLabel]");
+            phone.Do("tap " + TapBefore(screen, "[TicketListGroupFilterLabel]"));
+            phone.WaitFor("--- dialog");
+            phone.Do("answer " + group);
+            screen = phone.WaitFor("]: " + group);
+            phone.Do("tap " + TapBefore(screen, "[TicketListTicketFilterLabel]"));
+            phone.WaitFor("[TicketFilterResetButton]");
+            phone.Do("tap TicketFilterResetButton");
+            phone.Do("tap TicketFilterStatusDropdownHeader");
+            screen = phone.WaitFor("]: Closed");
+            phone.Do("tap " + TapBefore(screen, "]: " + status));
             if (supportGroup != null)
             {
-                screen = _phone.WaitFor("]: SUPPORT GROUP");
-                _phone.Do("tap " + TapBefore(screen, "]: SUPPORT GROUP"));
-                screen = _phone.WaitFor(supportGroup);
-                _phone.Do("tap " + Row(screen, supportGroup, "list"));
-                _phone.WaitFor("]: " + supportGroup);
+                screen = phone.WaitFor("]: SUPPORT GROUP");
+                phone.Do("tap " + TapBefore(screen, "]: SUPPORT GROUP"));
+                screen = phone.WaitFor(supportGroup);
+                phone.Do("tap " + Row(screen, supportGroup, "list"));
+                phone.WaitFor("]: " + supportGroup);
             }
-            _phone.Do("tap TicketFilterApplyButton");
-            return _phone.WaitFor("[TicketListListView#0]");
-        }
-
-        /// <summary>The module's entry tapped in the side menu, opened from the dashboard's menu button.</summary>
-        private void Menu(string entry)
-        {
-            var screen = _phone.Home();
-            for (var end = DateTime.UtcNow.AddSeconds(20); !screen.Contains("[SidebarMenuPage]") && DateTime.UtcNow < end; Thread.Sleep(500))
-            {
-                _phone.Do("tap " + FirstTapBefore(screen, "]: Dashboard"));
-                screen = _phone.OnMain(() => _phone.Screen.Render());
-            }
-            _phone.Do("tap " + Row(screen, "[" + entry + "]", "NavigationMenuList"));
+            phone.Do("tap TicketFilterApplyButton");
+            return phone.WaitFor("[TicketListListView#0]");
         }
 
         /// <summary>The calendar's options page once it shows the text.</summary>
@@ -298,27 +295,31 @@ namespace ZennoVex.Tests.Droid
             return screen;
         }
 
-        private string OpenTicket(string list, string title)
+        /// <summary>The ticket's detail, opened from its row once the list shows it.</summary>
+        internal static string OpenTicket(PhoneFixture phone, string title)
         {
-            _phone.Do("tap " + Row(list, title, "TicketListListView"));
-            return _phone.WaitFor("[TicketDetailActionButton]");
+            phone.Do("tap " + Row(phone.WaitFor(title), title, "TicketListListView"));
+            return phone.WaitFor("[TicketDetailActionButton]");
         }
 
-        private string SortBy(string field, string order)
+        private void SortBy(string field, string order)
         {
             var screen = _phone.WaitFor("[TicketSortListView#4]");
             var row = RowText(screen, "]: " + field);
             var icon = row.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("tap [TicketSortItem" + order + "Icon"));
             _phone.Do("tap " + icon.Substring(5, icon.Length - 6));
             _phone.Do("tap PopupBarSave");
-            return _phone.WaitFor("[TicketListListView#1]");
+            _phone.WaitFor("[TicketListListView#1]");
         }
 
         private string Calendar()
         {
-            Menu("NavigationCalendarCell");
+            _phone.OpenFromMenu("NavigationCalendarCell");
             return _phone.WaitFor("Regional meeting");
         }
+
+        /// <summary>Whether the screen shows the first text above the second.</summary>
+        private static bool Before(string screen, string first, string second) => screen.IndexOf(first) >= 0 && screen.IndexOf(first) < screen.IndexOf(second);
 
         /// <summary>The name of the list row (list#N) that shows the text.</summary>
         private static string Row(string screen, string text, string list)

@@ -102,7 +102,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_2");
             _phone.WaitFor("[No_date]");
             _phone.Do("tap No_date");
-            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton]: Done");
+            var screen = _phone.WaitUntil(x => x.Contains("[UseByProductCellPrimaryActionButton]: Done") && x.Contains("[UseByProductCellDateValueLabel]: -"));
             Assert.Contains("[UseByProductCellPrimaryActionButton]: Done", screen);
             Assert.Contains("[UseByProductCellDateValueLabel]: -", screen);
         }
