@@ -86,12 +86,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TicketListItemCreateButton");
             _phone.WaitFor("[PhotoCreate]");
             Pick("PhotoCreate", "files-ticket-1.png", "files-ticket-2.png");
-            _phone.Do("tap CreateTicketForTag");
-            _phone.WaitFor("IT Helpdesk");
-            _phone.Do("tap list#0");
-            _phone.Do("tap CreateTicketCategoryTag");
-            _phone.WaitFor("Software");
-            _phone.Do("tap list#2");
+            TicketCalendarTests.ForHelpdeskAboutSoftware(_phone);
             _phone.Do("type CreateTicketTitleEntry Shelf photos (files test)");
             _phone.Do("type CreateTicketDescriptionEditor Two pictures.");
             _phone.Do("tap PopupBarSave");

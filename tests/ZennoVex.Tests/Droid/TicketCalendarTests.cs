@@ -44,12 +44,7 @@ namespace ZennoVex.Tests.Droid
         {
             Tickets(_phone, "My support groups", "All open", null);
             _phone.Do("tap TicketListItemCreateButton");
-            _phone.Do("tap CreateTicketForTag");
-            _phone.WaitFor("IT Helpdesk");
-            _phone.Do("tap list#0");
-            _phone.Do("tap CreateTicketCategoryTag");
-            _phone.WaitFor("Software");
-            _phone.Do("tap list#2");
+            ForHelpdeskAboutSoftware(_phone);
             var screen = _phone.WaitFor("ChipsTagName_3]: Software");
             _phone.Do("tap CreateTicketPriorityTag");
             screen = _phone.WaitFor("]: Urgent");
@@ -293,6 +288,17 @@ namespace ZennoVex.Tests.Droid
                 screen = _phone.WaitFor(text);
             }
             return screen;
+        }
+
+        /// <summary>On the new ticket page, the support group IT Helpdesk and the category Software picked.</summary>
+        internal static void ForHelpdeskAboutSoftware(PhoneFixture phone)
+        {
+            phone.Do("tap CreateTicketForTag");
+            phone.WaitFor("IT Helpdesk");
+            phone.Do("tap list#0");
+            phone.Do("tap CreateTicketCategoryTag");
+            phone.WaitFor("Software");
+            phone.Do("tap list#2");
         }
 
         /// <summary>The ticket's detail, opened from its row once the list shows it.</summary>
