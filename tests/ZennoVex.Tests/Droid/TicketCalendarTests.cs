@@ -247,14 +247,14 @@ namespace ZennoVex.Tests.Droid
         /// The ticket list from the side menu, switched to the group, filtered by the status
         /// (and the support group, or all when null).
         /// </summary>
-        internal static string Tickets(PhoneFixture phone, string group, string status, string supportGroup)
+        internal static void Tickets(PhoneFixture phone, string group, string status, string supportGroup)
         {
             phone.OpenFromMenu("NavigationTicketCell");
             var screen = phone.WaitFor("[TicketListTicketFilterLabel]");
             phone.Do("tap " + TapBefore(screen, "[TicketListGroupFilterLabel]"));
             phone.WaitFor("--- dialog");
             phone.Do("answer " + group);
-            screen = phone.WaitFor("]: " + group);
+            phone.WaitFor("]: " + group);
             phone.Do("tap " + TapBefore(screen, "[TicketListTicketFilterLabel]"));
             phone.WaitFor("[TicketFilterResetButton]");
             phone.Do("tap TicketFilterResetButton");
@@ -270,7 +270,7 @@ namespace ZennoVex.Tests.Droid
                 phone.WaitFor("]: " + supportGroup);
             }
             phone.Do("tap TicketFilterApplyButton");
-            return phone.WaitFor("[TicketListListView#0]");
+            phone.WaitFor("[TicketListListView#0]");
         }
 
         /// <summary>The calendar's options page once it shows the text.</summary>
