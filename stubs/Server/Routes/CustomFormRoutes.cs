@@ -99,6 +99,13 @@ namespace ZennoVex.Server.Routes
                     var response = Response(store, user, "taskId", id, body["formGuid"]?.ToString());
                     response["requirementId"] = requirementId;
                     Merge(response, body["customFieldsValues"]);
+                    // The task's detail then names its answers (customFormResponseGuid).
+                    var task = store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == id);
+                    if (task != null)
+                    {
+                        task["customFormResponseGuid"] = response["guid"]!.DeepClone();
+                    }
+
                     return Api.Data(response["guid"]!.ToString());
                 });
             });

@@ -63,15 +63,15 @@ namespace ZennoVex.Server.Routes
                 Start(context, user => TaskRow(store, id)));
             app.MapGet("/api/distributedtasks/{id:long}/exporttopdf/{section}/{flag}", (HttpContext context, long id) =>
                 Start(context, user => TaskRow(store, id)));
-            app.MapGet("/api/distributedtasks/{id:long}/subtask/{subtaskId}/exporttopdf/{flag}", (HttpContext context, long id) =>
-                Start(context, user => TaskRow(store, id)));
+            app.MapGet("/api/distributedtasks/{id:long}/subtask/{subtaskId}/exporttopdf/{flag}", (HttpContext context, long id, string subtaskId) =>
+                Start(context, user => Subtask(store, id, subtaskId)));
             app.MapGet("/api/kbase/{id:long}/exporttopdf/{flag}", (HttpContext context, long id) =>
                 Start(context, user => KnowledgeBase(store, id)));
             // The app starts a store visit's export with a POST and no body.
             app.MapPost("/api/storevisits/{id:long}/exporttopdf/{flag}/{behavior}", (HttpContext context, long id) =>
                 Start(context, user => StoreVisit(store, id)));
             app.MapGet("/api/customforms/response/{guid}/exporttopdf/{flag}", (HttpContext context, string guid) =>
-                Start(context, user => CustomForm(store, guid)));
+                Start(context, user => Response(store, guid)));
             app.MapGet("/api/customforms/{guid}/exporttopdf/{flag}", (HttpContext context, string guid) =>
                 Start(context, user => CustomForm(store, guid)));
 
@@ -195,6 +195,46 @@ namespace ZennoVex.Server.Routes
                 $"Status: {visit["status"]}",
                 $"Score: {visit["averageScore"] ?? "-"}"
             });
+        }
+
+        private static (string, IEnumerable<string>)? Subtask(DataStore store, long id, string subtaskId)
+        {
+            var task = store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == id.ToString());
+            var subtask = (task?["subtasks"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(x => x["id"]?.ToString() == subtaskId);
+            if (subtask == null)
+            {
+                return null;
+            }
+
+            return ($"Subtask {subtask["name"]}", new[]
+            {
+                $"Task: {task["title"]}",
+                $"Description: {subtask["description"] ?? "-"}",
+                $"Location: {task["locationName"]}",
+                $"Assigned to: {task["assignedUserName"]}",
+                $"Complete: {(subtask["resolution"]?.ToString() == "2" ? "yes" : "no")}"
+            });
+        }
+
+        // The answers kept for a store visit or a task (CustomFormRoutes), each under its field's name.
+        private static (string, IEnumerable<string>)? Response(DataStore store, string guid)
+        {
+            var response = store.Items("customFormResponses").FirstOrDefault(x => x["guid"]?.ToString() == guid);
+            if (response == null)
+            {
+                return null;
+            }
+
+            var form = store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == response["formGuid"]?.ToString());
+            var fields = (form?["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
+            return ($"{form?["name"]} results", (response["customFieldsValues"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(value =>
+            {
+                var field = fields.FirstOrDefault(x => x["guid"]?.ToString() == value["guid"]?.ToString());
+                // A choice field keeps the chosen id; its text is in the field's values.
+                var choices = field?["values"]?.ToString() is { } text && text.StartsWith("[") ? JsonNode.Parse(text) as JsonArray : null;
+                var choice = choices?.OfType<JsonObject>().FirstOrDefault(x => x["id"]?.ToString() == value["value"]?.ToString())?["text"];
+                return $"{field?["name"] ?? value["guid"]}: {choice ?? value["value"]}";
+            }).ToList());
         }
 
         private static (string, IEnumerable<string>)? CustomForm(DataStore store, string guid)

@@ -525,6 +525,7 @@ namespace ZennoVex.Server.Routes
                 ["parentCorporateTask"] = Corporate(store, Definition(store, task)),
                 ["taskViewers"] = new JsonArray(),
                 ["ticketId"] = task["ticketId"]?.DeepClone(),
+                ["customFormResponseGuid"] = task["customFormResponseGuid"]?.DeepClone(),
                 ["updatedAt"] = task["updatedAt"]?.DeepClone(),
                 ["DistrDepartmentId"] = task["distDepartmentId"] is { } department ? long.Parse(department.ToString()) : null
             };
