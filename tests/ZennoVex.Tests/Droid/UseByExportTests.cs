@@ -65,6 +65,69 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void ACorporateTasksDetailsAndItsDistributedTasksAnsweredSurveyAndSubtaskAreExportedAndKept()
+        {
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            Menu.TapNear(_phone, ": Set up the Christmas windows");
+            _phone.WaitFor("[CorporateTaskDetailRequirementsHeaderPanel]");
+            Export("ExportTaskDetailPanel", "Task Set up the Christmas windows.pdf");
+            _phone.Do("tap NavigationClose");
+            _phone.Do("tap PopupBarCancel");
+
+            // The Harbour Street store's task: its form answered.
+            Menu.TapNear(_phone, ": Distributed to location");
+            _phone.WaitFor("[CorporateTaskLocationTreeListView#1]");
+            _phone.Do("tap CorporateTaskLocationTreeListView#0");
+            _phone.WaitUntil(screen => screen.Contains("[DistributedTaskDetailLocationLabel]: Harbour Street Store") && screen.Contains("[TaskDetailRequirementHeader]"));
+            _phone.Do("tap TaskDetailRequirementHeader");
+            Menu.TapNear(_phone, "[CustomFormRequirementTitleLabel]");
+            _phone.WaitFor("[CustomFormsDoneButton]");
+            Menu.TapNear(_phone, ": Yes");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[DistributedTaskDetailPage]");
+
+            Export("Fill_in_the_safety_audit_(results)", "Safety audit results.pdf");
+            _phone.Do("tap NavigationClose");
+            Export("ExportDistributedSubtasksItem_2", "Subtask Dress the right window.pdf");
+        }
+
+        [Fact]
+        public void AStoreVisitsAnswersAreExportedAsItsResultsAndKept()
+        {
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            Menu.TapNear(_phone, ": Location: Harbour Street Store");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            if (_phone.WaitFor("--- dialog", "[CustomFormsDoneButton]").Contains("--- dialog"))
+            {
+                _phone.Do("answer OK");
+            }
+            _phone.WaitFor("Is the entrance clean?");
+            Menu.TapNear(_phone, ": Yes");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[StoreVisitSummaryPage]");
+
+            Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
+        }
+
+        /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept.</summary>
+        private void Export(string option, string file)
+        {
+            _phone.WaitFor("[NavigationBarToolBarItemIcon]");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor($"[{option}]");
+            var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", file);
+            if (File.Exists(kept))
+            {
+                File.Delete(kept);
+            }
+            _phone.Do("tap " + option);
+            Assert.Contains("[PdfPreviewPage]", _phone.WaitFor("[PdfPreviewPage]"));
+            _phone.WaitUntil(_ => File.Exists(kept));
+            Assert.True(File.Exists(kept));
+        }
+
+        [Fact]
         public void AnActionMadeOfflineWaitsInTheQueueAndIsSentOnceTheNetworkIsBack()
         {
             _phone.OpenFromMenu("NavigationUseByCell");
