@@ -577,6 +577,15 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
+            // A task posted through the editor keeps the notification settings it was posted with.
+            if (store.Find("corporateTasks", dto["id"]!.ToString()) is { } posted)
+            {
+                foreach (var name in new[] { "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
+                {
+                    dto[name] = posted[name]?.DeepClone();
+                }
+            }
+
             return dto;
         }
 

@@ -13,11 +13,12 @@ namespace ZennoVex.Templates.Panels
     {
         /// <summary>
         /// Every text or selection callback rebuilds the spoken label, so the label follows each
-        /// property change.
+        /// property change. The title binds one way, as the panel never writes it (a notification
+        /// row's title comes through a converter without ConvertBack).
         /// </summary>
         public static readonly BindableProperty TitleProperty = BindableProperty.Create("Title", typeof(string),
                                                                                         typeof(SelectorPanel), string.Empty,
-                                                                                        BindingMode.TwoWay,
+                                                                                        BindingMode.OneWay,
                                                                                         propertyChanged:
                                                                                         (bindable, oldValue, newValue) =>
                                                                                             ((SelectorPanel)bindable).TitlePropertyChanged(bindable, (string)oldValue,
