@@ -237,5 +237,52 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
             Assert.Contains("Fill in the test shelf form", _phone.WaitFor("Fill in the test shelf form"));
         }
+
+        [Fact]
+        public void ANewTasksTwoPicturesAndTwoNotificationsAreKeptAndShownWhenItIsEdited()
+        {
+            foreach (var name in new[] { "create-test-pic1.jpg", "create-test-pic2.jpg" })
+            {
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(Android.Content.Context.DataFolder, name), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+            }
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskAssignedRoleTag]");
+            _phone.Do("type CreateTaskTitleEntry Test task with notes");
+            _phone.Do("tap PhotoCreate");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Gallery");
+            _phone.WaitFor("--- gallery");
+            _phone.Do("gallery create-test-pic1.jpg create-test-pic2.jpg");
+            _phone.WaitFor("[PhotoCarouselItem_2]");
+
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
+            _phone.WaitFor("]: Notify task owner if overdue");
+            _phone.Do("toggle SelectorPanelSwitch");
+            _phone.Do("toggle SelectorPanelSwitch_3");
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            OpenListed("Test task with notes");
+            var detail = _phone.WaitUntil(screen => System.Text.RegularExpressions.Regex.IsMatch(screen, @"Attachments\s+label \[\w+\]: 2\s"));
+            Assert.Matches(@"Attachments\s+label \[\w+\]: 2\s", detail);
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Edit");
+            _phone.WaitFor("[PopupBarSave]: Save");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
+            var edit = _phone.WaitFor("]: Notify task owner if overdue");
+            Assert.Contains("[PhotoCarouselItem_2]", edit);
+            Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
+            Assert.Matches(@"receivers when distributed\s+switch \[\w+\]: off\s", edit);
+            Assert.Matches(@"owner if overdue\s+switch \[\w+\]: on\s", edit);
+
+            _phone.Do("type CreateTaskTitleEntry Test task with notes edited");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("=== TaskCreationListPage");
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            Assert.Contains("]: Test task with notes edited", _phone.WaitFor("]: Test task with notes edited"));
+        }
     }
 }
