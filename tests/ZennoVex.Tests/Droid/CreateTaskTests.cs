@@ -284,5 +284,28 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             Assert.Contains("]: Test task with notes edited", _phone.WaitFor("]: Test task with notes edited"));
         }
+
+        [Fact]
+        public void AQuickTaskIsSavedForTheUserKeptInItsSelectorAndShowsInTheCreationListAndOnTheDashboard()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            _phone.Do("tap DashboardNewTaskButton");
+            _phone.WaitFor("[CreateTaskQuickTaskTag]");
+            _phone.Do("tap CreateTaskQuickTaskTag");
+            _phone.Do("type CreateTaskTitleEntry Quick test sweep");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[AddMoreAssignmentsView]"), "[AddMoreAssignmentsView]"));
+            // The selector opens with the page's user already chosen.
+            Assert.Contains("=== Assign to user", _phone.WaitFor("[SelectorIconItemNameLabel]: Alice Martin"));
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("]: Alice Martin", _phone.WaitFor("=== CreateTaskPage"));
+            _phone.Do("tap PopupBarSave");
+
+            _phone.WaitFor("=== TaskCreationListPage");
+            Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
+            _phone.Home();
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+            Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
+        }
     }
 }
