@@ -99,6 +99,23 @@ namespace ZennoVex.Server.Routes
                     var response = Response(store, user, "taskId", id, body["formGuid"]?.ToString());
                     response["requirementId"] = requirementId;
                     Merge(response, body["customFieldsValues"]);
+
+                    // The task reads its answers back by the response's guid; the requirement is
+                    // fulfilled once every required field of the form has an answer.
+                    var task = TaskDetailRoutes.Find(store, id);
+                    if (task != null)
+                    {
+                        task["customFormResponseGuid"] = response["guid"]!.DeepClone();
+                        var requirement = (task["requirements"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => x["id"]?.ToString() == requirementId);
+                        var answered = (response["customFieldsValues"] as JsonArray)!.OfType<JsonObject>().Where(x => !string.IsNullOrEmpty(x["value"]?.ToString())).Select(FieldKey).ToHashSet();
+                        if (requirement != null && (Form(store, body["formGuid"]?.ToString())?["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>()
+                            .Where(x => x["isRequired"]?.GetValue<bool>() == true).All(x => answered.Contains(x["guid"]?.ToString())))
+                        {
+                            requirement["status"] = 1;
+                            requirement["updatedAt"] = DateTime.UtcNow.ToString("o");
+                        }
+                    }
+
                     return Api.Data(response["guid"]!.ToString());
                 });
             });

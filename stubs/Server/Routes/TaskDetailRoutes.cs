@@ -503,7 +503,7 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// DistributedTask20Dto.
         /// </summary>
-        private static JsonObject Distributed(DataStore store, JsonObject task)
+        public static JsonObject Distributed(DataStore store, JsonObject task)
         {
             var resolution = task["resolution"]?.GetValue<int>() ?? NotComplete;
             return new JsonObject
@@ -525,6 +525,7 @@ namespace ZennoVex.Server.Routes
                 ["parentCorporateTask"] = Corporate(store, Definition(store, task)),
                 ["taskViewers"] = new JsonArray(),
                 ["ticketId"] = task["ticketId"]?.DeepClone(),
+                ["customFormResponseGuid"] = task["customFormResponseGuid"]?.DeepClone(),
                 ["updatedAt"] = task["updatedAt"]?.DeepClone(),
                 ["DistrDepartmentId"] = task["distDepartmentId"] is { } department ? long.Parse(department.ToString()) : null
             };

@@ -187,19 +187,24 @@ namespace ZennoVex.Server.Routes
                     return task == null ? Results.NotFound() : Api.Data(task);
                 }));
 
-            // The follow-up tasks of the given parent tasks (the tasks posted with a parentTaskId).
+            // The follow-up tasks of the given store visits (ParentIds: tasks posted with their parentStoreVisitId),
+            // each as its task and its distributed rows (CorporateTaskWithDistributionDto).
             app.MapPut("/tasks-api/api/v1/MobileSync/GetUpdatedFollowUpTasks", async (HttpContext context) =>
             {
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
-                    Api.Raw(new JsonArray(FollowUps(store, body).Select(x => (JsonNode)Full(store, x)).ToArray())));
+                    Api.Raw(new JsonArray(FollowUps(store, body).Select(x => (JsonNode)new JsonObject
+                    {
+                        ["CorporateTask"] = FollowUpTask(store, x),
+                        ["DistrTasks"] = new JsonArray(FollowUpRows(store, x).Select(row => (JsonNode)TaskDetailRoutes.Distributed(store, row)).ToArray())
+                    }).ToArray())));
             });
 
             app.MapPut("/tasks-api/api/v1/MobileSync/GetAvailableFollowUpTaskIds", async (HttpContext context) =>
             {
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
-                    Api.Raw(new JsonArray(FollowUps(store, body).Skip(Int(body, "Skip", 0)).Select(x => (JsonNode)x["id"]!.GetValue<long>()).ToArray())));
+                    Api.Raw(new JsonArray(FollowUps(store, body).SelectMany(x => FollowUpRows(store, x)).Skip(Int(body, "Skip", 0)).Select(x => (JsonNode)long.Parse(x["objectId"]!.ToString())).ToArray())));
             });
 
             MapListRoutes(app, store);
@@ -401,7 +406,45 @@ namespace ZennoVex.Server.Routes
         private static IEnumerable<JsonObject> FollowUps(DataStore store, JsonObject body)
         {
             var parents = (body["ParentIds"] as JsonArray ?? new JsonArray()).Select(x => x?.ToString()).ToHashSet();
-            return store.Items("corporateTasks").Where(x => parents.Contains(x["parentTaskId"]?.ToString() ?? string.Empty));
+            return store.Items("quickTasks").Concat(store.Items("corporateTasks")).Where(x => parents.Contains(x["parentStoreVisitId"]?.ToString() ?? string.Empty));
+        }
+
+        /// <summary>
+        /// A quick follow-up is its own one row; a task from the editor has a row per user or location.
+        /// </summary>
+        private static IEnumerable<JsonObject> FollowUpRows(DataStore store, JsonObject task)
+        {
+            var quick = task["creator"] is JsonObject;
+            return store.Items("tasks").Where(x => (quick ? x["objectId"] : x["parentId"])?.ToString() == task["id"]!.ToString() && (quick ? x["editor"] == null : x["editor"] != null));
+        }
+
+        /// <summary>
+        /// The follow-up as CorporateTaskDtoFull, with the visit, section and question it answers.
+        /// </summary>
+        private static JsonObject FollowUpTask(DataStore store, JsonObject task)
+        {
+            if (task["creator"] is not JsonObject)
+            {
+                return Full(store, task);
+            }
+
+            return new JsonObject
+            {
+                ["id"] = task["id"]!.DeepClone(),
+                ["title"] = task["title"]?.DeepClone(),
+                ["description"] = task["description"]?.DeepClone(),
+                ["status"] = Distributed,
+                ["priority"] = task["priority"]?.ToString(),
+                ["dueDate"] = task["dueDate"]?["rawValue"]?.DeepClone(),
+                ["createdAt"] = task["createdAt"]?.DeepClone(),
+                ["isQuickTask"] = true,
+                ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone(),
+                ["sectionId"] = task["sectionId"]?.DeepClone(),
+                ["questionId"] = task["questionId"]?.DeepClone(),
+                ["creator"] = task["creator"]?.DeepClone(),
+                ["owner"] = task["creator"]?.DeepClone(),
+                ["users"] = new JsonArray(task["assigned"]?.DeepClone())
+            };
         }
 
         private static bool IsRoleTask(JsonObject task)
