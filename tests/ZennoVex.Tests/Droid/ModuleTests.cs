@@ -6,6 +6,7 @@ using Xunit;
 using ZennoVex.Device;
 using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.ViewModels.BaseViewModels;
+using ZennoVex.ViewModels.CustomForms.Viewer;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -124,6 +125,59 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[StoreVisitSummaryCompleteButton]: Reopen", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: Completed"));
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             Assert.Contains("[StoreVisitSummaryCompleteButton]: Complete", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: InProgress"));
+        }
+
+        [Fact]
+        public void ATaskRequirementsFormIsTurnedAwayWithoutItsRequiredAnswerThenKeptAndShownAgain()
+        {
+            _phone.Home();
+            TapRow(": Upcoming");
+            TapRow("Check the aisle shelves");
+            _phone.WaitFor("[TaskDetailRequirementHeader]");
+            _phone.Do("tap TaskDetailRequirementHeader");
+            TapRow("Fill in the shelf check");
+            _phone.WaitFor("[CustomFormsSingleLineValueEntry]");
+            _phone.Do("type CustomFormsSingleLineValueEntry Rye bread and oat milk");
+            _phone.Do("tap CustomFormsDoneButton");
+            Assert.Contains("Not answered all required questions", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer No");
+            TapRow("CustomFormsSelectorItemNameLabel]: No");
+            _phone.Do("tap CustomFormsDoneButton");
+            Assert.Contains("Completed on", _phone.WaitFor("[CustomFormRequirementDescriptionLabel]"));
+
+            TapRow("Fill in the shelf check");
+            Assert.Contains("[CustomFormsSingleLineValueEntry]: Rye bread and oat milk", _phone.WaitFor("[CustomFormsSingleLineValueEntry]: Rye"));
+            Assert.Equal("1", _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are the shelves full?")?.Value));
+            _phone.Do("tap NavigationClose");
+            _phone.Do("answer OK");
+        }
+
+        [Fact]
+        public void AnAnswerThatAsksForAFollowUpTaskMakesOneThatTheVisitsTasksPageLists()
+        {
+            _phone.Home();
+            OpenModule("NavigationStoreVisitCell", "Monthly store check");
+            TapRow("Monthly store check");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            if (_phone.WaitUntil(x => x.Contains("--- dialog") || x.Contains("Are there damaged goods?")).Contains("--- dialog"))
+            {
+                _phone.Do("answer OK");
+            }
+
+            var lines = _phone.WaitFor("Are there damaged goods?").Split('\n');
+            var yes = Array.FindIndex(lines, Array.FindIndex(lines, x => x.Contains("Are there damaged goods?")), x => x.Contains("]: Yes"));
+            _phone.Do("tap " + lines[yes - 1].Split('[', ']')[1]);
+            Assert.Contains("This answer requires follow up task", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Yes");
+            _phone.WaitFor("[CreateTaskTitleEntry]");
+            _phone.Do("type CreateTaskTitleEntry Damaged goods in aisle 4");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("[CustomFormsFieldTaskButton_4]: 1");
+            _phone.Do("tap NavigationClose");
+
+            TapRow(": Follow up tasks");
+            Assert.Contains("[StoreVisitTasksItemAssignedLabel]: Bob Keller", _phone.WaitFor("Damaged goods in aisle 4"));
         }
 
         [Fact]
