@@ -130,16 +130,84 @@ namespace ZennoVex.Server.Routes
                         return Results.NotFound();
                     }
 
-                    var earlier = store.Items("storeVisits")
-                        .Where(x => x["locationId"]?.ToString() == visit["locationId"]?.ToString() && x["id"]?.ToString() != id.ToString())
-                        .Select(x => x["id"]!.ToString()).ToHashSet();
-                    var answers = store.Items("customFormResponses")
-                        .Where(x => earlier.Contains(x["storeVisitId"]?.ToString() ?? string.Empty))
-                        .SelectMany(x => (x["customFieldsValues"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-                        .Where(x => FieldKey(x) == fieldId || x["formFieldId"]?.ToString() == fieldId)
-                        .Select(x => (JsonNode)new JsonObject { ["fieldValue"] = x["value"]?.DeepClone(), ["comments"] = new JsonArray(), ["attachments"] = new JsonArray(), ["quickTasks"] = new JsonArray() });
-                    return Api.Data(new JsonArray(answers.ToArray()));
+                    // CustomFormPreviousAnswerDto: the answer with who gave it and when.
+                    var answers = EarlierResponses(store, visit)
+                        .SelectMany(response => Values(response).Where(x => FieldKey(x) == fieldId || x["formFieldId"]?.ToString() == fieldId || x["fieldId"]?.ToString() == fieldId)
+                            .Select(x => (JsonNode)new JsonObject
+                            {
+                                ["fieldValue"] = new JsonObject
+                                {
+                                    ["userName"] = response["creatorStr"]?.DeepClone(), ["userId"] = response["creatorId"]?.DeepClone() ?? 0,
+                                    ["submittedAt"] = x["updatedAt"]?.DeepClone(), ["value"] = x["value"]?.DeepClone(), ["isSubmitted"] = true
+                                },
+                                ["comments"] = new JsonArray(), ["attachments"] = new JsonArray(), ["quickTasks"] = new JsonArray()
+                            }));
+                    return Api.Raw(new JsonArray(answers.ToArray()));
                 }));
+        }
+
+        /// <summary>
+        /// A form field's kind as an answer names it (the app's FieldType).
+        /// </summary>
+        private static readonly Dictionary<string, string> AnswerKinds = new Dictionary<string, string>
+        {
+            ["yesno"] = "YesNo", ["text"] = "SingleLineTextBox", ["textarea"] = "MultiLineTextBox", ["number"] = "Number"
+        };
+
+        /// <summary>
+        /// The answers of the other visits at the visit's location.
+        /// </summary>
+        private static IEnumerable<JsonObject> EarlierResponses(DataStore store, JsonObject visit)
+        {
+            var earlier = store.Items("storeVisits")
+                .Where(x => x["locationId"]?.ToString() == visit["locationId"]?.ToString() && x["id"]?.ToString() != visit["id"]?.ToString())
+                .Select(x => x["id"]!.ToString()).ToHashSet();
+            return store.Items("customFormResponses").Where(x => earlier.Contains(x["storeVisitId"]?.ToString() ?? string.Empty));
+        }
+
+        /// <summary>
+        /// The answered values of a response.
+        /// </summary>
+        private static IEnumerable<JsonObject> Values(JsonObject response)
+        {
+            return (response["customFieldsValues"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Where(x => !string.IsNullOrEmpty(x["value"]?.ToString()));
+        }
+
+        /// <summary>
+        /// A visit's answers as the conducted form: every field of its form (in the one section the
+        /// visit's form has) with the answer kept for it, marked hasPreviousAnswers where an earlier
+        /// visit at the location answered it; null while the visit has neither answers nor earlier ones.
+        /// </summary>
+        public static JsonObject VisitAnswers(DataStore store, JsonObject visit, JsonObject form, long sectionId)
+        {
+            var response = store.Items("customFormResponses").FirstOrDefault(x => x["storeVisitId"]?.ToString() == visit["id"]?.ToString());
+            var earlier = EarlierResponses(store, visit).SelectMany(Values).Select(FieldKey).ToHashSet();
+            if (form == null || (response == null && earlier.Count == 0))
+            {
+                return null;
+            }
+
+            var stored = (response?["customFieldsValues"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
+            var answers = response == null
+                ? new JsonObject { ["guid"] = visit["uniqueGuid"]?.DeepClone(), ["formGuid"] = form["guid"]?.DeepClone(), ["isDeleted"] = false }
+                : Answers(response);
+            answers["customFieldsValues"] = new JsonArray((form["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(field =>
+            {
+                var answer = stored.FirstOrDefault(x => FieldKey(x) == field["guid"]?.ToString());
+                return (JsonNode)new JsonObject
+                {
+                    ["guid"] = field["guid"]?.DeepClone(),
+                    ["formFieldId"] = field["formFieldId"]?.DeepClone(),
+                    ["name"] = field["name"]?.DeepClone(),
+                    ["fieldType"] = AnswerKinds.GetValueOrDefault(field["fieldType"]?.ToString() ?? string.Empty),
+                    ["value"] = answer?["value"]?.DeepClone(),
+                    ["isSubmitted"] = answer != null,
+                    ["updatedAt"] = answer?["updatedAt"]?.DeepClone(),
+                    ["sectionId"] = sectionId,
+                    ["hasPreviousAnswers"] = earlier.Contains(field["guid"]?.ToString())
+                };
+            }).ToArray());
+            return answers;
         }
 
         private static JsonObject Form(DataStore store, string guid)
@@ -163,6 +231,7 @@ namespace ZennoVex.Server.Routes
                     [ownerField] = ownerId,
                     ["formGuid"] = formGuid,
                     ["creatorStr"] = user["fullName"]?.DeepClone(),
+                    ["creatorId"] = user["id"]?.DeepClone(),
                     ["createdAt"] = DateTime.UtcNow.ToString("o"),
                     ["customFieldsValues"] = new JsonArray()
                 });

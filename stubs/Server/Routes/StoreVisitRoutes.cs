@@ -43,7 +43,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(new JsonObject
                     {
                         ["storeVisits"] = new JsonArray(visible.Where(x => ids.Contains(x["id"]!.ToString())).Select(x => (JsonNode)Details(store, x)).ToArray()),
-                        ["customFormResponses"] = new JsonArray(store.Items("customFormResponses").Where(x => ids.Contains(x["storeVisitId"]?.ToString() ?? string.Empty)).Select(x => (JsonNode)Answers(x)).ToArray()),
+                        ["customFormResponses"] = new JsonArray(visible.Where(x => ids.Contains(x["id"]!.ToString())).Select(x => Answers(store, x)).Where(x => x != null).Select(x => (JsonNode)x!).ToArray()),
                         ["miscData"] = new JsonArray(),
                         ["defaultFieldsVisiblityState"] = new JsonArray(),
                         ["allStoreVisitIds"] = new JsonArray(visible.Select(x => (JsonNode)x["id"]!.ToString()).ToArray())
@@ -314,10 +314,17 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// A visit's answers with the visit they belong to (the app keeps them by its id).
         /// </summary>
-        private static JsonObject Answers(JsonObject response)
+        private static JsonObject Answers(DataStore store, JsonObject visit)
         {
-            var answers = CustomFormRoutes.Answers(response);
-            answers["storeVisit"] = new JsonObject { ["id"] = response["storeVisitId"]?.DeepClone() };
+            var form = store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visit["visitTypeGuid"]?.ToString());
+            var sections = VisitForm(form)?["sections"];
+            var answers = CustomFormRoutes.VisitAnswers(store, visit, form, long.Parse(sections?[0]?["id"]?.ToString() ?? "0"));
+            if (answers != null)
+            {
+                // The visit with its form's sections, by which the app orders the answered fields.
+                answers["storeVisit"] = new JsonObject { ["id"] = visit["id"]!.ToString(), ["customForm"] = new JsonObject { ["guid"] = form!["guid"]!.DeepClone(), ["fieldSections"] = sections!.DeepClone() } };
+            }
+
             return answers;
         }
 

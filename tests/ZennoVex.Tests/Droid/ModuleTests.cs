@@ -178,6 +178,14 @@ namespace ZennoVex.Tests.Droid
 
             TapRow(": Follow up tasks");
             Assert.Contains("[StoreVisitTasksItemAssignedLabel]: Bob Keller", _phone.WaitFor("Damaged goods in aisle 4"));
+
+            // The answer is kept and shown again, and the earlier visit's answers are offered.
+            _phone.Do("back");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            Assert.Contains("[CustomFormsFieldAnswersLabel]: Previous answers", _phone.WaitFor("[CustomFormsFieldAnswersLabel]"));
+            Assert.Equal("2", _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are there damaged goods?")?.Value));
+            _phone.Do("tap NavigationClose");
         }
 
         [Fact]
