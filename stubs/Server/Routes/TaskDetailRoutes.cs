@@ -503,7 +503,7 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// DistributedTask20Dto.
         /// </summary>
-        private static JsonObject Distributed(DataStore store, JsonObject task)
+        public static JsonObject Distributed(DataStore store, JsonObject task)
         {
             var resolution = task["resolution"]?.GetValue<int>() ?? NotComplete;
             return new JsonObject
