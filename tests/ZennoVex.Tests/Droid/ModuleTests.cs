@@ -155,8 +155,8 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnAnswerThatAsksForAFollowUpTaskMakesOneThatTheVisitsTasksPageLists()
         {
-            _phone.Home();
-            OpenModule("NavigationStoreVisitCell", "Monthly store check");
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            _phone.WaitFor("Monthly store check");
             TapRow("Monthly store check");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
