@@ -518,7 +518,7 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// DistributedTask20Dto.
         /// </summary>
-        private static JsonObject Distributed(DataStore store, JsonObject task)
+        public static JsonObject Distributed(DataStore store, JsonObject task)
         {
             var resolution = task["resolution"]?.GetValue<int>() ?? NotComplete;
             return new JsonObject
@@ -540,6 +540,7 @@ namespace ZennoVex.Server.Routes
                 ["parentCorporateTask"] = Corporate(store, Definition(store, task)),
                 ["taskViewers"] = new JsonArray(),
                 ["ticketId"] = task["ticketId"]?.DeepClone(),
+                ["customFormResponseGuid"] = task["customFormResponseGuid"]?.DeepClone(),
                 ["updatedAt"] = task["updatedAt"]?.DeepClone(),
                 ["DistrDepartmentId"] = task["distDepartmentId"] is { } department ? long.Parse(department.ToString()) : null
             };
@@ -589,6 +590,15 @@ namespace ZennoVex.Server.Routes
                 if (type != null)
                 {
                     dto[type] = new JsonObject { ["Title"] = requirement["title"]?.DeepClone(), ["Optional"] = requirement["optional"]?.DeepClone() ?? false, ["CustomFormGuid"] = requirement["cf_guid"]?.DeepClone() };
+                }
+            }
+
+            // A task posted through the editor keeps the notification settings it was posted with.
+            if (store.Find("corporateTasks", dto["id"]!.ToString()) is { } posted)
+            {
+                foreach (var name in new[] { "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
+                {
+                    dto[name] = posted[name]?.DeepClone();
                 }
             }
 
