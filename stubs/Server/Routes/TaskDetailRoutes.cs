@@ -577,10 +577,11 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
-            // A task posted through the editor keeps the notification settings it was posted with.
+            // A task posted through the editor keeps the notification settings and the locations it
+            // was posted with (an edit posts its locations back).
             if (store.Find("corporateTasks", dto["id"]!.ToString()) is { } posted)
             {
-                foreach (var name in new[] { "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
+                foreach (var name in new[] { "distributeToSomeLocations", "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
                 {
                     dto[name] = posted[name]?.DeepClone();
                 }

@@ -239,7 +239,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void ANewTasksTwoPicturesAndTwoNotificationsAreKeptAndShownWhenItIsEdited()
+        public void ANewTasksTwoPicturesTwoLocationsAndTwoNotificationsAreKeptAndShownWhenItIsEdited()
         {
             foreach (var name in new[] { "create-test-pic1.jpg", "create-test-pic2.jpg" })
             {
@@ -256,6 +256,18 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("--- gallery");
             _phone.Do("gallery create-test-pic1.jpg create-test-pic2.jpg");
             _phone.WaitFor("[PhotoCarouselItem_2]");
+            _phone.Do("tap CreateTaskAssignedLevelTag");
+            _phone.WaitFor("]: Region");
+            _phone.Do("tap list#0");
+            _phone.WaitFor("=== CreateTaskPage");
+            _phone.Do("tap CreateTaskAssignedRoleTag");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Store Manager"), "]: Store Manager", "item ["));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[AddMoreAssignmentsView]"), "[AddMoreAssignmentsView]"));
+            foreach (var store in new[] { "Harbour Street Store", "Market Square Store" })
+            {
+                _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + store), "]: " + store, "item ["));
+            }
+            _phone.Do("tap PopupBarSave");
 
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
             _phone.WaitFor("]: Notify task owner if overdue");
@@ -274,6 +286,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
             var edit = _phone.WaitFor("]: Notify task owner if overdue");
             Assert.Contains("[PhotoCarouselItem_2]", edit);
+            Assert.Matches(@"At:\s+tap \[\w+\]\s+label \[\w+\]: Harbour Street Store\s+tap \[\w+\]\s+label \[\w+\]: Market Square Store", edit);
             Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
             Assert.Matches(@"receivers when distributed\s+switch \[\w+\]: off\s", edit);
             Assert.Matches(@"owner if overdue\s+switch \[\w+\]: on\s", edit);
