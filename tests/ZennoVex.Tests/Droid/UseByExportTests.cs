@@ -28,11 +28,14 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]");
 
             _phone.Do("tap UseByProductCellPrimaryActionButton");
+            _phone.WaitFor($"[{System.DateTime.Today.AddDays(7):yyyy-MM-dd}]");
             _phone.Do($"tap {System.DateTime.Today.AddDays(7):yyyy-MM-dd}");
+            _phone.WaitFor($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}");
             _phone.Do("tap UseByProductCellSecondaryActionButton_2");
+            _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel]");
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel");
 
-            var screen = _phone.WaitFor("Reduced");
+            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]: Reduced");
             Assert.Contains($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}", screen);
             Assert.Contains("[UseByProductCellPrimaryActionButton_2]: Reduced", screen);
         }
@@ -60,6 +63,69 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap ExportTaskDetailPanel");
             Assert.Contains("[PdfPreviewPage]", _phone.WaitFor("[PdfPreviewPage]"));
             var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Task Count the cash registers.pdf");
+            _phone.WaitUntil(_ => File.Exists(kept));
+            Assert.True(File.Exists(kept));
+        }
+
+        [Fact]
+        public void ACorporateTasksDetailsAndItsDistributedTasksAnsweredSurveyAndSubtaskAreExportedAndKept()
+        {
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            Menu.TapNear(_phone, ": Set up the Christmas windows");
+            _phone.WaitFor("[CorporateTaskDetailRequirementsHeaderPanel]");
+            Export("ExportTaskDetailPanel", "Task Set up the Christmas windows.pdf");
+            _phone.Do("tap NavigationClose");
+            _phone.Do("tap PopupBarCancel");
+
+            // The Harbour Street store's task: its form answered.
+            Menu.TapNear(_phone, ": Distributed to location");
+            _phone.WaitFor("[CorporateTaskLocationTreeListView#1]");
+            _phone.Do("tap CorporateTaskLocationTreeListView#0");
+            _phone.WaitUntil(screen => screen.Contains("[DistributedTaskDetailLocationLabel]: Harbour Street Store") && screen.Contains("[TaskDetailRequirementHeader]"));
+            _phone.Do("tap TaskDetailRequirementHeader");
+            Menu.TapNear(_phone, "[CustomFormRequirementTitleLabel]");
+            _phone.WaitFor("[CustomFormsDoneButton]");
+            Menu.TapNear(_phone, ": Yes");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[DistributedTaskDetailPage]");
+
+            Export("Fill_in_the_safety_audit_(results)", "Safety audit results.pdf");
+            _phone.Do("tap NavigationClose");
+            Export("ExportDistributedSubtasksItem_2", "Subtask Dress the right window.pdf");
+        }
+
+        [Fact]
+        public void AStoreVisitsAnswersAreExportedAsItsResultsAndKept()
+        {
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            Menu.TapNear(_phone, ": Location: Harbour Street Store");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            if (_phone.WaitFor("--- dialog", "[CustomFormsDoneButton]").Contains("--- dialog"))
+            {
+                _phone.Do("answer OK");
+            }
+            _phone.WaitFor("Is the entrance clean?");
+            Menu.TapNear(_phone, ": Yes");
+            _phone.Do("tap CustomFormsDoneButton");
+            _phone.WaitFor("[StoreVisitSummaryPage]");
+
+            Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
+        }
+
+        /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept.</summary>
+        private void Export(string option, string file)
+        {
+            _phone.WaitFor("[NavigationBarToolBarItemIcon]");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor($"[{option}]");
+            var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", file);
+            if (File.Exists(kept))
+            {
+                File.Delete(kept);
+            }
+            _phone.Do("tap " + option);
+            Assert.Contains("[PdfPreviewPage]", _phone.WaitFor("[PdfPreviewPage]"));
             _phone.WaitUntil(_ => File.Exists(kept));
             Assert.True(File.Exists(kept));
         }
@@ -102,7 +168,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_2");
             _phone.WaitFor("[No_date]");
             _phone.Do("tap No_date");
-            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton]: Done");
+            var screen = _phone.WaitUntil(x => x.Contains("[UseByProductCellPrimaryActionButton]: Done") && x.Contains("[UseByProductCellDateValueLabel]: -"));
             Assert.Contains("[UseByProductCellPrimaryActionButton]: Done", screen);
             Assert.Contains("[UseByProductCellDateValueLabel]: -", screen);
         }
