@@ -284,7 +284,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Edit");
             _phone.WaitFor("[PopupBarSave]: Save");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
-            var edit = _phone.WaitFor("]: Notify task owner if overdue");
+            var edit = _phone.WaitUntil(screen => screen.Contains("]: Notify task owner if overdue") && screen.Contains("]: Market Square Store"));
             Assert.Contains("[PhotoCarouselItem_2]", edit);
             Assert.Matches(@"At:\s+tap \[\w+\]\s+label \[\w+\]: Harbour Street Store\s+tap \[\w+\]\s+label \[\w+\]: Market Square Store", edit);
             Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
