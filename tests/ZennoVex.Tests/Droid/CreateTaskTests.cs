@@ -206,7 +206,7 @@ namespace ZennoVex.Tests.Droid
 
             _phone.WaitFor("=== TaskCreationListPage");
             _phone.OpenFromMenu("NavigationTasksCreationCell");
-            var list = _phone.WaitFor("]: Edited in a test");
+            var list = _phone.WaitUntil(screen => screen.Contains("]: Edited in a test") && !screen.Contains("]: Edit me in a test"));
             Assert.Contains("]: Edited in a test", list);
             Assert.DoesNotContain("]: Edit me in a test", list);
         }
@@ -233,7 +233,7 @@ namespace ZennoVex.Tests.Droid
 
             _phone.WaitFor("=== TaskCreationListPage");
             OpenListed("Test task with a form");
-            _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Test task with a form");
+            _phone.WaitUntil(screen => screen.Contains("[CorporateTaskDetailTitleLabel]: Test task with a form") && System.Text.RegularExpressions.Regex.IsMatch(screen, @"Requirements\s+label \[\w+\]: 1\s"));
             _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
             Assert.Contains("Fill in the test shelf form", _phone.WaitFor("Fill in the test shelf form"));
         }

@@ -46,7 +46,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do($"tap {Regex.Match(topics, @"tap \[(\S+)\]\s*label \[KbTopicCellTitleLabel\S*\]: Opening and closing").Groups[1].Value}");
             _phone.WaitFor("[KbTopicCellArticleTitleLabel]");
             _phone.Do("tap KbTopicCellArticleTitleLabel");
-            _phone.WaitFor("[KbArticleDetailKbTitleLabel]");
+            // The export icon shows once the article has loaded.
+            _phone.WaitUntil(x => x.Contains("[KbArticleDetailKbTitleLabel]") && x.Contains("[NavigationBarToolBarItemIcon]"));
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("[ExportArticlePanel]");
