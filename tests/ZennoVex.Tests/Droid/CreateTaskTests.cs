@@ -272,7 +272,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Edit");
             _phone.WaitFor("[PopupBarSave]: Save");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
-            var edit = _phone.WaitFor("]: Notify task owner if overdue");
+            var edit = _phone.WaitUntil(screen => screen.Contains("]: Notify task owner if overdue") && screen.Contains("[PhotoCarouselItem_2]"));
             Assert.Contains("[PhotoCarouselItem_2]", edit);
             Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
             Assert.Matches(@"receivers when distributed\s+switch \[\w+\]: off\s", edit);
@@ -298,7 +298,7 @@ namespace ZennoVex.Tests.Droid
             // The selector opens with the page's user already chosen.
             Assert.Contains("=== Assign to user", _phone.WaitFor("[SelectorIconItemNameLabel]: Alice Martin"));
             _phone.Do("tap PopupBarSave");
-            Assert.Contains("]: Alice Martin", _phone.WaitFor("=== CreateTaskPage"));
+            Assert.Contains("]: Alice Martin", _phone.WaitUntil(screen => screen.Contains("=== CreateTaskPage") && screen.Contains("]: Alice Martin")));
             _phone.Do("tap PopupBarSave");
 
             _phone.WaitFor("=== TaskCreationListPage");

@@ -143,7 +143,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer No");
             TapRow("CustomFormsSelectorItemNameLabel]: No");
             _phone.Do("tap CustomFormsDoneButton");
-            Assert.Contains("Completed on", _phone.WaitFor("[CustomFormRequirementDescriptionLabel]"));
+            Assert.Contains("Completed on", _phone.WaitUntil(x => x.Contains("[CustomFormRequirementDescriptionLabel]") && x.Contains("Completed on")));
 
             TapRow("Fill in the shelf check");
             Assert.Contains("[CustomFormsSingleLineValueEntry]: Rye bread and oat milk", _phone.WaitFor("[CustomFormsSingleLineValueEntry]: Rye"));
@@ -183,7 +183,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("back");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
-            Assert.Contains("[CustomFormsFieldAnswersLabel]: Previous answers", _phone.WaitFor("[CustomFormsFieldAnswersLabel]"));
+            Assert.Contains("[CustomFormsFieldAnswersLabel]: Previous answers", _phone.WaitFor("[CustomFormsFieldAnswersLabel]: Previous answers"));
             Assert.Equal("2", _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are there damaged goods?")?.Value));
             _phone.Do("tap NavigationClose");
         }
