@@ -284,7 +284,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Edit");
             _phone.WaitFor("[PopupBarSave]: Save");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Notifications"), "]: Notifications"));
-            var edit = _phone.WaitUntil(screen => screen.Contains("]: Notify task owner if overdue") && screen.Contains("]: Market Square Store"));
+            var edit = _phone.WaitUntil(screen => screen.Contains("]: Notify task owner if overdue") && screen.Contains("]: Market Square Store") && screen.Contains("[PhotoCarouselItem_2]"));
             Assert.Contains("[PhotoCarouselItem_2]", edit);
             Assert.Matches(@"At:\s+tap \[\w+\]\s+label \[\w+\]: Harbour Street Store\s+tap \[\w+\]\s+label \[\w+\]: Market Square Store", edit);
             Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
@@ -311,7 +311,7 @@ namespace ZennoVex.Tests.Droid
             // The selector opens with the page's user already chosen.
             Assert.Contains("=== Assign to user", _phone.WaitFor("[SelectorIconItemNameLabel]: Alice Martin"));
             _phone.Do("tap PopupBarSave");
-            Assert.Contains("]: Alice Martin", _phone.WaitFor("=== CreateTaskPage"));
+            Assert.Contains("]: Alice Martin", _phone.WaitUntil(screen => screen.Contains("=== CreateTaskPage") && screen.Contains("]: Alice Martin")));
             _phone.Do("tap PopupBarSave");
 
             _phone.WaitFor("=== TaskCreationListPage");

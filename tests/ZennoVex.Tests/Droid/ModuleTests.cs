@@ -143,11 +143,13 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer No");
             TapRow("CustomFormsSelectorItemNameLabel]: No");
             _phone.Do("tap CustomFormsDoneButton");
-            Assert.Contains("Completed on", _phone.WaitFor("[CustomFormRequirementDescriptionLabel]"));
+            Assert.Contains("Completed on", _phone.WaitUntil(x => x.Contains("[CustomFormRequirementDescriptionLabel]") && x.Contains("Completed on")));
 
             TapRow("Fill in the shelf check");
             Assert.Contains("[CustomFormsSingleLineValueEntry]: Rye bread and oat milk", _phone.WaitFor("[CustomFormsSingleLineValueEntry]: Rye"));
-            Assert.Equal("1", _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are the shelves full?")?.Value));
+            string Answer() => _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are the shelves full?")?.Value);
+            _phone.WaitUntil(_ => Answer() == "1");
+            Assert.Equal("1", Answer());
             _phone.Do("tap NavigationClose");
             _phone.Do("answer OK");
         }
@@ -183,8 +185,10 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("back");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
-            Assert.Contains("[CustomFormsFieldAnswersLabel]: Previous answers", _phone.WaitFor("[CustomFormsFieldAnswersLabel]"));
-            Assert.Equal("2", _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are there damaged goods?")?.Value));
+            Assert.Contains("[CustomFormsFieldAnswersLabel]: Previous answers", _phone.WaitFor("[CustomFormsFieldAnswersLabel]: Previous answers"));
+            string Answer() => _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are there damaged goods?")?.Value);
+            _phone.WaitUntil(_ => Answer() == "2");
+            Assert.Equal("2", Answer());
             _phone.Do("tap NavigationClose");
         }
 
