@@ -21,6 +21,7 @@ namespace ZennoVex.Views.Tasks.ValidationTask.ValidationTaskDetails
             // Must run first in the constructor; controls declared in the XAML do not exist until
             // it returns.
             InitializeComponent();
+            BindableLayout.SetItemTemplate(SubtasksLayout, CreateSubtaskTitleTemplate());
         }
     }
 }
