@@ -196,7 +196,7 @@ namespace ZennoVex.Tests.Droid
             // A ready location's row opens its details.
             _phone.Do("tap ValidationTaskSummaryValidateReadyItemsList#0");
             _phone.WaitFor("[ValidationTaskDetailsPage]");
-            _phone.WaitUntil(screen => screen.Contains("[ValidationTaskDetailTitleLabel]: Harbour Street Store") && screen.Contains("[ValidationTaskDetailValidateButton]: Validate"));
+            Assert.Contains("[ValidationTaskDetailTitleLabel]: Harbour Street Store", _phone.WaitUntil(screen => screen.Contains("[ValidationTaskDetailValidateButton]: Validate")));
             _phone.Do("back");
 
             // Swiped, the row offers Validate; the validated row's swipe offers Undo.
