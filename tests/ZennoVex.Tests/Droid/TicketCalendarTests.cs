@@ -85,7 +85,7 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do("tap TicketDetailFollowersDropdownHeader");
                 _phone.WaitFor("[TicketDetailFollowersDropdownAddFollowerButton]");
                 _phone.Do("tap TicketDetailFollowersDropdownAddFollowerButton");
-                screen = _phone.WaitFor(follower);
+                screen = _phone.WaitUntil(x => Before(x, "item [list#", follower));
                 _phone.Do("tap " + Row(screen, follower, "list"));
                 _phone.WaitFor("[TicketDetailStatusNameLabel]");
             }
