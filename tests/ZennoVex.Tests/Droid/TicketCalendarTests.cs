@@ -80,14 +80,15 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TicketDetailTimeDropdownHeader");
             Assert.Contains("TicketDetailTimeDropdownItemTimeLabel]: 0 hrs 30 min", _phone.WaitFor("0 hrs 30 min"));
 
-            foreach (var follower in new[] { "Bob Keller", "Carol Diaz" })
+            var followers = new[] { "Bob Keller", "Carol Diaz" };
+            for (var added = 1; added <= followers.Length; added++)
             {
                 _phone.Do("tap TicketDetailFollowersDropdownHeader");
                 _phone.WaitFor("[TicketDetailFollowersDropdownAddFollowerButton]");
                 _phone.Do("tap TicketDetailFollowersDropdownAddFollowerButton");
-                screen = _phone.WaitUntil(x => Before(x, "item [list#", follower));
-                _phone.Do("tap " + Row(screen, follower, "list"));
-                _phone.WaitFor("[TicketDetailStatusNameLabel]");
+                screen = _phone.WaitUntil(x => x.Contains("[CommonItemSelectorPage]") && Before(x, "item [list#", followers[added - 1]));
+                _phone.Do("tap " + Row(screen, followers[added - 1], "list"));
+                _phone.WaitFor($"Followers\n  label [CircleViewTextLabel_3]: {added}");
             }
             _phone.Do("tap TicketDetailFollowersDropdownHeader");
             screen = _phone.WaitFor("FollowersDropdownItemUserNameLabel_2");
