@@ -162,9 +162,11 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("Rye bread");
 
             _phone.Do("tap UseByProductCellSecondaryActionButton");
+            _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel_3]");
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_3");
             Assert.Contains("[UseByProductCellPrimaryActionButton]: Off show", _phone.WaitFor("]: Off show"));
             _phone.Do("tap UseByProductCellSecondaryActionButton");
+            _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel_2]");
             _phone.Do("tap UseByChecklistSecondaryActionsItemLabel_2");
             _phone.WaitFor("[No_date]");
             _phone.Do("tap No_date");
