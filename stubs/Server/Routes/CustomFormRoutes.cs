@@ -79,7 +79,8 @@ namespace ZennoVex.Server.Routes
                     }
 
                     var form = Form(store, visit["visitTypeGuid"]?.ToString());
-                    var response = Response(store, user, "storeVisitId", id.ToString(), form?["guid"]?.ToString());
+                    // A visit's first answers keep the guid its unanswered form was served with (VisitAnswers).
+                    var response = Response(store, user, "storeVisitId", id.ToString(), form?["guid"]?.ToString(), visit["uniqueGuid"]?.ToString());
                     Merge(response, body["customFieldsValues"]);
                     var fields = (form?["fields"] as JsonArray)?.Count ?? 0;
                     var answered = (response["customFieldsValues"] as JsonArray)!.OfType<JsonObject>().Count(x => !string.IsNullOrEmpty(x["value"]?.ToString()));
@@ -220,14 +221,14 @@ namespace ZennoVex.Server.Routes
             return form == null ? Results.NotFound() : Api.Data(form);
         }
 
-        private static JsonObject Response(DataStore store, JsonObject user, string ownerField, string ownerId, string formGuid)
+        private static JsonObject Response(DataStore store, JsonObject user, string ownerField, string ownerId, string formGuid, string guid = null)
         {
             var response = store.Items("customFormResponses").FirstOrDefault(x => x[ownerField]?.ToString() == ownerId);
             if (response == null)
             {
                 response = store.Add("customFormResponses", new JsonObject
                 {
-                    ["guid"] = Guid.NewGuid().ToString(),
+                    ["guid"] = guid ?? Guid.NewGuid().ToString(),
                     [ownerField] = ownerId,
                     ["formGuid"] = formGuid,
                     ["creatorStr"] = user["fullName"]?.DeepClone(),

@@ -109,7 +109,7 @@ namespace ZennoVex.ViewModels.CustomForms.PreviousAnswers
 
             // A form with no sections leaves field null, and the mapping below then gets null too.
             var field = newdata.Sections?.SelectMany(x => x.Fields).ToList()
-                .FirstOrDefault(x => x.Id == CfField.FieldId);
+                .FirstOrDefault(x => x.FormFieldId == CfField.FieldId);
 
             var cfAnswers = Mapper.Map<IList<Services.App.Models.CustomForms.CustomFormPreviousAnswer>, IList<CustomFormPreviousAnswerVm>>(field?.PreviousAnswers);
 

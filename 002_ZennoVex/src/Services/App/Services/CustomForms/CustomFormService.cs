@@ -540,8 +540,8 @@ namespace ZennoVex.Services.App.Services.CustomForms
         {
             var customForm = await DataService.GetByGuid(cfGuid);
 
-            // Fields are matched by Id here, while other lookups in this class use Guid.
-            var field = customForm.Sections?.SelectMany(x => x.Fields).ToList().FirstOrDefault(x => x.Id == fieldId);
+            // Fields are matched by their form field id, the id the previous answers were asked for.
+            var field = customForm.Sections?.SelectMany(x => x.Fields).ToList().FirstOrDefault(x => x.FormFieldId == fieldId);
             if (field != null)
                 field.PreviousAnswers = previousAnswers;
 
@@ -552,7 +552,7 @@ namespace ZennoVex.Services.App.Services.CustomForms
         private async Task<IList<CustomFormPreviousAnswer>> GetPreviousAnswers(string cfGuid, string fieldId)
         {
             var customForm = await DataService.GetByGuid(cfGuid);
-            var field = customForm.Sections?.SelectMany(x => x.Fields).ToList().FirstOrDefault(x => x.Id == fieldId);
+            var field = customForm.Sections?.SelectMany(x => x.Fields).ToList().FirstOrDefault(x => x.FormFieldId == fieldId);
             return field?.PreviousAnswers;
         }
 
