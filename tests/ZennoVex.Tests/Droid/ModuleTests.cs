@@ -157,15 +157,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnAnswerThatAsksForAFollowUpTaskMakesOneThatTheVisitsTasksPageLists()
         {
-            _phone.OpenFromMenu("NavigationStoreVisitCell");
-            _phone.WaitFor("Monthly store check");
-            TapRow("Monthly store check");
-            _phone.WaitFor("[StoreVisitSummaryConductButton]");
-            _phone.Do("tap StoreVisitSummaryConductButton");
-            if (_phone.WaitUntil(x => x.Contains("--- dialog") || x.Contains("Are there damaged goods?")).Contains("--- dialog"))
-            {
-                _phone.Do("answer OK");
-            }
+            ConductMonthlyStoreCheck();
 
             var lines = _phone.WaitFor("Are there damaged goods?").Split('\n');
             var yes = Array.FindIndex(lines, Array.FindIndex(lines, x => x.Contains("Are there damaged goods?")), x => x.Contains("]: Yes"));
@@ -189,6 +181,20 @@ namespace ZennoVex.Tests.Droid
             string Answer() => _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.FieldsList.FirstOrDefault(x => x.Title == "Are there damaged goods?")?.Value);
             _phone.WaitUntil(_ => Answer() == "2");
             Assert.Equal("2", Answer());
+            _phone.Do("tap NavigationClose");
+        }
+
+        [Fact]
+        public void AVisitFieldsPreviousAnswersListTheEarlierVisitsAnswer()
+        {
+            ConductMonthlyStoreCheck();
+            // The Remarks field's own "Previous answers" link (its row holds no '#', the next row's name does).
+            var link = _phone.WaitUntil(x => Regex.IsMatch(x, @"\]: Remarks[^#]*\]: Previous answers"));
+            _phone.Do("type CustomFormsMultiLineValueEditor Sticky floor by the tills");
+            _phone.Do("tap " + Regex.Match(link, @"\]: Remarks[^#]*\[(\S+)\]: Previous answers").Groups[1].Value);
+            var answers = _phone.WaitUntil(x => x.Contains("[PreviousAnswersPage]") && x.Contains("Two price labels missing in aisle 3"));
+            Assert.Contains("Two price labels missing in aisle 3", answers);
+            _phone.Do("tap PopupBarCancel");
             _phone.Do("tap NavigationClose");
         }
 
@@ -296,6 +302,20 @@ namespace ZennoVex.Tests.Droid
                 }
                 return false;
             });
+        }
+
+        /// <summary>The first Monthly store check of the store visit list conducted, up to its form.</summary>
+        private void ConductMonthlyStoreCheck()
+        {
+            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            _phone.WaitFor("Monthly store check");
+            TapRow("Monthly store check");
+            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.Do("tap StoreVisitSummaryConductButton");
+            if (_phone.WaitUntil(x => x.Contains("--- dialog") || x.Contains("Are there damaged goods?")).Contains("--- dialog"))
+            {
+                _phone.Do("answer OK");
+            }
         }
 
         /// <summary>Taps the row (list item or tappable view) that holds the text, by the name the screen gives it.</summary>
