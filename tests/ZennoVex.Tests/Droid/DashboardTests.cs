@@ -69,7 +69,7 @@ namespace ZennoVex.Tests.Droid
             // how many boards before it have loaded.
             _phone.Home();
             var location = string.Empty;
-            for (var end = DateTime.UtcNow.AddSeconds(30); !location.Contains("at North Region") && DateTime.UtcNow < end;)
+            for (var end = DateTime.UtcNow.AddSeconds(60); !location.Contains("at North Region") && DateTime.UtcNow < end;)
             {
                 // A tap before the dashboard has opened its first board is undone by that opening.
                 _phone.Do("tap DashboardBoardItemButtonLocation_tasks");

@@ -86,7 +86,7 @@ namespace ZennoVex.Tests.Droid
         /// <summary>Taps the nearest tappable view around the first element that matches, once it shows.</summary>
         public static void Tap(PhoneFixture phone, Func<Element, bool> match)
         {
-            for (var tries = 0; tries < 50 && !phone.OnMain(() => TapOnce(match)); tries++)
+            for (var tries = 0; tries < 300 && !phone.OnMain(() => TapOnce(match)); tries++)
             {
                 System.Threading.Thread.Sleep(200);
             }

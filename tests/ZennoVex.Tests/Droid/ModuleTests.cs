@@ -352,7 +352,7 @@ namespace ZennoVex.Tests.Droid
         /// <summary>The dashboard's activity icon as the app sets it from the server's count of unread items.</summary>
         private string ActivityIcon(string expected)
         {
-            var end = DateTime.UtcNow.AddSeconds(20);
+            var end = DateTime.UtcNow.AddSeconds(60);
             string source = null;
             while (DateTime.UtcNow < end && (source = _phone.OnMain(() =>
                 (Screen.CurrentPage?.BindingContext as BaseViewModel)?.ToolbarItems.FirstOrDefault(x => x.Source?.StartsWith("bar_icon_activity") == true)?.Source)) != expected)

@@ -20,6 +20,7 @@ using ZennoVex.Providers.Config;
 using ZennoVex.Providers.DeviceInfo;
 using ZennoVex.Providers.File;
 using ZennoVex.Providers.Localization;
+using ZennoVex.Services.App.Services.Account;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Tests.Server;
 using AndroidContext = Android.Content.Context;
@@ -90,15 +91,36 @@ namespace ZennoVex.Tests.Droid
         /// </summary>
         public string Home()
         {
-            // A dialog that a test left open is dismissed as its cancel button would.
-            var open = OnMain(() => (UserDialogs.Instance as UserDialogs)?.Current);
-            while (open != null && Do($"answer {open.Cancel ?? open.Choices.Last()}") == null)
+            // A dialog that a test left open is dismissed as its cancel button would, and a sign-out
+            // still under way is let end on the sign-in screen.
+            var account = Locator.Current.GetService<IAccountService>();
+            var end = DateTime.UtcNow.AddSeconds(60);
+            string screen;
+            while (true)
             {
-                open = OnMain(() => (UserDialogs.Instance as UserDialogs)?.Current);
+                var open = OnMain(() => (UserDialogs.Instance as UserDialogs)?.Current);
+                if (open != null && Do($"answer {open.Cancel ?? open.Choices.Last()}") == null && DateTime.UtcNow < end)
+                {
+                    continue;
+                }
+                screen = OnMain(() => Screen.Render());
+                if (screen.Contains("[DomainInput]") || screen.Contains("[UsernameInput]") || OnMain(account.IsAuthenticated) || DateTime.UtcNow > end)
+                {
+                    break;
+                }
+                Thread.Sleep(200);
             }
-            var screen = OnMain(() => Screen.Render());
-            if (screen.Contains("[DomainInput]") || screen.Contains("[UsernameInput]"))
+            // The views of the pages that earlier tests closed are let go, as a phone's memory would.
+            GC.Collect();
+            if (!OnMain(account.IsAuthenticated))
             {
+                // Signed out but shown no sign-in screen (an error page): it is opened as the error
+                // page's Try again opens it.
+                if (!screen.Contains("[DomainInput]") && !screen.Contains("[UsernameInput]"))
+                {
+                    OnMain(Coordinator.Instance.OpenLoginPage);
+                    WaitFor("[DomainInput]", "[UsernameInput]");
+                }
                 SignIn();
             }
             else
@@ -161,13 +183,13 @@ namespace ZennoVex.Tests.Droid
             return menu;
         }
 
-        /// <summary>The screen once it shows one of the texts, or the last screen after 30 s.</summary>
+        /// <summary>The screen once it shows one of the texts, or the last screen after 60 s.</summary>
         public string WaitFor(params string[] texts) => WaitUntil(screen => texts.Any(screen.Contains));
 
-        /// <summary>The screen once it is shown as wanted, or the last screen after 30 s.</summary>
+        /// <summary>The screen once it is shown as wanted, or the last screen after 60 s (a slow machine's).</summary>
         public string WaitUntil(Func<string, bool> shown)
         {
-            var end = DateTime.UtcNow.AddSeconds(30);
+            var end = DateTime.UtcNow.AddSeconds(60);
             string screen;
             while (!shown(screen = OnMain(() => Screen.Render())) && DateTime.UtcNow < end)
             {

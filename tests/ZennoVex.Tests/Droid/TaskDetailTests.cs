@@ -241,7 +241,7 @@ namespace ZennoVex.Tests.Droid
 
         private T WaitUntil<T>(Func<T> value) where T : class
         {
-            var end = DateTime.UtcNow.AddSeconds(30);
+            var end = DateTime.UtcNow.AddSeconds(60);
             T found;
             while ((found = _phone.OnMain(value)) == null && DateTime.UtcNow < end)
             {

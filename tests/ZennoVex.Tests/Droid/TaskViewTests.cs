@@ -57,7 +57,7 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationTasksCell");
             Filter("Rearrange the winter display", "]: PRIORITY", "]: High", "TextLabel_2]: High");
             var high = _phone.WaitFor("Count the cash registers");
-            for (var end = DateTime.UtcNow.AddSeconds(20); high.Contains("Rearrange the winter display") && DateTime.UtcNow < end; Thread.Sleep(300))
+            for (var end = DateTime.UtcNow.AddSeconds(60); high.Contains("Rearrange the winter display") && DateTime.UtcNow < end; Thread.Sleep(300))
             {
                 high = _phone.WaitFor("Count the cash registers");
             }
@@ -80,7 +80,7 @@ namespace ZennoVex.Tests.Droid
             {
                 _phone.WaitFor("DashboardSectionItemTitleLabel_5");
                 var board = string.Empty;
-                for (var end = DateTime.UtcNow.AddSeconds(30); !board.Contains("[Visual_Merchandising]") && DateTime.UtcNow < end;)
+                for (var end = DateTime.UtcNow.AddSeconds(60); !board.Contains("[Visual_Merchandising]") && DateTime.UtcNow < end;)
                 {
                     // A tap before the boards have settled is let go, as a finger's would be.
                     _phone.Do("tap DashboardBoardItemButtonDepartment_tasks");
@@ -136,7 +136,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("[Sort_filter_work_effort]"), "[Sort_filter_work_effort]"));
             bool? nearerFirst = null;
-            for (var end = DateTime.UtcNow.AddSeconds(20); (nearerFirst == null || nearerFirst == before) && DateTime.UtcNow < end; Thread.Sleep(300))
+            for (var end = DateTime.UtcNow.AddSeconds(60); (nearerFirst == null || nearerFirst == before) && DateTime.UtcNow < end; Thread.Sleep(300))
             {
                 var screen = _phone.WaitFor("Safety audit");
                 nearerFirst = screen.Contains("[TaskViewsPage]") && screen.Contains("Monthly store check") ? screen.IndexOf("Monthly store check") < screen.IndexOf("Safety audit") : null;

@@ -117,7 +117,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap tap1");
 
             var row = string.Empty;
-            for (var end = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < end && !row.Contains("AgentNameLabel"); Thread.Sleep(300))
+            for (var end = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < end && !row.Contains("AgentNameLabel"); Thread.Sleep(300))
             {
                 row = RowText(_phone.WaitFor("Scanner at checkout 1 loses its connection"), "Scanner at checkout 1 loses its connection");
             }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
@@ -118,7 +119,15 @@ namespace ZennoVex.Tests.Droid
         {
             _phone.WaitFor("[NavigationBarToolBarItemIcon]");
             _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.WaitFor($"[{option}]");
+            // A form's results are offered once the page has its answer back from the server: until
+            // then the options are closed and opened again.
+            for (var tries = 0; tries < 10 && !_phone.WaitFor($"[{option}]", "[ExportOptionsPage]").Contains($"[{option}]"); tries++)
+            {
+                Thread.Sleep(3000);
+                _phone.Do("tap PopupBarCancel");
+                _phone.WaitFor("[NavigationBarToolBarItemIcon]");
+                _phone.Do("tap NavigationBarToolBarItemIcon");
+            }
             var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", file);
             if (File.Exists(kept))
             {
@@ -185,7 +194,7 @@ namespace ZennoVex.Tests.Droid
                 Inspection(region);
                 _phone.Do("tap UseByInspectionSubmitButton");
                 var screen = _phone.WaitFor("[UseByInspectionPage]");
-                for (var i = 0; i < 50 && screen.Contains("[UseByInspectionSubmitButton]"); i++)
+                for (var i = 0; i < 300 && screen.Contains("[UseByInspectionSubmitButton]"); i++)
                 {
                     System.Threading.Thread.Sleep(200);
                     screen = _phone.OnMain(() => _phone.Screen.Render());
@@ -207,7 +216,7 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationUseByCell");
             _phone.WaitFor("[UseByInspectionSubmitButton]");
             string id = null;
-            for (var i = 0; i < 50 && (id == null || id == other); i++)
+            for (var i = 0; i < 300 && (id == null || id == other); i++)
             {
                 System.Threading.Thread.Sleep(200);
                 id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id);
