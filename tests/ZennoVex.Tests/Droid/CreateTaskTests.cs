@@ -1,3 +1,4 @@
+using Splat;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -29,9 +30,14 @@ namespace ZennoVex.Tests.Droid
             return tap.Substring(tap.IndexOf('[') + 1, tap.IndexOf(']') - tap.IndexOf('[') - 1);
         }
 
-        /// <summary>Opens the creation list's row of that title.</summary>
+        /// <summary>
+        /// Opens the creation list's row of that title once the app has sent what it queued: a new
+        /// task is listed from the device before the server has it.
+        /// </summary>
         private void OpenListed(string title)
         {
+            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
+            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + title), "]: " + title, "item ["));
         }
 

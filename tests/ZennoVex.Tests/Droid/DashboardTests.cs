@@ -97,7 +97,7 @@ namespace ZennoVex.Tests.Droid
         public void TheTasksPageListsTheViewsTasksAndAnotherViewListsOthers()
         {
             _phone.OpenFromMenu("NavigationTasksCell");
-            var mine = _phone.WaitFor("Count the cash registers");
+            var mine = _phone.WaitUntil(screen => screen.Contains("[My_open_tasks]") && screen.Contains("Count the cash registers"));
             Assert.Contains("[My_open_tasks]", mine);
             Assert.DoesNotContain("Check the fire exits", mine);
 
