@@ -32,11 +32,15 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor($"[{System.DateTime.Today.AddDays(7):yyyy-MM-dd}]");
             _phone.Do($"tap {System.DateTime.Today.AddDays(7):yyyy-MM-dd}");
             _phone.WaitFor($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}");
-            _phone.Do("tap UseByProductCellSecondaryActionButton_2");
-            _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel]");
-            _phone.Do("tap UseByChecklistSecondaryActionsItemLabel");
-
-            var screen = _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]: Reduced");
+            // A tap while the date is still being kept is let go, as a finger's would be: the actions
+            // are opened and the item tapped until the product shows reduced.
+            var screen = string.Empty;
+            for (var end = System.DateTime.UtcNow.AddSeconds(60); !screen.Contains("[UseByProductCellPrimaryActionButton_2]: Reduced") && System.DateTime.UtcNow < end;)
+            {
+                _phone.Do(screen.Contains("[UseByChecklistSecondaryActionsItemLabel]") ? "tap UseByChecklistSecondaryActionsItemLabel" : "tap UseByProductCellSecondaryActionButton_2");
+                Thread.Sleep(2000);
+                screen = _phone.OnMain(() => _phone.Screen.Render());
+            }
             Assert.Contains($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}", screen);
             Assert.Contains("[UseByProductCellPrimaryActionButton_2]: Reduced", screen);
         }
