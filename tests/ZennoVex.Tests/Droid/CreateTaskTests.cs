@@ -1,3 +1,4 @@
+using System.Threading;
 using Splat;
 using Xunit;
 
@@ -37,6 +38,9 @@ namespace ZennoVex.Tests.Droid
         private void OpenListed(string title)
         {
             var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
+            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            // A task's pictures are queued for upload once the task itself has been sent.
+            Thread.Sleep(2000);
             _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + title), "]: " + title, "item ["));
         }
