@@ -72,11 +72,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("gallery files-profile.png");
 
             var shown = false;
-            for (var i = 0; i < 600 && !shown; i++)
-            {
-                System.Threading.Thread.Sleep(100);
-                shown = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage is Xamarin.Forms.ImageSource now && now != before);
-            }
+            _phone.WaitUntil(_ => shown = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as UserSettingsViewModel)?.UserImage is Xamarin.Forms.ImageSource now && now != before));
             Assert.True(shown);
         }
 

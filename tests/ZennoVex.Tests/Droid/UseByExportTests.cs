@@ -197,12 +197,7 @@ namespace ZennoVex.Tests.Droid
             {
                 Inspection(region);
                 _phone.Do("tap UseByInspectionSubmitButton");
-                var screen = _phone.WaitFor("[UseByInspectionPage]");
-                for (var i = 0; i < 300 && screen.Contains("[UseByInspectionSubmitButton]"); i++)
-                {
-                    System.Threading.Thread.Sleep(200);
-                    screen = _phone.OnMain(() => _phone.Screen.Render());
-                }
+                var screen = _phone.WaitUntil(x => x.Contains("[UseByInspectionPage]") && !x.Contains("[UseByInspectionSubmitButton]"));
                 Assert.DoesNotContain("[UseByInspectionSubmitButton]", screen);
                 Assert.DoesNotContain("]: DUE", screen);
             }
@@ -220,11 +215,7 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationUseByCell");
             _phone.WaitFor("[UseByInspectionSubmitButton]");
             string id = null;
-            for (var i = 0; i < 300 && (id == null || id == other); i++)
-            {
-                System.Threading.Thread.Sleep(200);
-                id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id);
-            }
+            _phone.WaitUntil(_ => (id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id)) != null && id != other);
             Assert.NotEqual(other, id);
             return id;
         }
