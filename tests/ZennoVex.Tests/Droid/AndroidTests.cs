@@ -102,6 +102,7 @@ namespace ZennoVex.Tests.Droid
         public void SpokenWordsFillTheQuickWalksVoiceTool()
         {
             _phone.OpenFromMenu("NavigationQuickWalksCell");
+            _phone.WaitFor("[QuickWalkListCreateButton]");
             _phone.Do("tap QuickWalkListCreateButton");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer OK");

@@ -76,6 +76,10 @@ namespace ZennoVex.Tests.Droid
         {
             var lines = phone.WaitFor(text).Split('\n');
             var at = Array.FindIndex(lines, x => x.Contains(text));
+            if (at < 0)
+            {
+                throw new InvalidOperationException($"nothing shows '{text}':\n{string.Join("\n", lines)}");
+            }
             while (at > 0 && !lines[at].TrimStart().StartsWith("tap [") && !lines[at].TrimStart().StartsWith("item ["))
             {
                 at--;

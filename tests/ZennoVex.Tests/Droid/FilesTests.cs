@@ -22,8 +22,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AProductIsDiscardedWithADatePickedOnTheCalendarFromTheActionsPopover()
         {
-            _phone.OpenFromMenu("NavigationUseByCell");
-            _phone.WaitFor("[UseByInspectionSubmitButton]");
+            UseByExportTests.OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellSecondaryActionButton]");
 

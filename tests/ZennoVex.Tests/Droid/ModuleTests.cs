@@ -46,6 +46,7 @@ namespace ZennoVex.Tests.Droid
         public void AQuickWalkBegunWithTextTasksIsEditedSubmittedForceClosedAndDeleted()
         {
             _phone.OpenFromMenu("NavigationQuickWalksCell");
+            _phone.WaitFor("[QuickWalkListCreateButton]");
             _phone.Do("tap QuickWalkListCreateButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("type BeginQuickWalkTitleEntry");
@@ -113,11 +114,14 @@ namespace ZennoVex.Tests.Droid
             TapRow("Location: Station Road Store");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            var form = _phone.WaitFor("--- dialog", "Are all fire exits free?");
+            if (form.Contains("--- dialog"))
+            {
+                _phone.Do("answer " + FirstChoice(form));
+            }
             Assert.Contains("Are all fire exits free?", _phone.WaitUntil(x => x.Contains("[CustomFormsDoneButton]") && x.Contains("Are all fire exits free?")));
             TapRow(": Yes");
-            _phone.Do("tap CustomFormsDoneButton");
-            _phone.WaitFor("[StoreVisitSummaryPercentValueLabel]: 100%");
+            _phone.TapDone(x => x.Contains("[StoreVisitSummaryPercentValueLabel]: 100%"));
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             _phone.Do("tap " + DateTime.Today.ToString("yyyy-MM-dd"));
             _phone.Do("tap StoreVisitCompleteButton");
@@ -138,12 +142,10 @@ namespace ZennoVex.Tests.Droid
             TapRow("Fill in the shelf check");
             _phone.WaitFor("[CustomFormsSingleLineValueEntry]");
             _phone.Do("type CustomFormsSingleLineValueEntry Rye bread and oat milk");
-            _phone.Do("tap CustomFormsDoneButton");
-            Assert.Contains("Not answered all required questions", _phone.WaitFor("--- dialog"));
+            Assert.Contains("Not answered all required questions", _phone.TapDone(x => x.Contains("--- dialog")));
             _phone.Do("answer No");
             TapRow("CustomFormsSelectorItemNameLabel]: No");
-            _phone.Do("tap CustomFormsDoneButton");
-            Assert.Contains("Completed on", _phone.WaitUntil(x => x.Contains("[CustomFormRequirementDescriptionLabel]") && x.Contains("Completed on")));
+            Assert.Contains("Completed on", _phone.TapDone(x => x.Contains("[CustomFormRequirementDescriptionLabel]") && x.Contains("Completed on")));
 
             TapRow("Fill in the shelf check");
             Assert.Contains("[CustomFormsSingleLineValueEntry]: Rye bread and oat milk", _phone.WaitFor("[CustomFormsSingleLineValueEntry]: Rye"));

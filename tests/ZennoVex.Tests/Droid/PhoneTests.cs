@@ -23,6 +23,7 @@ using ZennoVex.Providers.Localization;
 using ZennoVex.Services.App.Services.Account;
 using ZennoVex.Services.Navigation;
 using ZennoVex.Tests.Server;
+using ZennoVex.ViewModels.CustomForms.Viewer;
 using AndroidContext = Android.Content.Context;
 
 // The app's services live in one Splat locator for the whole process: the tests that register
@@ -194,6 +195,23 @@ namespace ZennoVex.Tests.Droid
             while (!shown(screen = OnMain(() => Screen.Render())) && DateTime.UtcNow < end)
             {
                 Thread.Sleep(200);
+            }
+            return screen;
+        }
+
+        /// <summary>
+        /// A custom form's Done tapped once the form is not saving, until the screen shows as wanted: the
+        /// answers are saved a second after the last one, and a Done tapped while they are saved is let go.
+        /// </summary>
+        public string TapDone(Func<string, bool> shown)
+        {
+            var screen = "";
+            for (var tries = 0; tries < 3 && !shown(screen); tries++)
+            {
+                Thread.Sleep(1500);
+                WaitUntil(_ => OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.IsBusy != true));
+                Do("tap CustomFormsDoneButton");
+                screen = WaitUntil(shown);
             }
             return screen;
         }

@@ -26,11 +26,12 @@ namespace ZennoVex.Tests.Droid
         private string FromTaskViews(int view, string title)
         {
             _phone.OpenFromMenu("NavigationTasksCell");
+            _phone.WaitFor("[TaskViewPageNameLabel]");
             _phone.Do("tap TaskViewPageNameLabel");
             _phone.WaitFor("[SelectorMarkedItemNameLabel_4]");
             _phone.Do($"tap list#{view}");
             Menu.TapNear(_phone, ": " + title);
-            return _phone.WaitFor("[NavigationBarToolBarItemIcon]");
+            return _phone.WaitUntil(x => !x.Contains("[TaskViewsPage] ==="));
         }
 
         /// <summary>A corporate task of the task creation list opened.</summary>
@@ -259,7 +260,7 @@ namespace ZennoVex.Tests.Droid
 
             // Conducting one makes a visit of the task's type at its store, linked to the task.
             _phone.Do("tap StoreVisitTaskConductButton");
-            _phone.WaitFor("StoreVisitDetail");
+            _phone.WaitFor("[StoreVisitSummaryPage]");
             FromTaskViews(0, "[Market Square Store] Safety audit at Market Square");
             screen = _phone.WaitUntil(x => x.Contains("[StoreVisitTaskTitleLabel]") && x.Contains("Market Square Store") && !x.Contains("[StoreVisitTaskConductButton]"));
             Assert.Contains("Market Square Store", screen);

@@ -23,8 +23,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AUseByDateIsEnteredAndAProductReducedInTheChecklistAndTheServerKeepsBoth()
         {
-            _phone.OpenFromMenu("NavigationUseByCell");
-            _phone.WaitFor("[UseByInspectionSubmitButton]");
+            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]");
 
@@ -91,8 +90,7 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, "[CustomFormRequirementTitleLabel]");
             _phone.WaitFor("[CustomFormsDoneButton]");
             Menu.TapNear(_phone, ": Yes");
-            _phone.Do("tap CustomFormsDoneButton");
-            _phone.WaitFor("[DistributedTaskDetailPage]");
+            _phone.TapDone(x => x.Contains("[DistributedTaskDetailPage]"));
 
             Export("Fill_in_the_safety_audit_(results)", "Safety audit results.pdf");
             _phone.Do("tap NavigationClose");
@@ -106,23 +104,41 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, ": Location: Harbour Street Store");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
-            if (_phone.WaitFor("--- dialog", "[CustomFormsDoneButton]").Contains("--- dialog"))
+            if (_phone.WaitFor("--- dialog", "Is the entrance clean?").Contains("--- dialog"))
             {
                 _phone.Do("answer OK");
             }
             _phone.WaitFor("Is the entrance clean?");
             Menu.TapNear(_phone, ": Yes");
-            _phone.Do("tap CustomFormsDoneButton");
-            _phone.WaitFor("[StoreVisitSummaryPage]");
+            _phone.TapDone(x => x.Contains("[StoreVisitSummaryPage]"));
 
             Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
+        }
+
+        /// <summary>
+        /// The use-by page opened from the menu until it shows the text: a page that came up without today's
+        /// inspection (seen once on two cores, while the sync was keeping it) is opened again.
+        /// </summary>
+        internal static void OpenUseBy(PhoneFixture phone, string shown)
+        {
+            for (var tries = 0; tries < 3; tries++)
+            {
+                phone.OpenFromMenu("NavigationUseByCell");
+                if (phone.WaitFor(shown).Contains(shown))
+                {
+                    return;
+                }
+            }
         }
 
         /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept.</summary>
         private void Export(string option, string file)
         {
-            _phone.WaitFor("[NavigationBarToolBarItemIcon]");
-            _phone.Do("tap NavigationBarToolBarItemIcon");
+            // The options stay open under a PDF that was shown from them.
+            if (!_phone.WaitFor("[NavigationBarToolBarItemIcon]", "[ExportOptionsPage]").Contains("[ExportOptionsPage]"))
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon");
+            }
             // A form's results are offered once the page has its answer back from the server: until
             // then the options are closed and opened again.
             for (var tries = 0; tries < 10 && !_phone.WaitFor($"[{option}]", "[ExportOptionsPage]").Contains($"[{option}]"); tries++)
@@ -146,8 +162,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnActionMadeOfflineWaitsInTheQueueAndIsSentOnceTheNetworkIsBack()
         {
-            _phone.OpenFromMenu("NavigationUseByCell");
-            _phone.WaitFor("[UseByInspectionSubmitButton]");
+            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_3]");
 
@@ -169,8 +184,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ABakeryProductIsTakenOffShowThenDiscardedWithoutADate()
         {
-            _phone.OpenFromMenu("NavigationUseByCell");
-            _phone.WaitFor("[UseByInspectionCategoriesItemNameLabel_2]: Bakery");
+            OpenUseBy(_phone, "[UseByInspectionCategoriesItemNameLabel_2]: Bakery");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel_2");
             _phone.WaitFor("Rye bread");
 
