@@ -27,7 +27,7 @@ namespace ZennoVex.Tests.Droid
 
             // bob may not use store visits, news or use-by.
             _phone.WaitFor("[UsernameInput]");
-            _phone.Do("type UsernameInput bob");
+            _phone.TypeUserName("bob");
             _phone.Do("type PasswordInput Bob#2026");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Nicht erlauben");

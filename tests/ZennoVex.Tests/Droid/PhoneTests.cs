@@ -71,7 +71,7 @@ namespace ZennoVex.Tests.Droid
         {
             Do($"type DomainInput {Server.Domain}");
             WaitFor("[UsernameInput]");
-            Do("type UsernameInput alice");
+            TypeUserName("alice");
             Do("type PasswordInput wrong");
             var wrongPassword = WaitFor("--- toast");
             WrongPasswordScreen ??= wrongPassword;
@@ -197,6 +197,23 @@ namespace ZennoVex.Tests.Droid
                 Thread.Sleep(200);
             }
             return screen;
+        }
+
+        /// <summary>
+        /// A user's name typed on the sign-in screen once the screen has put in the first stored user's name (it
+        /// does so a moment after it shows, where a user is stored), and again if that came later.
+        /// </summary>
+        public void TypeUserName(string name)
+        {
+            for (var end = DateTime.UtcNow.AddSeconds(5); OnMain(() => Screen.Render()).Contains("[UsernameInput]:  (") && DateTime.UtcNow < end;)
+            {
+                Thread.Sleep(200);
+            }
+            for (var tries = 0; tries < 3 && !OnMain(() => Screen.Render()).Contains($"[UsernameInput]: {name} "); tries++)
+            {
+                Do("type UsernameInput " + name);
+                Thread.Sleep(1000);
+            }
         }
 
         /// <summary>

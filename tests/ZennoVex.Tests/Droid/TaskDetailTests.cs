@@ -285,7 +285,11 @@ namespace ZennoVex.Tests.Droid
 
             // Minutes over 59 are turned away as they are typed.
             Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time");
-            _phone.WaitFor("[WorkEffortPageSaveButton]");
+            // A row tapped while the task is still loading is let go: it is tapped again until its page opens.
+            for (var tries = 0; tries < 3 && !_phone.WaitFor("[WorkEffortPageSaveButton]").Contains("[WorkEffortPageSaveButton]"); tries++)
+            {
+                Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time");
+            }
             _phone.Do("type WorkEffortViewMinutesEntry 75");
             Assert.Contains("Please limit your minutes", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");

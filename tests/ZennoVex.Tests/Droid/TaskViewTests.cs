@@ -72,7 +72,7 @@ namespace ZennoVex.Tests.Droid
         {
             _phone.OpenFromMenu("NavigationLogoutCell");
             _phone.WaitFor("[UsernameInput]");
-            _phone.Do("type UsernameInput dave");
+            _phone.TypeUserName("dave");
             _phone.Do("type PasswordInput Dave#2026");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Don't allow");
