@@ -26,9 +26,18 @@ namespace ZennoVex.Tests.Droid
         private string FromTaskViews(int view, string title)
         {
             _phone.OpenFromMenu("NavigationTasksCell");
-            _phone.WaitFor("[TaskViewPageNameLabel]");
-            _phone.Do("tap TaskViewPageNameLabel");
-            _phone.WaitFor("[SelectorMarkedItemNameLabel_4]");
+            // The views' selector was once seen to show no views (on two cores, after a store visit was
+            // conducted): it is closed and opened again.
+            for (var tries = 0; tries < 3; tries++)
+            {
+                _phone.WaitFor("[TaskViewPageNameLabel]");
+                _phone.Do("tap TaskViewPageNameLabel");
+                if (_phone.WaitFor("[SelectorMarkedItemNameLabel_4]").Contains("[SelectorMarkedItemNameLabel_4]"))
+                {
+                    break;
+                }
+                _phone.Do("tap PopupBarCancel");
+            }
             _phone.Do($"tap list#{view}");
             Menu.TapNear(_phone, ": " + title);
             return _phone.WaitUntil(x => !x.Contains("[TaskViewsPage] ==="));
