@@ -117,7 +117,7 @@ namespace ZennoVex.Tests.Droid
 
         /// <summary>
         /// The use-by page opened from the menu until it shows the text: a page that came up without today's
-        /// inspection (seen once on two cores, while the sync was keeping it) is opened again.
+        /// inspection (seen once on two cores; the cause was not pinned down) is opened again.
         /// </summary>
         internal static void OpenUseBy(PhoneFixture phone, string shown)
         {
@@ -226,8 +226,7 @@ namespace ZennoVex.Tests.Droid
         /// <summary>The id of the use-by inspection shown, once it is another than the one given.</summary>
         private string Inspection(string other)
         {
-            _phone.OpenFromMenu("NavigationUseByCell");
-            _phone.WaitFor("[UseByInspectionSubmitButton]");
+            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
             string id = null;
             _phone.WaitUntil(_ => (id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id)) != null && id != other);
             Assert.NotEqual(other, id);
