@@ -87,6 +87,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Filter tasks");
+            // The page closes its lists once its filters are loaded, which is when it shows Apply.
+            _phone.WaitFor("[TaskCreationListFilterApplyButton]");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Type"), "]: Type"));
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Role task"), "]: Role task"));
             _phone.Do("tap TaskCreationListFilterApplyButton");
