@@ -40,8 +40,7 @@ namespace ZennoVex.Tests.Droid
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
             // The seeded one: other tests make visits of the same type, one completed and reopened.
-            _phone.OpenFromMenu("NavigationStoreVisitCell");
-            var list = _phone.WaitFor("Market Square Store");
+            var list = _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
             _phone.Do("tap " + Regex.Match(list, @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value);
             var screen = _phone.WaitFor("11/28/2026");
             Assert.Contains("[StoreVisitSummaryPage]", screen);

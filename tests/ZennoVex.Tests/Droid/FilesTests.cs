@@ -22,7 +22,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AProductIsDiscardedWithADatePickedOnTheCalendarFromTheActionsPopover()
         {
-            UseByExportTests.OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
+            _phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellSecondaryActionButton]");
 
@@ -86,7 +86,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CreateTicketTitleEntry Shelf photos (files test)");
             _phone.Do("type CreateTicketDescriptionEditor Two pictures.");
             _phone.Do("tap PopupBarSave");
-            _phone.WaitFor("[TicketListItemCreateButton]");
+            _phone.WaitFor("[TicketDetailTitleLabel]: Shelf photos (files test)");
 
             TicketCalendarTests.Tickets(_phone, "My requested tickets", "All open", null);
             OpenTicket("Shelf photos (files test)");

@@ -68,9 +68,10 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Module walk window", summary);
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[EditQuickWalkTitleEntry]");
             _phone.Do("type EditQuickWalkTitleEntry Module walk, edited");
             _phone.Do("tap PopupBarSave");
-            _phone.WaitFor("[SummaryQuickWalkTitleLabel]: Module walk, edited");
+            Assert.Contains("[SummaryQuickWalkTitleLabel]: Module walk, edited", _phone.WaitFor("[SummaryQuickWalkTitleLabel]: Module walk, edited"));
             _phone.Do("tap SummaryQuickWalkSubmitButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
@@ -89,8 +90,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AStoreVisitCreatedAfterTheMissingReceiverIsTurnedAwayIsListedConductedCompletedAndReopened()
         {
-            _phone.OpenFromMenu("NavigationStoreVisitCell");
-            var list = _phone.WaitFor("Monthly store check");
+            var list = _phone.OpenFromMenu("NavigationStoreVisitCell", "Monthly store check");
             Assert.Contains("Safety audit", list);
 
             _phone.Do("tap StoreVisitListCreateButton");
@@ -268,7 +268,8 @@ namespace ZennoVex.Tests.Droid
             var unread = Unread();
 
             TapRow("ActivityFeedItemNotificationLabel");
-            Assert.Contains("Winter campaign starts on Monday", _phone.WaitFor("Winter campaign starts on Monday"));
+            // The feed's row names the article too.
+            Assert.Contains("[KbArticleDetailNewsTitleLabel]: Winter campaign starts on Monday", _phone.WaitFor("[KbArticleDetailNewsTitleLabel]: Winter campaign starts on Monday"));
             TapBarLeft();
             _phone.WaitFor("[ActivityFeedPage]");
             _phone.WaitUntil(_ => Unread() == unread - 1);
@@ -309,8 +310,7 @@ namespace ZennoVex.Tests.Droid
         /// <summary>The first Monthly store check of the store visit list conducted, up to its form.</summary>
         private void ConductMonthlyStoreCheck()
         {
-            _phone.OpenFromMenu("NavigationStoreVisitCell");
-            _phone.WaitFor("Monthly store check");
+            _phone.OpenFromMenu("NavigationStoreVisitCell", "Monthly store check");
             TapRow("Monthly store check");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");

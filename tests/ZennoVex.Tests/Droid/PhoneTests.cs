@@ -184,6 +184,22 @@ namespace ZennoVex.Tests.Droid
             return menu;
         }
 
+        /// <summary>
+        /// The entry opened from the menu until its page shows the text; the screen then. A page that came up
+        /// without what it lists (the use-by inspection, the store visit list cleared after its visits came; seen
+        /// on two cores) is opened again, as a user would refresh it.
+        /// </summary>
+        public string OpenFromMenu(string cell, string shown)
+        {
+            var screen = "";
+            for (var tries = 0; tries < 3 && !screen.Contains(shown); tries++)
+            {
+                OpenFromMenu(cell);
+                screen = WaitFor(shown);
+            }
+            return screen;
+        }
+
         /// <summary>The screen once it shows one of the texts, or the last screen after 60 s.</summary>
         public string WaitFor(params string[] texts) => WaitUntil(screen => texts.Any(screen.Contains));
 

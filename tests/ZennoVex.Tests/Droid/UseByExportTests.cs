@@ -23,7 +23,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AUseByDateIsEnteredAndAProductReducedInTheChecklistAndTheServerKeepsBoth()
         {
-            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
+            _phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]");
 
@@ -100,7 +100,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AStoreVisitsAnswersAreExportedAsItsResultsAndKept()
         {
-            _phone.OpenFromMenu("NavigationStoreVisitCell");
+            _phone.OpenFromMenu("NavigationStoreVisitCell", ": Location: Harbour Street Store");
             Menu.TapNear(_phone, ": Location: Harbour Street Store");
             _phone.WaitFor("[StoreVisitSummaryConductButton]");
             _phone.Do("tap StoreVisitSummaryConductButton");
@@ -113,22 +113,6 @@ namespace ZennoVex.Tests.Droid
             _phone.TapDone(x => x.Contains("[StoreVisitSummaryPage]"));
 
             Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
-        }
-
-        /// <summary>
-        /// The use-by page opened from the menu until it shows the text: a page that came up without today's
-        /// inspection (seen once on two cores; the cause was not pinned down) is opened again.
-        /// </summary>
-        internal static void OpenUseBy(PhoneFixture phone, string shown)
-        {
-            for (var tries = 0; tries < 3; tries++)
-            {
-                phone.OpenFromMenu("NavigationUseByCell");
-                if (phone.WaitFor(shown).Contains(shown))
-                {
-                    return;
-                }
-            }
         }
 
         /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept.</summary>
@@ -162,7 +146,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnActionMadeOfflineWaitsInTheQueueAndIsSentOnceTheNetworkIsBack()
         {
-            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
+            _phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionSubmitButton]");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_3]");
 
@@ -184,7 +168,7 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ABakeryProductIsTakenOffShowThenDiscardedWithoutADate()
         {
-            OpenUseBy(_phone, "[UseByInspectionCategoriesItemNameLabel_2]: Bakery");
+            _phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionCategoriesItemNameLabel_2]: Bakery");
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel_2");
             _phone.WaitFor("Rye bread");
 
@@ -226,7 +210,7 @@ namespace ZennoVex.Tests.Droid
         /// <summary>The id of the use-by inspection shown, once it is another than the one given.</summary>
         private string Inspection(string other)
         {
-            OpenUseBy(_phone, "[UseByInspectionSubmitButton]");
+            _phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionSubmitButton]");
             string id = null;
             _phone.WaitUntil(_ => (id = _phone.OnMain(() => (Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.UseBy.UseByInspection.UseByInspectionViewModel)?.Inspection?.Id)) != null && id != other);
             Assert.NotEqual(other, id);
