@@ -92,7 +92,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Type"), "]: Type"));
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Role task"), "]: Role task"));
             _phone.Do("tap TaskCreationListFilterApplyButton");
-            Assert.DoesNotContain("]: Filter me out", _phone.WaitFor("No tasks found"));
+            var roleTasks = _phone.WaitUntil(x => x.Contains("]: Hang the sale banners") && !x.Contains("]: Filter me out"));
+            Assert.Contains("]: Hang the sale banners", roleTasks);
+            Assert.DoesNotContain("]: Filter me out", roleTasks);
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("--- dialog");
