@@ -40,9 +40,8 @@ namespace ZennoVex.Tests.Droid
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
             // The seeded one: other tests make visits of the same type, one completed and reopened.
-            var list = _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
-            _phone.Do("tap " + Regex.Match(list, @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value);
-            var screen = _phone.WaitFor("11/28/2026");
+            _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
+            var screen = _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains("11/28/2026"));
             Assert.Contains("[StoreVisitSummaryPage]", screen);
             Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: 11/28/2026", screen);
         }

@@ -111,8 +111,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             Assert.DoesNotContain("[PopupBarSave]", _phone.WaitFor("[StoreVisitListCreateButton]"));
 
-            TapRow("Location: Station Road Store");
-            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.TapUntil(() => TapRow("Location: Station Road Store"), x => x.Contains("[StoreVisitSummaryConductButton]"));
             _phone.Do("tap StoreVisitSummaryConductButton");
             var form = _phone.WaitFor("--- dialog", "Are all fire exits free?");
             if (form.Contains("--- dialog"))
@@ -125,8 +124,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             _phone.Do("tap " + DateTime.Today.ToString("yyyy-MM-dd"));
             _phone.Do("tap StoreVisitCompleteButton");
-            TapRow("Location: Station Road Store");
-            Assert.Contains("[StoreVisitSummaryCompleteButton]: Reopen", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: Completed"));
+            Assert.Contains("[StoreVisitSummaryCompleteButton]: Reopen", _phone.TapUntil(() => TapRow("Location: Station Road Store"), x => x.Contains("[StoreVisitSummaryStatusLabel]: Completed")));
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             Assert.Contains("[StoreVisitSummaryCompleteButton]: Complete", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: InProgress"));
         }
@@ -168,8 +166,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Yes");
             _phone.WaitFor("[CreateTaskTitleEntry]");
             _phone.Do("type CreateTaskTitleEntry Damaged goods in aisle 4");
-            _phone.Do("tap PopupBarSave");
-            _phone.WaitFor("[CustomFormsFieldTaskButton_4]: 1");
+            // A save tapped while the page still loads is let go (CreateTaskViewModel.Save returns while IsLoading).
+            _phone.TapUntil(() => _phone.Do("tap PopupBarSave"), x => x.Contains("[CustomFormsFieldTaskButton_4]: 1"));
             _phone.Do("tap NavigationClose");
 
             TapRow(": Follow up tasks");
@@ -311,8 +309,7 @@ namespace ZennoVex.Tests.Droid
         private void ConductMonthlyStoreCheck()
         {
             _phone.OpenFromMenu("NavigationStoreVisitCell", "Monthly store check");
-            TapRow("Monthly store check");
-            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.TapUntil(() => TapRow("Monthly store check"), x => x.Contains("[StoreVisitSummaryConductButton]"));
             _phone.Do("tap StoreVisitSummaryConductButton");
             if (_phone.WaitUntil(x => x.Contains("--- dialog") || x.Contains("Are there damaged goods?")).Contains("--- dialog"))
             {

@@ -233,21 +233,30 @@ namespace ZennoVex.Tests.Droid
         }
 
         /// <summary>
-        /// A custom form's Done tapped once the form is not saving, until the screen shows as wanted: the
-        /// answers are saved a second after the last one, and a Done tapped while they are saved is let go.
+        /// A tap made again until the screen shows as wanted; the screen then. A page lets a tap go while it is
+        /// busy, and a list's row can be taken away and put back as the tap comes (the store visit list's).
         /// </summary>
-        public string TapDone(Func<string, bool> shown)
+        public string TapUntil(Action tap, Func<string, bool> shown)
         {
             var screen = "";
             for (var tries = 0; tries < 3 && !shown(screen); tries++)
             {
-                Thread.Sleep(1500);
-                WaitUntil(_ => OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.IsBusy != true));
-                Do("tap CustomFormsDoneButton");
+                tap();
                 screen = WaitUntil(shown);
             }
             return screen;
         }
+
+        /// <summary>
+        /// A custom form's Done tapped once the form is not saving, until the screen shows as wanted: the
+        /// answers are saved a second after the last one, and a Done tapped while they are saved is let go.
+        /// </summary>
+        public string TapDone(Func<string, bool> shown) => TapUntil(() =>
+        {
+            Thread.Sleep(1500);
+            WaitUntil(_ => OnMain(() => (Screen.CurrentPage?.BindingContext as CustomFormsViewModel)?.IsBusy != true));
+            Do("tap CustomFormsDoneButton");
+        }, shown);
     }
 
     [Collection("Phone")]

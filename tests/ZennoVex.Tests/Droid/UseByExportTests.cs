@@ -101,8 +101,7 @@ namespace ZennoVex.Tests.Droid
         public void AStoreVisitsAnswersAreExportedAsItsResultsAndKept()
         {
             _phone.OpenFromMenu("NavigationStoreVisitCell", ": Location: Harbour Street Store");
-            Menu.TapNear(_phone, ": Location: Harbour Street Store");
-            _phone.WaitFor("[StoreVisitSummaryConductButton]");
+            _phone.TapUntil(() => Menu.TapNear(_phone, ": Location: Harbour Street Store"), x => x.Contains("[StoreVisitSummaryConductButton]"));
             _phone.Do("tap StoreVisitSummaryConductButton");
             if (_phone.WaitFor("--- dialog", "Is the entrance clean?").Contains("--- dialog"))
             {
