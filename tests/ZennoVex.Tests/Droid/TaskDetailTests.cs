@@ -293,12 +293,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TaskDetailRequirementHeader");
 
             // Minutes over 59 are turned away as they are typed.
-            Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time");
             // A row tapped while the task is still loading is let go: it is tapped again until its page opens.
-            for (var tries = 0; tries < 3 && !_phone.WaitFor("[WorkEffortPageSaveButton]").Contains("[WorkEffortPageSaveButton]"); tries++)
-            {
-                Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time");
-            }
+            _phone.TapUntil(() => Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time"), x => x.Contains("[WorkEffortPageSaveButton]"));
             _phone.Do("type WorkEffortViewMinutesEntry 75");
             Assert.Contains("Please limit your minutes", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
