@@ -1,4 +1,3 @@
-using ZennoVex.Services.Navigation;
 using ZennoVex.Services.Navigation.Attributes;
 using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.Views.BaseViews;
@@ -8,7 +7,6 @@ namespace ZennoVex.Views.ActivityFeed
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [Master]
-    [Root(NavigationStack.NotDefined)]
     public partial class ActivityFeedPage : BasePage
     {
         public ActivityFeedViewModel ViewModel => BindingContext as ActivityFeedViewModel;
