@@ -491,7 +491,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
 
             if (creationCanceled)
             {
-                await NavigationService.CloseAsync(this, popToVm: typeof(QuickWalkList.QuickWalkListViewModel));
+                await NavigationService.CloseAsync(this, popToVm: typeof(QuickWalkList.QuickWalkListViewModel), inclusive: false);
             }
 
             return true;

@@ -580,7 +580,8 @@ namespace ZennoVex.ViewModels.QuickWalks.Summary
             UnsubscribeAll();
             QuickWalk.IsDeleted = true;
             QuickWalkService.Delete(QuickWalk.Id);
-            await NavigationService.CloseAsync(this, true);
+            // A just created walk's summary was opened over its create page: both close back to the list.
+            await NavigationService.CloseAsync(this, true, null, JustCreated ? typeof(QuickWalkListViewModel) : null, !JustCreated);
         }
 
         async Task ForceClose()
