@@ -15,7 +15,7 @@ namespace ZennoVex.Server.Routes
     public static class QuickTaskRoutes
     {
         private const int NotComplete = 0x1;
-        private const int Complete = 0x2;
+        public const int Complete = 0x2;
 
         /// <summary>
         /// The app's TaskPriorities: 1 Low, 2 Medium, 4 High, 8 Critical.
@@ -210,7 +210,7 @@ namespace ZennoVex.Server.Routes
             return task;
         }
 
-        private static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy)
+        public static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy)
         {
             task["status"] = status;
             task["statusStr"] = status == Complete ? "Completed" : "Open";
@@ -263,7 +263,7 @@ namespace ZennoVex.Server.Routes
             {
                 ["id"] = long.Parse(row["objectId"]!.ToString()),
                 ["title"] = row["title"]?.DeepClone(),
-                ["description"] = string.Empty,
+                ["description"] = row["description"]?.DeepClone() ?? string.Empty,
                 ["dueDate"] = SharedDate(row["endDate"]?.ToString()),
                 ["startDate"] = SharedDate(row["startDate"]?.ToString()),
                 ["priority"] = priority > 0 ? priority : 2,

@@ -11,7 +11,8 @@ namespace ZennoVex.Server.Routes
     /// <summary>
     /// Quick walks kept as the app sends them (QuickWalkDto2, PascalCase names, Status 1 draft,
     /// 2 submitted, 4 closed). Submitting one turns its quick tasks into quick tasks of its
-    /// location, which then show on the dashboard.
+    /// location, which then show on the dashboard; force closing the walk completes them, deleting
+    /// it deletes them.
     /// </summary>
     public static class QuickWalkRoutes
     {
@@ -21,6 +22,9 @@ namespace ZennoVex.Server.Routes
 
         public static void MapQuickWalkRoutes(this WebApplication app, DataStore store)
         {
+            // The last id handed out: a deleted walk's id is not handed out again.
+            var lastId = 0L;
+
             // The synchronisation list: the user's (or the asked location's) walks, closed or not
             // closed, changed since LastUpdateDate, newest first, paged by Skip/Take.
             app.MapPut("/tasks-api/api/v1/quickwalks/mobilelist", async (HttpContext context) =>
@@ -46,7 +50,7 @@ namespace ZennoVex.Server.Routes
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
                 {
-                    var id = NextId(store);
+                    var id = lastId = Math.Max(NextId(store), lastId + 1);
                     var walk = Normalize(body);
                     walk["Id"] = id;
                     walk["CreatedAt"] = DateTime.UtcNow.ToString("o");
@@ -98,6 +102,11 @@ namespace ZennoVex.Server.Routes
                     foreach (var walk in removed)
                     {
                         walks.Remove(walk);
+                        foreach (var task in Tasks(store, walk))
+                        {
+                            store.Collection("quickTasks").Remove(task);
+                            store.Collection("tasks").Remove(store.Items("tasks").FirstOrDefault(x => x["objectId"]?.ToString() == task["id"]!.ToString()));
+                        }
                     }
 
                     return removed.Count == 0 ? Results.NotFound() : Api.Data(true);
@@ -139,6 +148,11 @@ namespace ZennoVex.Server.Routes
                 WithWalk(context, store, id, (user, walk) =>
                 {
                     walk["Status"] = Closed;
+                    foreach (var task in Tasks(store, walk))
+                    {
+                        QuickTaskRoutes.SetStatus(store, task, QuickTaskRoutes.Complete, user);
+                    }
+
                     Touch(walk);
                     return Api.Data(true);
                 }));
@@ -176,6 +190,14 @@ namespace ZennoVex.Server.Routes
             var locations = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
             return store.Items("quickWalks").Where(x =>
                 x["Creator"]?["id"]?.ToString() == user["id"]!.ToString() || locations.Contains(x["Location"]?["id"]?.ToString() ?? string.Empty)).Select(Numbered);
+        }
+
+        /// <summary>
+        /// The quick tasks that submitting the walk made.
+        /// </summary>
+        private static List<JsonObject> Tasks(DataStore store, JsonObject walk)
+        {
+            return store.Items("quickTasks").Where(x => x["parentQuickWalkId"]?.ToString() == walk["Id"]!.ToString()).ToList();
         }
 
         private static IResult WithWalk(HttpContext context, DataStore store, long id, Func<JsonObject, JsonObject, IResult> handler)
