@@ -9,10 +9,10 @@ using Microsoft.AspNetCore.Http;
 namespace ZennoVex.Server.Routes
 {
     /// <summary>
-    /// One inspection a day per location (the user's login location), made from the seed's
-    /// "useByCategories" when first asked for: products are checked off by action (their state and
-    /// use-by date stored), categories marked inspected, searched products added or removed, and
-    /// the percentage complete counted; the inspection is then submitted.
+    /// One inspection a day per location (the user's login location; none where the seed says so),
+    /// made from the seed's "useByCategories" when first asked for: products are checked off by
+    /// action (their state and use-by date stored), categories marked inspected, searched products
+    /// added or removed, and the percentage complete counted; the inspection is then submitted.
     /// </summary>
     public static class UseByRoutes
     {
@@ -157,11 +157,14 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// Today's inspection of the user's login location, made on first request.
+        /// Today's inspection of the user's login location, made on first request; a location of the
+        /// seed's "useByLocationsWithoutInspection" has nothing due (no categories, which the app shows
+        /// as no inspection due).
         /// </summary>
         private static JsonObject Current(DataStore store, JsonObject user)
         {
             var locationId = (user["loginLocationId"] ?? user["primaryLocationId"])?.ToString();
+            var due = !store.Collection("useByLocationsWithoutInspection").Any(x => x?.ToString() == locationId);
             var today = DateTime.UtcNow.Date;
             var inspection = store.Items("useByInspections").FirstOrDefault(x => x["locationId"]?.ToString() == locationId && x["date"]?.ToString() == today.ToString("yyyy-MM-dd"));
             if (inspection != null)
@@ -169,7 +172,7 @@ namespace ZennoVex.Server.Routes
                 return inspection;
             }
 
-            var categories = store.Items("useByCategories").Select(category => (JsonNode)new JsonObject
+            var categories = store.Items("useByCategories").Where(_ => due).Select(category => (JsonNode)new JsonObject
             {
                 ["id"] = category["id"]!.DeepClone(),
                 ["name"] = category["name"]?.DeepClone(),
