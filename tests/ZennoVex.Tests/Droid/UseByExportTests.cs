@@ -69,6 +69,8 @@ namespace ZennoVex.Tests.Droid
             var kept = Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Task Count the cash registers.pdf");
             _phone.WaitUntil(_ => File.Exists(kept));
             Assert.True(File.Exists(kept));
+            // The PDF's description is the seeded task's, as the task page shows it.
+            Assert.Contains("(Description: Count every register at closing and note any difference.)", File.ReadAllText(kept));
         }
 
         [Fact]
@@ -197,6 +199,10 @@ namespace ZennoVex.Tests.Droid
                 var screen = _phone.WaitUntil(x => x.Contains("[UseByInspectionPage]") && !x.Contains("[UseByInspectionSubmitButton]"));
                 Assert.DoesNotContain("[UseByInspectionSubmitButton]", screen);
                 Assert.DoesNotContain("]: DUE", screen);
+
+                // The seed gives the Market Square store no inspection due.
+                Location("Market Square Store");
+                Assert.Contains("[No_inspection_due]: No inspection due", _phone.OpenFromMenu("NavigationUseByCell", "[No_inspection_due]"));
             }
             finally
             {
