@@ -7,6 +7,7 @@ using ZennoVex.Device;
 using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.CustomForms.Viewer;
+using ZennoVex.ViewModels.QuickWalks.Summary;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -45,6 +46,8 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AQuickWalkBegunWithTextTasksIsEditedSubmittedForceClosedAndDeleted()
         {
+            var today = Today(_phone.Home());
+            Assert.NotEmpty(today);
             _phone.OpenFromMenu("NavigationQuickWalksCell");
             _phone.WaitFor("[QuickWalkListCreateButton]");
             _phone.Do("tap QuickWalkListCreateButton");
@@ -72,6 +75,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type EditQuickWalkTitleEntry Module walk, edited");
             _phone.Do("tap PopupBarSave");
             Assert.Contains("[SummaryQuickWalkTitleLabel]: Module walk, edited", _phone.WaitFor("[SummaryQuickWalkTitleLabel]: Module walk, edited"));
+            var deleted = WalkId();
             _phone.Do("tap SummaryQuickWalkSubmitButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
@@ -82,9 +86,66 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer OK");
+            // The just created walk's delete closes its create page too, back to the list.
+            Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
 
-            _phone.OpenFromMenu("NavigationQuickWalksCell");
-            Assert.DoesNotContain("Module walk, edited", _phone.WaitFor("Year-end walk, North Region"));
+            // New walks cancelled, with a task and without: back on the list each time.
+            BeginTextWalk("Module walk, cancelled");
+            AddTextTask("Module walk cancelled task");
+            TapBarLeft();
+            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
+            BeginTextWalk("Module walk, cancelled");
+            _phone.WaitFor("[TextCreatorTextEntry]");
+            TapBarLeft();
+            Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
+
+            // The next walk gets an id of its own, not the deleted walk's; it is deleted too.
+            BeginTextWalk("Module walk, second");
+            AddTextTask("Module walk second task");
+            _phone.Do("tap CreateQuickWalkCreateButton");
+            _phone.WaitFor("[SummaryQuickWalkTextButton]");
+            Assert.NotEqual(deleted, WalkId());
+            _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Delete quick walk");
+            _phone.Do("answer OK");
+            Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
+
+            var list = _phone.OpenFromMenu("NavigationQuickWalksCell", "Year-end walk, North Region");
+            Assert.DoesNotContain("Module walk, edited", list);
+            Assert.DoesNotContain("Module walk, second", list);
+            // The force closed and deleted walk's tasks are no longer open.
+            _phone.Home();
+            Assert.Equal(today, Today(_phone.WaitUntil(x => Today(x) == today)));
+        }
+
+        /// <summary>The dashboard's count of open tasks due today.</summary>
+        private static string Today(string dashboard)
+        {
+            return Regex.Match(dashboard, @"\]: (\d+)\s*\n\s*label \[DashboardSectionItemTitleLabel\S*\]: Today").Groups[1].Value;
+        }
+
+        /// <summary>The server's id of the quick walk whose summary shows, once it has one.</summary>
+        private string WalkId()
+        {
+            string id = null;
+            _phone.WaitUntil(_ => long.TryParse(id = _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as SummaryQuickWalkViewModel)?.QuickWalk?.Id), out var _));
+            return id;
+        }
+
+        /// <summary>From the quick walk list, a new walk begun with the title and its text tool opened.</summary>
+        private void BeginTextWalk(string title)
+        {
+            _phone.Do("tap QuickWalkListCreateButton");
+            if (_phone.WaitFor("--- dialog", "[BeginQuickWalkTitleEntry]").Contains("--- dialog"))
+            {
+                _phone.Do("answer OK");
+            }
+            _phone.WaitFor("[BeginQuickWalkTitleEntry]");
+            _phone.Do("type BeginQuickWalkTitleEntry " + title);
+            _phone.Do("tap BeginQuickWalkTextIcon");
         }
 
         [Fact]
@@ -276,7 +337,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
-            _phone.Home();
+            // The feed closes back to the dashboard it was opened over.
+            TapBarLeft();
+            Assert.Contains("=== DashboardPage", _phone.WaitFor("[DashboardTitleLabel]"));
             Assert.Equal("bar_icon_activity.png", ActivityIcon("bar_icon_activity.png"));
         }
 
