@@ -206,6 +206,17 @@ namespace ZennoVex.Device
                 case ItemsView items:
                     WalkItems(items, items.ItemsSource, items.ItemTemplate, text, depth);
                     return;
+                case Syncfusion.SfPicker.XForms.SfPicker sfPicker:
+                    // Its items are rows, a tap picks one: list#0, list#1... (the picked one marked).
+                    var pickerName = Unique(string.IsNullOrEmpty(sfPicker.AutomationId) ? "list" : sfPicker.AutomationId);
+                    var at = 0;
+                    foreach (var item in sfPicker.ItemsSource ?? new object[0])
+                    {
+                        var id = $"{pickerName}#{at}";
+                        _targets[id] = new ItemTarget(sfPicker, item, at++);
+                        text.AppendLine($"{pad}item [{id}]: {item}{(item?.ToString() == sfPicker.SelectedItem?.ToString() ? " (selected)" : string.Empty)}");
+                    }
+                    return;
                 case Syncfusion.ListView.XForms.SfListView sfList when (sfList.Content as ScrollView)?.Content is Layout<View> rows:
                     // Its rows are the views it built from the template, each tapped as a row: list#0, list#1...
                     var listName = Unique(string.IsNullOrEmpty(sfList.AutomationId) ? "list" : sfList.AutomationId);
@@ -495,6 +506,9 @@ namespace ZennoVex.Device
                         break;
                     case SelectableItemsView selectable:
                         selectable.SelectedItem = _item;
+                        break;
+                    case Syncfusion.SfPicker.XForms.SfPicker picker:
+                        picker.SelectedItem = _item;
                         break;
                     default:
                         var tapped = _owner.GetType().GetMethod("RaiseItemTapped") ?? _owner.GetType().GetMethod("SelectItem");
