@@ -49,6 +49,8 @@ namespace Syncfusion.ListView.XForms
         private readonly ScrollView _scrollView;
         private INotifyCollectionChanged _observedSource;
         private View _swipeView;
+        private View _header;
+        private DataTemplate _headerTemplate;
 
         public SfListView()
         {
@@ -187,18 +189,25 @@ namespace Syncfusion.ListView.XForms
 
         private void BuildItems()
         {
-            foreach (var old in _itemsLayout.Children.ToList())
+            // The header view stays while its template does, as the list's own header stays: one made anew (or
+            // taken out and put back) takes its bindings' values afresh and writes the TwoWay ones back to the
+            // source; the calendar page's landscape calendar wrote back its SelectedDate, whose setter rebuilds
+            // the list, without end.
+            var header = HeaderTemplate != null && HeaderTemplate == _headerTemplate ? _header : null;
+            foreach (var old in _itemsLayout.Children.Where(x => x != header).ToList())
             {
                 ItemDisappearing?.Invoke(this, new ItemDisappearingEventArgs(old.BindingContext));
+                _itemsLayout.Children.Remove(old);
             }
 
-            _itemsLayout.Children.Clear();
             _swipeView = null;
             VisualContainer.RowHeights.Clear();
 
             if (HeaderTemplate != null)
             {
-                AddRow(CreateView(HeaderTemplate), HeaderSize);
+                _headerTemplate = HeaderTemplate;
+                _header = header ?? CreateView(HeaderTemplate);
+                AddRow(_header, HeaderSize);
             }
 
             var displayItems = DataSource != null
@@ -260,7 +269,11 @@ namespace Syncfusion.ListView.XForms
                 view.HeightRequest = size;
             }
 
-            _itemsLayout.Children.Add(view);
+            if (view.Parent != _itemsLayout)
+            {
+                _itemsLayout.Children.Add(view);
+            }
+
             VisualContainer.RowHeights.Add(size > 0 ? size : ItemSize);
         }
 
