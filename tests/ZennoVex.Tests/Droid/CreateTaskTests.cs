@@ -131,7 +131,17 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Store", page);
 
             _phone.Do("tap " + TapBefore(page, "]: Recurring settings"));
-            Assert.Contains("]: Frequency", _phone.WaitUntil(x => x.Contains("=== RecurringSettingsPage") && x.Contains("]: Frequency")));
+            var settings = _phone.WaitUntil(x => x.Contains("=== RecurringSettingsPage") && x.Contains("]: Frequency"));
+            Assert.Contains("]: Frequency", settings);
+            // The frequency's two pickers (every 1..99, day/week/month/year) show their items; every 2 weeks is picked.
+            _phone.Do("tap " + TapBefore(settings, "]: Frequency"));
+            Assert.Contains("item [list#0]: 1 (selected)", _phone.WaitFor("item [list_2#3]"));
+            _phone.Do("tap list#1");
+            _phone.Do("tap list_2#1");
+            var picked = _phone.WaitUntil(x => x.Contains("item [list#1]: 2 (selected)") && System.Text.RegularExpressions.Regex.IsMatch(x, @"item \[list_2#1\]: Week.* \(selected\)"));
+            Assert.Matches(@"item \[list_2#1\]: Week.* \(selected\)", picked);
+            _phone.Do("tap MultiPickerSaveButton");
+            Assert.Contains("]: 2 weeks", _phone.WaitFor("]: 2 weeks"));
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("=== CreateTaskPage");
             _phone.Do("tap PopupBarSave");
@@ -140,6 +150,16 @@ namespace ZennoVex.Tests.Droid
             var list = _phone.WaitFor("]: Weekly test fridge check");
             Assert.Contains("]: Weekly test fridge check", list);
             Assert.DoesNotContain("Recurring(0)", list);
+            Assert.Contains("Frequency: Weekly", _phone.WaitFor("Frequency: Weekly"));
+
+            // Reopened for editing, the task shows the frequency it was saved with.
+            OpenListed("Weekly test fridge check");
+            _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Weekly test fridge check");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Edit");
+            _phone.WaitFor("[Edit_task]: Edit task");
+            Assert.Contains("]: Every 2 weeks", _phone.TapUntil(() => _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Recurring settings"), "]: Recurring settings")), x => x.Contains("]: Every 2 weeks")));
         }
 
         [Fact]

@@ -236,6 +236,18 @@ namespace ZennoVex.Tests.Droid
         public void AnEventOfTheMonthOpensItsDetail()
         {
             var screen = Calendar();
+            // Two days tapped in a row each list their own event, and the phone settles after each tap at once (a
+            // tapped day had the list rebuilt without end: the device never went quiet).
+            foreach (var (day, shown, other) in new[] { ("2026-12-30", "Stock-taking", "Regional meeting"), ("2026-12-15", "Regional meeting", "Stock-taking") })
+            {
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                _phone.Do("tap " + day);
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(15), $"tap {day} took {watch.Elapsed}");
+                screen = _phone.WaitUntil(x => System.Text.RegularExpressions.Regex.IsMatch(x, $@"\[{day}\]: [^\n]*\(selected\)") && x.Contains("]: " + shown) && !x.Contains("]: " + other));
+                Assert.Matches($@"\[{day}\]: [^\n]*\(selected\)", screen);
+                Assert.Matches(@"\[CalendarEventItemTitleLabel[_\d]*\]: " + shown, screen);
+                Assert.DoesNotContain("]: " + other, screen);
+            }
             _phone.Do("tap " + Row(screen, "Regional meeting", "CalendarEventList"));
             screen = _phone.WaitUntil(x => new[] { "Regional Manager, Store Manager", "EventDetailEventTitleLabel]: Regional meeting", "All store managers of the North Region.", "North Region / Harbour Street Store" }.All(x.Contains));
             Assert.Contains("[EventDetailPage]", screen);
