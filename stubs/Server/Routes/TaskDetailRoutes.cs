@@ -593,11 +593,11 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
-            // A task posted through the editor keeps the notification settings and the locations it
-            // was posted with (an edit posts its locations back).
+            // A task posted through the editor keeps the notification settings, the due time and the
+            // locations it was posted with (an edit posts its locations back).
             if (store.Find("corporateTasks", dto["id"]!.ToString()) is { } posted)
             {
-                foreach (var name in new[] { "distributeToSomeLocations", "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
+                foreach (var name in new[] { "dueTime", "distributeToSomeLocations", "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
                 {
                     dto[name] = posted[name]?.DeepClone();
                 }

@@ -775,7 +775,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
         public ICommand StartDateCommand => new LockedCommand(StartDateOpenPage);
 
-        public ICommand DueDateCommand => new LockedCommand(DueDateOpenPage);
+        public ICommand DueDateCommand => new LockedCommand(EditTaskDueDate);
 
         public ICommand SelectTaskCategoryCommand => new LockedCommand(SelectTaskCategory);
 
