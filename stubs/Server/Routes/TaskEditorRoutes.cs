@@ -92,7 +92,7 @@ namespace ZennoVex.Server.Routes
                     DataStore.Merge(task, changes);
                     task["updatedAt"] = DateTime.UtcNow.ToString("o");
                     SetRows(store, task);
-                    return Api.Raw(JsonValue.Create(id));
+                    return Api.Raw(null);
                 });
             });
 
@@ -224,19 +224,26 @@ namespace ZennoVex.Server.Routes
                 {
                     var search = body["Search"]?.ToString();
                     var tasks = Advanced(store, user, Int(body, "Location", 0), Int(body, "Type", -1), Int(body, "Owner", 0), Int(body, "Category", 0))
-                        .Where(x => string.IsNullOrWhiteSpace(search) || (x["title"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase));
+                        .Where(x => string.IsNullOrWhiteSpace(search) || (x["title"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase))
+                        .Select(x => ListItem(store, x));
+                    // The sort orders of the app's AdvancedTaskListSortingType, on the list item's fields.
                     Func<JsonObject, string> key = body["OrderBy"]?.ToString() switch
                     {
-                        "id" => x => x["id"]!.GetValue<long>().ToString("D12"),
+                        "id" => x => x["id"]?.ToString(),
                         "title" => x => x["title"]?.ToString(),
+                        "owner" => x => x["owner"]?["fullName"]?.ToString(),
+                        "workeffort" => x => x["estWorkEffort"]?.ToString(),
+                        "tasks" => x => x["subTasksCount"]?.ToString(),
                         "priority" => x => x["priority"]?.ToString(),
-                        "distributionDate" => x => x["createdAt"]?.ToString(),
-                        _ => x => x["dueDate"]?.ToString()
+                        "role" => x => (x["role"]?["name"] ?? (x["users"] as JsonArray)?.FirstOrDefault()?["fullName"])?.ToString(),
+                        "updated" => x => x["updatedAtRaw"]?.ToString(),
+                        "distributionDate" => x => x["distributionDateRaw"]?.ToString(),
+                        _ => x => x["dueDateRaw"]?.ToString()
                     };
                     var comparer = Comparer<string>.Create(ElasticSearch.Compare);
                     var sorted = body["IsDesc"]?.GetValue<bool>() == true ? tasks.OrderByDescending(key, comparer) : tasks.OrderBy(key, comparer);
                     var page = Api.Page(sorted, Int(body, "Skip", 0), Int(body, "Take", 0));
-                    return Api.Data(new JsonArray(page.OfType<JsonObject>().Select(x => (JsonNode)ListItem(store, x)).ToArray()));
+                    return Api.Data(page);
                 });
             });
 
@@ -605,11 +612,11 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// The app's TaskPriorities (1 Low, 2 Medium, 4 High, 8 Critical) from the name it posts.
+        /// The app's TaskPriorities (1 Low, 2 Medium, 4 High, 8 Critical) from the name it posts or the number the seed keeps.
         /// </summary>
         private static int PriorityNumber(string name)
         {
-            return name switch { "Low" => 1, "High" => 4, "Critical" => 8, _ => 2 };
+            return int.TryParse(name, out var number) ? number : name switch { "Low" => 1, "High" => 4, "Critical" => 8, _ => 2 };
         }
 
         private static int Int(JsonObject body, string name, int fallback)
