@@ -22,14 +22,24 @@ namespace ZennoVex.Server.Routes
 
         public static void MapCustomFormRoutes(this WebApplication app, DataStore store)
         {
-            // The forms a task requirement may take (the task forms), by a part of the name.
+            // The forms a task requirement may take (the task forms), by a part of the name, their
+            // fields' kinds named as the app's FieldType names them.
             app.MapGet("/api/customforms/tasks", (HttpContext context) =>
                 Api.Authorized(context, user =>
                 {
                     var filter = context.Request.Query["filter"].ToString();
-                    return Api.Data(Api.Clone(store.Items("customForms")
+                    var forms = Api.Clone(store.Items("customForms")
                         .Where(x => x["type"]?.GetValue<int>() == TaskForm)
-                        .Where(x => string.IsNullOrWhiteSpace(filter) || (x["name"]?.ToString() ?? string.Empty).Contains(filter, StringComparison.OrdinalIgnoreCase))));
+                        .Where(x => string.IsNullOrWhiteSpace(filter) || (x["name"]?.ToString() ?? string.Empty).Contains(filter, StringComparison.OrdinalIgnoreCase)));
+                    foreach (var field in forms.SelectMany(x => x?["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    {
+                        if (AnswerKinds.TryGetValue(field["fieldType"]?.ToString() ?? string.Empty, out var kind))
+                        {
+                            field["fieldType"] = kind;
+                        }
+                    }
+
+                    return Api.Data(forms);
                 }));
 
             // A form built in the app's simple form builder is kept as a task form and served back.
