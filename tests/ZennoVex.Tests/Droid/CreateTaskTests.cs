@@ -111,6 +111,18 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("=== SortingPage", sorting);
             _phone.Do("tap " + TapBefore(sorting, "]: Subtasks"));
             Assert.Contains("=== TaskCreationListPage", _phone.WaitFor("]: Filter me out"));
+
+            // Each row's descending tap is the last before the next row's label: the seeded High
+            // task comes before the new Normal one by priority, after it by its older update.
+            System.Func<string, int> order = x => x.Contains("]: Filter me out") && x.Contains("]: Set up the Christmas windows") ? x.IndexOf("]: Set up the Christmas windows").CompareTo(x.IndexOf("]: Filter me out")) : 0;
+            foreach (var (next, wanted) in new[] { ("]: Role assignee", -1), ("]: Distribution date", 1) })
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon");
+                _phone.WaitFor("--- dialog");
+                _phone.Do("answer Sort tasks");
+                _phone.Do("tap " + TapBefore(_phone.WaitFor(next), next));
+                Assert.Equal(wanted, order(_phone.WaitUntil(x => x.Contains("=== TaskCreationListPage") && order(x) == wanted)));
+            }
         }
 
         [Fact]
@@ -218,7 +230,11 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CreateTaskTitleEntry Edited in a test");
             _phone.Do("tap PopupBarSave");
 
-            _phone.WaitFor("=== TaskCreationListPage");
+            // The detail stays open with the new title, and its list still holds as many rows as its Tasks tab counts.
+            Assert.Contains("=== CorporateTaskDetailPage", _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited in a test"));
+            _phone.Do("back");
+            var rows = _phone.WaitFor("=== TaskCreationListPage");
+            Assert.Contains($"[TaskCreationListTaskTabLabel]: Tasks({System.Text.RegularExpressions.Regex.Matches(rows, @"label \[TaskCreationListItemTitleLabel(_\d+)?\]").Count})", rows);
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             var list = _phone.WaitUntil(screen => screen.Contains("]: Edited in a test") && !screen.Contains("]: Edit me in a test"));
             Assert.Contains("]: Edited in a test", list);
@@ -234,6 +250,21 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[CreateTaskAssignedRoleTag]");
             _phone.Do("type CreateTaskTitleEntry Test task with a form");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Requirements"), "]: Requirements"));
+            // The simple form builder turns away the title of a served task form.
+            _phone.Do("tap CreateTaskRequirementAdd");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Custom form");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Build simple custom form"), "]: Build simple custom form", "item ["));
+            _phone.WaitFor("[CustomFormsCreateAddQuestionTitleEntry]");
+            _phone.Do("type CustomFormsCreateAddQuestionTitleEntry Test label count");
+            _phone.Do("tap CustomFormsCreateAddQuestionSaveButton");
+            _phone.WaitFor("]: Test label count");
+            _phone.Do("type Add_custom_form_2 Shelf check");
+            _phone.Do("tap PopupBarSave");
+            Assert.Contains("This form title use", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer OK");
+            _phone.Do("tap PopupBarCancel");
+            _phone.WaitFor("[CreateTaskRequirementAdd]");
             _phone.Do("tap CreateTaskRequirementAdd");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Custom form");
@@ -287,6 +318,23 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("]: Notify task owner if overdue");
             _phone.Do("toggle SelectorPanelSwitch");
             _phone.Do("toggle SelectorPanelSwitch_3");
+            // A due date two days on, at the time the time picker offers.
+            var due = System.DateTime.Today.AddDays(2);
+            _phone.Do("tap CreateTaskDueDateTag");
+            _phone.WaitFor("[DateSelectorTimeDueValueTag]");
+            if (due.Month != System.DateTime.Today.Month)
+            {
+                _phone.Do("tap calendar_arrow_right.png");
+            }
+            _phone.WaitFor($"[{due:yyyy-MM-dd}]");
+            _phone.Do($"tap {due:yyyy-MM-dd}");
+            _phone.Do("tap DateSelectorTimeDueValueTag");
+            _phone.WaitFor("[MultiPickerSaveButton]");
+            _phone.Do("tap MultiPickerSaveButton");
+            _phone.WaitUntil(x => System.Text.RegularExpressions.Regex.IsMatch(x, @"DateSelectorTimeDueValueTag\]\s+label \[\w+\]: \d\d:\d\d"));
+            _phone.Do("tap DateSelectorSetDueButton");
+            var dueText = System.Text.RegularExpressions.Regex.Match(_phone.WaitUntil(x => x.Contains("=== CreateTaskPage") && x.Contains(" at ")), @"CreateTaskDueDateTag\]\s+label \[\w+\]: (.+ at \d\d:\d\d)").Groups[1].Value;
+            Assert.StartsWith(due.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), dueText);
             _phone.Do("tap PopupBarSave");
 
             _phone.WaitFor("=== TaskCreationListPage");
@@ -304,10 +352,11 @@ namespace ZennoVex.Tests.Droid
             Assert.Matches(@"owner when distributed\s+switch \[\w+\]: on\s", edit);
             Assert.Matches(@"receivers when distributed\s+switch \[\w+\]: off\s", edit);
             Assert.Matches(@"owner if overdue\s+switch \[\w+\]: on\s", edit);
+            Assert.Contains("]: " + dueText, edit);
 
             _phone.Do("type CreateTaskTitleEntry Test task with notes edited");
             _phone.Do("tap PopupBarSave");
-            _phone.WaitFor("=== TaskCreationListPage");
+            _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Test task with notes edited");
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             Assert.Contains("]: Test task with notes edited", _phone.WaitFor("]: Test task with notes edited"));
         }
