@@ -262,6 +262,8 @@ namespace ZennoVex.ViewModels.BaseViewModels
             Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
             ZennoVex.Services.Utilities.Progress.ProgressService.OnProgressStateChanged -= OnProgressStateChanged;
             OnShadowLoaderStateChanged -= ShadowLoaderStateChanged;
+            SpeechRecognition.Completed -= OnCompleted;
+            SpeechRecognition.Stoped -= OnStoped;
         }
 
         /// <summary>
