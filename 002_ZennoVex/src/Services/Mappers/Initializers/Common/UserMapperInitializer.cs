@@ -52,7 +52,8 @@ namespace ZennoVex.Services.Mappers.Initializers.Common
                     options => options.MapFrom(src => src.AdditionalLocationsId.Select(x => x.ToString().ToLong()).ToList()))
                 .ForMember(dest => dest.PrimaryLocationName,
                     options => { options.MapFrom(src => src.PrimaryLocationName.ToString()); })
-                .ForMember(dest => dest.LastUpdatedAt, options => { options.MapFrom(src => src.LastUpdatedAt); });
+                .ForMember(dest => dest.LastUpdatedAt, options => { options.MapFrom(src => src.LastUpdatedAt); })
+                .ForMember(dest => dest.Login, options => { options.MapFrom(src => src.UserName); });
 
             config.CreateMap<User, UserDto>().IgnoreAllUnmapped();
 
