@@ -1,6 +1,7 @@
 // Stands in for the ZennoVex app's back-end server: support tickets (Services/Api/Services/Tickets).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
@@ -330,6 +331,13 @@ namespace ZennoVex.Server.Routes
             var agent = store.FindUser(ticket["agentId"]?.GetValue<long>() ?? 0);
             var open = OpenStatuses.Contains(ticket["status"]?.ToString());
             var overdue = open && ticket["dueDate"] != null && ElasticSearch.Compare(ticket["dueDate"]?.ToString(), DateTime.UtcNow.ToString("o")) < 0;
+            // The first response: the first action or comment after its creation by anyone but the requestor
+            // (or its resolution); a response is due a day after the ticket's creation.
+            var responseAt = store.Items("ticketHistory").Where(x => x["ticketId"]?.ToString() == ticket["id"]!.ToString() && x["activityText"]?.ToString() != "created the ticket")
+                .Concat(CommentRoutes.Of(store, "tickets", ticket["id"]!.ToString()))
+                .Where(x => x["user"]?["id"]?.ToString() != ticket["requestorId"]?.ToString())
+                .Select(x => x["createdAt"]?.ToString()).OrderBy(x => x, Comparer<string>.Create(ElasticSearch.Compare)).FirstOrDefault() ?? ticket["resolutionAt"]?.ToString();
+            var responseDueAt = ticket["createdAt"] == null ? null : Date(ticket["createdAt"]!.ToString()).AddDays(1).ToString("o");
             return new JsonObject
             {
                 ["id"] = ticket["id"]!.DeepClone(),
@@ -346,7 +354,11 @@ namespace ZennoVex.Server.Routes
                 ["supportGroup"] = SupportGroup(store, ticket),
                 ["createdAt"] = ticket["createdAt"]?.DeepClone(),
                 ["dueDate"] = ticket["dueDate"]?.DeepClone(),
+                ["initialResponseAt"] = responseAt,
+                ["initialResponseDueAt"] = responseDueAt,
+                ["responseDueIn"] = MinutesTo(responseDueAt, responseAt),
                 ["resolutionDueAt"] = ticket["dueDate"]?.DeepClone(),
+                ["resolutionDueIn"] = MinutesTo(ticket["dueDate"]?.ToString(), ticket["resolutionAt"]?.ToString()),
                 ["resolutionAt"] = ticket["resolutionAt"]?.DeepClone(),
                 ["closedAt"] = ticket["closedAt"]?.DeepClone(),
                 ["lastActionDate"] = ticket["lastActionDate"]?.DeepClone(),
@@ -357,6 +369,17 @@ namespace ZennoVex.Server.Routes
                 ["uniqueGuid"] = ticket["uniqueGuid"]?.DeepClone(),
                 ["isCurrentUserTicketAgent"] = agent != null && agent["id"]!.ToString() == user["id"]!.ToString()
             };
+        }
+
+        /// <summary>The minutes from the time (now, if none) to the due date; none without a due date.</summary>
+        private static int? MinutesTo(string due, string at)
+        {
+            return due == null ? null : (int)Math.Round((Date(due) - (at == null ? DateTime.UtcNow : Date(at))).TotalMinutes);
+        }
+
+        private static DateTime Date(string text)
+        {
+            return DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
         }
 
         /// <summary>A support group as the new-ticket data sends it: with its categories (and their forms).</summary>
@@ -417,6 +440,7 @@ namespace ZennoVex.Server.Routes
             {
                 ["id"] = user["id"]!.DeepClone(),
                 ["name"] = user["name"]?.DeepClone(),
+                ["userName"] = user["userName"]?.DeepClone(),
                 ["fullName"] = user["fullName"]?.DeepClone(),
                 ["email"] = user["email"]?.DeepClone(),
                 ["title"] = user["title"]?.DeepClone()
