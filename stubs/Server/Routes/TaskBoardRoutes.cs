@@ -83,7 +83,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(new JsonObject
                     {
                         ["results"] = ElasticSearch.Page(matching, request),
-                        ["facets"] = new JsonArray(ElasticSearch.Facet("mobileduedate", "Due", facetBase, DueSections.ToDictionary(x => x.Value, x => x.Name))),
+                        ["facets"] = new JsonArray(DueFacet(facetBase)),
                         ["total"] = matching.Count
                     });
                 });
@@ -112,10 +112,29 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(new JsonObject
                     {
                         ["results"] = new JsonArray(results.ToArray()),
-                        ["facets"] = new JsonArray(ElasticSearch.Facet("mobileduedate", "Due", matching, DueSections.ToDictionary(x => x.Value, x => x.Name)))
+                        ["facets"] = new JsonArray(DueFacet(matching))
                     });
                 });
             });
+        }
+
+        /// <summary>
+        /// The due sections counted over the tasks, each section listed (with 0 where it has none).
+        /// </summary>
+        private static JsonObject DueFacet(List<JsonObject> tasks)
+        {
+            return new JsonObject
+            {
+                ["name"] = "mobileduedate",
+                ["displayName"] = "Due",
+                ["values"] = new JsonArray(DueSections.Select((section, index) => (JsonNode)new JsonObject
+                {
+                    ["value"] = section.Value,
+                    ["displayValue"] = section.Name,
+                    ["count"] = tasks.Count(x => x["mobileduedate"]?.ToString() == section.Value),
+                    ["sortOrder"] = index
+                }).ToArray())
+            };
         }
 
         /// <summary>
