@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -26,6 +27,8 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Register 2 does not print receipts", screen);
             Assert.Contains("Scanner at checkout 1 loses its connection", screen);
             Assert.DoesNotContain("Light in the stock room flickers", screen);
+            // Answered (by Alice): its resolution is due on its due date.
+            Assert.Matches($@"TicketListItemResolutionDueLabel\]: {DueDays(new DateTime(2026, 12, 12, 8, 0, 0, DateTimeKind.Utc))}\n", RowText(screen, "Register 2 does not print receipts"));
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("[TicketSortListView#1]");
@@ -108,12 +111,19 @@ namespace ZennoVex.Tests.Droid
         public void AssigningAnAgentShowsTheAgentInTheListRow()
         {
             Tickets(_phone, "All support groups", "All open", null);
+            // Unanswered: the response is due a day after its creation.
+            Assert.Matches($@"TicketListItemDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc))}\n", RowText(_phone.WaitFor("Scanner at checkout 1 loses its connection"), "Scanner at checkout 1 loses its connection"));
             OpenTicket(_phone, "Scanner at checkout 1 loses its connection");
-            Assert.Contains("button [TicketDetailActionButton]: Assign ticket", _phone.WaitFor("button [TicketDetailActionButton]: Assign ticket"));
+            var responseDue = DetailDue("RESPONSE DUE IN", new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc));
+            var screen = _phone.WaitUntil(x => x.Contains("button [TicketDetailActionButton]: Assign ticket") && Regex.IsMatch(x, responseDue));
+            Assert.Contains("button [TicketDetailActionButton]: Assign ticket", screen);
+            Assert.Matches(responseDue, screen);
             _phone.Do("tap TicketDetailActionButton");
             _phone.WaitFor("Alice Martin");
             _phone.Do("tap list#0");
-            _phone.WaitFor("Assigned to Alice Martin");
+            // Assigning answered it: its resolution is due on its due date.
+            var resolutionDue = DetailDue("RESOLUTION DUE IN", new DateTime(2026, 12, 18, 8, 0, 0, DateTimeKind.Utc));
+            Assert.Matches(resolutionDue, _phone.WaitUntil(x => x.Contains("Assigned to Alice Martin") && Regex.IsMatch(x, resolutionDue)));
             _phone.Do("tap tap1");
 
             var row = string.Empty;
@@ -335,6 +345,27 @@ namespace ZennoVex.Tests.Droid
             var at = Array.FindIndex(lines, x => x.Contains(text));
             var item = lines.Take(at + 1).Last(x => x.Contains("item [" + list + "#"));
             return item.Substring(item.IndexOf('[') + 1, item.IndexOf(']') - item.IndexOf('[') - 1);
+        }
+
+        /// <summary>The sign and the whole days from now to a due date, as the ticket pages count them.</summary>
+        private static (string Sign, int Days) Due(DateTime due)
+        {
+            var minutes = Math.Round((due - DateTime.UtcNow).TotalMinutes);
+            return (minutes < 0 ? "-" : string.Empty, TimeSpan.FromMinutes(Math.Abs(minutes)).Days);
+        }
+
+        /// <summary>The ticket detail's due line as a pattern: the label, then the days (none under one) and the hours.</summary>
+        private static string DetailDue(string label, DateTime due)
+        {
+            var (sign, days) = Due(due);
+            return $@"\]: {label}\n\s*label \[TicketDetailResolutionDateLabel\]: {sign}{(days > 0 ? $"{days} days?, " : "")}\d+ hrs?";
+        }
+
+        /// <summary>A due date as a ticket row shows it, e.g. "-2 days".</summary>
+        private static string DueDays(DateTime due)
+        {
+            var (sign, days) = Due(due);
+            return $"{sign}{days} {(days == 1 ? "day" : "days")}";
         }
 
         /// <summary>The lines of the list row that shows the text.</summary>
