@@ -94,7 +94,11 @@ namespace ZennoVex.Tests.Droid
 
                 var lines = board.Split('\n');
                 _phone.Do("tap " + lines.Take(Array.FindIndex(lines, x => x.Contains("[Visual_Merchandising]"))).Last(x => x.Contains("item [list_2#")).Trim().Substring(6).TrimEnd(':', ']'));
-                _phone.WaitFor("In Visual Merchandising");
+                // Its own counts: none in the next 6 days (the board's 3 are not its own), its one task today.
+                static string Department(string screen) => screen.Replace("\r", string.Empty).Substring(Math.Max(0, screen.Replace("\r", string.Empty).IndexOf("In Visual Merchandising")));
+                var counts = new[] { @": 0\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Next 6 days", @": 1\n\s*label \[DashboardSectionItemTitleLabel_\d+\]: Today" };
+                var department = _phone.WaitUntil(x => x.Contains("In Visual Merchandising") && counts.All(count => Regex.IsMatch(Department(x), count)));
+                Assert.All(counts, count => Assert.Matches(count, Department(department)));
                 _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
                 Assert.Contains("[TaskCellDepartmentLabel]: Visual Merchandising", _phone.WaitFor("Rearrange the winter display"));
             }
