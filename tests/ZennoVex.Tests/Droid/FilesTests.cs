@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Splat;
 using Xunit;
 using ZennoVex.Device;
+using ZennoVex.Services.Navigation;
 using ZennoVex.ViewModels.Users;
 using AndroidContext = Android.Content.Context;
 
@@ -141,11 +143,39 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap list#0");
             screen = _phone.WaitUntil(x => x.Contains("[SettingsLanguageLabel]: SPRACHE") && x.Contains("[SettingsLanguageValueLabel]: Deutsch (Deutschland)"));
             Assert.Contains("[SettingsLanguageValueLabel]: Deutsch (Deutschland)", screen);
+            Assert.Contains("[SettingsDeviceLocationLabel]: Gerätestandort für Benachrichtigungen", screen);
+            Assert.Contains("[SettingsAppVersionLabel]: App-Version ", screen);
+            Assert.Contains("[SettingsServerLabel]: Serverversion: 3.4.0  | Aktueller Server: ZENNOVEX-LOCAL-01", screen);
 
             _phone.Do("tap " + Regex.Match(screen, @"tap \[(\S+)\]\s*label \[SettingsLanguageLabel\]").Groups[1].Value);
-            _phone.WaitFor("English (United States)");
+            Assert.Contains("=== Sprache festlegen [CommonItemSelectorPage]", _phone.WaitFor("English (United States)"));
             _phone.Do("tap list#0");
             Assert.Contains("[SettingsLanguageLabel]: LANGUAGE", _phone.WaitFor("[SettingsLanguageLabel]: LANGUAGE"));
+
+            // Dave impersonated from the settings' options (the app signs in with the user name the server sends), then left.
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("Impersonate user");
+            _phone.Do("answer Impersonate user");
+            screen = _phone.WaitFor("Dave Novak");
+            _phone.Do("tap " + Regex.Match(screen, @"item \[(\S+)\]:\s*label \[\S+\]: Dave Novak").Groups[1].Value);
+            _phone.WaitFor("--- dialog (confirm): Are you sure?");
+            _phone.Do("answer OK");
+            _phone.WaitFor("--- dialog (confirm): Allow notifications");
+            _phone.Do("answer Don't allow");
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            Assert.Contains("[SettingsUserNameLabel]: Dave", _phone.WaitFor("[SettingsUserNameLabel]: Dave"));
+            _phone.OnMain(() =>
+            {
+                Locator.Current.GetService<INavigationService>().ToggleSidebarMenu();
+                return 0;
+            });
+            _phone.WaitFor("[NavigationMenuEndImpersonationButton]");
+            _phone.Do("tap NavigationMenuEndImpersonationButton");
+            _phone.WaitFor("--- dialog (confirm): Warning");
+            _phone.Do("answer Yes");
+            _phone.WaitFor("--- toast: Impersonation ended");
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            Assert.Contains("[SettingsUserNameLabel]: Alice", _phone.WaitFor("[SettingsUserNameLabel]: Alice"));
         }
 
         [Fact]
