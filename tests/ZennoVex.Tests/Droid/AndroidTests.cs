@@ -116,6 +116,28 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("speak count the android test crates");
             Assert.Contains("editor [VoiceCreatorTextEditor]: count the android test crates", _phone.WaitFor("android test crates"));
             _phone.Do("tap VoiceCreatorCancelButton");
+
+            // Two phrases in a row to the title bar's voice command, each opening its page once (the app logs each page shown).
+            var screen = _phone.Home();
+            var log = new StringWriter();
+            var output = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                foreach (var (title, words, page) in new[] { ("Dashboard", "open the tickets", "TicketsListPage"), ("Tickets", "open the knowledge base", "KbListPage") })
+                {
+                    _phone.Do("tap " + Regex.Match(screen, $@"tap \[(\w+)\]\s*label \[{title}\]").Groups[1].Value);
+                    _phone.WaitFor("--- listening");
+                    _phone.Do("speak " + words);
+                    screen = _phone.WaitFor($"[{page}]");
+                }
+            }
+            finally
+            {
+                System.Console.SetOut(output);
+            }
+            Assert.Single(Regex.Matches(log.ToString(), "OnAppearing : TicketsListPage"));
+            Assert.Single(Regex.Matches(log.ToString(), "OnAppearing : KbListPage"));
         }
 
         [Fact]
