@@ -331,7 +331,7 @@ namespace ZennoVex.Server.Routes
         /// <summary>
         /// The visit type's form as the visit details carry it (StoreVisitsCustomFormDto): its fields in one section.
         /// </summary>
-        private static JsonObject VisitForm(JsonObject form)
+        public static JsonObject VisitForm(JsonObject form)
         {
             return form == null ? null : new JsonObject
             {

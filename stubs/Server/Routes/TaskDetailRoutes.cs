@@ -182,7 +182,8 @@ namespace ZennoVex.Server.Routes
                     {
                         ["location"] = Location(store, child["locationId"]), ["responseGuid"] = child["customFormResponseGuid"]?.DeepClone(),
                         ["completed"] = requirement["status"]?.ToString() == "1", ["requirementId"] = requirement["id"]!.DeepClone(),
-                        ["distrTaskId"] = child["objectId"]!.DeepClone(), ["assignedTo"] = child["assignedUserName"]?.DeepClone()
+                        ["distrTaskId"] = child["objectId"]!.DeepClone(), ["assignedTo"] = child["assignedUserName"]?.DeepClone(),
+                        ["completedBy"] = UserRef(store, requirement["completedById"]), ["completedAt"] = QuickTaskRoutes.SharedDate(requirement["updatedAt"]?.ToString())
                     })).ToArray();
                     return Api.Data(new JsonObject { ["fields"] = new JsonArray(), ["items"] = new JsonArray(items), ["totalItems"] = items.Length, ["totalSurveyResults"] = items.Length });
                 }));
@@ -534,7 +535,7 @@ namespace ZennoVex.Server.Routes
                 ["completedByUser"] = UserRef(store, task["completedById"]),
                 ["requirements"] = new JsonArray(Items(task, "requirements").Select(x => (JsonNode)new JsonObject
                 {
-                    ["id"] = x["id"]!.ToString(), ["Title"] = x["title"]?.DeepClone(), ["value"] = x["cf_guid"]?.DeepClone(), ["Type"] = x["type"]?.ToString(),
+                    ["id"] = x["id"]!.ToString(), ["Title"] = x["title"]?.DeepClone(), ["value"] = (x["cf_guid"] ?? x["rating"] ?? x["addedTime"])?.ToString(), ["Type"] = x["type"]?.ToString(),
                     ["Status"] = x["status"]?.DeepClone() ?? 0, ["Optional"] = x["optional"]?.DeepClone() ?? false, ["updatedAt"] = x["updatedAt"]?.DeepClone()
                 }).ToArray()),
                 ["parentCorporateTask"] = Corporate(store, Definition(store, task)),
@@ -622,7 +623,18 @@ namespace ZennoVex.Server.Routes
                 ["startDate"] = QuickTaskRoutes.SharedDate(task["startDate"]?.ToString()),
                 ["validationDueDate"] = QuickTaskRoutes.SharedDate(task["taskValidation"]?["dueDate"]?.ToString()),
                 ["createdAt"] = task["createdAt"]?.DeepClone(),
+                ["distributionDate"] = corporate["distributionDate"]?.DeepClone(),
                 ["creator"] = corporate["creator"]?.DeepClone(),
+                ["owner"] = corporate["owner"]?.DeepClone(),
+                ["location"] = corporate["createdByLocation"]?.DeepClone(),
+                ["distributionScope"] = corporate["distributionTarget"]?.ToString() == "users" ? 1 : 0,
+                ["distributionScopeStr"] = corporate["distributionTarget"]?.ToString() == "users" ? "Individual" : "Location",
+                ["subTasks"] = new JsonArray(Items(task, "subtasks").Select(x => (JsonNode)new JsonObject
+                {
+                    ["id"] = x["id"]?.DeepClone(), ["name"] = x["name"]?.DeepClone(), ["description"] = x["description"]?.DeepClone(),
+                    ["priority"] = x["priority"]?.DeepClone() ?? "2", ["role"] = Role(store, x["roleId"])
+                }).ToArray()),
+                ["subTasksCount"] = Items(task, "subtasks").Count(),
                 ["priority"] = task["priority"]?.DeepClone() ?? "2",
                 ["status"] = corporate["status"]?.DeepClone(),
                 ["role"] = Role(store, task["roleId"]),
@@ -839,6 +851,7 @@ namespace ZennoVex.Server.Routes
                 ["isSelfVisit"] = visit["isSelfVisit"]?.DeepClone(),
                 ["isPrivateVisit"] = visit["isPrivateVisit"]?.DeepClone(),
                 ["customFormGuid"] = visit["visitTypeGuid"]?.DeepClone(),
+                ["customForm"] = StoreVisitRoutes.VisitForm(store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visit["visitTypeGuid"]?.ToString())),
                 ["averageScore"] = visit["averageScore"]?.DeepClone(),
                 ["percentComplete"] = visit["percentComplete"]?.DeepClone()
             };
