@@ -38,6 +38,7 @@ namespace ZennoVex.Server.Routes
                         ["containerObjectId"] = form["ContainerObjectId"].ToString(),
                         ["clientSynchronizationGuid"] = upload.File.Headers["Client-Synchronization-Guid"].ToString(),
                         ["creatorId"] = user["id"]!.DeepClone(),
+                        ["createdAt"] = DateTime.UtcNow.ToString("o"),
                         ["bytes"] = Convert.ToBase64String(upload.Bytes)
                     })).ToList();
                     return Api.Selnerio(new JsonArray(saved.Select(x => (JsonNode)Dto(context, x)).ToArray()));
@@ -196,7 +197,8 @@ namespace ZennoVex.Server.Routes
                 ["url"] = url,
                 ["thumbnailUrl"] = url,
                 ["owningEntity"] = asset["owningEntity"]?.DeepClone(),
-                ["owningEntityId"] = asset["owningEntityId"]?.DeepClone()
+                ["owningEntityId"] = asset["owningEntityId"]?.DeepClone(),
+                ["createdAt"] = asset["createdAt"]?.DeepClone()
             };
         }
     }

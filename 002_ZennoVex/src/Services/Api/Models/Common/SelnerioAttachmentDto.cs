@@ -27,5 +27,8 @@ namespace ZennoVex.Services.Api.Models.Common
 
         [JsonProperty(PropertyName = "owningEntityId")]
         public string OwningEntityId { get; set; }
+
+        [JsonProperty(PropertyName = "createdAt")]
+        public System.DateTime? CreationTime { get; set; }
     }
 }
