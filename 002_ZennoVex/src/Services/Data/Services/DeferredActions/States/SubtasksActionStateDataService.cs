@@ -33,7 +33,7 @@ namespace ZennoVex.Services.Data.Services.DeferredActions.States
         protected override void RestoreId(SubtasksActionState entity)
         {
             base.RestoreId(entity);
-            entity.Subtasks.ForEach(subtask => subtask.Id = subtask.Id.GetSplitId('#'));
+            entity?.Subtasks.ForEach(subtask => subtask.Id = subtask.Id.GetSplitId('#'));
         }
     }
 }
