@@ -73,6 +73,21 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("answer: OK");
             _phone.Do("answer OK");
             Assert.Contains("All complete (2 total)", _phone.WaitFor("All complete"));
+
+            // Both reopened, each from its own page, with no error tracked on the way.
+            var errors = Microsoft.AppCenter.Crashes.Crashes.Errors.Count;
+            foreach (var (subtask, left) in new[] { ("Count register 1", "1 Left"), ("Count register 2", "2 Left") })
+            {
+                Menu.TapNear(_phone, ": " + subtask);
+                _phone.WaitFor("[SubtaskDetailReopenButton]");
+                _phone.Do("tap SubtaskDetailReopenButton");
+                _phone.WaitFor(left + " to complete (2 total)");
+            }
+            Assert.Contains("2 Left to complete (2 total)", _phone.WaitFor("[DistributedTaskDetailPage]"));
+            lock (Microsoft.AppCenter.Crashes.Crashes.Errors)
+            {
+                Assert.Empty(Microsoft.AppCenter.Crashes.Crashes.Errors.Skip(errors).OfType<NullReferenceException>());
+            }
         }
 
         [Fact]
@@ -136,6 +151,7 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("[SurveyGalleryPage]");
             _phone.WaitUntil(_ => _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems?.Count) == 2);
             Assert.Equal(2, _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems.Count));
+            Assert.Contains("Completed by Bob Keller on 12/10/2026", _phone.WaitFor("Completed by"));
             _phone.Do("back");
 
             // A nudge without a message is turned away.
@@ -206,7 +222,9 @@ namespace ZennoVex.Tests.Droid
             // A ready location's row opens its details.
             _phone.Do("tap ValidationTaskSummaryValidateReadyItemsList#0");
             _phone.WaitFor("[ValidationTaskDetailsPage]");
-            Assert.Contains("[ValidationTaskDetailTitleLabel]: Harbour Street Store", _phone.WaitUntil(screen => screen.Contains("[ValidationTaskDetailValidateButton]: Validate")));
+            screen = _phone.WaitUntil(x => x.Contains("[ValidationTaskDetailValidateButton]: Validate"));
+            Assert.Contains("[ValidationTaskDetailTitleLabel]: Harbour Street Store", screen);
+            Assert.Matches(@"COMPLETED ON\n.*: 12/11/2026 at", screen);
             _phone.Do("back");
 
             // Swiped, the row offers Validate; the validated row's swipe offers Undo.
@@ -223,9 +241,18 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, ": More on this task");
             _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
             _phone.Do("tap ValidationTaskMoreSubtasksCountPanel");
-            Assert.Contains("2 subtasks (1 active, 1 complete, 0 na)", _phone.WaitFor("[ValidationTaskMoreSubtasksItemCountLabel]"));
+            screen = _phone.WaitFor("[ValidationTaskMoreSubtasksItemCountLabel]");
+            Assert.Contains("2 subtasks (1 active, 1 complete, 0 na)", screen);
+            Assert.Contains("[ValidationTaskMoreSubtasksItemTitleLabel]: Check the sale labels", screen);
+            Assert.Contains("[ValidationTaskMoreSubtasksItemTitleLabel_2]: Check the shelf labels", screen);
             Menu.TapNear(_phone, ": Full task details");
-            Assert.Contains("Store Manager", _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager")));
+            screen = _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager"));
+            Assert.Contains("Store Manager", screen);
+            Assert.Matches(@"START DATE\n.*: 12/05/2026", screen);
+            Assert.Matches(@"DISTRIBUTED ON\n.*: 12/05/2026", screen);
+            Assert.Matches(@"OWNED BY\n.*: Alice", screen);
+            Assert.Matches(@"CREATED LOCATION\n.*: North Region", screen);
+            Assert.Matches(@"DISTRIBUTED TO\n.*: Location", screen);
         }
 
         [Fact]
@@ -243,7 +270,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
             Menu.TapNear(_phone, ": Upload a photo of the shelves");
             _phone.WaitFor("[AttachmentsGalleryPage]");
-            Assert.Contains("Uploaded by Bob Keller on", _phone.WaitFor("Uploaded by Dave Novak on"));
+            Assert.Contains("Uploaded by Bob Keller on 12/08/2026", _phone.WaitFor("Uploaded by Dave Novak on 12/09/2026"));
             _phone.Do("tap list#1");
             Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
             _phone.Do("back");
@@ -282,7 +309,9 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Harbour Street Store", _phone.WaitFor("[SelectorLinkedItemLocationLabel]"));
             _phone.Do("tap list#0");
             _phone.Do("tap PopupBarCancel");
-            Assert.Contains("[StoreVisitTaskLocationLabel]: Harbour Street Store", _phone.WaitFor("[StoreVisitTaskLocationLabel]: Harbour Street Store"));
+            screen = _phone.WaitFor("[StoreVisitTaskLocationLabel]: Harbour Street Store");
+            Assert.Contains("[StoreVisitTaskLocationLabel]: Harbour Street Store", screen);
+            Assert.Contains("[StoreVisitTaskTitleLabel]: Monthly store check", screen);
         }
 
         [Fact]
@@ -311,6 +340,14 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("4 Stars", _phone.WaitFor("4 Stars"));
             _phone.Do("tap RatingPageSaveButton");
             Assert.Contains("1 Left to complete (3 total)", _phone.WaitFor("1 Left to complete (3"));
+
+            // Opened again, the task reads back the rating and the time posted (the rating page opens once it has loaded).
+            FromTaskViews(0, "Rearrange the winter display");
+            _phone.WaitFor("[TaskDetailRequirementHeader]");
+            _phone.Do("tap TaskDetailRequirementHeader");
+            Assert.Contains("[4_Stars]: 4 Stars", _phone.TapUntil(() => Menu.TapNear(_phone, "[QualityRatingRequirementTitleLabel]: Rate the result"), x => x.Contains("[RatingPageSaveButton]")));
+            _phone.Do("tap PopupBarCancel");
+            Assert.Contains("[ActualWERequirementDescriptionLabel]: " + ZennoVex.Extensions.DateTimeExtensions.ToWorkEffort(90), _phone.WaitFor("[ActualWERequirementDescriptionLabel]"));
 
             // A comment with a picture from the gallery.
             File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "details-display.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
