@@ -338,7 +338,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("]: Notify task owner if overdue");
             _phone.Do("toggle SelectorPanelSwitch");
             _phone.Do("toggle SelectorPanelSwitch_3");
-            // A due date two days on, at the time the time picker offers.
+            // A due date two days on, at 10:15 picked on the time picker's hours and minutes.
             var due = System.DateTime.Today.AddDays(2);
             _phone.Do("tap CreateTaskDueDateTag");
             _phone.WaitFor("[DateSelectorTimeDueValueTag]");
@@ -349,12 +349,16 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor($"[{due:yyyy-MM-dd}]");
             _phone.Do($"tap {due:yyyy-MM-dd}");
             _phone.Do("tap DateSelectorTimeDueValueTag");
-            _phone.WaitFor("[MultiPickerSaveButton]");
+            _phone.WaitFor("item [list_2#1]: 15");
+            _phone.Do("tap list#10");
+            _phone.WaitFor("item [list#10]: 10 (selected)");
+            _phone.Do("tap list_2#1");
+            _phone.WaitUntil(x => x.Contains("item [list#10]: 10 (selected)") && x.Contains("item [list_2#1]: 15 (selected)"));
             _phone.Do("tap MultiPickerSaveButton");
-            _phone.WaitUntil(x => System.Text.RegularExpressions.Regex.IsMatch(x, @"DateSelectorTimeDueValueTag\]\s+label \[\w+\]: \d\d:\d\d"));
+            _phone.WaitUntil(x => System.Text.RegularExpressions.Regex.IsMatch(x, @"DateSelectorTimeDueValueTag\]\s+label \[\w+\]: 10:15"));
             _phone.Do("tap DateSelectorSetDueButton");
             var dueText = System.Text.RegularExpressions.Regex.Match(_phone.WaitUntil(x => x.Contains("=== CreateTaskPage") && x.Contains(" at ")), @"CreateTaskDueDateTag\]\s+label \[\w+\]: (.+ at \d\d:\d\d)").Groups[1].Value;
-            Assert.StartsWith(due.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), dueText);
+            Assert.Equal(due.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " at 10:15", dueText);
             _phone.Do("tap PopupBarSave");
 
             _phone.WaitFor("=== TaskCreationListPage");
