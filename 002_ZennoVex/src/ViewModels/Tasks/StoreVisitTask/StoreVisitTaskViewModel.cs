@@ -180,7 +180,7 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
                 // A completed visit reopened as InProgress moves the task back to NotComplete
                 // locally. This check runs before StoreVisit is overwritten because it needs the
                 // previous status.
-                if (TaskDetail.StoreVisit.Status == UiStoreVisitStatus.Completed && newdata.Status == UiStoreVisitStatus.InProgress)
+                if (TaskDetail.StoreVisit?.Status == UiStoreVisitStatus.Completed && newdata.Status == UiStoreVisitStatus.InProgress)
                 {
                     _ = DistributedTaskService.ChangeStatusLocal(TaskDetail.Id, DistributedTaskStatus.NotComplete);
                 }
