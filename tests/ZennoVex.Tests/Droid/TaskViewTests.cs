@@ -131,14 +131,15 @@ namespace ZennoVex.Tests.Droid
         }
 
         /// <summary>
-        /// The sort page opened from the Tasks page's toolbar and the due date's last order tapped (the
+        /// The sort page opened from the Tasks page's toolbar (tapped again where the page that had just come back
+        /// let the tap go; seen on two cores) and the due date's last order tapped (the
         /// chosen order shows none); whether the Tasks page then lists the nearer visit first, once that
         /// differs from the order before.
         /// </summary>
         private bool? SortByDueDate(bool? before)
         {
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.Do("tap " + TapBefore(_phone.WaitFor("[Sort_filter_work_effort]"), "[Sort_filter_work_effort]"));
+            var sort = _phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("[Sort_filter_work_effort]"));
+            _phone.Do("tap " + TapBefore(sort, "[Sort_filter_work_effort]"));
             bool? nearerFirst = null;
             for (var end = DateTime.UtcNow.AddSeconds(60); (nearerFirst == null || nearerFirst == before) && DateTime.UtcNow < end; Thread.Sleep(300))
             {
