@@ -250,11 +250,12 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CreateTaskTitleEntry Edited in a test");
             _phone.Do("tap PopupBarSave");
 
-            // The detail stays open with the new title, and its list still holds as many rows as its Tasks tab counts.
+            // The detail stays open with the new title, and its list, once loaded, holds as many rows as its Tasks tab counts.
             Assert.Contains("=== CorporateTaskDetailPage", _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited in a test"));
             _phone.Do("back");
-            var rows = _phone.WaitFor("=== TaskCreationListPage");
-            Assert.Contains($"[TaskCreationListTaskTabLabel]: Tasks({System.Text.RegularExpressions.Regex.Matches(rows, @"label \[TaskCreationListItemTitleLabel(_\d+)?\]").Count})", rows);
+            System.Func<string, string> counted = x => $"[TaskCreationListTaskTabLabel]: Tasks({System.Text.RegularExpressions.Regex.Matches(x, @"label \[TaskCreationListItemTitleLabel(_\d+)?\]").Count})";
+            var rows = _phone.WaitUntil(x => x.Contains("=== TaskCreationListPage") && x.Contains(counted(x)));
+            Assert.Contains(counted(rows), rows);
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             var list = _phone.WaitUntil(screen => screen.Contains("]: Edited in a test") && !screen.Contains("]: Edit me in a test"));
             Assert.Contains("]: Edited in a test", list);
@@ -299,8 +300,9 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("=== TaskCreationListPage");
             OpenListed("Test task with a form");
             _phone.WaitUntil(screen => screen.Contains("[CorporateTaskDetailTitleLabel]: Test task with a form") && System.Text.RegularExpressions.Regex.IsMatch(screen, @"Requirements\s+label \[\w+\]: 1\s"));
-            _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
-            Assert.Contains("Fill in the test shelf form", _phone.WaitFor("Fill in the test shelf form"));
+            // The header is tapped again where the page let the tap go while it loaded.
+            var requirements = _phone.TapUntil(() => _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel"), x => x.Contains("Fill in the test shelf form"));
+            Assert.Contains("Fill in the test shelf form", requirements);
         }
 
         [Fact]
