@@ -235,6 +235,14 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("=== TaskCreationListPage");
 
+            // The Tasks tab's count once the task is on the server (the list loads its counts before its rows).
+            var tasksTab = new System.Text.RegularExpressions.Regex(@"\[TaskCreationListTaskTabLabel\]: Tasks\(\d+\)");
+            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
+            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.OpenFromMenu("NavigationTasksCreationCell");
+            var counted = tasksTab.Match(_phone.WaitFor("]: Edit me in a test")).Value;
+            Assert.NotEmpty(counted);
+
             OpenListed("Edit me in a test");
             var detail = _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
             Assert.Contains("=== CorporateTaskDetailPage", detail);
@@ -250,16 +258,15 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CreateTaskTitleEntry Edited in a test");
             _phone.Do("tap PopupBarSave");
 
-            // The detail stays open with the new title, and its list, once loaded, holds as many rows as its Tasks tab counts.
+            // The detail stays open with the new title; once the edit is on the server, the task is listed under it and
+            // the Tasks tab counts as before.
             Assert.Contains("=== CorporateTaskDetailPage", _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited in a test"));
-            _phone.Do("back");
-            System.Func<string, string> counted = x => $"[TaskCreationListTaskTabLabel]: Tasks({System.Text.RegularExpressions.Regex.Matches(x, @"label \[TaskCreationListItemTitleLabel(_\d+)?\]").Count})";
-            var rows = _phone.WaitUntil(x => x.Contains("=== TaskCreationListPage") && x.Contains(counted(x)));
-            Assert.Contains(counted(rows), rows);
+            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             var list = _phone.WaitUntil(screen => screen.Contains("]: Edited in a test") && !screen.Contains("]: Edit me in a test"));
             Assert.Contains("]: Edited in a test", list);
             Assert.DoesNotContain("]: Edit me in a test", list);
+            Assert.Equal(counted, tasksTab.Match(list).Value);
         }
 
         [Fact]
