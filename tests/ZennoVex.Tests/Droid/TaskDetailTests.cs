@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Splat;
 using Xunit;
 using AndroidContext = Android.Content.Context;
 
@@ -119,8 +120,9 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Force close confirm", _phone.WaitFor("--- dialog"));
             _phone.Do("answer Yes");
 
-            // Closed, it offers to be reopened instead.
-            Thread.Sleep(1000);
+            // Closed, once the queued force close is sent, it offers to be reopened instead.
+            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
+            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
             FromCreationList("Set up the Christmas windows");
             Assert.Contains("answer: Reopen task / Delete / Cancel", Options());
             _phone.Do("answer Reopen task");
