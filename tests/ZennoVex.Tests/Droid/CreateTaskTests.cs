@@ -1,5 +1,4 @@
 using System.Threading;
-using Splat;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -37,11 +36,10 @@ namespace ZennoVex.Tests.Droid
         /// </summary>
         private void OpenListed(string title)
         {
-            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
-            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.WaitUntilSent();
             // A task's pictures are queued for upload once the task itself has been sent.
             Thread.Sleep(2000);
-            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.WaitUntilSent();
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + title), "]: " + title, "item ["));
         }
 
@@ -237,8 +235,7 @@ namespace ZennoVex.Tests.Droid
 
             // The Tasks tab's count once the task is on the server (the list loads its counts before its rows).
             var tasksTab = new System.Text.RegularExpressions.Regex(@"\[TaskCreationListTaskTabLabel\]: Tasks\(\d+\)");
-            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
-            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.WaitUntilSent();
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             var counted = tasksTab.Match(_phone.WaitFor("]: Edit me in a test")).Value;
             Assert.NotEmpty(counted);
@@ -261,7 +258,7 @@ namespace ZennoVex.Tests.Droid
             // The detail stays open with the new title; once the edit is on the server, the task is listed under it and
             // the Tasks tab counts as before.
             Assert.Contains("=== CorporateTaskDetailPage", _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited in a test"));
-            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.WaitUntilSent();
             _phone.OpenFromMenu("NavigationTasksCreationCell");
             var list = _phone.WaitUntil(screen => screen.Contains("]: Edited in a test") && !screen.Contains("]: Edit me in a test"));
             Assert.Contains("]: Edited in a test", list);

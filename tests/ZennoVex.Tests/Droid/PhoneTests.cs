@@ -200,6 +200,13 @@ namespace ZennoVex.Tests.Droid
             return screen;
         }
 
+        /// <summary>Once the app's queued actions have all been sent to the server (or after 60 s).</summary>
+        public void WaitUntilSent()
+        {
+            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
+            WaitUntil(_ => !OnMain(queue.HasAnyAction).Result);
+        }
+
         /// <summary>The screen once it shows one of the texts, or the last screen after 60 s.</summary>
         public string WaitFor(params string[] texts) => WaitUntil(screen => texts.Any(screen.Contains));
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Splat;
 using Xunit;
 using AndroidContext = Android.Content.Context;
 
@@ -121,8 +120,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Yes");
 
             // Closed, once the queued force close is sent, it offers to be reopened instead.
-            var queue = Locator.Current.GetService<ZennoVex.Services.App.Services.DeferredActions.IDeferredActionService>();
-            _phone.WaitUntil(_ => !_phone.OnMain(queue.HasAnyAction).Result);
+            _phone.WaitUntilSent();
             FromCreationList("Set up the Christmas windows");
             Assert.Contains("answer: Reopen task / Delete / Cancel", Options());
             _phone.Do("answer Reopen task");
