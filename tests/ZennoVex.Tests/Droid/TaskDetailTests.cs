@@ -250,9 +250,19 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Store Manager", screen);
             Assert.Matches(@"START DATE\n.*: 12/05/2026", screen);
             Assert.Matches(@"DISTRIBUTED ON\n.*: 12/05/2026", screen);
-            Assert.Matches(@"OWNED BY\n.*: Alice", screen);
+            Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
             Assert.Matches(@"CREATED LOCATION\n.*: North Region", screen);
             Assert.Matches(@"DISTRIBUTED TO\n.*: Location", screen);
+            _phone.Do("tap PopupBarCancel");
+
+            // The other validation task's full details: its start date and its owner by full name.
+            FromTaskViews(1, "Shelf stock validation");
+            Menu.TapNear(_phone, ": More on this task");
+            _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
+            Menu.TapNear(_phone, ": Full task details");
+            screen = _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager"));
+            Assert.Matches(@"START DATE\n.*: 12/05/2026", screen);
+            Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
         }
 
         [Fact]
@@ -260,6 +270,7 @@ namespace ZennoVex.Tests.Droid
         {
             FromCreationList("Photograph the new shelf layout");
             Assert.Contains("2 assignees (2 complete, 0 open, 0 overdue)", _phone.WaitFor("2 assignees"));
+            Assert.Contains(": Distributed to individual", _phone.WaitFor(": Distributed to"));
             Menu.TapNear(_phone, ": Assignees");
             var screen = _phone.WaitFor("[CorporateTaskAssigneeListView#1]");
             Assert.Contains("Bob Keller", screen);
