@@ -82,7 +82,19 @@ namespace ZennoVex.Models.Tickets
         public bool IsAgentAvailable => Agent != null && !string.IsNullOrWhiteSpace(Agent.Name);
         public LocationVm Location { get; set; }
         public bool IsLocationTicket => Location != null && Location.Id.ToLong() > 0;
-        public DateTime? InitialResponseAt { get; set; }
+        private DateTime? _initialResponseAt;
+        public DateTime? InitialResponseAt
+        {
+            get => _initialResponseAt;
+            set
+            {
+                _initialResponseAt = value;
+                OnPropertyChanged(nameof(InitialResponseAt));
+                // The list row shows the response or the resolution due by IsResponsePhase.
+                OnPropertyChanged(nameof(IsResponsePhase));
+                OnPropertyChanged(nameof(IsOverdue));
+            }
+        }
         public DateTime? InitialResponseDueAt { get; set; }
         public bool IsResponsePhase => !InitialResponseAt.HasValue;
         public DateTime? ResolutionAt { get; set; }
