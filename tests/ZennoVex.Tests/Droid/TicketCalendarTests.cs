@@ -105,6 +105,27 @@ namespace ZennoVex.Tests.Droid
 
             _phone.Do("tap " + TapBefore(screen, "]: Comments"));
             Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentPage]"));
+
+            // Bob's unanswered ticket, answered by Alice's comment: back on the list (not filtered again) its row
+            // shows its resolution due instead of its response due.
+            Tickets(_phone, "All support groups", "All open", null);
+            Assert.Contains("TicketListItemDueLabel", RowText(_phone.WaitFor("Light in the stock room flickers"), "Light in the stock room flickers"));
+            OpenTicket(_phone, "Light in the stock room flickers");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[TicketDetailAttachmentDropdownHeader]"), "]: Comments"));
+            _phone.WaitFor("[TicketDetailAddCommentButton]");
+            _phone.Do("tap TicketDetailAddCommentButton");
+            _phone.WaitFor("[NewCommentTextEditor]");
+            _phone.Do("type NewCommentTextEditor An electrician comes on Thursday.");
+            _phone.Do("tap PopupBarSave");
+            _phone.WaitFor("[CommentsCreateButton]");
+            _phone.Do("tap PopupBarCancel");
+            var resolutionDue = DetailDue("RESOLUTION DUE IN", new DateTime(2026, 12, 16, 8, 0, 0, DateTimeKind.Utc));
+            Assert.Matches(resolutionDue, _phone.WaitUntil(x => Regex.IsMatch(x, resolutionDue)));
+            _phone.Do("tap tap1");
+            var rowDue = $@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 16, 8, 0, 0, DateTimeKind.Utc))}\n";
+            var row = RowText(_phone.WaitUntil(x => x.Contains("Light in the stock room flickers") && Regex.IsMatch(RowText(x, "Light in the stock room flickers"), rowDue)), "Light in the stock room flickers");
+            Assert.Matches(rowDue, row);
+            Assert.DoesNotContain("TicketListItemDueLabel", row);
         }
 
         [Fact]
@@ -134,6 +155,8 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("AgentNameLabel", row);
             Assert.Contains("Alice Martin", row.Substring(row.IndexOf("AgentNameLabel")));
             Assert.DoesNotContain("Unassigned", row);
+            // Answered, its row shows its resolution due as well.
+            Assert.Matches($@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 18, 8, 0, 0, DateTimeKind.Utc))}\n", row);
         }
 
         [Fact]
