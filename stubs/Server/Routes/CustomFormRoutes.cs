@@ -55,6 +55,18 @@ namespace ZennoVex.Server.Routes
                     }
 
                     form["type"] = TaskForm;
+                    // Its fields (posted with a customGuid and the kind's number) are given what the stored
+                    // forms' fields have: a formFieldId, a guid and the kind by name (the app shows only
+                    // fields with a formFieldId).
+                    var fieldId = store.Items("customForms").SelectMany(x => (x["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                        .Select(x => x["formFieldId"]?.GetValue<long>() ?? 0).DefaultIfEmpty(0).Max();
+                    foreach (var field in (form["fields"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    {
+                        field["formFieldId"] = ++fieldId;
+                        field["guid"] = field["customGuid"]?.ToString() ?? Guid.NewGuid().ToString();
+                        field["fieldType"] = BuiltKinds.GetValueOrDefault(field["fieldType"]?.ToString() ?? string.Empty, field["fieldType"]?.ToString());
+                    }
+
                     store.Add("customForms", form);
                     return Api.Data(form.DeepClone());
                 });
@@ -163,6 +175,15 @@ namespace ZennoVex.Server.Routes
         private static readonly Dictionary<string, string> AnswerKinds = new Dictionary<string, string>
         {
             ["yesno"] = "YesNo", ["text"] = "SingleLineTextBox", ["textarea"] = "MultiLineTextBox", ["number"] = "Number"
+        };
+
+        /// <summary>
+        /// A field's kind as the app's form builder posts it (its FieldTypeVm number), by the name the
+        /// task forms are served with (AnswerKinds).
+        /// </summary>
+        private static readonly Dictionary<string, string> BuiltKinds = new Dictionary<string, string>
+        {
+            ["512"] = "YesNo", ["1"] = "SingleLineTextBox", ["2"] = "MultiLineTextBox", ["64"] = "Number"
         };
 
         /// <summary>
