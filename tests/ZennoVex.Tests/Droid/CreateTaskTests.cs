@@ -274,8 +274,12 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap DashboardNewTaskButton");
             _phone.WaitFor("[CreateTaskAssignedRoleTag]");
             _phone.Do("type CreateTaskTitleEntry Test task with a form");
+            // Given to alice, who answers the form from her tasks.
+            _phone.Do("tap CreateTaskUserTag");
+            _phone.WaitFor("Alice Martin");
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Requirements"), "]: Requirements"));
-            // The simple form builder turns away the title of a served task form.
+            // The simple form builder turns away the title of a served task form, then keeps the form
+            // built under a title of its own: a text and a required number question.
             _phone.Do("tap CreateTaskRequirementAdd");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Custom form");
@@ -284,16 +288,17 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type CustomFormsCreateAddQuestionTitleEntry Test label count");
             _phone.Do("tap CustomFormsCreateAddQuestionSaveButton");
             _phone.WaitFor("]: Test label count");
+            _phone.Do("tap CustomFormsCreateAddNumberFieldTag");
+            _phone.Do("type CustomFormsCreateAddQuestionTitleEntry Test labels missing");
+            _phone.Do("toggle CustomFormsCreateAddQuestionRequiredSwitch");
+            _phone.Do("tap CustomFormsCreateAddQuestionSaveButton");
+            _phone.WaitFor("]: Test labels missing");
             _phone.Do("type Add_custom_form_2 Shelf check");
             _phone.Do("tap PopupBarSave");
             Assert.Contains("This form title use", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
-            _phone.Do("tap PopupBarCancel");
-            _phone.WaitFor("[CreateTaskRequirementAdd]");
-            _phone.Do("tap CreateTaskRequirementAdd");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Custom form");
-            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Shelf check"), "]: Shelf check", "item ["));
+            _phone.Do("type Add_custom_form_2 Test shelf labels");
+            _phone.Do("tap PopupBarSave");
             _phone.WaitFor("entry [prompt]");
             _phone.Do("type prompt Fill in the test shelf form");
             _phone.Do("answer OK");
@@ -307,6 +312,23 @@ namespace ZennoVex.Tests.Droid
             // The header is tapped again where the page let the tap go while it loaded.
             var requirements = _phone.TapUntil(() => _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel"), x => x.Contains("Fill in the test shelf form"));
             Assert.Contains("Fill in the test shelf form", requirements);
+
+            // Alice opens the requirement: the built form's questions show, are answered, and the
+            // requirement is complete.
+            _phone.Home();
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Test task with a form"), "]: Test task with a form", "item ["));
+            _phone.WaitFor("[TaskDetailRequirementHeader]");
+            var requirement = _phone.TapUntil(() => _phone.Do("tap TaskDetailRequirementHeader"), x => x.Contains("[CustomFormRequirementTitleLabel]: Fill in the test shelf form"));
+            _phone.Do("tap " + TapBefore(requirement, "[CustomFormRequirementTitleLabel]: Fill in the test shelf form"));
+            var form = _phone.WaitFor("[CustomFormsNumberLineValueEntry]");
+            Assert.Contains("[CustomFormsSingleLineTitleLabel]: Test label count", form);
+            Assert.Contains("[CustomFormsNumberLineTitleLabel]: Test labels missing", form);
+            _phone.Do("type CustomFormsSingleLineValueEntry Twelve labels checked");
+            _phone.Do("type CustomFormsNumberLineValueEntry 3");
+            var done = _phone.TapDone(x => x.Contains("[CustomFormRequirementDescriptionLabel]: Completed on"));
+            Assert.Contains("[CustomFormRequirementDescriptionLabel]: Completed on", done);
+            Assert.Contains("All complete (1 total)", done);
         }
 
         [Fact]
