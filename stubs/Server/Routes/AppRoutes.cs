@@ -41,8 +41,8 @@ namespace ZennoVex.Server.Routes
                 }));
 
             // GetTranslationResources: TranslationResourcesDto raw. The locale is matched exactly,
-            // then by its language; a locale with no strings gets an empty list, so the app keeps
-            // its own strings.
+            // then by its language; a key that the locale lacks is served with its en-US value, and
+            // a locale with no strings gets an empty list, so the app keeps its own strings.
             app.MapGet("/api/resources/staticmobile", (HttpRequest request) =>
             {
                 var locale = request.Query["locale"].ToString();
@@ -55,7 +55,8 @@ namespace ZennoVex.Server.Routes
                     if (key != null && translations[key] is JsonObject values)
                     {
                         var id = 1;
-                        foreach (var pair in values)
+                        var english = translations["en-US"] as JsonObject ?? new JsonObject();
+                        foreach (var pair in values.Concat(english.Where(x => !values.ContainsKey(x.Key))))
                         {
                             strings.Add(new JsonObject
                             {
