@@ -149,7 +149,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap list#1");
             _phone.Do("tap list_2#1");
             var picked = _phone.WaitUntil(x => x.Contains("item [list#1]: 2 (selected)") && System.Text.RegularExpressions.Regex.IsMatch(x, @"item \[list_2#1\]: Week.* \(selected\)"));
-            Assert.Matches(@"item \[list_2#1\]: Week.* \(selected\)", picked);
+            Assert.Contains("item [list_2#0]: Day(s)\n  item [list_2#1]: Week(s) (selected)\n  item [list_2#2]: Month(s)\n  item [list_2#3]: Year(s)", picked);
             _phone.Do("tap MultiPickerSaveButton");
             Assert.Contains("]: 2 weeks", _phone.WaitFor("]: 2 weeks"));
             _phone.Do("tap PopupBarSave");
@@ -286,7 +286,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("]: Test label count");
             _phone.Do("type Add_custom_form_2 Shelf check");
             _phone.Do("tap PopupBarSave");
-            Assert.Contains("This form title use", _phone.WaitFor("--- dialog"));
+            Assert.Contains("--- dialog (alert): Error | This form title is already in use | answer: OK", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
             _phone.Do("tap PopupBarCancel");
             _phone.WaitFor("[CreateTaskRequirementAdd]");

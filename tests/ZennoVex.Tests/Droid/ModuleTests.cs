@@ -82,7 +82,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer OK");
-            Assert.Contains("Filter closed", _phone.WaitFor("Filter closed"));
+            Assert.Contains("[SummaryQuickWalkStatusLabel]: Closed", _phone.WaitFor("[SummaryQuickWalkStatusLabel]: Closed"));
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer OK");

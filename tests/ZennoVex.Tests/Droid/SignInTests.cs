@@ -70,6 +70,14 @@ namespace ZennoVex.Tests.Droid
 
             // bob's German dashboard and menu: News, Use-by and Store visit are not his.
             Assert.Contains("label [Übersicht]: Übersicht", _phone.WaitUntil(x => x.Contains("[DashboardPage]") && x.Contains("label [Übersicht]: Übersicht")));
+            // His settings sheet shows no key: what has no German is served in English.
+            _phone.OpenFromMenu("NavigationSettingsCell");
+            _phone.WaitFor("[SettingsLanguageValueLabel]: Deutsch");
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            var options = _phone.WaitFor("--- dialog");
+            Assert.Contains("--- dialog (actionsheet): Settings options |  | answer: Passwort ändern / Clear cache / Abbrechen", options);
+            Assert.DoesNotContain("%Mobile", options);
+            _phone.Do("answer Abbrechen");
             string menu = null, screenAfter = null;
             var log = Capture(() =>
             {

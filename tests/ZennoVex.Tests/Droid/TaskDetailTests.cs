@@ -347,7 +347,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TaskDetailRequirementHeader");
             Assert.Contains("[4_Stars]: 4 Stars", _phone.TapUntil(() => Menu.TapNear(_phone, "[QualityRatingRequirementTitleLabel]: Rate the result"), x => x.Contains("[RatingPageSaveButton]")));
             _phone.Do("tap PopupBarCancel");
-            Assert.Contains("[ActualWERequirementDescriptionLabel]: " + ZennoVex.Extensions.DateTimeExtensions.ToWorkEffort(90), _phone.WaitFor("[ActualWERequirementDescriptionLabel]"));
+            Assert.Contains("[ActualWERequirementDescriptionLabel]: 1h 30min", _phone.WaitFor("[ActualWERequirementDescriptionLabel]"));
 
             // A comment with a picture from the gallery.
             File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, "details-display.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 1, 0xE0, 2, 0x80, 1, 1, 0x11, 0, 0xFF, 0xD9 });
