@@ -300,6 +300,19 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type Add_custom_form_2 Test shelf labels");
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("entry [prompt]");
+            _phone.Do("type prompt Built in the test");
+            _phone.Do("answer OK");
+            // The requirement it was added as is removed, and the form is picked from the custom form list
+            // the server serves, under the title typed for it.
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Built in the test"), "[CreateTaskRequirementAdd]"));
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Yes");
+            _phone.WaitUntil(x => !x.Contains("]: Built in the test"));
+            _phone.Do("tap CreateTaskRequirementAdd");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Custom form");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Test shelf labels"), "]: Test shelf labels", "item ["));
+            _phone.WaitFor("entry [prompt]");
             _phone.Do("type prompt Fill in the test shelf form");
             _phone.Do("answer OK");
             var page = _phone.WaitFor("]: Fill in the test shelf form");
