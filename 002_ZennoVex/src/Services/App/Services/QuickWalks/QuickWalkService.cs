@@ -343,6 +343,8 @@ namespace ZennoVex.Services.App.Services.QuickWalks
             async Task<DeferredAction<QuickWalk>> ActionTask()
             {
                 var quickWalk = await Get(id);
+                // The stored walk has no task list: its tasks are loaded, so both states carry them.
+                quickWalk.QuickTasks = (await QuickTaskService.GetAllByQuickWalkId(id)).ToList();
                 // A shallow copy is enough here, because only IsDeleted differs between the two
                 // states.
                 var newState = quickWalk.Copy();
