@@ -153,6 +153,12 @@ namespace ZennoVex.Server.Routes
                         QuickTaskRoutes.SetStatus(store, task, QuickTaskRoutes.Complete, user);
                     }
 
+                    // The walk's own quick tasks, which the app counts, are served completed too.
+                    foreach (var item in (walk["QuickTasks"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                    {
+                        item["Status"] = QuickTaskRoutes.Complete;
+                    }
+
                     Touch(walk);
                     return Api.Data(true);
                 }));
