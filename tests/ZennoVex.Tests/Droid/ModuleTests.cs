@@ -1,13 +1,21 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
+using Splat;
 using Xunit;
 using ZennoVex.Device;
+using ZennoVex.Services.Api.Services.QuickWalks;
+using ZennoVex.Services.App.Models.DeferredActions;
+using ZennoVex.Services.App.Models.QuickWalks;
+using ZennoVex.Services.App.Services.DeferredActions;
 using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.CustomForms.Viewer;
 using ZennoVex.ViewModels.QuickWalks.Summary;
+using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -83,10 +91,21 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.Do("answer OK");
             Assert.Contains("Filter closed", _phone.WaitFor("Filter closed"));
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            // Once the force close is sent, the walk as served shows its tasks completed: on its summary and in the list.
+            _phone.WaitUntilSent();
+            Assert.Contains("[SummaryQuickWalkCompleteLabel]: 100% COMPLETE", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 100%"));
+            _phone.Do("back");
+            var row = WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("3 Tasks (3 complete)")), "Module walk, edited");
+            Assert.Contains("3 Tasks (3 complete)", row);
+            Assert.DoesNotContain("open", row);
+
+            // Its delete, and the next walk's, track no error.
+            var errors = Microsoft.AppCenter.Crashes.Crashes.Errors.Count;
+            TapRow("Module walk, edited");
+            _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
+            // The summary opened from the list lets a tap go while it loads.
+            _phone.Do("answer " + FirstChoice(_phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("--- dialog"))));
             _phone.Do("answer OK");
-            // The just created walk's delete closes its create page too, back to the list.
             Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
 
             // New walks cancelled, with a task and without: back on the list each time.
@@ -100,18 +119,43 @@ namespace ZennoVex.Tests.Droid
             TapBarLeft();
             Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
 
-            // The next walk gets an id of its own, not the deleted walk's; it is deleted too.
+            // The next walk gets an id of its own, not the deleted walk's; it is deleted too, offline: the delete
+            // waits in the queue with the walk's state and is sent once the network is back.
             BeginTextWalk("Module walk, second");
             AddTextTask("Module walk second task");
             _phone.Do("tap CreateQuickWalkCreateButton");
             _phone.WaitFor("[SummaryQuickWalkTextButton]");
-            Assert.NotEqual(deleted, WalkId());
+            var second = WalkId();
+            Assert.NotEqual(deleted, second);
             _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
-            _phone.Do("tap NavigationBarToolBarItemIcon_2");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Delete quick walk");
-            _phone.Do("answer OK");
-            Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
+            var queue = Locator.Current.GetService<IDeferredActionService>();
+            var network = Path.Combine(AndroidContext.DataFolder, "network");
+            File.WriteAllText(network, "None");
+            try
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon_2");
+                _phone.WaitFor("--- dialog");
+                _phone.Do("answer Delete quick walk");
+                _phone.Do("answer OK");
+                // The just created walk's delete closes its create page too, back to the list.
+                Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
+                var queued = Task.Run(() => queue.GetAllByStrategyId<QuickWalk>(DeferredActionType.QuickWalkDelete.ToStrategyId())).Result.Single(x => x.NewState.Id == second);
+                Assert.Equal("Module walk, second", queued.NewState.Title);
+                Assert.Equal("Module walk second task", Assert.Single(queued.NewState.QuickTasks).Title);
+            }
+            finally
+            {
+                File.WriteAllText(network, "Internet");
+            }
+            _phone.WaitUntilSent();
+            Assert.False(_phone.OnMain(queue.HasAnyAction).Result);
+            var served = _phone.OnMain(() => Locator.Current.GetService<IQuickWalkApiService>().GetAllIds(SynchronizationMode.OnlyNonClosed)).Result;
+            Assert.True(served.IsSuccess);
+            Assert.DoesNotContain(second, served.Response);
+            lock (Microsoft.AppCenter.Crashes.Crashes.Errors)
+            {
+                Assert.Empty(Microsoft.AppCenter.Crashes.Crashes.Errors.Skip(errors).OfType<NullReferenceException>());
+            }
 
             var list = _phone.OpenFromMenu("NavigationQuickWalksCell", "Year-end walk, North Region");
             Assert.DoesNotContain("Module walk, edited", list);
@@ -125,6 +169,12 @@ namespace ZennoVex.Tests.Droid
         private static string Today(string dashboard)
         {
             return Regex.Match(dashboard, @"\]: (\d+)\s*\n\s*label \[DashboardSectionItemTitleLabel\S*\]: Today").Groups[1].Value;
+        }
+
+        /// <summary>The quick walk list's row that shows the title, as printed; empty where none does.</summary>
+        private static string WalkRow(string screen, string title)
+        {
+            return screen.Split("item [").FirstOrDefault(x => x.Contains("]: " + title + "\n")) ?? "";
         }
 
         /// <summary>The server's id of the quick walk whose summary shows, once it has one.</summary>
