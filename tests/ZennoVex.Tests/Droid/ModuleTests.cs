@@ -324,6 +324,8 @@ namespace ZennoVex.Tests.Droid
                 feed = _phone.WaitUntil(x => Regex.Matches(x, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4);
             }
             Assert.True(Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4, feed);
+            // The article's item names its author, as the article shows it.
+            Assert.Contains("]: Alice Martin created the article \"How to open the store\"", feed);
             var unread = Unread();
 
             TapRow("ActivityFeedItemNotificationLabel");
