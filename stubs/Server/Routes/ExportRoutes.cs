@@ -187,13 +187,12 @@ namespace ZennoVex.Server.Routes
 
             var location = store.Find("locations", visit["locationId"]?.ToString());
             var visitType = store.Items("visitTypes").FirstOrDefault(x => x["guid"]?.ToString() == visit["visitTypeGuid"]?.ToString());
-            var status = visit["status"]?.GetValue<int>();
             return ($"Store visit {visitType?["name"]} {location?["name"]}", new[]
             {
                 $"Scheduled: {visit["scheduleDate"]}",
                 $"Conducted: {visit["conductedOn"] ?? "-"}",
                 $"Conductor: {store.FindUser(visit["conductorId"]?.GetValue<long>() ?? 0)?["fullName"]}",
-                $"Status: {(status == 4 ? "Completed" : status == 2 ? "InProgress" : "Scheduled")}",
+                $"Status: {StoreVisitRoutes.StatusName(visit["status"]?.GetValue<int>())}",
                 $"Score: {visit["averageScore"] ?? "-"}"
             });
         }

@@ -292,7 +292,7 @@ namespace ZennoVex.Server.Routes
                 ["receiverId"] = visit["receiverId"]?.DeepClone(),
                 ["receiverName"] = receiver?["fullName"]?.DeepClone(),
                 ["status"] = status,
-                ["statusStr"] = status == Completed ? "Completed" : status == InProgress ? "InProgress" : "Scheduled",
+                ["statusStr"] = StatusName(status),
                 ["startVisitToday"] = visit["startVisitToday"]?.DeepClone() ?? false,
                 ["scheduleDate"] = visit["scheduleDate"]?.DeepClone(),
                 ["conductedOn"] = visit["conductedOn"]?.DeepClone(),
@@ -346,6 +346,12 @@ namespace ZennoVex.Server.Routes
                     ["fields"] = form["fields"]?.DeepClone() ?? new JsonArray()
                 })
             };
+        }
+
+        /// <summary>A visit's status by the name the app gives it.</summary>
+        public static string StatusName(int? status)
+        {
+            return status == Completed ? "Completed" : status == InProgress ? "InProgress" : "Scheduled";
         }
     }
 }

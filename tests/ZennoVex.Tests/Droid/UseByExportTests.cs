@@ -116,16 +116,14 @@ namespace ZennoVex.Tests.Droid
             Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
             // The full reports print a visit's status as the app names it: this one's, then the seeded completed #4002's.
             _phone.Do("tap NavigationClose");
-            Export("ExportStoreVisitFullReportPanel", "Store visit Monthly store check Harbour Street Store.pdf");
-            Assert.Matches(@"\(Status: (InProgress|Completed)\)", File.ReadAllText(Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Store visit Monthly store check Harbour Street Store.pdf")));
+            Assert.Matches(@"\(Status: (InProgress|Completed)\)", Export("ExportStoreVisitFullReportPanel", "Store visit Monthly store check Harbour Street Store.pdf"));
             _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
             _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains("Store visit: #4002"));
-            Export("ExportStoreVisitFullReportPanel", "Store visit Safety audit Market Square Store.pdf");
-            Assert.Contains("(Status: Completed)", File.ReadAllText(Path.Combine(AndroidContext.DataFolder, "cache", "attachments", "Store visit Safety audit Market Square Store.pdf")));
+            Assert.Contains("(Status: Completed)", Export("ExportStoreVisitFullReportPanel", "Store visit Safety audit Market Square Store.pdf"));
         }
 
-        /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept.</summary>
-        private void Export(string option, string file)
+        /// <summary>The page's export icon (the first of its bar), then the option, whose PDF is shown and kept: its text.</summary>
+        private string Export(string option, string file)
         {
             // The options stay open under a PDF that was shown from them.
             if (!_phone.WaitFor("[NavigationBarToolBarItemIcon]", "[ExportOptionsPage]").Contains("[ExportOptionsPage]"))
@@ -150,6 +148,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[PdfPreviewPage]", _phone.WaitFor("[PdfPreviewPage]"));
             _phone.WaitUntil(_ => File.Exists(kept));
             Assert.True(File.Exists(kept));
+            return File.ReadAllText(kept);
         }
 
         [Fact]
