@@ -163,6 +163,7 @@ namespace ZennoVex.Tests.Droid
             try
             {
                 _phone.Do("tap UseByProductCellSecondaryActionButton_3");
+                _phone.WaitFor("[UseByChecklistSecondaryActionsItemLabel]");
                 _phone.Do("tap UseByChecklistSecondaryActionsItemLabel");
                 Assert.Contains("[UseByProductCellPrimaryActionButton_3]: Processing", _phone.WaitFor("_3]: Processing"));
             }
