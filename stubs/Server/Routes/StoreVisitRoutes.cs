@@ -307,7 +307,9 @@ namespace ZennoVex.Server.Routes
                 ["conductorType"] = 0,
                 ["receiverType"] = 0,
                 ["uniqueGuid"] = visit["uniqueGuid"]?.DeepClone(),
-                ["customForm"] = VisitForm(visitType == null ? null : store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visitType["guid"]?.ToString()))
+                ["customForm"] = VisitForm(visitType == null ? null : store.Items("customForms").FirstOrDefault(x => x["guid"]?.ToString() == visitType["guid"]?.ToString()),
+                    (store.Items("customFormResponses").FirstOrDefault(x => x["storeVisitId"]?.ToString() == visit["id"]!.ToString())?["customFieldsValues"] as JsonArray ?? new JsonArray())
+                        .OfType<JsonObject>().Count(x => !string.IsNullOrEmpty(x["value"]?.ToString())))
             };
         }
 
@@ -329,10 +331,13 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// The visit type's form as the visit details carry it (StoreVisitsCustomFormDto): its fields in one section.
+        /// The visit type's form as the visit details carry it (StoreVisitsCustomFormDto): its fields in one section,
+        /// which carries how many of them the visit answered and the percentage that makes.
         /// </summary>
-        public static JsonObject VisitForm(JsonObject form)
+        public static JsonObject VisitForm(JsonObject form, int answered = 0)
         {
+            var fields = (form?["fields"] as JsonArray)?.Count ?? 0;
+            answered = Math.Min(answered, fields);
             return form == null ? null : new JsonObject
             {
                 ["guid"] = form["guid"]!.DeepClone(),
@@ -342,7 +347,9 @@ namespace ZennoVex.Server.Routes
                 {
                     ["id"] = 1,
                     ["name"] = form["name"]?.DeepClone(),
-                    ["numberOfFields"] = (form["fields"] as JsonArray)?.Count ?? 0,
+                    ["numberOfFields"] = fields,
+                    ["numberOfCompletedFields"] = answered,
+                    ["percentComplete"] = fields == 0 ? 0 : Math.Round(100.0 * answered / fields, 1),
                     ["fields"] = form["fields"]?.DeepClone() ?? new JsonArray()
                 })
             };
