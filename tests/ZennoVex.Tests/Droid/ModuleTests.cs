@@ -232,12 +232,24 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Are all fire exits free?", _phone.WaitUntil(x => x.Contains("[CustomFormsDoneButton]") && x.Contains("Are all fire exits free?")));
             TapRow(": Yes");
             _phone.TapDone(x => x.Contains("[StoreVisitSummaryPercentValueLabel]: 100%"));
+            // Its one question answered, its section reads complete on the summary and the questions page.
+            AllSectionsComplete();
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             _phone.Do("tap " + DateTime.Today.ToString("yyyy-MM-dd"));
             _phone.Do("tap StoreVisitCompleteButton");
             Assert.Contains("[StoreVisitSummaryCompleteButton]: Reopen", _phone.TapUntil(() => TapRow("Location: Station Road Store"), x => x.Contains("[StoreVisitSummaryStatusLabel]: Completed")));
             _phone.Do("tap StoreVisitSummaryCompleteButton");
             Assert.Contains("[StoreVisitSummaryCompleteButton]: Complete", _phone.WaitFor("[StoreVisitSummaryStatusLabel]: InProgress"));
+            AllSectionsComplete();
+
+            void AllSectionsComplete()
+            {
+                Assert.Contains("[All_sections_complete]", _phone.WaitFor("[All_sections_complete]"));
+                TapRow("[Questions]: Questions");
+                Assert.Contains("StatusLabel]: Complete", _phone.WaitFor("[StoreVisitQuestionsSectionItemStatusLabel]: Complete"));
+                _phone.Do("back");
+                _phone.WaitFor("[StoreVisitSummaryPage]");
+            }
         }
 
         [Fact]

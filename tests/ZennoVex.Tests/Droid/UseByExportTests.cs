@@ -112,6 +112,11 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("Is the entrance clean?");
             Menu.TapNear(_phone, ": Yes");
             _phone.TapDone(x => x.Contains("[StoreVisitSummaryPage]"));
+            // Part of its four questions answered (its price labels never are): its section is left and counts them.
+            Assert.Contains("[1_Section_left_to_complete]", _phone.WaitFor("[1_Section_left_to_complete]"));
+            Menu.TapNear(_phone, "[Questions]: Questions");
+            Assert.Matches(@"StatusLabel\]: [1-3]/4", _phone.WaitUntil(x => Regex.IsMatch(x, @"StatusLabel\]: [1-3]/4")));
+            _phone.Do("back");
 
             Export("ExportStoreVisitSurveyResultsPanel", "Monthly store check results.pdf");
             // The full reports print a visit's status as the app names it: this one's, then the seeded completed #4002's.
