@@ -48,9 +48,11 @@ namespace ZennoVex.Server.Routes
             app.MapGet("/core/services/media/asset/list", (HttpContext context) =>
                 Api.Authorized(context, user =>
                 {
+                    // Asked by type alone (the galleries), every asset of the type; an EntityId given
+                    // empty (a task without an attachments group) owns none.
                     var type = context.Request.Query["EntityType"].ToString();
                     var id = context.Request.Query["EntityId"].ToString();
-                    var assets = store.Items("mediaAssets").Where(x => x["owningEntity"]?.ToString() == type && (string.IsNullOrEmpty(id) || x["owningEntityId"]?.ToString() == id));
+                    var assets = store.Items("mediaAssets").Where(x => x["owningEntity"]?.ToString() == type && (!context.Request.Query.ContainsKey("EntityId") || (id != string.Empty && x["owningEntityId"]?.ToString() == id)));
                     return Api.Selnerio(new JsonArray(assets.Select(x => (JsonNode)Dto(context, x)).ToArray()));
                 }));
 
@@ -117,6 +119,15 @@ namespace ZennoVex.Server.Routes
                         ? Results.NotFound()
                         : Results.File(Convert.FromBase64String(asset["bytes"]!.ToString()), asset["contentType"]?.ToString() ?? "application/octet-stream", asset["fileName"]?.ToString());
                 }));
+        }
+
+        /// <summary>
+        /// The task made from a quick walk's task gets the walk task's guid as its attachments group:
+        /// the app uploaded the walk task's photo under that guid, so the task shows it.
+        /// </summary>
+        public static void LinkWalkTask(DataStore store, JsonObject task, JsonObject walkTask)
+        {
+            store.Items("tasks").First(x => x["objectId"]?.ToString() == task["id"]!.ToString())["attachmentsGroupGuid"] = walkTask["UniqueGuid"]?.DeepClone();
         }
 
         /// <summary>The posted form and each file's bytes, read before the call is authorised.</summary>

@@ -134,6 +134,7 @@ namespace ZennoVex.Server.Routes
                             ["selectedLocation"] = walk["Location"]?["id"]?.DeepClone()
                         });
                         task["parentQuickWalkId"] = walk["Id"]!.DeepClone();
+                        MediaRoutes.LinkWalkTask(store, task, item);
                         item["Id"] = task["id"]!.DeepClone();
                         item["Status"] = task["status"]!.DeepClone();
                     }
