@@ -7,7 +7,10 @@ using Xamarin.Forms;
 using Splat;
 using Xunit;
 using ZennoVex.Device;
+using ZennoVex.Services.Api.Services.Common;
 using ZennoVex.Services.Api.Services.QuickWalks;
+using ZennoVex.Services.App.Extensions;
+using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.QuickWalks;
 using ZennoVex.Services.App.Services.DeferredActions;
@@ -15,6 +18,7 @@ using ZennoVex.ViewModels.ActivityFeed;
 using ZennoVex.ViewModels.BaseViewModels;
 using ZennoVex.ViewModels.CustomForms.Viewer;
 using ZennoVex.ViewModels.QuickWalks.Summary;
+using ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail;
 using AndroidContext = Android.Content.Context;
 
 namespace ZennoVex.Tests.Droid
@@ -42,13 +46,60 @@ namespace ZennoVex.Tests.Droid
 
             TapRow("Regional walk, North Region");
             _phone.WaitFor("[SummaryQuickWalkSubmitButton]");
+            // Two photo tasks added to the walk, each from a picture of its own.
+            foreach (var (button, file, pixel) in new[] { ("SummaryQuickWalkPhotoButton", "module-walk-red.png", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGM4wcAAAAJcAMlDyBJGAAAAAElFTkSuQmCC"), ("CreateQuickWalkPhotoImage", "module-walk-blue.png", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYDgBAADMAMkncsFaAAAAAElFTkSuQmCC") })
+            {
+                File.WriteAllBytes(Path.Combine(AndroidContext.DataFolder, file), Convert.FromBase64String(pixel));
+                _phone.Do("tap " + button);
+                _phone.WaitFor("[quickwalk_rapid_camera.png]");
+                _phone.Do("photo " + file);
+                _phone.Do("tap quickwalk_rapid_camera.png");
+                _phone.WaitFor("[Done]");
+                _phone.Do("tap Done");
+                _phone.WaitFor("[CreateQuickWalkPhotoImage]");
+            }
+            _phone.WaitFor("[CreateQuickWalkTaskItemTitleLabel_2]");
+            _phone.Do("tap CreateQuickWalkCreateButton");
+            _phone.WaitFor("[SummaryQuickWalkItemTitleLabel_3]");
             _phone.Do("tap SummaryQuickWalkSubmitButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             Assert.Contains("[SummaryQuickWalkCompleteLabel]", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]"));
+            _phone.WaitUntilSent();
 
+            // The task made from each photo task shows its own photo, and only it.
+            _phone.Home();
+            TapRow(": Today");
+            var rows = Regex.Matches(_phone.WaitUntil(x => Regex.Matches(x, @"\]: Quick walk add photo task").Count == 2), @"item \[(\S+)\]:\s*label \[TaskCellTitleLabel\S*\]: Quick walk add photo task").Select(x => x.Groups[1].Value).ToList();
+            Assert.Equal(2, rows.Count);
+            var photos = new System.Collections.Generic.List<string>();
+            foreach (var row in rows)
+            {
+                _phone.Do("tap " + row);
+                var detail = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Quick walk add photo task") && x.Contains(".jpg]"));
+                photos.Add(Assert.Single(Regex.Matches(detail, @"label \[(\S+\.jpg)\]")).Groups[1].Value);
+                _phone.Do("back");
+                _phone.WaitFor("[TaskCellTitleLabel]");
+            }
+            Assert.NotEqual(photos[0], photos[1]);
+
+            // The walk's text task, and t-9005, have no attachments group: they show no photo.
             _phone.Home();
             TapRow("No due date");
             Assert.Contains("Agree the holiday opening hours", _phone.WaitFor("Agree the holiday opening hours"));
+            foreach (var title in new[] { "Agree the holiday opening hours", "Plan the spring campaign" })
+            {
+                TapRow(title);
+                var detail = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: " + title) && x.Contains("[TaskDetailCommentsHeader]"));
+                Assert.DoesNotContain(".jpg]", detail);
+                Assert.DoesNotContain("[TaskDetailAttachmentsHeader]", detail);
+                // Nor is one served to it later: the pictures of its (empty) attachments group, as the screen asks for them.
+                var group = _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as DistributedTaskDetailViewModel)?.TaskDetail?.Parent?.UniqueGuid);
+                var served = _phone.OnMain(() => Locator.Current.GetService<IAttachmentApiService>().GetAttachments(group, AttachmentType.CorporateTask.GetTypeId())).Result;
+                Assert.True(served.IsSuccess);
+                Assert.Empty(served.Response);
+                _phone.Do("back");
+                _phone.WaitFor("[TaskCellTitleLabel]");
+            }
         }
 
         [Fact]
