@@ -625,7 +625,7 @@ namespace ZennoVex.Server.Routes
                 ["validationDueDate"] = QuickTaskRoutes.SharedDate(task["taskValidation"]?["dueDate"]?.ToString()),
                 ["createdAt"] = task["createdAt"]?.DeepClone(),
                 ["distributionDate"] = corporate["distributionDate"]?.DeepClone(),
-                ["creator"] = corporate["creator"]?.DeepClone(),
+                ["creator"] = corporate["creator"] is JsonObject creator ? new JsonObject { ["id"] = creator["id"]!.DeepClone(), ["name"] = creator["fullName"]?.DeepClone(), ["fullName"] = creator["fullName"]?.DeepClone(), ["email"] = creator["email"]?.DeepClone() } : null,
                 ["owner"] = corporate["owner"] is JsonObject owner ? new JsonObject { ["id"] = owner["id"]!.DeepClone(), ["name"] = owner["fullName"]?.DeepClone(), ["fullName"] = owner["fullName"]?.DeepClone(), ["email"] = owner["email"]?.DeepClone() } : null,
                 ["location"] = corporate["createdByLocation"]?.DeepClone(),
                 ["distributionScope"] = corporate["distributionTarget"]?.ToString() == "users" ? 1 : 0,

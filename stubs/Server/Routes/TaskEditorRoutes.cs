@@ -573,6 +573,7 @@ namespace ZennoVex.Server.Routes
                 ["subTasksCount"] = (task["subtasks"] as JsonArray)?.Count ?? 0,
                 ["updatedAtRaw"] = (task["updatedAt"] ?? task["createdAt"])?.DeepClone(),
                 ["isRoleBasedTask"] = role != null,
+                ["distributionScope"] = role == null ? 3 : 0,
                 ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone()
             };
         }
