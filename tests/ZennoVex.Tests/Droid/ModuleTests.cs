@@ -374,8 +374,9 @@ namespace ZennoVex.Tests.Droid
                 feed = _phone.WaitUntil(x => Regex.Matches(x, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4);
             }
             Assert.True(Regex.Matches(feed, @"\[ActivityFeedItemNotificationLabel(_\d+)?\]").Count == 4, feed);
-            // The article's item names its author, as the article shows it.
+            // The article's and the news' items name their authors, as the article and the news show them.
             Assert.Contains("]: Alice Martin created the article \"How to open the store\"", feed);
+            Assert.Contains("]: Alice Martin posted the news \"Winter campaign starts on Monday\"", feed);
             var unread = Unread();
 
             TapRow("ActivityFeedItemNotificationLabel");

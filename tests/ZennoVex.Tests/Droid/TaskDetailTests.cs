@@ -251,11 +251,12 @@ namespace ZennoVex.Tests.Droid
             Assert.Matches(@"START DATE\n.*: 12/05/2026", screen);
             Assert.Matches(@"DISTRIBUTED ON\n.*: 12/05/2026", screen);
             Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
+            Assert.Matches(@"CREATED BY\n.*: Alice Martin", screen);
             Assert.Matches(@"CREATED LOCATION\n.*: North Region", screen);
             Assert.Matches(@"DISTRIBUTED TO\n.*: Location", screen);
             _phone.Do("tap PopupBarCancel");
 
-            // The other validation task's full details: its start date and its owner by full name.
+            // The other validation task's full details: its start date, its owner and its creator by full name.
             FromTaskViews(1, "Shelf stock validation");
             Menu.TapNear(_phone, ": More on this task");
             _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
@@ -263,11 +264,15 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager"));
             Assert.Matches(@"START DATE\n.*: 12/05/2026", screen);
             Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
+            Assert.Matches(@"CREATED BY\n.*: Alice Martin", screen);
         }
 
         [Fact]
         public void ACorporateTaskGivenToTwoUsersListsThemAndTheirRequirementPictures()
         {
+            // Its row in the creation list reads a user task (as the list's type filter names a task to users), not a location task.
+            var list = _phone.OpenFromMenu("NavigationTasksCreationCell", "]: Photograph the new shelf layout");
+            Assert.Equal("User task", Regex.Match(list, @"\]: Photograph the new shelf layout\n(?:.*\n)*?\s*label \[TaskCreationListItemDetailsLabel\w*\]: (\w+ task)").Groups[1].Value);
             FromCreationList("Photograph the new shelf layout");
             Assert.Contains("2 assignees (2 complete, 0 open, 0 overdue)", _phone.WaitFor("2 assignees"));
             Assert.Contains(": Distributed to individual", _phone.WaitFor(": Distributed to"));
