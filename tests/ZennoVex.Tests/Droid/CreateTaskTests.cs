@@ -52,8 +52,11 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[CreateTaskAssignedRoleTag]");
 
             _phone.Do("tap PopupBarSave");
-            Assert.Contains("--- dialog (alert)", _phone.WaitFor("--- dialog"));
+            Assert.Contains("--- dialog (alert): Required fields | Please fill in every required field.", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
+            _phone.Do("tap PopupBarCancel");
+            Assert.Contains("| If you leave now, the task will not be created. |", _phone.WaitFor("--- dialog (confirm)"));
+            _phone.Do("answer No");
 
             _phone.Do("tap CreateTaskUserTag");
             Assert.Contains("Alice Martin", _phone.WaitFor("Alice Martin"));
@@ -143,6 +146,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(page, "]: Recurring settings"));
             var settings = _phone.WaitUntil(x => x.Contains("=== RecurringSettingsPage") && x.Contains("]: Frequency"));
             Assert.Contains("]: Frequency", settings);
+            Assert.Contains("]: Start and stop", settings);
+            Assert.Contains("]: 0 days before the start date", settings);
             // The frequency's two pickers (every 1..99, day/week/month/year) show their items; every 2 weeks is picked.
             _phone.Do("tap " + TapBefore(settings, "]: Frequency"));
             Assert.Contains("item [list#0]: 1 (selected)", _phone.WaitFor("item [list_2#3]"));
@@ -201,12 +206,12 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do("tap CreateTaskRequirementAdd");
                 _phone.WaitFor("--- dialog");
                 _phone.Do("answer " + kind);
-                _phone.WaitFor("entry [prompt]");
+                Assert.Contains("Enter a title for this requirement.", _phone.WaitFor("entry [prompt]"));
                 _phone.Do("type prompt " + title);
                 _phone.Do("answer OK");
                 if (kind == "File upload")
                 {
-                    _phone.WaitFor("Just optional");
+                    Assert.Contains("Should the file upload be required or optional?", _phone.WaitFor("Just optional"));
                     _phone.Do("answer Required");
                 }
                 _phone.WaitFor("]: " + title);

@@ -39,11 +39,14 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationQuickWalksCell");
             var list = _phone.WaitFor("Year-end walk, North Region");
             Assert.Contains("Regional walk, North Region", list);
+            Assert.Contains("[QuickWalkListSortLabel]: Creation date", list);
 
             TapRow("Regional walk, North Region");
             _phone.WaitFor("[SummaryQuickWalkSubmitButton]");
             _phone.Do("tap SummaryQuickWalkSubmitButton");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            var submit = _phone.WaitFor("--- dialog");
+            Assert.Contains("Submit tasks | All tasks of this quick walk will be submitted. |", submit);
+            _phone.Do("answer " + FirstChoice(submit));
             Assert.Contains("[SummaryQuickWalkCompleteLabel]", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]"));
 
             _phone.Home();
@@ -59,10 +62,12 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationQuickWalksCell");
             _phone.WaitFor("[QuickWalkListCreateButton]");
             _phone.Do("tap QuickWalkListCreateButton");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            var tip = _phone.WaitFor("--- dialog");
+            Assert.Contains("Tip | Want to add tasks quickly? Press and hold the button to enter rapid mode.", tip);
+            _phone.Do("answer " + FirstChoice(tip));
             _phone.Do("type BeginQuickWalkTitleEntry");
             _phone.Do("tap BeginQuickWalkTextIcon");
-            Assert.Contains("Title is required", _phone.WaitFor("--- dialog"));
+            Assert.Contains("A title is required to create a quick walk.", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
             _phone.Do("type BeginQuickWalkTitleEntry Module walk");
             _phone.Do("tap BeginQuickWalkTextIcon");
@@ -89,6 +94,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+            Assert.Contains("Force close | Tapping OK force closes all tasks of this quick walk.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer OK");
             Assert.Contains("[SummaryQuickWalkStatusLabel]: Closed", _phone.WaitFor("[SummaryQuickWalkStatusLabel]: Closed"));
             // Once the force close is sent, the walk as served shows its tasks completed: on its summary and in the list.
@@ -251,7 +257,7 @@ namespace ZennoVex.Tests.Droid
             TapRow("Fill in the shelf check");
             _phone.WaitFor("[CustomFormsSingleLineValueEntry]");
             _phone.Do("type CustomFormsSingleLineValueEntry Rye bread and oat milk");
-            Assert.Contains("Not answered all required questions", _phone.TapDone(x => x.Contains("--- dialog")));
+            Assert.Contains("Not all required questions are answered. Close the form without saving?", _phone.TapDone(x => x.Contains("--- dialog")));
             _phone.Do("answer No");
             TapRow("CustomFormsSelectorItemNameLabel]: No");
             Assert.Contains("Completed on", _phone.TapDone(x => x.Contains("[CustomFormRequirementDescriptionLabel]") && x.Contains("Completed on")));
@@ -273,7 +279,7 @@ namespace ZennoVex.Tests.Droid
             var lines = _phone.WaitFor("Are there damaged goods?").Split('\n');
             var yes = Array.FindIndex(lines, Array.FindIndex(lines, x => x.Contains("Are there damaged goods?")), x => x.Contains("]: Yes"));
             _phone.Do("tap " + lines[yes - 1].Split('[', ']')[1]);
-            Assert.Contains("This answer requires follow up task", _phone.WaitFor("--- dialog"));
+            Assert.Contains("This answer requires a follow-up task. Create it now?", _phone.WaitFor("--- dialog"));
             _phone.Do("answer Yes");
             _phone.WaitFor("[CreateTaskTitleEntry]");
             _phone.Do("type CreateTaskTitleEntry Damaged goods in aisle 4");

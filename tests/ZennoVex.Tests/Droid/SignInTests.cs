@@ -30,6 +30,21 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer OK");
             Assert.Contains("Reset password | ", AskForNewPassword("alice@demo.zennovex.test"));
             _phone.Do("answer OK");
+
+            // Offline, signing in is turned away with the connection warning.
+            var network = Path.Combine(Android.Content.Context.DataFolder, "network");
+            File.WriteAllText(network, "None");
+            try
+            {
+                _phone.Do("type UsernameInput alice");
+                _phone.Do("type PasswordInput Alice#2026");
+                Assert.Contains("Warning | There is no internet connection. Please try again later.", _phone.WaitFor("--- dialog (alert)"));
+                _phone.Do("answer OK");
+            }
+            finally
+            {
+                File.WriteAllText(network, "Internet");
+            }
             _phone.Home();
         }
 
@@ -77,7 +92,9 @@ namespace ZennoVex.Tests.Droid
             var options = _phone.WaitFor("--- dialog");
             Assert.Contains("--- dialog (actionsheet): Settings options |  | answer: Passwort ändern / Clear cache / Abbrechen", options);
             Assert.DoesNotContain("%Mobile", options);
-            _phone.Do("answer Abbrechen");
+            _phone.Do("answer Clear cache");
+            Assert.Contains("| This deletes the data kept on this device. |", _phone.WaitFor("--- dialog (confirm)"));
+            _phone.Do("answer Cancel");
             string menu = null, screenAfter = null;
             var log = Capture(() =>
             {

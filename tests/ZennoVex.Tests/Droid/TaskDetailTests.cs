@@ -116,7 +116,7 @@ namespace ZennoVex.Tests.Droid
             FromCreationList("Set up the Christmas windows");
             Assert.Contains("answer: Nudge receivers / Force close / Edit / Delete / Cancel", Options());
             _phone.Do("answer Force close");
-            Assert.Contains("Force close confirm", _phone.WaitFor("--- dialog"));
+            Assert.Contains("All open copies of this task will be closed.", _phone.WaitFor("--- dialog"));
             _phone.Do("answer Yes");
 
             // Closed, once the queued force close is sent, it offers to be reopened instead.
@@ -125,7 +125,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("answer: Reopen task / Delete / Cancel", Options());
             _phone.Do("answer Reopen task");
             Assert.Contains("Reopen and notify", _phone.WaitFor("--- dialog (actionsheet):  |"));
-            _phone.Do("answer Dont notify");
+            _phone.Do("answer Don't notify");
             FromCreationList("Set up the Christmas windows");
             Assert.Contains("answer: Nudge receivers / Force close / Edit / Delete / Cancel", Options());
             _phone.Do("answer Cancel");
@@ -199,16 +199,17 @@ namespace ZennoVex.Tests.Droid
         public void ACorporateTaskWhoseDistributionFailedIsRecalledAndAQuickTaskIsDeletedByItsCreator()
         {
             FromCreationList("Hang the sale banners");
-            Assert.Contains("answer: Recall task / Cancel", _phone.WaitFor("--- dialog (confirm): Distribution error"));
+            var failed = _phone.WaitFor("--- dialog (confirm): Distribution error");
+            Assert.Contains("Distribution error | The distribution of this task failed. Recall the task to change and distribute it again. | answer: Recall task / Cancel", failed);
             _phone.Do("answer Recall task");
             Assert.Contains("--- toast: Successful", _phone.WaitUntil(x => x.Contains("[TaskCreationListPage]") && x.Contains("--- toast: Successful")));
 
             FromTaskViews(0, "Return the old price guns");
             Assert.Contains("Delete quick task", Options());
             _phone.Do("answer Delete quick task");
-            _phone.WaitFor("Delete task warning");
+            Assert.Contains("This task will be deleted.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer OK");
-            Assert.Contains("[TaskViewsPage]", _phone.WaitFor("--- toast: Delete task success"));
+            Assert.Contains("[TaskViewsPage]", _phone.WaitFor("--- toast: The task was deleted."));
         }
 
         [Fact]
@@ -336,7 +337,7 @@ namespace ZennoVex.Tests.Droid
             // A row tapped while the task is still loading is let go: it is tapped again until its page opens.
             _phone.TapUntil(() => Menu.TapNear(_phone, "[ActualWERequirementTitleLabel]: Log your time"), x => x.Contains("[WorkEffortPageSaveButton]"));
             _phone.Do("type WorkEffortViewMinutesEntry 75");
-            Assert.Contains("Please limit your minutes", _phone.WaitFor("--- dialog"));
+            Assert.Contains("Please enter 59 minutes or less.", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
             _phone.Do("type WorkEffortViewHoursEntry 1");
             _phone.Do("type WorkEffortViewMinutesEntry 30");

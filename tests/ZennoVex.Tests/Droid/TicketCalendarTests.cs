@@ -99,7 +99,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("FollowersDropdownItemUserNameLabel_2]: Carol Diaz", screen);
 
             _phone.Do("tap TicketDetailFollowersDropdownItemCloseImage_2");
-            _phone.WaitFor("You are attempting to remove follower");
+            Assert.Contains("You are about to remove this follower.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer Yes");
             Assert.Contains("Followers\n  label [CircleViewTextLabel_3]: 1", _phone.WaitFor("CircleViewTextLabel_3]: 1"));
 
