@@ -209,7 +209,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("answer Delete quick task");
             Assert.Contains("This task will be deleted.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer OK");
-            Assert.Contains("[TaskViewsPage]", _phone.WaitFor("--- toast: The task was deleted."));
+            var deleted = _phone.WaitFor("--- toast: The task was deleted.");
+            Assert.Contains("[TaskViewsPage]", deleted);
+            Assert.Contains("--- toast: The task was deleted.", deleted);
         }
 
         [Fact]

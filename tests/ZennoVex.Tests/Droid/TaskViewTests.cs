@@ -37,7 +37,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TaskViewOptionsResetButton");
             _phone.WaitFor("[IconTitleTextPanelTextLabel]: Upcoming");
             _phone.Do("tap TaskViewOptionsApplyButton");
-            Assert.Contains("Rearrange the winter display", _phone.WaitUntil(x => x.Contains(": Upcoming tasks") && x.Contains("Rearrange the winter display")));
+            var upcoming = _phone.WaitUntil(x => x.Contains(": Upcoming tasks") && x.Contains("Rearrange the winter display"));
+            Assert.Contains("Rearrange the winter display", upcoming);
+            Assert.Contains(": Upcoming tasks", upcoming);
         }
 
         [Fact]
