@@ -72,13 +72,13 @@ namespace ZennoVex.Tests.Droid
             // The task made from each photo task shows its own photo, and only it.
             _phone.Home();
             TapRow(": Today");
-            var rows = Regex.Matches(_phone.WaitUntil(x => Regex.Matches(x, @"\]: Quick walk add photo task").Count == 2), @"item \[(\S+)\]:\s*label \[TaskCellTitleLabel\S*\]: Quick walk add photo task").Select(x => x.Groups[1].Value).ToList();
+            var rows = Regex.Matches(_phone.WaitUntil(x => Regex.Matches(x, @"\]: Photo task of the").Count == 2), @"item \[(\S+)\]:\s*label \[TaskCellTitleLabel\S*\]: Photo task of the").Select(x => x.Groups[1].Value).ToList();
             Assert.Equal(2, rows.Count);
             var photos = new System.Collections.Generic.List<string>();
             foreach (var row in rows)
             {
                 _phone.Do("tap " + row);
-                var detail = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Quick walk add photo task") && x.Contains(".jpg]"));
+                var detail = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Photo task of the") && x.Contains(".jpg]"));
                 photos.Add(Assert.Single(Regex.Matches(detail, @"label \[(\S+\.jpg)\]")).Groups[1].Value);
                 _phone.Do("back");
                 _phone.WaitFor("[TaskCellTitleLabel]");

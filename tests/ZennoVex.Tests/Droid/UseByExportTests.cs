@@ -113,7 +113,7 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, ": Yes");
             _phone.TapDone(x => x.Contains("[StoreVisitSummaryPage]"));
             // Part of its four questions answered (its price labels never are): its section is left and counts them.
-            Assert.Contains("[1_Section_left_to_complete]", _phone.WaitFor("[1_Section_left_to_complete]"));
+            Assert.Contains("[1_section_left_to_complete]", _phone.WaitFor("[1_section_left_to_complete]"));
             Menu.TapNear(_phone, "[Questions]: Questions");
             Assert.Matches(@"StatusLabel\]: [1-3]/4", _phone.WaitUntil(x => Regex.IsMatch(x, @"StatusLabel\]: [1-3]/4")));
             _phone.Do("back");
