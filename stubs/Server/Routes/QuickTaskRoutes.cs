@@ -226,6 +226,8 @@ namespace ZennoVex.Server.Routes
                 row["taskStatusEnum"] = status == Complete ? "Completed" : "Open";
                 row["percentComplete"] = status == Complete ? 100 : 0;
             }
+
+            QuickWalkRoutes.TaskChanged(store, task);
         }
 
         private static JsonObject ToRow(JsonObject task, JsonObject assigned)

@@ -11,8 +11,9 @@ namespace ZennoVex.Server.Routes
     /// <summary>
     /// Quick walks kept as the app sends them (QuickWalkDto2, PascalCase names, Status 1 draft,
     /// 2 submitted, 4 closed). Submitting one turns its quick tasks into quick tasks of its
-    /// location, which then show on the dashboard; force closing the walk completes them, deleting
-    /// it deletes them.
+    /// location, which then show on the dashboard and which each of the walk's tasks opens; force
+    /// closing the walk completes them, deleting it deletes them, completing or reopening one changes
+    /// the walk.
     /// </summary>
     public static class QuickWalkRoutes
     {
@@ -135,6 +136,7 @@ namespace ZennoVex.Server.Routes
                         });
                         task["parentQuickWalkId"] = walk["Id"]!.DeepClone();
                         item["Id"] = task["id"]!.DeepClone();
+                        item["PredistrTaskId"] = task["id"]!.DeepClone();
                         item["Status"] = task["status"]!.DeepClone();
                     }
 
@@ -176,6 +178,21 @@ namespace ZennoVex.Server.Routes
                         ["closed"] = walks.Count(x => x["Status"]?.GetValue<int>() == Closed)
                     });
                 }));
+        }
+
+        /// <summary>
+        /// A task made on submit changed status: its walk serves the walk's own quick task with that
+        /// status (the app counts them) and is touched, so the synchronisation list carries it.
+        /// </summary>
+        public static void TaskChanged(DataStore store, JsonObject task)
+        {
+            var walk = store.Items("quickWalks").FirstOrDefault(x => x["Id"]?.ToString() == task["parentQuickWalkId"]?.ToString());
+            var item = (walk?["QuickTasks"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(x => x["Id"]?.ToString() == task["id"]!.ToString());
+            if (item != null)
+            {
+                item["Status"] = task["status"]!.DeepClone();
+                Touch(walk);
+            }
         }
 
         private static List<JsonObject> Listed(DataStore store, JsonObject user, JsonObject request)

@@ -166,7 +166,7 @@ namespace ZennoVex.Server.Routes
             app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTask/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Find(store, id) is { } task ? Api.Raw(Corporate(store, task)) : Results.NotFound()));
             app.MapGet("/tasks-api/api/v1/PreDistrTaskEditor/GetTaskDistribution/{id}", (HttpContext context, string id) =>
-                Api.Authorized(context, user => Api.Raw(new JsonArray(Children(store, id).Select(x => (JsonNode)Distributed(store, x)).ToArray()))));
+                Api.Authorized(context, user => Api.Raw(new JsonArray(Assignees(store, id).Select(x => (JsonNode)Distributed(store, x)).ToArray()))));
             app.MapGet("/api/predistributedtasks/{id}/subtasks", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Find(store, id) is { } task ? Api.Data(Subtasks(store, task)) : Results.NotFound()));
             app.MapGet("/api/predistributedtasks/{id}/distribution", (HttpContext context, string id) =>
@@ -204,7 +204,7 @@ namespace ZennoVex.Server.Routes
             app.MapPost("/tasks-api/api/v1/PreDistrTaskEditor/ForceClose/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Corporate(store, id, Closed, child =>
                 {
-                    if (child["resolution"]?.GetValue<int>() == NotComplete)
+                    if ((child["resolution"]?.GetValue<int>() ?? NotComplete) == NotComplete)
                     {
                         SetResolution(store, child, 8, user);
                     }
@@ -385,6 +385,15 @@ namespace ZennoVex.Server.Routes
             return store.Items("tasks").Where(x => x["parentId"]?.ToString() == id);
         }
 
+        /// <summary>
+        /// A corporate task's distributed tasks; a quick task (a quick walk's, opened as a corporate
+        /// quick task) is its own one.
+        /// </summary>
+        private static IEnumerable<JsonObject> Assignees(DataStore store, string id)
+        {
+            return Find(store, id) is { } task && task["taskTypeEnum"]?.ToString() == "QuickTask" ? new[] { task } : Children(store, id);
+        }
+
         private static IEnumerable<JsonObject> Items(JsonObject task, string name)
         {
             return (task[name] as JsonArray ?? new JsonArray()).OfType<JsonObject>();
@@ -424,17 +433,17 @@ namespace ZennoVex.Server.Routes
         }
 
         /// <summary>
-        /// Sets a corporate task's status (its row's and its record's) and changes each of its distributed tasks.
+        /// Sets a corporate task's (or a quick task's) status (its row's and its record's) and changes each of its distributed tasks.
         /// </summary>
         private static IResult Corporate(DataStore store, string id, int status, Action<JsonObject> child)
         {
             var task = Find(store, id);
-            if (task == null || task["isCorporate"]?.GetValue<bool>() != true)
+            if (task == null || (task["isCorporate"]?.GetValue<bool>() != true && task["taskTypeEnum"]?.ToString() != "QuickTask"))
             {
                 return Results.NotFound();
             }
 
-            foreach (var item in Children(store, id).ToList())
+            foreach (var item in Assignees(store, id).ToList())
             {
                 child(item);
             }
@@ -452,6 +461,13 @@ namespace ZennoVex.Server.Routes
 
         private static void SetResolution(DataStore store, JsonObject task, int resolution, JsonObject user)
         {
+            // A quick task's record (and its quick walk) follows its row; the resolutions are its statuses,
+            // a force close (8) completes it.
+            if (task["taskTypeEnum"]?.ToString() == "QuickTask" && store.Find("quickTasks", task["objectId"]?.ToString()) is { } quick)
+            {
+                QuickTaskRoutes.SetStatus(store, quick, resolution == 8 ? QuickTaskRoutes.Complete : resolution, user);
+            }
+
             task["resolution"] = resolution;
             task["isComplete"] = resolution == Complete;
             task["isNa"] = resolution == NotApplicable;

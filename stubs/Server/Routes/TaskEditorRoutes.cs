@@ -96,11 +96,11 @@ namespace ZennoVex.Server.Routes
                 });
             });
 
-            // A stored task's distribution has run: the workflow is complete (failed where the task says "distributionFailed").
+            // A stored task's distribution (or a quick task's) has run: the workflow is complete (failed where the task says "distributionFailed").
             app.MapGet("/tasks-api/api/v1/task-workflow/get-status-for-task/{type}/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user =>
                 {
-                    var task = store.Find("corporateTasks", id);
+                    var task = store.Find("corporateTasks", id) ?? store.Find("quickTasks", id);
                     return task == null ? Results.NotFound() : Api.Raw(new JsonObject { ["isCompleted"] = true, ["isFailed"] = task["distributionFailed"]?.GetValue<bool>() == true, ["percentCompleted"] = 100, ["steps"] = new JsonArray() });
                 }));
 
