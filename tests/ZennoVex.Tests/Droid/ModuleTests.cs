@@ -87,8 +87,36 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap SummaryQuickWalkSubmitButton");
             _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
             _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.Do("answer " + FirstChoice(_phone.WaitFor("--- dialog")));
+
+            // A submitted walk's task row opens the task made for it. Completed there by its assignee, then
+            // reopened from it, the walk as served counts it: in the list, which syncs it, and on its summary.
+            Assert.Contains("[CorporateTaskDetailTitleLabel]: Module walk shelves", _phone.TapUntil(() => TapRow("Module walk shelves"), x => x.Contains("[CorporateTaskDetailTitleLabel]: Module walk shelves")));
+            Assert.Contains("[CorporateTaskDetailResponsibilityLabel]: 1 assignee (0 complete, 1 open", _phone.WaitFor("1 assignee ("));
+            TapRow("Assignees");
+            _phone.WaitFor("[CorporateTaskAssigneeListView#0]");
+            _phone.Do("tap CorporateTaskAssigneeListView#0");
+            _phone.WaitFor("[DistributedTaskDetailCompleteButton]");
+            _phone.Do("tap DistributedTaskDetailCompleteButton");
+            _phone.WaitFor("[CorporateTaskAssigneeStatusLabel]: Completed");
+            _phone.OpenFromMenu("NavigationQuickWalksCell", "Module walk, edited");
+            Assert.Contains("3 Tasks (2 open, 1 complete)", WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("1 complete")), "Module walk, edited"));
+            TapRow("Module walk, edited");
+            Assert.Contains("[SummaryQuickWalkCompleteLabel]: 33", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 33"));
+            _phone.TapUntil(() => TapRow("Module walk shelves"), x => x.Contains("[CorporateTaskDetailResponsibilityLabel]: 1 assignee (1 complete"));
+            _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Reopen task");
+            _phone.WaitFor("Dont notify");
+            _phone.Do("answer Dont notify");
+            _phone.WaitFor("--- toast");
+            _phone.OpenFromMenu("NavigationQuickWalksCell", "Module walk, edited");
+            Assert.Contains("3 Tasks (3 open)", WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("3 open")), "Module walk, edited"));
+            TapRow("Module walk, edited");
+            Assert.Contains("[SummaryQuickWalkCompleteLabel]: 0% COMPLETE", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 0%"));
+
+            // The summary opened from the list lets a tap go while it loads.
+            _phone.Do("answer " + FirstChoice(_phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("--- dialog"))));
             _phone.Do("answer OK");
             Assert.Contains("[SummaryQuickWalkStatusLabel]: Closed", _phone.WaitFor("[SummaryQuickWalkStatusLabel]: Closed"));
             // Once the force close is sent, the walk as served shows its tasks completed: on its summary and in the list.
