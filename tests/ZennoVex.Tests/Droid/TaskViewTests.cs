@@ -140,8 +140,8 @@ namespace ZennoVex.Tests.Droid
         /// </summary>
         private bool? SortByDueDate(bool? before)
         {
-            var sort = _phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("[Sort_filter_work_effort]"));
-            _phone.Do("tap " + TapBefore(sort, "[Sort_filter_work_effort]"));
+            var sort = _phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("[Work_effort]"));
+            _phone.Do("tap " + TapBefore(sort, "[Work_effort]"));
             bool? nearerFirst = null;
             for (var end = DateTime.UtcNow.AddSeconds(60); (nearerFirst == null || nearerFirst == before) && DateTime.UtcNow < end; Thread.Sleep(300))
             {
