@@ -641,8 +641,8 @@ namespace ZennoVex.Server.Routes
                 ["validationDueDate"] = QuickTaskRoutes.SharedDate(task["taskValidation"]?["dueDate"]?.ToString()),
                 ["createdAt"] = task["createdAt"]?.DeepClone(),
                 ["distributionDate"] = corporate["distributionDate"]?.DeepClone(),
-                ["creator"] = corporate["creator"] is JsonObject creator ? new JsonObject { ["id"] = creator["id"]!.DeepClone(), ["name"] = creator["fullName"]?.DeepClone(), ["fullName"] = creator["fullName"]?.DeepClone(), ["email"] = creator["email"]?.DeepClone() } : null,
-                ["owner"] = corporate["owner"] is JsonObject owner ? new JsonObject { ["id"] = owner["id"]!.DeepClone(), ["name"] = owner["fullName"]?.DeepClone(), ["fullName"] = owner["fullName"]?.DeepClone(), ["email"] = owner["email"]?.DeepClone() } : null,
+                ["creator"] = ByFullName(corporate["creator"]),
+                ["owner"] = ByFullName(corporate["owner"]),
                 ["location"] = corporate["createdByLocation"]?.DeepClone(),
                 ["distributionScope"] = corporate["distributionTarget"]?.ToString() == "users" ? 1 : 0,
                 ["distributionScopeStr"] = corporate["distributionTarget"]?.ToString() == "users" ? "Individual" : "Location",
@@ -658,6 +658,9 @@ namespace ZennoVex.Server.Routes
                 ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone(),
                 ["estWorkEffort"] = task["estWorkEffort"]?.DeepClone()
             };
+
+            // The summary shows a person's name: the full one.
+            static JsonObject ByFullName(JsonNode person) => person is JsonObject user ? new JsonObject { ["id"] = user["id"]!.DeepClone(), ["name"] = user["fullName"]?.DeepClone(), ["fullName"] = user["fullName"]?.DeepClone(), ["email"] = user["email"]?.DeepClone() } : null;
         }
 
         private static JsonArray Subtasks(DataStore store, JsonObject task)
