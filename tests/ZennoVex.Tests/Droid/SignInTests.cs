@@ -5,6 +5,7 @@ using System.Threading;
 using Splat;
 using Xunit;
 using ZennoVex.Services.App.Services.UserProfiles;
+using ZennoVex.Services.Utilities.Multilingual;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -25,7 +26,24 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void ForgotPasswordSendsTheAddressAndShowsTheServersAnswerForUnknownAndKnownUsers()
         {
+            // Before sign-in the domain page and the login page show the bundled texts.
+            Assert.Contains("label [Set_your_login_preferences]: Set your login preferences", _phone.StartScreen);
+            Assert.Contains("entry [DomainInput]:  (Your company's domain)", _phone.StartScreen);
+            Assert.Contains("]: Enter the same address you use to sign in on the web.", _phone.StartScreen);
+            Assert.Contains("button [Login]: Log in\n", _phone.WrongPasswordScreen);
             SignOut();
+            Assert.Contains("button [Login]: Log in\n", _phone.WaitFor("[ForgotPassword]: Forgot password?\n"));
+
+            // No address: the app's alert. The prompt and the alert read as the bundled texts do.
+            _phone.Do("tap ForgotPassword");
+            Assert.Contains("Forgot password? | Enter your email address to reset your password. |", _phone.WaitFor("entry [prompt]"));
+            _phone.Do("answer OK");
+            Assert.Contains("Sorry | Please enter your e-mail address. |", _phone.WaitFor("--- dialog (alert)"));
+            _phone.Do("answer OK");
+            var bundled = _phone.OnMain(() => Locator.Current.GetService<IMultilingualService>());
+            Assert.Equal("Enter your email address to reset your password.", bundled.GetDefaultValue("MobileEnterYourEmailAdressToRestorePassword"));
+            Assert.Equal("Please enter your e-mail address.", bundled.GetDefaultValue("MobileResetPasswordAlert"));
+
             Assert.Contains("Error | User not found.", AskForNewPassword("nobody@demo.zennovex.test"));
             _phone.Do("answer OK");
             Assert.Contains("Reset password | ", AskForNewPassword("alice@demo.zennovex.test"));

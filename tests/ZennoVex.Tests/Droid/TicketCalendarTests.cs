@@ -49,6 +49,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap TicketListItemCreateButton");
             ForHelpdeskAboutSoftware(_phone);
             var screen = _phone.WaitFor("ChipsTagName_3]: Software");
+            Assert.Contains("entry [CreateTicketTitleEntry]:  (Ticket subject (required))", screen);
+            Assert.Contains("editor [CreateTicketDescriptionEditor]:  (Ticket description (required))", screen);
             _phone.Do("tap CreateTicketPriorityTag");
             screen = _phone.WaitFor("]: Urgent");
             _phone.Do("tap " + FirstTapBefore(screen, "]: High"));
