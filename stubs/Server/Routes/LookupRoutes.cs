@@ -31,7 +31,15 @@ namespace ZennoVex.Server.Routes
             app.MapGet("/api/users/managedusers", (HttpContext context) =>
                 Api.Authorized(context, user =>
                 {
-                    var all = Users(store, null).ToList();
+                    // The app picks assignees by their roles and locations, read under its user DTO's names; blocked users are not managed.
+                    var all = store.Items("users").Where(x => x["isBlocked"]?.GetValue<bool>() != true).Select(x =>
+                    {
+                        var managed = TicketRoutes.UserRef(x);
+                        managed["rolesIds"] = x["roleIds"]?.DeepClone();
+                        managed["primaryLocationId"] = x["primaryLocationId"]?.DeepClone();
+                        managed["additionalLocationsId"] = x["additionalLocationIds"]?.DeepClone();
+                        return managed;
+                    }).ToList();
                     return Api.Data(new JsonObject
                     {
                         ["managedUsers"] = Api.Clone(all),

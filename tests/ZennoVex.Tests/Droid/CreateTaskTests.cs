@@ -60,6 +60,17 @@ namespace ZennoVex.Tests.Droid
 
             _phone.Do("tap CreateTaskUserTag");
             Assert.Contains("Alice Martin", _phone.WaitFor("Alice Martin"));
+            // Given to Bob, found by his name, and Dave instead of alice, whom the page offers first.
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[AddMoreAssignmentsView]"), "[AddMoreAssignmentsView]"));
+            _phone.WaitFor("[SelectorIconItemNameLabel]: Alice Martin");
+            _phone.Do("type Search Bob");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[SelectorIconItemNameLabel]: Bob Keller"), "]: Bob Keller", "item ["));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("[AssignmentLebel_2]: Bob Keller"), "]: Alice Martin"));
+            _phone.Do("tap SinglePopup");
+            _phone.Do("tap search_cross.png");
+            _phone.Do("tap " + TapBefore(_phone.WaitUntil(x => x.Contains("[AssignmentLebel]: Bob Keller") && x.Contains("]: Dave Novak")), "]: Dave Novak", "item ["));
+            _phone.WaitFor("[AssignmentLebel_2]: Dave Novak");
+            _phone.Do("tap PopupBarSave");
             _phone.Do("type CreateTaskTitleEntry Restock the test aisle");
             _phone.Do("tap PopupBarSave");
 
@@ -67,9 +78,32 @@ namespace ZennoVex.Tests.Droid
             var list = _phone.WaitFor("]: Restock the test aisle");
             Assert.Contains("=== TaskCreationListPage", list);
             Assert.Contains("]: Restock the test aisle", list);
-            _phone.Home();
-            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
-            Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
+            Assert.Contains("Assigned to: 2 users", _phone.WaitFor("Assigned to: 2 users"));
+            _phone.WaitUntilSent();
+            try
+            {
+                foreach (var (name, password, notNow) in new[] { ("bob", "Bob#2026", "Nicht erlauben"), ("dave", "Dave#2026", "Don't allow") })
+                {
+                    _phone.OpenFromMenu("NavigationLogoutCell");
+                    _phone.WaitFor("[UsernameInput]");
+                    _phone.TypeUserName(name);
+                    _phone.Do("type PasswordInput " + password);
+                    // The notifications question comes with a user's first sign-in only.
+                    if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
+                    {
+                        _phone.Do("answer " + notNow);
+                    }
+                    Assert.Contains("]: My open tasks", _phone.WaitFor("]: My open tasks"));
+                    _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+                    Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
+                }
+            }
+            finally
+            {
+                _phone.OpenFromMenu("NavigationLogoutCell");
+                _phone.WaitFor("[UsernameInput]");
+                _phone.Home();
+            }
         }
 
         [Fact]
