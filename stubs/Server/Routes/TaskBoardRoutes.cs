@@ -202,10 +202,11 @@ namespace ZennoVex.Server.Routes
             var rows = Searchable(store, user, null);
             foreach (var row in rows)
             {
-                // "upcoming" on this page is every open task (the app groups it into due/overdue and
-                // upcoming); the other sections as on the dashboard, "archive" the closed tasks.
+                // "upcoming" on this page is every task its view shows (the app groups it into due/overdue and
+                // upcoming; a view that includes closed tasks lists them too); the other sections as on the
+                // dashboard, "archive" the closed tasks.
                 var section = row["mobileduedate"]!.ToString();
-                row["duedate"] = row["isClosed"]?.GetValue<bool>() == true ? "archive"
+                row["duedate"] = row["isClosed"]?.GetValue<bool>() == true ? new JsonArray("archive", "upcoming")
                     : section == "upcoming" ? section : new JsonArray(section, "upcoming");
             }
 

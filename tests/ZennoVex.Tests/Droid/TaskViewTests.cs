@@ -76,8 +76,11 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[UsernameInput]");
             _phone.TypeUserName("dave");
             _phone.Do("type PasswordInput Dave#2026");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Don't allow");
+            // The notifications question comes with a user's first sign-in only.
+            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
+            {
+                _phone.Do("answer Don't allow");
+            }
             try
             {
                 _phone.WaitFor("DashboardSectionItemTitleLabel_5");
@@ -103,6 +106,13 @@ namespace ZennoVex.Tests.Droid
                 Assert.All(counts, count => Assert.Matches(count, Department(department)));
                 _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
                 Assert.Contains("[TaskCellDepartmentLabel]: Visual Merchandising", _phone.WaitFor("Rearrange the winter display"));
+
+                // His tasks with the closed ones: the shelf layout photo he completed.
+                _phone.OpenFromMenu("NavigationTasksCell");
+                _phone.WaitFor("[TaskViewPageFilterLabel]");
+                _phone.Do("tap TaskViewPageNameLabel");
+                _phone.Do("tap " + Regex.Match(_phone.WaitFor("]: My tasks incl. closed"), @"item \[(\S+)\]:\s*label \[\S+\]: My tasks incl. closed").Groups[1].Value);
+                Assert.Contains("]: Photograph the new shelf layout", _phone.WaitFor("]: Photograph the new shelf layout"));
             }
             finally
             {
