@@ -29,8 +29,11 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[UsernameInput]");
             _phone.TypeUserName("bob");
             _phone.Do("type PasswordInput Bob#2026");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Nicht erlauben");
+            // The notifications question comes with a user's first sign-in only.
+            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
+            {
+                _phone.Do("answer Nicht erlauben");
+            }
             _phone.WaitFor("[DashboardPage]");
             var bobs = _phone.OpenFromMenu("NavigationLogoutCell");
             Assert.Contains("[NavigationTasksCell]", bobs);

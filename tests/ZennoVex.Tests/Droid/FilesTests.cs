@@ -160,8 +160,10 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + Regex.Match(screen, @"item \[(\S+)\]:\s*label \[\S+\]: Dave Novak").Groups[1].Value);
             _phone.WaitFor("--- dialog (confirm): Are you sure?");
             _phone.Do("answer OK");
-            _phone.WaitFor("--- dialog (confirm): Allow notifications");
-            _phone.Do("answer Don't allow");
+            if (_phone.WaitFor("--- dialog (confirm): Allow notifications", "[DashboardPage]").Contains("--- dialog"))
+            {
+                _phone.Do("answer Don't allow");
+            }
             _phone.OpenFromMenu("NavigationSettingsCell");
             Assert.Contains("[SettingsUserNameLabel]: Dave", _phone.WaitFor("[SettingsUserNameLabel]: Dave"));
             _phone.OnMain(() =>
