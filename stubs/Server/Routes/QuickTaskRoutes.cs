@@ -17,6 +17,10 @@ namespace ZennoVex.Server.Routes
         private const int NotComplete = 0x1;
         public const int Complete = 0x2;
 
+        // The CorporateTaskStatus its row serves: Distributed, or Closed once force closed.
+        private const int Distributed = 0x4;
+        private const int Closed = 0x8;
+
         /// <summary>
         /// The app's TaskPriorities: 1 Low, 2 Medium, 4 High, 8 Critical.
         /// </summary>
@@ -210,7 +214,7 @@ namespace ZennoVex.Server.Routes
             return task;
         }
 
-        public static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy)
+        public static void SetStatus(DataStore store, JsonObject task, int status, JsonObject completedBy, bool forceClosed = false)
         {
             task["status"] = status;
             task["statusStr"] = status == Complete ? "Completed" : "Open";
@@ -225,6 +229,13 @@ namespace ZennoVex.Server.Routes
                 row["isClosed"] = status == Complete;
                 row["taskStatusEnum"] = status == Complete ? "Completed" : "Open";
                 row["percentComplete"] = status == Complete ? 100 : 0;
+                row["resolution"] = status;
+                row["completedById"] = completedBy?["id"]?.DeepClone();
+                row["completionDate"] = completedBy == null ? null : task["updatedAt"]!.DeepClone();
+
+                // Its task as the app reads it (the row's corporate status): completed or not, it
+                // reads Closed only once it is force closed.
+                row["status"] = forceClosed ? Closed : Distributed;
             }
 
             QuickWalkRoutes.TaskChanged(store, task);

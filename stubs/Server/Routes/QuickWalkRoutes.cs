@@ -153,7 +153,7 @@ namespace ZennoVex.Server.Routes
                     walk["Status"] = Closed;
                     foreach (var task in Tasks(store, walk))
                     {
-                        QuickTaskRoutes.SetStatus(store, task, QuickTaskRoutes.Complete, user);
+                        QuickTaskRoutes.SetStatus(store, task, QuickTaskRoutes.Complete, user, true);
                     }
 
                     // The walk's own quick tasks, which the app counts, are served completed too.
