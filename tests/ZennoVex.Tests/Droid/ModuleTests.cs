@@ -158,20 +158,21 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("3 Tasks (2 open, 1 complete)", WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("1 complete")), "Module walk, edited"));
             TapRow("Module walk, edited");
             Assert.Contains("[SummaryQuickWalkCompleteLabel]: 33", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 33"));
+            // Reopened from its assignee's page with a comment: sent, not refused as if the task were force closed.
             _phone.TapUntil(() => TapRow("Module walk shelves"), x => x.Contains("[CorporateTaskDetailResponsibilityLabel]: 1 assignee (1 complete"));
-            _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
-            _phone.Do("tap NavigationBarToolBarItemIcon_2");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Reopen task");
-            _phone.WaitFor("Don't notify");
-            _phone.Do("answer Don't notify");
-            _phone.WaitFor("--- toast");
+            OpenAssignee("Module walk shelves");
+            _phone.Do("tap DistributedTaskDetailReopenButton");
+            _phone.WaitFor("[NewCommentTextEditor]");
+            _phone.Do("type NewCommentTextEditor Module walk shelves restocked late");
+            _phone.Do("tap PopupBarSave");
+            Assert.DoesNotContain("Was not reopened", _phone.WaitFor("[DistributedTaskDetailCompleteButton]", "Was not reopened"));
             _phone.OpenFromMenu("NavigationQuickWalksCell", "Module walk, edited");
             Assert.Contains("3 Tasks (3 open)", WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("3 open")), "Module walk, edited"));
             TapRow("Module walk, edited");
             Assert.Contains("[SummaryQuickWalkCompleteLabel]: 0% COMPLETE", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 0%"));
 
-            // The summary opened from the list lets a tap go while it loads.
+            // The summary opened from the list lets a tap go while it loads; its menu shows once the walk has loaded.
+            _phone.WaitFor("[NavigationBarToolBarItemIcon]");
             _phone.Do("answer " + FirstChoice(_phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("--- dialog"))));
             Assert.Contains("Force close | Tapping OK force closes all tasks of this quick walk.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer OK");
@@ -179,7 +180,13 @@ namespace ZennoVex.Tests.Droid
             // Once the force close is sent, the walk as served shows its tasks completed: on its summary and in the list.
             _phone.WaitUntilSent();
             Assert.Contains("[SummaryQuickWalkCompleteLabel]: 100% COMPLETE", _phone.WaitFor("[SummaryQuickWalkCompleteLabel]: 100%"));
-            _phone.Do("back");
+            // So are the tasks made from it, as their pages read them: complete, with no Complete task button.
+            _phone.TapUntil(() => TapRow("Module walk window"), x => x.Contains("[CorporateTaskDetailTitleLabel]: Module walk window"));
+            Assert.Contains("1 assignee (1 complete, 0 open", _phone.WaitFor("[CorporateTaskDetailResponsibilityLabel]: 1 assignee (1 complete"));
+            var made = OpenAssignee("Module walk window");
+            Assert.Contains("COMPLETED BY", made);
+            Assert.DoesNotContain("[DistributedTaskDetailCompleteButton]", made);
+            _phone.OpenFromMenu("NavigationQuickWalksCell", "Module walk, edited");
             var row = WalkRow(_phone.WaitUntil(x => WalkRow(x, "Module walk, edited").Contains("3 Tasks (3 complete)")), "Module walk, edited");
             Assert.Contains("3 Tasks (3 complete)", row);
             Assert.DoesNotContain("open", row);
@@ -188,7 +195,8 @@ namespace ZennoVex.Tests.Droid
             var errors = Microsoft.AppCenter.Crashes.Crashes.Errors.Count;
             TapRow("Module walk, edited");
             _phone.WaitFor("[SummaryQuickWalkCompleteLabel]");
-            // The summary opened from the list lets a tap go while it loads.
+            // The summary opened from the list lets a tap go while it loads; its menu shows once the walk has loaded.
+            _phone.WaitFor("[NavigationBarToolBarItemIcon]");
             _phone.Do("answer " + FirstChoice(_phone.TapUntil(() => _phone.Do("tap NavigationBarToolBarItemIcon"), x => x.Contains("--- dialog"))));
             _phone.Do("answer OK");
             Assert.Contains("=== QuickWalkListPage", _phone.WaitFor("[QuickWalkListCreateButton]"));
@@ -545,6 +553,15 @@ namespace ZennoVex.Tests.Droid
                 }
             }
             throw new InvalidOperationException($"no row holds '{text}':\n{string.Join("\n", lines)}");
+        }
+
+        /// <summary>From a task's page, its one assignee's page once it has loaded; the screen then.</summary>
+        private string OpenAssignee(string title)
+        {
+            TapRow("Assignees");
+            _phone.WaitFor("[CorporateTaskAssigneeListView#0]");
+            _phone.Do("tap CorporateTaskAssigneeListView#0");
+            return _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: " + title) && (x.Contains("COMPLETED BY") || x.Contains("[DistributedTaskDetailCompleteButton]")));
         }
 
         /// <summary>Types a task title into the open text tool and saves it.</summary>
