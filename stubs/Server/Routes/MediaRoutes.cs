@@ -123,11 +123,13 @@ namespace ZennoVex.Server.Routes
 
         /// <summary>
         /// The task made from a quick walk's task gets the walk task's guid as its attachments group:
-        /// the app uploaded the walk task's photo under that guid, so the task shows it.
+        /// the app uploaded the walk task's photo under that guid, so the task shows it. A walk task
+        /// without one keeps the task's own group.
         /// </summary>
         public static void LinkWalkTask(DataStore store, JsonObject task, JsonObject walkTask)
         {
-            store.Items("tasks").First(x => x["objectId"]?.ToString() == task["id"]!.ToString())["attachmentsGroupGuid"] = walkTask["UniqueGuid"]?.DeepClone();
+            var row = store.Items("tasks").First(x => x["objectId"]?.ToString() == task["id"]!.ToString());
+            row["attachmentsGroupGuid"] = walkTask["UniqueGuid"]?.DeepClone() ?? row["attachmentsGroupGuid"]!.DeepClone();
         }
 
         /// <summary>The posted form and each file's bytes, read before the call is authorised.</summary>

@@ -251,7 +251,9 @@ namespace ZennoVex.Server.Routes
                 ["isCritical"] = task["priority"]?.GetValue<int>() == 8,
                 ["isComplete"] = false,
                 ["isClosed"] = false,
-                ["percentComplete"] = 0
+                ["percentComplete"] = 0,
+                ["createdAt"] = task["createdAt"]?.DeepClone(),
+                ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone() ?? Guid.NewGuid().ToString()
             };
         }
 

@@ -49,7 +49,8 @@ namespace ZennoVex.Server.Routes
                             ["selectedLocation"] = task["createdByLocationId"]?.DeepClone(),
                             ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone(),
                             ["questionId"] = task["questionId"]?.DeepClone(),
-                            ["sectionId"] = task["sectionId"]?.DeepClone()
+                            ["sectionId"] = task["sectionId"]?.DeepClone(),
+                            ["attachmentsGroupGuid"] = task["attachmentsGroupGuid"]?.DeepClone()
                         });
                         return Api.Raw(JsonValue.Create(quick["id"]!.ToString()));
                     }
