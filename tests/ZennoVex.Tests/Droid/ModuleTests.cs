@@ -80,12 +80,13 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do("tap " + row);
                 var detail = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Photo task of the") && x.Contains(".jpg]"));
                 photos.Add(Assert.Single(Regex.Matches(detail, @"label \[(\S+\.jpg)\]")).Groups[1].Value);
+                Assert.Matches(@"CREATED ON\n.*: \d\d/\d\d/\d{4} at \d\d:\d\d", detail);
                 _phone.Do("back");
                 _phone.WaitFor("[TaskCellTitleLabel]");
             }
             Assert.NotEqual(photos[0], photos[1]);
 
-            // The walk's text task, and t-9005, have no attachments group: they show no photo.
+            // The walk's text task, and t-9005, each have an attachments group of their own that holds no photo.
             _phone.Home();
             TapRow("No due date");
             Assert.Contains("Agree the holiday opening hours", _phone.WaitFor("Agree the holiday opening hours"));
@@ -97,6 +98,7 @@ namespace ZennoVex.Tests.Droid
                 Assert.DoesNotContain("[TaskDetailAttachmentsHeader]", detail);
                 // Nor is one served to it later: the pictures of its (empty) attachments group, as the screen asks for them.
                 var group = _phone.OnMain(() => (Screen.CurrentPage?.BindingContext as DistributedTaskDetailViewModel)?.TaskDetail?.Parent?.UniqueGuid);
+                Assert.False(string.IsNullOrEmpty(group));
                 var served = _phone.OnMain(() => Locator.Current.GetService<IAttachmentApiService>().GetAttachments(group, AttachmentType.CorporateTask.GetTypeId())).Result;
                 Assert.True(served.IsSuccess);
                 Assert.Empty(served.Response);

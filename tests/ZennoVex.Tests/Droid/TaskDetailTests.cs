@@ -384,6 +384,13 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             var kept = WaitUntil(() => comments.Comments?.FirstOrDefault(x => x.Text == "The display is done."));
             Assert.Single(kept.Attachments);
+
+            // The picture is that task's alone: t-9005 shows none (it has an attachments group of its own), and its creation date.
+            FromTaskViews(0, "Plan the spring campaign");
+            var plan = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Plan the spring campaign") && x.Contains("[TaskDetailCommentsHeader]"));
+            Assert.Matches(@"CREATED ON\n.*: 12/03/2026 at 14:00", plan);
+            Assert.DoesNotContain(".jpg]", plan);
+            Assert.False(string.IsNullOrEmpty(_phone.OnMain(() => (ZennoVex.Device.Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.DistributedTaskDetailViewModel)?.TaskDetail?.Parent?.UniqueGuid)));
         }
     }
 }
