@@ -292,7 +292,7 @@ namespace ZennoVex.Server.Routes
                 ["assignedStr"] = assigned?["fullName"]?.DeepClone(),
                 ["creator"] = creator == null ? null : UserRef(creator),
                 ["isAssignedToMyself"] = assigned != null && assigned == creator,
-                ["createdAt"] = DateTime.UtcNow.ToString("o")
+                ["createdAt"] = row["createdAt"]?.DeepClone() ?? DateTime.UtcNow.ToString("o")
             };
         }
 
