@@ -128,8 +128,10 @@ namespace ZennoVex.Server.Routes
         /// </summary>
         public static void LinkWalkTask(DataStore store, JsonObject task, JsonObject walkTask)
         {
-            var row = store.Items("tasks").First(x => x["objectId"]?.ToString() == task["id"]!.ToString());
-            row["attachmentsGroupGuid"] = walkTask["UniqueGuid"]?.DeepClone() ?? row["attachmentsGroupGuid"]!.DeepClone();
+            if (walkTask["UniqueGuid"] is { } guid)
+            {
+                store.Items("tasks").First(x => x["objectId"]?.ToString() == task["id"]!.ToString())["attachmentsGroupGuid"] = guid.DeepClone();
+            }
         }
 
         /// <summary>The posted form and each file's bytes, read before the call is authorised.</summary>

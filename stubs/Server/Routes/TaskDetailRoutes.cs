@@ -31,15 +31,6 @@ namespace ZennoVex.Server.Routes
 
         public static void MapTaskDetailRoutes(this WebApplication app, DataStore store)
         {
-            lock (store.Lock)
-            {
-                // A seeded task without an attachments group gets one of its own, made from its id.
-                foreach (var task in store.Items("tasks").Where(x => x["parentId"] == null && x["attachmentsGroupGuid"] == null))
-                {
-                    task["attachmentsGroupGuid"] = "7a5c0000-0000-4000-8000-" + task["objectId"]!.ToString().PadLeft(12, '0');
-                }
-            }
-
             // Distributed task: detail, status changes, assignee, delete.
             app.MapGet("/tasks-api/api/v1/DistrTask/GetTask/{id}", (HttpContext context, string id) =>
                 Api.Authorized(context, user => Find(store, id) is { } task ? Api.Raw(Distributed(store, task)) : Results.NotFound()));
