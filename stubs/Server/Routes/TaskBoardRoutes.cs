@@ -229,7 +229,7 @@ namespace ZennoVex.Server.Routes
 
         /// <summary>
         /// The user's tasks with the fields a search filters on: the ids of the views that show
-        /// the task, its due section and its critical priority.
+        /// the task, its due section and its critical priority; and its comments counted as its page counts them.
         /// </summary>
         private static List<JsonObject> Searchable(DataStore store, JsonObject user, JsonObject request)
         {
@@ -240,6 +240,7 @@ namespace ZennoVex.Server.Routes
                 item["taskViews"] = new JsonArray(views.Where(view => InView(store, user, view, task)).Select(view => (JsonNode)view["id"]!.ToString()).ToArray());
                 item["mobileduedate"] = DueSection(task);
                 item["criticalPriority"] = task["isCritical"]?.GetValue<bool>() == true ? 1 : 0;
+                item["commentsCount"] = CommentRoutes.Of(store, "teamtasks", task["objectId"]!.ToString()).Count();
                 return item;
             }).ToList();
         }
