@@ -25,6 +25,14 @@ namespace ZennoVex.Tests.Droid
         /// <summary>A task of the task views' list (0 my open tasks, 1 of my locations) opened.</summary>
         private string FromTaskViews(int view, string title)
         {
+            TaskView(view);
+            Menu.TapNear(_phone, ": " + title);
+            return _phone.WaitUntil(x => !x.Contains("[TaskViewsPage] ==="));
+        }
+
+        /// <summary>The Tasks page with the view chosen (0 my open tasks, 1 of my locations, 3 my tasks incl. closed).</summary>
+        private void TaskView(int view)
+        {
             _phone.OpenFromMenu("NavigationTasksCell");
             // The views' selector was once seen to show no views (on two cores, after a store visit was
             // conducted): it is closed and opened again.
@@ -39,9 +47,10 @@ namespace ZennoVex.Tests.Droid
                 _phone.Do("tap PopupBarCancel");
             }
             _phone.Do($"tap list#{view}");
-            Menu.TapNear(_phone, ": " + title);
-            return _phone.WaitUntil(x => !x.Contains("[TaskViewsPage] ==="));
         }
+
+        /// <summary>t-9001's row on a list of tasks, reading that many comments.</summary>
+        private static string WinterDisplayComments(int count) => $@"\]: Rearrange the winter display\n(?:(?!.*\[TaskCellTitleLabel).*\n)*?\s*label \[TaskCellCommentsLabel\w*\]: {count}\b";
 
         /// <summary>A corporate task of the task creation list opened.</summary>
         private string FromCreationList(string title)
@@ -336,6 +345,9 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void WorkEffortIsAddedAndTheTaskRatedFromItsRequirementRowsAndACommentKeepsAPicture()
         {
+            // Its dashboard row counts the comments the server keeps, the seed's two, as its page does.
+            _phone.Home();
+            Assert.Matches(WinterDisplayComments(2), _phone.TapUntil(() => Menu.TapNear(_phone, ": Today"), x => Regex.IsMatch(x, WinterDisplayComments(2))));
             FromTaskViews(0, "Rearrange the winter display");
             _phone.WaitFor("[TaskDetailRequirementHeader]");
             _phone.Do("tap TaskDetailRequirementHeader");
@@ -384,6 +396,10 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             var kept = WaitUntil(() => comments.Comments?.FirstOrDefault(x => x.Text == "The display is done."));
             Assert.Single(kept.Attachments);
+
+            // Another view, loaded anew, counts it with the seed's two.
+            TaskView(3);
+            Assert.Matches(WinterDisplayComments(3), _phone.WaitUntil(x => x.Contains("[My_tasks_incl._closed]") && Regex.IsMatch(x, WinterDisplayComments(3))));
 
             // The picture is that task's alone: t-9005 shows none (it has an attachments group of its own), and its creation date.
             FromTaskViews(0, "Plan the spring campaign");
