@@ -40,6 +40,18 @@ namespace ZennoVex.Tests.Droid
             var upcoming = _phone.WaitUntil(x => x.Contains(": Upcoming tasks") && x.Contains("Rearrange the winter display"));
             Assert.Contains("Rearrange the winter display", upcoming);
             Assert.Contains(": Upcoming tasks", upcoming);
+
+            // With the closed ones, the closed price labels task reads who completed it and when; then the open view again.
+            _phone.Do("tap TaskViewPageNameLabel");
+            Menu.TapNear(_phone, ": My tasks incl. closed");
+            Menu.TapNear(_phone, ": Order new price labels");
+            var closed = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Order new price labels") && Regex.IsMatch(x, @"COMPLETED ON\r?\n\s*label")).Replace("\r", string.Empty);
+            Assert.Matches(@"COMPLETED BY\n.*: Alice Martin\n", closed);
+            Assert.Matches(@"COMPLETED ON\n.*: 12/03/2026 at 15:00", closed);
+            _phone.OpenFromMenu("NavigationTasksCell");
+            _phone.Do("tap TaskViewPageNameLabel");
+            Menu.TapNear(_phone, ": My open tasks");
+            _phone.WaitFor("[My_open_tasks]");
         }
 
         [Fact]
