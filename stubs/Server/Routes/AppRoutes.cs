@@ -49,8 +49,7 @@ namespace ZennoVex.Server.Routes
                 lock (store.Lock)
                 {
                     var translations = store.Object("translations");
-                    var key = translations.Select(x => x.Key).FirstOrDefault(x => string.Equals(x, locale, StringComparison.OrdinalIgnoreCase))
-                        ?? translations.Select(x => x.Key).FirstOrDefault(x => locale.Length >= 2 && x.StartsWith(locale.Substring(0, 2), StringComparison.OrdinalIgnoreCase));
+                    var key = TranslationLocale(translations, locale);
                     var strings = new JsonArray();
                     if (key != null && translations[key] is JsonObject values)
                     {
@@ -91,6 +90,31 @@ namespace ZennoVex.Server.Routes
                     return Api.Data(true);
                 });
             });
+        }
+
+        /// <summary>
+        /// The seed's text of a key in the user's language (the isoCode of the user's languageId,
+        /// matched as GetTranslationResources matches a locale); a key that language lacks gives its
+        /// en-US text, and a key that the seed has in neither gives null.
+        /// </summary>
+        public static string UserText(DataStore store, JsonObject user, string key)
+        {
+            lock (store.Lock)
+            {
+                var translations = store.Object("translations");
+                var locale = store.Find("languages", user["languageId"]?.ToString())?["isoCode"]?.ToString() ?? string.Empty;
+                var values = TranslationLocale(translations, locale) is string found ? translations[found] as JsonObject : null;
+                return (values?[key] ?? (translations["en-US"] as JsonObject)?[key])?.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The locale of the seed's translations for a locale: the same one, else the first of its language.
+        /// </summary>
+        private static string TranslationLocale(JsonObject translations, string locale)
+        {
+            return translations.Select(x => x.Key).FirstOrDefault(x => string.Equals(x, locale, StringComparison.OrdinalIgnoreCase))
+                ?? translations.Select(x => x.Key).FirstOrDefault(x => locale.Length >= 2 && x.StartsWith(locale.Substring(0, 2), StringComparison.OrdinalIgnoreCase));
         }
     }
 }

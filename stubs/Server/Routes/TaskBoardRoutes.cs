@@ -15,9 +15,14 @@ namespace ZennoVex.Server.Routes
     /// </summary>
     public static class TaskBoardRoutes
     {
-        private static readonly (string Value, string Name)[] DueSections =
+        /// <summary>
+        /// The due sections with their English names and the seed's text keys for the same words
+        /// (none where the seed has no such text).
+        /// </summary>
+        private static readonly (string Value, string Name, string TextKey)[] DueSections =
         {
-            ("overdue", "Overdue"), ("today", "Today"), ("next6days", "Next 6 days"), ("upcoming", "Upcoming"), ("nodue", "No due date")
+            ("overdue", "Overdue", "MobileOverdue"), ("today", "Today", "MobileToday"), ("next6days", "Next 6 days", null),
+            ("upcoming", "Upcoming", null), ("nodue", "No due date", "MobileNoDueDate")
         };
 
         public static void MapTaskBoardRoutes(this WebApplication app, DataStore store)
@@ -64,7 +69,7 @@ namespace ZennoVex.Server.Routes
                         ["values"] = new JsonArray(DueSections.Select((section, index) => (JsonNode)new JsonObject
                         {
                             ["value"] = section.Value,
-                            ["displayValue"] = section.Name,
+                            ["displayValue"] = DueSectionName(store, user, section),
                             ["sortOrder"] = index
                         }).ToArray())
                     });
@@ -83,7 +88,7 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(new JsonObject
                     {
                         ["results"] = ElasticSearch.Page(matching, request),
-                        ["facets"] = new JsonArray(DueFacet(facetBase)),
+                        ["facets"] = new JsonArray(DueFacet(store, user, facetBase)),
                         ["total"] = matching.Count
                     });
                 });
@@ -112,16 +117,17 @@ namespace ZennoVex.Server.Routes
                     return Api.Raw(new JsonObject
                     {
                         ["results"] = new JsonArray(results.ToArray()),
-                        ["facets"] = new JsonArray(DueFacet(matching))
+                        ["facets"] = new JsonArray(DueFacet(store, user, matching))
                     });
                 });
             });
         }
 
         /// <summary>
-        /// The due sections counted over the tasks, each section listed (with 0 where it has none).
+        /// The due sections counted over the tasks, each section listed (with 0 where it has none)
+        /// under its name for the user.
         /// </summary>
-        private static JsonObject DueFacet(List<JsonObject> tasks)
+        private static JsonObject DueFacet(DataStore store, JsonObject user, List<JsonObject> tasks)
         {
             return new JsonObject
             {
@@ -130,11 +136,19 @@ namespace ZennoVex.Server.Routes
                 ["values"] = new JsonArray(DueSections.Select((section, index) => (JsonNode)new JsonObject
                 {
                     ["value"] = section.Value,
-                    ["displayValue"] = section.Name,
+                    ["displayValue"] = DueSectionName(store, user, section),
                     ["count"] = tasks.Count(x => x["mobileduedate"]?.ToString() == section.Value),
                     ["sortOrder"] = index
                 }).ToArray())
             };
+        }
+
+        /// <summary>
+        /// A due section's name in the user's language where the seed has a text for it, else in English.
+        /// </summary>
+        private static string DueSectionName(DataStore store, JsonObject user, (string Value, string Name, string TextKey) section)
+        {
+            return section.TextKey == null ? section.Name : AppRoutes.UserText(store, user, section.TextKey) ?? section.Name;
         }
 
         /// <summary>
