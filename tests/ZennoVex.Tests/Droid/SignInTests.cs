@@ -103,6 +103,12 @@ namespace ZennoVex.Tests.Droid
 
             // bob's German dashboard and menu: News, Use-by and Store visit are not his.
             Assert.Contains("label [Übersicht]: Übersicht", _phone.WaitUntil(x => x.Contains("[DashboardPage]") && x.Contains("label [Übersicht]: Übersicht")));
+            // His due sections read as the seed's German texts for them; those it has none for stay English.
+            var sections = _phone.WaitFor("[DashboardSectionItemTitleLabel_5]");
+            Assert.Contains("[DashboardSectionItemTitleLabel]: Überfällig\n", sections);
+            Assert.Contains("[DashboardSectionItemTitleLabel_2]: Heute\n", sections);
+            Assert.Contains("[DashboardSectionItemTitleLabel_3]: Next 6 days\n", sections);
+            Assert.Contains("[DashboardSectionItemTitleLabel_5]: Kein Fälligkeitsdatum\n", sections);
             // His settings sheet shows no key: what has no German is served in English.
             _phone.OpenFromMenu("NavigationSettingsCell");
             _phone.WaitFor("[SettingsLanguageValueLabel]: Deutsch");
@@ -128,6 +134,8 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[SimpleAuthPage]", screenAfter);
             SetPreferences(_phone.Server.Domain, toggleSharedDevice: false);
             _phone.Home();
+            // alice's due sections stay English.
+            Assert.Contains("[DashboardSectionItemTitleLabel]: Overdue\n", _phone.WaitFor("[DashboardSectionItemTitleLabel_5]"));
         }
 
         [Fact]
