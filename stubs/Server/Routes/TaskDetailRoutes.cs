@@ -611,10 +611,11 @@ namespace ZennoVex.Server.Routes
                 }
             }
 
-            // A task posted through the editor keeps the notification settings, the due time and the
-            // locations it was posted with (an edit posts its locations back).
+            // A task posted through the editor keeps the notification settings, the due time, the
+            // locations (an edit posts its locations back) and the users it was posted with.
             if (store.Find("corporateTasks", dto["id"]!.ToString()) is { } posted)
             {
+                dto["users"] = TaskEditorRoutes.Users(store, posted);
                 foreach (var name in new[] { "dueTime", "distributeToSomeLocations", "notifyOwnerOfDistribution", "notifyOwnerOfOverdue", "nudgeReceiversDaysBeforeDueDate", "notifyReceiversOfDistribution", "notifyReceiversOfAssignment", "notifyCreatorOfCompletion" })
                 {
                     dto[name] = posted[name]?.DeepClone();

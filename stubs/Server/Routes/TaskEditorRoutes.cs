@@ -585,7 +585,7 @@ namespace ZennoVex.Server.Routes
         private static JsonObject Full(DataStore store, JsonObject task)
         {
             var full = (JsonObject)task.DeepClone();
-            full["users"] = new JsonArray((task["users"] as JsonArray ?? new JsonArray()).Select(x => store.FindUser(x!.GetValue<long>())).Where(x => x != null).Select(x => (JsonNode)QuickTaskRoutes.UserRef(x)).ToArray());
+            full["users"] = Users(store, task);
             full["roles"] = new JsonArray((task["roles"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => (JsonNode)new JsonObject
             {
                 ["role"] = Role(store, x["roleId"]?.ToString()),
@@ -600,6 +600,14 @@ namespace ZennoVex.Server.Routes
             full["createdByLocation"] = store.Find("locations", task["createdByLocationId"]?.ToString())?.DeepClone();
             full["supportGroup"] = store.Find("supportGroups", task["supportGroupId"]?.ToString())?.DeepClone();
             return full;
+        }
+
+        /// <summary>
+        /// The posted task's user ids made into user objects.
+        /// </summary>
+        public static JsonArray Users(DataStore store, JsonObject task)
+        {
+            return new JsonArray((task["users"] as JsonArray ?? new JsonArray()).Select(x => store.FindUser(x!.GetValue<long>())).Where(x => x != null).Select(x => (JsonNode)QuickTaskRoutes.UserRef(x)).ToArray());
         }
 
         private static JsonObject Role(DataStore store, string id)
