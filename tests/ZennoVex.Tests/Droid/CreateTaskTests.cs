@@ -80,6 +80,16 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Restock the test aisle", list);
             Assert.Contains("Assigned to: 2 users", _phone.WaitFor("Assigned to: 2 users"));
             _phone.WaitUntilSent();
+
+            // Its page opened and closed, the row still reads both users. The row is tapped once the
+            // list has finished initializing: a row tapped before doesn't take what the page stores.
+            _phone.WaitUntil(_ => _phone.OnMain(() => (ZennoVex.Device.Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.BaseViewModels.BaseViewModel)?.IsInitializing) == false);
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Restock the test aisle"), "]: Restock the test aisle", "item ["));
+            _phone.WaitFor("[CorporateTaskDetailResponsibilityLabel]: 2 assignees");
+            _phone.Do("back");
+            var back = _phone.WaitUntil(x => x.Contains("=== TaskCreationListPage") && x.Contains("]: Restock the test aisle"));
+            var row = back.Substring(back.IndexOf("]: Restock the test aisle"));
+            Assert.StartsWith("Assigned to: 2 users", row.Substring(row.IndexOf("Assigned to:")));
             try
             {
                 foreach (var (name, password, notNow) in new[] { ("bob", "Bob#2026", "Nicht erlauben"), ("dave", "Dave#2026", "Don't allow") })
