@@ -92,7 +92,7 @@ namespace ZennoVex.Tests.Droid
             Assert.StartsWith("Assigned to: 2 users", row.Substring(row.IndexOf("Assigned to:")));
             try
             {
-                foreach (var (name, password, notNow) in new[] { ("bob", "Bob#2026", "Nicht erlauben"), ("dave", "Dave#2026", "Don't allow") })
+                foreach (var (name, password, notNow, today) in new[] { ("bob", "Bob#2026", "Nicht erlauben", "]: Heute"), ("dave", "Dave#2026", "Don't allow", "]: Today") })
                 {
                     _phone.OpenFromMenu("NavigationLogoutCell");
                     _phone.WaitFor("[UsernameInput]");
@@ -104,7 +104,7 @@ namespace ZennoVex.Tests.Droid
                         _phone.Do("answer " + notNow);
                     }
                     Assert.Contains("]: My open tasks", _phone.WaitFor("]: My open tasks"));
-                    _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
+                    _phone.Do("tap " + TapBefore(_phone.WaitFor(today), today));
                     Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
                 }
             }
