@@ -11,8 +11,9 @@ namespace ZennoVex.Server.Routes
     /// <summary>
     /// One inspection a day per location (the user's login location; none where the seed says so),
     /// made from the seed's "useByCategories" when first asked for: products are checked off by
-    /// action (their state and use-by date stored), categories marked inspected, searched products
-    /// added or removed, and the percentage complete counted; the inspection is then submitted.
+    /// action (their state and use-by date stored), categories marked inspected, products off its
+    /// checklist (the seed's "useByProducts") searched and added or removed, and the percentage
+    /// complete counted; the inspection is then submitted.
     /// </summary>
     public static class UseByRoutes
     {
@@ -44,8 +45,11 @@ namespace ZennoVex.Server.Routes
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
                 {
+                    // The app keys a found product as it keys the checklist's copy (inspection id and
+                    // product id), so a product on the inspection's checklist is not offered.
                     var text = body["searchText"]?.ToString() ?? string.Empty;
-                    var products = AllProducts(store).Where(x => (x["name"]?.ToString() ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase) || x["code"]?.ToString() == text);
+                    var listed = store.Items("useByInspections").Where(x => x["id"]?.ToString() == body["inspectionId"]?.ToString()).SelectMany(Checklist).Select(x => x["id"]!.ToString()).ToHashSet();
+                    var products = AllProducts(store).Where(x => !listed.Contains(x["id"]!.ToString()) && ((x["name"]?.ToString() ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase) || x["code"]?.ToString() == text));
                     return Api.Data(Api.Clone(products));
                 });
             });
@@ -253,15 +257,20 @@ namespace ZennoVex.Server.Routes
         {
             return store.Items("useByCategories")
                 .SelectMany(x => (x["subCategories"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                .SelectMany(x => (x["products"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+                .Concat(store.Items("useByProducts"));
+        }
+
+        private static IEnumerable<JsonObject> Checklist(JsonObject inspection)
+        {
+            return (inspection["categories"] as JsonArray)!.OfType<JsonObject>()
+                .SelectMany(x => (x["subCategories"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
                 .SelectMany(x => (x["products"] as JsonArray ?? new JsonArray()).OfType<JsonObject>());
         }
 
         private static IEnumerable<JsonObject> Products(JsonObject inspection)
         {
-            return (inspection["categories"] as JsonArray)!.OfType<JsonObject>()
-                .SelectMany(x => (x["subCategories"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-                .SelectMany(x => (x["products"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-                .Concat((inspection["savedSearchedProducts"] as JsonArray)!.OfType<JsonObject>());
+            return Checklist(inspection).Concat((inspection["savedSearchedProducts"] as JsonArray)!.OfType<JsonObject>());
         }
 
         private static double Percent(JsonObject inspection)
