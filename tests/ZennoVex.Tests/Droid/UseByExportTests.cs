@@ -201,6 +201,25 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void AProductFoundBySearchIsAddedWhileTheChecklistKeepsItsOwn()
+        {
+            var bakery = Regex.Match(_phone.OpenFromMenu("NavigationUseByCell", "[UseByInspectionCategoriesItemDetailLabel_2]"), @"\[UseByInspectionCategoriesItemDetailLabel_2\]: .*").Value;
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("[PopupBarSave]");
+            _phone.Do("type Search rye");
+            var found = _phone.WaitFor("[SelectorUseByItemNameLabel]");
+            _phone.Do("tap list#0");
+            _phone.Do("tap PopupBarSave");
+            var inspection = _phone.WaitFor("[UseByInspectionAddedProductsList#0]");
+            // The checklist's Rye bread is not offered: added, it would take the checklist's place.
+            Assert.DoesNotContain("Rye bread", found);
+            Assert.Contains("[UseByProductCellNameLabel]: Rye crispbread 250 g", inspection);
+            Assert.Contains(bakery, inspection);
+            _phone.Do("tap UseByInspectionCategoriesItemNameLabel_2");
+            Assert.Contains("[UseByProductCellNameLabel]: Rye bread", _phone.WaitFor("[UseByProductCellNameLabel]"));
+        }
+
+        [Fact]
         public void AnInspectionSubmittedAtAnotherStoreDropsItsDueTimeAndSubmitWhileTheRegionsStaysOpen()
         {
             var region = Inspection(null);
