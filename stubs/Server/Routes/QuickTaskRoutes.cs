@@ -177,6 +177,7 @@ namespace ZennoVex.Server.Routes
                 ["subTasksCount"] = 0,
                 ["updatedAtRaw"] = task["updatedAt"]?.DeepClone(),
                 ["isRoleBasedTask"] = task["assignedRole"] != null,
+                ["distributionScope"] = task["assignedRole"] == null ? 3 : 0,
                 ["parentQuickWalkId"] = task["parentQuickWalkId"]?.DeepClone(),
                 ["parentStoreVisitId"] = task["parentStoreVisitId"]?.DeepClone()
             };
@@ -292,7 +293,8 @@ namespace ZennoVex.Server.Routes
                 ["assignedStr"] = assigned?["fullName"]?.DeepClone(),
                 ["creator"] = creator == null ? null : UserRef(creator),
                 ["isAssignedToMyself"] = assigned != null && assigned == creator,
-                ["createdAt"] = row["createdAt"]?.DeepClone() ?? DateTime.UtcNow.ToString("o")
+                ["createdAt"] = row["createdAt"]?.DeepClone() ?? DateTime.UtcNow.ToString("o"),
+                ["updatedAt"] = row["completionDate"]?.DeepClone()
             };
         }
 
