@@ -493,6 +493,27 @@ namespace ZennoVex.Tests.Droid
 
             _phone.WaitFor("=== TaskCreationListPage");
             Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
+
+            // The quick tasks tab's Completed choice lists the seeded Order new price labels (completed
+            // 12/03); reset, the list is the server's, whose row of the new task reads a task to a user.
+            _phone.WaitUntilSent();
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Filter tasks");
+            _phone.WaitFor("[TaskCreationListFilterApplyButton]");
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: STATUS"), "]: STATUS"));
+            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Completed ("), "]: Completed ("));
+            _phone.Do("tap TaskCreationListFilterApplyButton");
+            Assert.Contains("]: Order new price labels", _phone.WaitFor("]: Order new price labels"));
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Filter tasks");
+            _phone.WaitFor("[TaskCreationListFilterResetButton]");
+            _phone.Do("tap TaskCreationListFilterResetButton");
+            _phone.Do("tap TaskCreationListFilterApplyButton");
+            var userTask = new System.Text.RegularExpressions.Regex(@"\]: Quick test sweep\n.*\n.*\]: User task ");
+            Assert.Matches(userTask, _phone.WaitUntil(userTask.IsMatch));
+
             _phone.Home();
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Today"), "]: Today"));
             Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
