@@ -234,8 +234,8 @@ namespace ZennoVex.Server.Routes
             var viewFacet = ElasticSearch.Facet("taskViews", "Task views", rows, views.ToDictionary(x => x["id"]!.ToString(), x => x["name"]?.ToString()));
             viewFacet["controlType"] = "viewssingleselectlist";
             viewFacet["preselectedValue"] = preselected?["id"]?.ToString();
-            var dueNames = DueSections.ToDictionary(x => x.Value, x => x.Name);
-            dueNames["archive"] = "Archive";
+            var dueNames = DueSections.ToDictionary(x => x.Value, x => DueSectionName(store, user, x));
+            dueNames["archive"] = DueSectionName(store, user, ("archive", "Archive", "MobileArchive"));
             var dueFacet = ElasticSearch.Facet("duedate", "Due", ElasticSearch.Filter(rows, request, "duedate"), dueNames);
             dueFacet["preselectedValue"] = "upcoming";
             return new JsonArray(viewFacet, dueFacet, ElasticSearch.Facet("priorityEnum", "Priority", ElasticSearch.Filter(rows, request, "priorityEnum")));
