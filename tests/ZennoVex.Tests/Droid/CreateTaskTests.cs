@@ -106,6 +106,13 @@ namespace ZennoVex.Tests.Droid
                     Assert.Contains("]: My open tasks", _phone.WaitFor("]: My open tasks"));
                     _phone.Do("tap " + TapBefore(_phone.WaitFor(today), today));
                     Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));
+                    // His Tasks page's due filter names that section as his dashboard does.
+                    _phone.OpenFromMenu("NavigationTasksCell");
+                    _phone.WaitFor("[TaskViewPageFilterLabel]");
+                    _phone.Do("tap TaskViewPageFilterLabel");
+                    _phone.Do("tap " + TapBefore(_phone.WaitFor("]: DUE"), "]: DUE"));
+                    Assert.Contains(today, _phone.WaitFor(today));
+                    _phone.Do("tap PopupBarCancel");
                 }
             }
             finally
