@@ -111,30 +111,8 @@ namespace ZennoVex.Server.Routes
                 var body = await Api.ReadObject(context.Request);
                 return Api.Authorized(context, user =>
                 {
-                    var status = Int(body, "Status", 0);
-                    var type = Int(body, "Type", -1);
-                    var assignedTo = Int(body, "AssignedTo", 0);
                     var search = body["Search"]?.ToString();
-                    var userId = user["id"]!.ToString();
-                    var locations = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
-                    var monthAgo = DateTime.UtcNow.AddDays(-30).ToString("o");
-                    var tasks = store.Items("quickTasks")
-                        .Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId || locations.Contains(x["locationId"]?.ToString() ?? string.Empty))
-                        .Where(x => status switch
-                        {
-                            0 => x["status"]?.GetValue<int>() != Complete,
-                            1 => x["status"]?.GetValue<int>() == Complete && ElasticSearch.Compare(x["updatedAt"]?.ToString(), monthAgo) >= 0,
-                            _ => x["status"]?.GetValue<int>() == Complete
-                        })
-                        .Where(x => type switch
-                        {
-                            0 => x["assignedRole"] != null,
-                            1 => x["assigned"] != null,
-                            2 => x["parentStoreVisitId"] != null,
-                            3 => x["parentQuickWalkId"] != null,
-                            _ => true
-                        })
-                        .Where(x => assignedTo == 0 || x["assigned"]?["id"]?.ToString() == assignedTo.ToString())
+                    var tasks = Listed(store, user, Int(body, "Status", 0), Int(body, "Type", -1), Int(body, "AssignedTo", 0))
                         .Where(x => string.IsNullOrWhiteSpace(search) || (x["title"]?.ToString() ?? string.Empty).Contains(search, StringComparison.OrdinalIgnoreCase))
                         .ToList();
                     Func<JsonObject, string> key = body["OrderBy"]?.ToString() switch
@@ -155,6 +133,35 @@ namespace ZennoVex.Server.Routes
                     });
                 });
             });
+        }
+
+        /// <summary>
+        /// The quick tasks the list serves the user for a status, type and assignee (0 for any),
+        /// before its search: those the user created, is assigned or has the location of. The
+        /// filter page's counts (TaskEditorRoutes) count these too.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<JsonObject> Listed(DataStore store, JsonObject user, int status, int type, int assignedTo)
+        {
+            var userId = user["id"]!.ToString();
+            var locations = UserProfileRoutes.UserLocations(store, user).Select(x => x["id"]!.ToString()).ToHashSet();
+            var monthAgo = DateTime.UtcNow.AddDays(-30).ToString("o");
+            return store.Items("quickTasks")
+                .Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId || locations.Contains(x["locationId"]?.ToString() ?? string.Empty))
+                .Where(x => status switch
+                {
+                    0 => x["status"]?.GetValue<int>() != Complete,
+                    1 => x["status"]?.GetValue<int>() == Complete && ElasticSearch.Compare(x["updatedAt"]?.ToString(), monthAgo) >= 0,
+                    _ => x["status"]?.GetValue<int>() == Complete
+                })
+                .Where(x => type switch
+                {
+                    0 => x["assignedRole"] != null,
+                    1 => x["assigned"] != null,
+                    2 => x["parentStoreVisitId"] != null,
+                    3 => x["parentQuickWalkId"] != null,
+                    _ => true
+                })
+                .Where(x => assignedTo == 0 || x["assigned"]?["id"]?.ToString() == assignedTo.ToString());
         }
 
         private static JsonObject ListItem(DataStore store, JsonObject task)

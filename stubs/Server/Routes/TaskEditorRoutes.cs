@@ -302,16 +302,12 @@ namespace ZennoVex.Server.Routes
                     .Select(x => store.Find("taskCategories", x["categoryId"]?.ToString())).Where(x => x != null).Distinct()
                     .Where(x => Matches(context, x["name"]?.ToString()))))));
 
-            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskTypesStatistic/{status}/{assigned}", (HttpContext context) =>
+            // The quick list's filter counts: each counts what the list serves for that choice.
+            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskTypesStatistic/{status}/{assigned}", (HttpContext context, int status, int assigned) =>
                 Api.Authorized(context, user =>
                 {
-                    var userId = user["id"]!.ToString();
-                    var tasks = store.Items("quickTasks").Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId).ToList();
-                    return Api.Data(new JsonObject
-                    {
-                        ["role"] = tasks.Count(x => x["assignedRole"] != null), ["user"] = tasks.Count(x => x["assigned"] != null),
-                        ["visitFollowUp"] = tasks.Count(x => x["parentStoreVisitId"] != null), ["quickWalk"] = tasks.Count(x => x["parentQuickWalkId"] != null), ["all"] = tasks.Count
-                    });
+                    int Count(int type) => QuickTaskRoutes.Listed(store, user, status, type, assigned).Count();
+                    return Api.Data(new JsonObject { ["role"] = Count(0), ["user"] = Count(1), ["visitFollowUp"] = Count(2), ["quickWalk"] = Count(3), ["all"] = Count(-1) });
                 }));
 
             app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskListAssignedToItems/{status}/{type}", (HttpContext context) =>
@@ -336,13 +332,11 @@ namespace ZennoVex.Server.Routes
                     }).ToArray()));
                 }));
 
-            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/{type}/{assigned}", (HttpContext context) =>
+            app.MapGet("/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/{type}/{assigned}", (HttpContext context, int type, int assigned) =>
                 Api.Authorized(context, user =>
                 {
-                    var userId = user["id"]!.ToString();
-                    var tasks = store.Items("quickTasks").Where(x => x["creator"]?["id"]?.ToString() == userId || x["assigned"]?["id"]?.ToString() == userId).ToList();
-                    var complete = tasks.Count(x => x["status"]?.GetValue<int>() == 0x2);
-                    return Api.Data(new JsonObject { ["distributed"] = tasks.Count - complete, ["completedInLast30Days"] = complete, ["closed"] = complete, ["all"] = tasks.Count });
+                    int Count(int status) => QuickTaskRoutes.Listed(store, user, status, type, assigned).Count();
+                    return Api.Data(new JsonObject { ["distributed"] = Count(0), ["completedInLast30Days"] = Count(1), ["closed"] = Count(2), ["all"] = Count(0) + Count(2) });
                 }));
 
             app.MapGet("/api/recurringtasks/taskslist/{status:int}", (HttpContext context, int status) =>
