@@ -502,14 +502,20 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
 
             // The quick tasks tab's Completed choice lists the seeded Order new price labels (completed
-            // 12/03); reset, the list is the server's, whose row of the new task reads a task to a user.
+            // 12/03), and the filter's TYPE All counts the tasks of the chosen status only; reset, the list
+            // is the server's, whose row of the new task reads a task to a user.
+            System.Func<string, string, int> count = (screen, name) => int.TryParse(System.Text.RegularExpressions.Regex.Match(screen, $@"\]: {name} \((\d+)\)").Groups[1].Value, out var n) ? n : -1;
             _phone.WaitUntilSent();
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("--- dialog");
             _phone.Do("answer Filter tasks");
             _phone.WaitFor("[TaskCreationListFilterApplyButton]");
-            _phone.Do("tap " + TapBefore(_phone.WaitFor("]: STATUS"), "]: STATUS"));
+            var open = _phone.WaitFor("]: All (");
+            Assert.Equal(count(open, "Distributed"), count(open, "All"));
+            _phone.Do("tap " + TapBefore(open, "]: STATUS"));
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: Completed ("), "]: Completed ("));
+            var completed = _phone.WaitUntil(x => !x.Contains("]: Distributed (") && count(x, "All") >= 0 && count(x, "Completed") == count(x, "All"));
+            Assert.Equal(count(completed, "Completed"), count(completed, "All"));
             _phone.Do("tap TaskCreationListFilterApplyButton");
             Assert.Contains("]: Order new price labels", _phone.WaitFor("]: Order new price labels"));
             _phone.Do("tap NavigationBarToolBarItemIcon");
