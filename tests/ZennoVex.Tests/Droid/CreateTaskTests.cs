@@ -43,6 +43,19 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap " + TapBefore(_phone.WaitFor("]: " + title), "]: " + title, "item ["));
         }
 
+        /// <summary>
+        /// Resets the creation list's filters on its Filter tasks page and applies them.
+        /// </summary>
+        private void ResetFilters()
+        {
+            _phone.Do("tap NavigationBarToolBarItemIcon");
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer Filter tasks");
+            _phone.WaitFor("[TaskCreationListFilterResetButton]");
+            _phone.Do("tap TaskCreationListFilterResetButton");
+            _phone.Do("tap TaskCreationListFilterApplyButton");
+        }
+
         [Fact]
         public void AUserTaskIsTurnedAwayWithoutATitleThenSavedAndShowsInTheCreationListAndOnTheDashboard()
         {
@@ -148,12 +161,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Hang the sale banners", roleTasks);
             Assert.DoesNotContain("]: Filter me out", roleTasks);
 
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Filter tasks");
-            _phone.WaitFor("[TaskCreationListFilterResetButton]");
-            _phone.Do("tap TaskCreationListFilterResetButton");
-            _phone.Do("tap TaskCreationListFilterApplyButton");
+            ResetFilters();
             Assert.Contains("]: Filter me out", _phone.WaitFor("]: Filter me out"));
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
@@ -518,12 +526,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Equal(count(completed, "Completed"), count(completed, "All"));
             _phone.Do("tap TaskCreationListFilterApplyButton");
             Assert.Contains("]: Order new price labels", _phone.WaitFor("]: Order new price labels"));
-            _phone.Do("tap NavigationBarToolBarItemIcon");
-            _phone.WaitFor("--- dialog");
-            _phone.Do("answer Filter tasks");
-            _phone.WaitFor("[TaskCreationListFilterResetButton]");
-            _phone.Do("tap TaskCreationListFilterResetButton");
-            _phone.Do("tap TaskCreationListFilterApplyButton");
+            ResetFilters();
             var userTask = new System.Text.RegularExpressions.Regex(@"\]: Quick test sweep\n.*\n.*\]: User task ");
             Assert.Matches(userTask, _phone.WaitUntil(userTask.IsMatch));
 
