@@ -1,9 +1,11 @@
 // Stands in for the ZennoVex app's back-end server: the in-memory state, loaded from the seed file.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace ZennoVex.Server
 {
@@ -26,7 +28,43 @@ namespace ZennoVex.Server
         public static DataStore Load(string seedFile)
         {
             var root = JsonNode.Parse(File.ReadAllText(seedFile), documentOptions: new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip, AllowTrailingCommas = true })!.AsObject();
-            return new DataStore(root);
+            var store = new DataStore(root) { DaysMoved = (DateTime.UtcNow.Date - DateTime.ParseExact(root["seedDay"]!.GetValue<string>(), "yyyy-MM-dd", CultureInfo.InvariantCulture)).Days };
+            store.MoveDates(root);
+            return store;
+        }
+
+        /// <summary>
+        /// The whole days from the seed's seedDay to the day the server started: every date of the seed is served moved by them.
+        /// </summary>
+        public int DaysMoved { get; private set; }
+
+        /// <summary>
+        /// A date of the seed (yyyy-MM-dd, maybe with a time) as the server serves it: moved by DaysMoved, its time and
+        /// format kept. Any other text stays as it is.
+        /// </summary>
+        public string Moved(string text)
+        {
+            if (!Regex.IsMatch(text, @"^\d{4}-\d{2}-\d{2}(T[\d:.]+(Z|[+-]\d{2}:\d{2})?)?$"))
+            {
+                return text;
+            }
+
+            return DateTime.ParseExact(text[..10], "yyyy-MM-dd", CultureInfo.InvariantCulture).AddDays(DaysMoved).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + text[10..];
+        }
+
+        private void MoveDates(JsonNode node)
+        {
+            foreach (var child in (node is JsonObject obj ? obj.Select(x => x.Value) : node as JsonArray ?? Enumerable.Empty<JsonNode>()).ToList())
+            {
+                if (child is JsonValue value && value.TryGetValue<string>(out var text))
+                {
+                    child.ReplaceWith(Moved(text));
+                }
+                else if (child != null)
+                {
+                    MoveDates(child);
+                }
+            }
         }
 
         public JsonObject Organization => Object("organization");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Splat;
@@ -41,9 +42,10 @@ namespace ZennoVex.Tests.Droid
             // convert back.
             // The seeded one: other tests make visits of the same type, one completed and reopened.
             _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
-            var screen = _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains("11/28/2026"));
+            var conducted = _phone.Server.Seeded("2026-11-28T11:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            var screen = _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains(conducted));
             Assert.Contains("[StoreVisitSummaryPage]", screen);
-            Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: 11/28/2026", screen);
+            Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: " + conducted, screen);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Scanner at checkout 1 loses its connection", screen);
             Assert.DoesNotContain("Light in the stock room flickers", screen);
             // Answered (by Alice): its resolution is due on its due date.
-            Assert.Matches($@"TicketListItemResolutionDueLabel\]: {DueDays(new DateTime(2026, 12, 12, 8, 0, 0, DateTimeKind.Utc))}\n", RowText(screen, "Register 2 does not print receipts"));
+            Assert.Matches($@"TicketListItemResolutionDueLabel\]: {DueDays(_phone.Server.Seeded("2026-12-12T08:00:00Z"))}\n", RowText(screen, "Register 2 does not print receipts"));
 
             _phone.Do("tap NavigationBarToolBarItemIcon");
             _phone.WaitFor("[TicketSortListView#1]");
@@ -121,10 +121,10 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap PopupBarSave");
             _phone.WaitFor("[CommentsCreateButton]");
             _phone.Do("tap PopupBarCancel");
-            var resolutionDue = DetailDue("RESOLUTION DUE IN", new DateTime(2026, 12, 16, 8, 0, 0, DateTimeKind.Utc));
+            var resolutionDue = DetailDue("RESOLUTION DUE IN", _phone.Server.Seeded("2026-12-16T08:00:00Z"));
             Assert.Matches(resolutionDue, _phone.WaitUntil(x => Regex.IsMatch(x, resolutionDue)));
             _phone.Do("tap tap1");
-            var rowDue = $@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 16, 8, 0, 0, DateTimeKind.Utc))}\n";
+            var rowDue = $@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(_phone.Server.Seeded("2026-12-16T08:00:00Z"))}\n";
             var row = RowText(_phone.WaitUntil(x => x.Contains("Light in the stock room flickers") && Regex.IsMatch(RowText(x, "Light in the stock room flickers"), rowDue)), "Light in the stock room flickers");
             Assert.Matches(rowDue, row);
             Assert.DoesNotContain("TicketListItemDueLabel", row);
@@ -135,9 +135,9 @@ namespace ZennoVex.Tests.Droid
         {
             Tickets(_phone, "All support groups", "All open", null);
             // Unanswered: the response is due a day after its creation.
-            Assert.Matches($@"TicketListItemDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc))}\n", RowText(_phone.WaitFor("Scanner at checkout 1 loses its connection"), "Scanner at checkout 1 loses its connection"));
+            Assert.Matches($@"TicketListItemDueLabel(_\d+)?\]: {DueDays(_phone.Server.Seeded("2026-12-13T08:00:00Z"))}\n", RowText(_phone.WaitFor("Scanner at checkout 1 loses its connection"), "Scanner at checkout 1 loses its connection"));
             OpenTicket(_phone, "Scanner at checkout 1 loses its connection");
-            var responseDue = DetailDue("RESPONSE DUE IN", new DateTime(2026, 12, 13, 8, 0, 0, DateTimeKind.Utc));
+            var responseDue = DetailDue("RESPONSE DUE IN", _phone.Server.Seeded("2026-12-13T08:00:00Z"));
             var screen = _phone.WaitUntil(x => x.Contains("button [TicketDetailActionButton]: Assign ticket") && Regex.IsMatch(x, responseDue));
             Assert.Contains("button [TicketDetailActionButton]: Assign ticket", screen);
             Assert.Matches(responseDue, screen);
@@ -145,7 +145,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("Alice Martin");
             _phone.Do("tap list#0");
             // Assigning answered it: its resolution is due on its due date.
-            var resolutionDue = DetailDue("RESOLUTION DUE IN", new DateTime(2026, 12, 18, 8, 0, 0, DateTimeKind.Utc));
+            var resolutionDue = DetailDue("RESOLUTION DUE IN", _phone.Server.Seeded("2026-12-18T08:00:00Z"));
             Assert.Matches(resolutionDue, _phone.WaitUntil(x => x.Contains("Assigned to Alice Martin") && Regex.IsMatch(x, resolutionDue)));
             _phone.Do("tap tap1");
 
@@ -158,7 +158,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("Alice Martin", row.Substring(row.IndexOf("AgentNameLabel")));
             Assert.DoesNotContain("Unassigned", row);
             // Answered, its row shows its resolution due as well.
-            Assert.Matches($@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(new DateTime(2026, 12, 18, 8, 0, 0, DateTimeKind.Utc))}\n", row);
+            Assert.Matches($@"TicketListItemResolutionDueLabel(_\d+)?\]: {DueDays(_phone.Server.Seeded("2026-12-18T08:00:00Z"))}\n", row);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -7,6 +8,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using ZennoVex.Server;
 
@@ -51,6 +53,14 @@ namespace ZennoVex.Tests.Server
             };
             Domain = $"127.0.0.1:{port}";
             Client = new HttpClient(handler) { BaseAddress = new Uri($"https://{Domain}/") };
+        }
+
+        /// <summary>
+        /// A date as the seed file writes it, read as the server serves it (moved to the day it started), in UTC.
+        /// </summary>
+        public DateTime Seeded(string date)
+        {
+            return DateTime.Parse(_app.Services.GetRequiredService<DataStore>().Moved(date), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
         }
 
         public async Task DisposeAsync()
