@@ -272,9 +272,28 @@ namespace ZennoVex.Tests.Droid
         {
             var screen = Calendar();
             // Two days tapped in a row each list their own event, and the phone settles after each tap at once (a
-            // tapped day had the list rebuilt without end: the device never went quiet).
-            foreach (var (day, shown, other) in new[] { ("2026-12-30", "Stock-taking", "Regional meeting"), ("2026-12-15", "Regional meeting", "Stock-taking") })
+            // tapped day had the list rebuilt without end: the device never went quiet). The calendar opens on the
+            // month of the start day, the meeting's; Stock-taking, 15 days on, may lie in the next month.
+            var meeting = _phone.Server.Seeded("2026-12-15T09:00:00Z");
+            foreach (var (date, shown, other) in new[] { (_phone.Server.Seeded("2026-12-30T06:00:00Z"), "Stock-taking", "Regional meeting"), (meeting, "Regional meeting", "Stock-taking") })
             {
+                var day = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                if (!screen.Contains($"[{day}]"))
+                {
+                    if (date > meeting)
+                    {
+                        // With no day picked yet, a swipe moves the calendar on by a month.
+                        var month = date.ToString("MMMM_yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                        _phone.Do("swipe CalendarEventItemTitleLabel left");
+                        screen = _phone.WaitUntil(x => x.Contains($"[{month}]") && x.Contains("]: " + shown));
+                        Assert.Contains($"[{month}]", screen);
+                    }
+                    else
+                    {
+                        // With a day picked a swipe moves a day: the calendar is opened again, on the start day's month.
+                        screen = Calendar();
+                    }
+                }
                 var watch = System.Diagnostics.Stopwatch.StartNew();
                 _phone.Do("tap " + day);
                 Assert.True(watch.Elapsed < TimeSpan.FromSeconds(15), $"tap {day} took {watch.Elapsed}");
