@@ -267,7 +267,7 @@ namespace ZennoVex.ViewModels.Calendar
                 CalendarOptions options = await CalendarService.GetOptions();
                 options.SearchText = SearchTerm;
                 options.StartDate = startDate;
-                options.EndDate = endDate;
+                options.EndDate = endDate.AddDays(1).AddMinutes(-1);
                 // A Take of -1 is passed so the service gets the request with no page limit for
                 // the month range.
                 options.Take = -1;
