@@ -36,7 +36,7 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
-        public void ACompletedStoreVisitsSummaryShowsItsCompletionDate()
+        public void ACompletedStoreVisitsSummaryShowsItsCompletionDateAndTheDateRangesKeepTheSeededVisits()
         {
             // The summary's panels bind their text and separator through converters that can't
             // convert back.
@@ -46,6 +46,49 @@ namespace ZennoVex.Tests.Droid
             var screen = _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains(conducted));
             Assert.Contains("[StoreVisitSummaryPage]", screen);
             Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: " + conducted, screen);
+
+            // All visits chosen by a date range keep the seeded visits as the server serves them: the last 30 days
+            // this completed one (and not #4003, completed a month before it), the last 7 days with visits not completed
+            // the scheduled #4001 (other tests conduct it, none completes it) and not this one.
+            _phone.Do("back");
+            Menu.TapNear(_phone, "[All_visits]: All visits");
+            var completed = $"Conducted: {conducted}\t Location: Market Square Store";
+            var older = $"Conducted: {_phone.Server.Seeded("2026-11-02T11:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}\t Location: Harbour Street Store";
+            var scheduled = $"Scheduled: {_phone.Server.Seeded("2026-12-15T09:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}\t Location: Harbour Street Store";
+            Range("Last 30 days", false);
+            screen = _phone.WaitUntil(x => x.Contains(completed) && !x.Contains(older));
+            Assert.Contains(completed, screen);
+            Assert.DoesNotContain(older, screen);
+            Range("Last 7 days", true);
+            screen = _phone.WaitUntil(x => x.Contains(scheduled) && !x.Contains(completed));
+            Assert.Contains(scheduled, screen);
+            Assert.DoesNotContain(completed, screen);
+
+            // The filter is kept for the user: put back as it was.
+            _phone.Do("tap NavigationBarToolBarItemIcon_2");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel_2]: Last 7 days");
+            _phone.Do("tap StoreVisitFilterResetButton");
+            _phone.WaitFor("[IconTitleTextPanelTextLabel_2]: Last 6 months");
+            _phone.Do("tap StoreVisitFilterApplyButton");
+            _phone.WaitFor("[StoreVisitListCreateButton]");
+
+            // The list's filter opened, the scheduled date range picked (and completed visits only switched off), applied.
+            void Range(string range, bool allStatuses)
+            {
+                _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
+                _phone.Do("tap NavigationBarToolBarItemIcon_2");
+                // Its options loaded (a range picked before would be lost).
+                _phone.WaitFor("[IconTitleTextPanelTextLabel_2]: Last ");
+                Menu.TapNear(_phone, "]: SCHEDULED DATE");
+                Menu.TapNear(_phone, "]: " + range);
+                _phone.WaitFor("[IconTitleTextPanelTextLabel_2]: " + range);
+                if (allStatuses)
+                {
+                    _phone.Do("toggle IconTitleTextTogglePanelSwitch");
+                    _phone.WaitFor("[IconTitleTextTogglePanelSwitch]: off");
+                }
+                _phone.Do("tap StoreVisitFilterApplyButton");
+            }
         }
 
         [Fact]
