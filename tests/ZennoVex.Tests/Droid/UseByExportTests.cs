@@ -27,10 +27,17 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap UseByInspectionCategoriesItemNameLabel");
             _phone.WaitFor("[UseByProductCellPrimaryActionButton_2]");
 
+            // A week ahead: the calendar opens on this month, so in its last week the day is a month further on.
+            var useBy = System.DateTime.Today.AddDays(7);
             _phone.Do("tap UseByProductCellPrimaryActionButton");
-            _phone.WaitFor($"[{System.DateTime.Today.AddDays(7):yyyy-MM-dd}]");
-            _phone.Do($"tap {System.DateTime.Today.AddDays(7):yyyy-MM-dd}");
-            _phone.WaitFor($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}");
+            _phone.WaitFor($"[{System.DateTime.Today:yyyy-MM-dd}]");
+            if (useBy.Month != System.DateTime.Today.Month)
+            {
+                _phone.Do("tap calendar_arrow_right.png");
+            }
+            _phone.WaitFor($"[{useBy:yyyy-MM-dd}]");
+            _phone.Do($"tap {useBy:yyyy-MM-dd}");
+            _phone.WaitFor($"[UseByProductCellDateValueLabel]: {useBy:MM/dd/yyyy}");
             // A tap while the date is still being kept is let go, as a finger's would be: the actions
             // are opened and the item tapped until the product shows reduced.
             var screen = string.Empty;
@@ -40,7 +47,7 @@ namespace ZennoVex.Tests.Droid
                 Thread.Sleep(2000);
                 screen = _phone.OnMain(() => _phone.Screen.Render());
             }
-            Assert.Contains($"[UseByProductCellDateValueLabel]: {System.DateTime.Today.AddDays(7):MM/dd/yyyy}", screen);
+            Assert.Contains($"[UseByProductCellDateValueLabel]: {useBy:MM/dd/yyyy}", screen);
             Assert.Contains("[UseByProductCellPrimaryActionButton_2]: Reduced", screen);
         }
 
