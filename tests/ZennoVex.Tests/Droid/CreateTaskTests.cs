@@ -509,9 +509,10 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("=== TaskCreationListPage");
             Assert.Contains("]: Quick test sweep", _phone.WaitFor("]: Quick test sweep"));
 
-            // The quick tasks tab's Completed choice lists the seeded Order new price labels (completed
-            // 12/03), and the filter's TYPE All counts the tasks of the chosen status only; reset, the list
-            // is the server's, whose row of the new task reads a task to a user.
+            // The quick tasks tab's Completed choice (the last 30 days) lists the seeded Order new price labels
+            // (its completion moves with the seed's dates, so it stays in them), and the filter's TYPE All counts
+            // the tasks of the chosen status only; reset, the list is the server's, whose row of the new task
+            // reads a task to a user.
             System.Func<string, string, int> count = (screen, name) => int.TryParse(System.Text.RegularExpressions.Regex.Match(screen, $@"\]: {name} \((\d+)\)").Groups[1].Value, out var n) ? n : -1;
             _phone.WaitUntilSent();
             _phone.Do("tap NavigationBarToolBarItemIcon");
