@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Splat;
@@ -42,7 +41,7 @@ namespace ZennoVex.Tests.Droid
             // convert back.
             // The seeded one: other tests make visits of the same type, one completed and reopened.
             _phone.OpenFromMenu("NavigationStoreVisitCell", "Market Square Store");
-            var conducted = _phone.Server.Seeded("2026-11-28T11:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            var conducted = _phone.Server.SeededDay("2026-11-28T11:00:00Z");
             var screen = _phone.TapUntil(() => _phone.Do("tap " + Regex.Match(_phone.WaitFor("Market Square Store"), @"item \[(\S+)\]:\s*label \[\S+\]: 100%(?:(?!item \[)[\s\S])*?Market Square Store").Groups[1].Value), x => x.Contains(conducted));
             Assert.Contains("[StoreVisitSummaryPage]", screen);
             Assert.Matches(@"COMPLETED ON\r?\n\s*label \[IconTitleTextPanelTextLabel_\d+\]: " + conducted, screen);
@@ -53,8 +52,8 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("back");
             Menu.TapNear(_phone, "[All_visits]: All visits");
             var completed = $"Conducted: {conducted}\t Location: Market Square Store";
-            var older = $"Conducted: {_phone.Server.Seeded("2026-11-02T11:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}\t Location: Harbour Street Store";
-            var scheduled = $"Scheduled: {_phone.Server.Seeded("2026-12-15T09:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}\t Location: Harbour Street Store";
+            var older = $"Conducted: {_phone.Server.SeededDay("2026-11-02T11:00:00Z")}\t Location: Harbour Street Store";
+            var scheduled = $"Scheduled: {_phone.Server.SeededDay("2026-12-15T09:00:00Z")}\t Location: Harbour Street Store";
             Range("Last 30 days", false);
             screen = _phone.WaitUntil(x => x.Contains(completed) && !x.Contains(older));
             Assert.Contains(completed, screen);

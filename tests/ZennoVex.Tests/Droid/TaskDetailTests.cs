@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -161,7 +160,7 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitFor("[SurveyGalleryPage]");
             _phone.WaitUntil(_ => _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems?.Count) == 2);
             Assert.Equal(2, _phone.OnMain(() => ((ZennoVex.ViewModels.Tasks.CorporateTasks.Galleries.SurveyGallery.SurveyGalleryViewModel)ZennoVex.Device.Screen.CurrentPage.BindingContext).SurveyResultsViewItems.Count));
-            Assert.Contains($"Completed by Bob Keller on {_phone.Server.Seeded("2026-12-10T15:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}", _phone.WaitFor("Completed by"));
+            Assert.Contains($"Completed by Bob Keller on {_phone.Server.SeededDay("2026-12-10T15:00:00Z")}", _phone.WaitFor("Completed by"));
             _phone.Do("back");
 
             // A nudge without a message is turned away.
@@ -237,7 +236,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[ValidationTaskDetailsPage]");
             screen = _phone.WaitUntil(x => x.Contains("[ValidationTaskDetailValidateButton]: Validate"));
             Assert.Contains("[ValidationTaskDetailTitleLabel]: Harbour Street Store", screen);
-            Assert.Matches($@"COMPLETED ON\n.*: {_phone.Server.Seeded("2026-12-11T15:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)} at", screen);
+            Assert.Matches($@"COMPLETED ON\n.*: {_phone.Server.SeededDay("2026-12-11T15:00:00Z")} at", screen);
             _phone.Do("back");
 
             // Swiped, the row offers Validate; the validated row's swipe offers Undo.
@@ -261,8 +260,8 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, ": Full task details");
             screen = _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager"));
             Assert.Contains("Store Manager", screen);
-            Assert.Matches($@"START DATE\n.*: {_phone.Server.Seeded("2026-12-05T09:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}", screen);
-            Assert.Matches($@"DISTRIBUTED ON\n.*: {_phone.Server.Seeded("2026-12-05T09:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}", screen);
+            Assert.Matches($@"START DATE\n.*: {_phone.Server.SeededDay("2026-12-05T09:00:00Z")}", screen);
+            Assert.Matches($@"DISTRIBUTED ON\n.*: {_phone.Server.SeededDay("2026-12-05T09:00:00Z")}", screen);
             Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
             Assert.Matches(@"CREATED BY\n.*: Alice Martin", screen);
             Assert.Matches(@"CREATED LOCATION\n.*: North Region", screen);
@@ -275,7 +274,7 @@ namespace ZennoVex.Tests.Droid
             _phone.WaitFor("[ValidationTaskMoreSubtasksCountPanel]");
             Menu.TapNear(_phone, ": Full task details");
             screen = _phone.WaitUntil(x => x.Contains("RESPONSIBILITY") && x.Contains("Store Manager"));
-            Assert.Matches($@"START DATE\n.*: {_phone.Server.Seeded("2026-12-05T09:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}", screen);
+            Assert.Matches($@"START DATE\n.*: {_phone.Server.SeededDay("2026-12-05T09:00:00Z")}", screen);
             Assert.Matches(@"OWNED BY\n.*: Alice Martin", screen);
             Assert.Matches(@"CREATED BY\n.*: Alice Martin", screen);
         }
@@ -299,7 +298,7 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap CorporateTaskDetailRequirementsHeaderPanel");
             Menu.TapNear(_phone, ": Upload a photo of the shelves");
             _phone.WaitFor("[AttachmentsGalleryPage]");
-            Assert.Contains($"Uploaded by Bob Keller on {_phone.Server.Seeded("2026-12-08T15:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}", _phone.WaitFor($"Uploaded by Dave Novak on {_phone.Server.Seeded("2026-12-09T15:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}"));
+            Assert.Contains($"Uploaded by Bob Keller on {_phone.Server.SeededDay("2026-12-08T15:00:00Z")}", _phone.WaitFor($"Uploaded by Dave Novak on {_phone.Server.SeededDay("2026-12-09T15:00:00Z")}"));
             _phone.Do("tap list#1");
             Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
             _phone.Do("back");
@@ -405,7 +404,7 @@ namespace ZennoVex.Tests.Droid
             // The picture is that task's alone: t-9005 shows none (it has an attachments group of its own), and its creation date.
             FromTaskViews(0, "Plan the spring campaign");
             var plan = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Plan the spring campaign") && x.Contains("[TaskDetailCommentsHeader]"));
-            Assert.Matches($@"CREATED ON\n.*: {_phone.Server.Seeded("2026-12-03T14:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)} at 14:00", plan);
+            Assert.Matches($@"CREATED ON\n.*: {_phone.Server.SeededDay("2026-12-03T14:00:00Z")} at 14:00", plan);
             Assert.DoesNotContain(".jpg]", plan);
             Assert.False(string.IsNullOrEmpty(_phone.OnMain(() => (ZennoVex.Device.Screen.CurrentPage.BindingContext as ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.DistributedTaskDetailViewModel)?.TaskDetail?.Parent?.UniqueGuid)));
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -48,7 +47,7 @@ namespace ZennoVex.Tests.Droid
             Menu.TapNear(_phone, ": Order new price labels");
             var closed = _phone.WaitUntil(x => x.Contains("[DistributedTaskDetailTitleLabel]: Order new price labels") && Regex.IsMatch(x, @"COMPLETED ON\r?\n\s*label")).Replace("\r", string.Empty);
             Assert.Matches(@"COMPLETED BY\n.*: Alice Martin\n", closed);
-            Assert.Matches($@"COMPLETED ON\n.*: {_phone.Server.Seeded("2026-12-03T15:00:00Z").ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)} at 15:00", closed);
+            Assert.Matches($@"COMPLETED ON\n.*: {_phone.Server.SeededDay("2026-12-03T15:00:00Z")} at 15:00", closed);
             _phone.OpenFromMenu("NavigationTasksCell");
             _phone.Do("tap TaskViewPageNameLabel");
             Menu.TapNear(_phone, ": My open tasks");

@@ -63,6 +63,14 @@ namespace ZennoVex.Tests.Server
             return DateTime.Parse(_app.Services.GetRequiredService<DataStore>().Moved(date), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
         }
 
+        /// <summary>
+        /// The day of a seeded date as the app shows it (MM/dd/yyyy).
+        /// </summary>
+        public string SeededDay(string date)
+        {
+            return Seeded(date).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+        }
+
         public async Task DisposeAsync()
         {
             Client?.Dispose();
