@@ -989,17 +989,18 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
         }
 
         /// <summary>
-        /// Requirement flags are set on the incoming list before merging, so merged items carry
-        /// current edit rights. Ordering by type keeps the list order stable.
+        /// Requirement flags are set on the incoming list before merging, on the main thread where
+        /// OnDistributedTaskChanged sets IsOpened and IsCanBeChanged, so merged items carry current
+        /// edit rights whichever of the two runs last. Ordering by type keeps the list order stable.
         /// </summary>
         private void OnRequirementsChanged(IList<RequirementVm> requirements)
         {
             try
             {
-                SetupRequirements(requirements);
                 requirements = requirements.OrderBy(x => x.RequirementType).ToList();
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    SetupRequirements(requirements);
                     Requirements = Requirements.Merge(requirements);
                     IsRequirementPanelVisible = Requirements.Count > 0;
                     UpdateRequirementPanelDescription();
