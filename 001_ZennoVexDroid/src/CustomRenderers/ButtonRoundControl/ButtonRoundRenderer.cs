@@ -45,9 +45,9 @@ namespace ZennoVex.Droid.CustomRenderers.ButtonRoundControl
             // a second LongClick handler.
             if (e.OldElement is null)
             {
-                // The lambda captures the element from this call, so the command and parameter
+                // The lambda reads the current element when it runs, so the command and parameter
                 // come from that element.
-                Control.LongClick += (b, c) => { view.LongpressCommand?.Execute(view.CommandParameter); };
+                Control.LongClick += (b, c) => { var current = Element as ButtonRound; current?.LongpressCommand?.Execute(current.CommandParameter); };
             }
         }
 
