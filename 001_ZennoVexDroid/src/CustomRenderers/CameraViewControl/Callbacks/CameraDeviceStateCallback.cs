@@ -18,8 +18,9 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl.Callbacks
 
 		public override void OnDisconnected(CameraDevice camera)
 		{
-			// Closes through the preview, which throws if the preview's device was never assigned.
-			preview.CameraDevice.Close();
+			// Closes the disconnected device and clears the preview's reference to it.
+			camera?.Close();
+			preview.CameraDevice = null;
 		}
 
 		public override void OnError(CameraDevice camera, [GeneratedEnum] CameraError error)
