@@ -93,9 +93,10 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl
 
         public void OnImageAvailable(ImageReader reader)
         {
+            Android.Media.Image image = null;
             try
             {
-                var image = reader.AcquireLatestImage();
+                image = reader.AcquireLatestImage();
                 var buffer = image.GetPlanes()[0].Buffer;
                 var data = new byte[buffer.Capacity()];
                 buffer.Get(data);
@@ -106,6 +107,10 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl
             catch (Exception ex)
             {
                 ex.TrackError();
+            }
+            finally
+            {
+                image?.Close();
             }
         }
 
@@ -128,6 +133,9 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl
             // Quality 100 is the least compression that JPEG allows, but the image is still
             // re-encoded.
             rotatedBitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
+            if (rotatedBitmap != original)
+                original.Recycle();
+            rotatedBitmap.Recycle();
             return ms.ToArray();
         }
     }
