@@ -176,6 +176,11 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl
 		{
 			try
 			{
+				if (CameraCaptureSessions == null || _captureRequestBuilder == null)
+				{
+					return false;
+				}
+
 				var characteristic = ((CameraManager)Context.GetSystemService(Context.CameraService))
 					.GetCameraCharacteristics(((int)_cameraType).ToString());
 				// The maximum digital zoom is multiplied by 10, so a sensor reporting 4x lets
