@@ -36,7 +36,7 @@ namespace ZennoVex.Droid.CustomRenderers.EntryExtended {
                            Android.Text.InputTypes.NumberFlagSigned;
             }
             // NoExtractUi stops the keyboard from opening a full-screen edit box in landscape.
-            Control.ImeOptions = (ImeAction)ImeFlags.NoExtractUi;
+            Control.ImeOptions = Control.ImeOptions | (ImeAction)ImeFlags.NoExtractUi;
             // Add cursor color
             SetCursorColor();
 
