@@ -62,7 +62,9 @@ namespace ZennoVex.Droid.CustomRenderers.GradientContentView
                              || e.PropertyName == Xamarin.Forms.VisualElement.HeightProperty.PropertyName
                              || e.PropertyName == Xamarin.Forms.VisualElement.WidthRequestProperty.PropertyName
                              || e.PropertyName == Xamarin.Forms.VisualElement.HeightRequestProperty.PropertyName
-                             || e.PropertyName == Controls.GradientContentView.GradientContentView.OrientationProperty.PropertyName)
+                             || e.PropertyName == Controls.GradientContentView.GradientContentView.OrientationProperty.PropertyName
+                             || e.PropertyName == nameof(ChipsSelectableTagView.IsDisabled)
+                             || e.PropertyName == nameof(ChipsSelectableTagView.IsSelected))
                 {
                     Invalidate();
                 }
@@ -99,7 +101,7 @@ namespace ZennoVex.Droid.CustomRenderers.GradientContentView
                 GradientDrawable.SetCornerRadii(new[] { cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius });
 
                 // The disabled colors override the gradient for this draw, and the normal colors
-                // come back only when a color property changes.
+                // come back once the chip is enabled again.
                 SetDisabledView();
 
                 GradientDrawable.Draw(canvas);
@@ -131,6 +133,15 @@ namespace ZennoVex.Droid.CustomRenderers.GradientContentView
                                       { new Android.Graphics.Color(146, 146, 146), new Android.Graphics.Color(146, 146, 146)});
                         GradientDrawable.SetStroke((int)UnitsExtensions.DpToPixels(1), new Android.Graphics.Color(146, 146, 146));
                     }
+                }
+                else
+                {
+                    GradientDrawable!.SetColors(new int[]
+                    {
+                        Element.StartColor.ToAndroid(),
+                        Element.EndColor.ToAndroid()
+                    });
+                    GradientDrawable.SetStroke(0, Android.Graphics.Color.Transparent);
                 }
             }
         }
