@@ -85,7 +85,12 @@ namespace ZennoVex.Droid.CustomRenderers.WebViewAuth
             var cookieValues = cookies.Split(';');
             foreach (var cookieValue in cookieValues)
             {
-                var seg = cookieValue.Split('=');
+                var seg = cookieValue.Split(new[] { '=' }, 2);
+                if (seg.Length < 2)
+                {
+                    continue;
+                }
+
                 // A name such as "api_token:extra" is cut to "api_token" before it is compared.
                 if (seg[0].Contains(":"))
                 {
@@ -94,8 +99,7 @@ namespace ZennoVex.Droid.CustomRenderers.WebViewAuth
 
                 if (seg[0].Trim() == "api_token")
                 {
-                    // Only the text between the first and second '=' is kept, and a cookie with no
-                    // '=' throws here.
+                    // All text after the first '=' is kept; cookies with no '=' are skipped above.
                     _token = seg[1];
                 }
 
