@@ -16,8 +16,8 @@ namespace ZennoVex.Droid.Effects
     public class SafeAreaPaddingEffect : PlatformEffect
     {
         /// <summary>
-        /// Never assigned, so this stays at zero thickness and the effect pads only relative to
-        /// zero.
+        /// The layout's own padding, stored on attach; the effect pads relative to it and restores
+        /// it on detach.
         /// </summary>
         private Xamarin.Forms.Thickness _padding;
 
@@ -29,6 +29,10 @@ namespace ZennoVex.Droid.Effects
                 // must be removed in OnDetached.
                 ZennoVexApp.AppResumed += ZennoVexAppOnAppResumed;
                 ZennoVexApp.PageOrientationChanged += PageOrientationChanged;
+                if (Element is Layout layout)
+                {
+                    _padding = layout.Padding;
+                }
                 SetupPadding();
             }
             catch (Exception e)
