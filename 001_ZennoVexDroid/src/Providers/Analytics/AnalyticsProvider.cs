@@ -32,6 +32,7 @@ namespace ZennoVex.Droid.Providers.Analytics
             {
                 case AnalyticsLibrary.None:
                     _analytics?.Dispose();
+                    _analytics = null;
                     return;
                 case AnalyticsLibrary.AppCenter:
                     _analytics = new AppCenterAnalyticsProvider();
