@@ -26,7 +26,7 @@ namespace ZennoVex.Droid.Providers.Keyboard
                     bool isOpened;
                     try
                     {
-                        isOpened = GetKeyboardHeight() > 0;
+                        isOpened = ReadKeyboardHeight() > 0;
                     }
                     catch (Exception ex)
                     {
@@ -74,19 +74,24 @@ namespace ZennoVex.Droid.Providers.Keyboard
         /// </summary>
         int GetKeyboardHeight()
         {
+            try
+            {
+                return ReadKeyboardHeight();
+            }
+            catch
+            {
+                return 0;
+            }
+        }
+
+        private int ReadKeyboardHeight()
+        {
             var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
             var imm = activity?.GetSystemService(Android.Content.Context.InputMethodService) as Android.Views.InputMethods.InputMethodManager;
             if (imm != null)
             {
-                try
-                {
-                    Java.Lang.Reflect.Method method = imm.Class.GetMethod("getInputMethodWindowVisibleHeight");
-                    return (int)MiscUtils.PixelToDp(activity, (float)(float)method.Invoke(imm));
-                }
-                catch
-                {
-                    return 0;
-                }
+                Java.Lang.Reflect.Method method = imm.Class.GetMethod("getInputMethodWindowVisibleHeight");
+                return (int)MiscUtils.PixelToDp(activity, (float)(float)method.Invoke(imm));
             }
 
             return 0;
