@@ -130,8 +130,10 @@ namespace ZennoVex.Droid.Providers.Navigation
                         // pending layout; pops run at once.
                         if (actionWithPage != null)
                         {
-                            _fragmentContainers.GetValueOrDefault(actionWithPage.NavigationStack)
+                            var posted = _fragmentContainers.GetValueOrDefault(actionWithPage.NavigationStack)
                                                ?.Post(async () => await PerformTransaction(transaction, fragmentTransaction, activity));
+                            if (posted != true)
+                                _signal.SafeRelease();
                         }
                         else
                         {
@@ -141,6 +143,7 @@ namespace ZennoVex.Droid.Providers.Navigation
                     catch (Exception e)
                     {
                         e.TrackError();
+                        _signal.SafeRelease();
                     }
                 });
             });
