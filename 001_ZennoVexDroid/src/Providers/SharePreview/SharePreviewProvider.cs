@@ -149,7 +149,7 @@ namespace ZennoVex.Droid.Providers.SharePreview
                         }
                         // Tapping the notification opens the copied file, not the original.
                         // OneShot means the intent works only once.
-                        PendingIntent pendingIntent = PendingIntent.GetActivity(_context, 0, ViewFileIntent(title, message, fileToCreate.AbsolutePath, contentType), PendingIntentFlags.OneShot);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(_context, (int)Java.Lang.JavaSystem.CurrentTimeMillis(), ViewFileIntent(title, message, fileToCreate.AbsolutePath, contentType), PendingIntentFlags.OneShot);
                         var notification = NotificationsManager.BuildDefaultNotification(Resources.AppStrings.DownloadFinished, Name, pendingIntent);
                         var notificationManager = (NotificationManager)_context.GetSystemService(Context.NotificationService);
                         // The current time in milliseconds, cast to int, serves as the
