@@ -107,7 +107,7 @@ namespace ZennoVex.Droid.Providers.SpeechToText
                 var con = bundle.GetFloatArray(SpeechRecognizer.ConfidenceScores);
 
                 int maxIndex = 0;
-                for (int i = 0; i < con.Length; i++)
+                for (int i = 0; con != null && i < con.Length; i++)
                 {
                     if (con[maxIndex] < con[i])
                         maxIndex = i;
