@@ -20,6 +20,7 @@ namespace ZennoVex.Droid.Providers.ToastNotifier
             MakeText(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity, description, ToastLength.Short)
                 ?.Show();
 
+            taskCompletion.SetResult(true);
             return taskCompletion.Task;
         }
 
