@@ -165,6 +165,11 @@ namespace ZennoVex.Controls.ChipsView
 
         private void ItemsChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
+            if (oldvalue is INotifyCollectionChanged oldCol)
+            {
+                oldCol.CollectionChanged -= OnNotifyCollectionOnCollectionChanged;
+            }
+
             InitItems();
         }
 
