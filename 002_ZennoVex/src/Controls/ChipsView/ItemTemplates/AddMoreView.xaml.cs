@@ -47,7 +47,7 @@ namespace ZennoVex.Controls.ChipsView.ItemTemplates
 
             // Only the font size is copied to the button; other setters in the style are ignored,
             // and a style without a font-size setter leaves the size as it was.
-            var setter = newValue.Setters.FirstOrDefault(x => x.Property == Label.FontSizeProperty);
+            var setter = newValue?.Setters.FirstOrDefault(x => x.Property == Label.FontSizeProperty);
 
             if (setter != null)
                 view.ButtonView.FontSize = (double) setter.Value;
