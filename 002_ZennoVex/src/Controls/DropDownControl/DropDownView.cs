@@ -124,6 +124,9 @@ namespace ZennoVex.Controls.DropDownControl
         /// </summary>
         void ItemsSourceChanged(BindableObject bindable, IList oldValue, IList newValue)
         {
+            if (oldValue is INotifyCollectionChanged oldCollection)
+                oldCollection.CollectionChanged -= NotifyCollection_CollectionChanged;
+
             // Check that ItemsSource is set
             if (ItemsSource == null) return;
 
@@ -210,22 +213,27 @@ namespace ZennoVex.Controls.DropDownControl
         {
             try
             {
+                if (args?.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    ItemsSourceChanged(this, ItemsSource, ItemsSource);
+                    return;
+                }
                 if (args?.OldItems != null)
                 {
                     try
                     {
                         int index = args.OldStartingIndex;
+                        if (_dropContent != null && _detailViews.FirstOrDefault()?.Item1 == _dropContent) index++;
                         // Stale indices past the layout's children are ignored instead of removed.
                         if (index >= _detailLayout.Children?.Count) return;
 
                         _maxViewHeight -= _detailLayout.Children[index].Height;
 
                         _detailLayout.Children.RemoveAt(index);
-                        // Each following entry moves up by the height of its predecessor, which at
-                        // i = index + 1 is the removed row itself.
+                        // Each following entry moves up by the height of the removed row.
                         for (int i = index+ 1; i < _detailViews.Count; i++)
                         {
-                            double h1 = _detailViews[i - 1].Item1.Height;
+                            double h1 = _detailViews[index].Item1.Height;
                             var tup = _detailViews[i];
                             _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 - h1);
                             if (IsExpanded)
@@ -271,11 +279,11 @@ namespace ZennoVex.Controls.DropDownControl
                         }
                         _detailViews.Insert(listIndex, new Tuple<View, double>(dynamicView, startingHeight));
                         listIndex++;
-                        // Every entry after the insert point moves down by the height of its
-                        // predecessor.
+                        // Every entry after the insert point moves down by the height of the
+                        // inserted row.
                         for (int i = listIndex; i < _detailViews.Count; i++)
                         {
-                            double h1 = _detailViews[i - 1].Item1.Height;
+                            double h1 = dynamicView.Height;
                             var tup = _detailViews[i];
                             _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 + h1);
                             if (IsExpanded)
@@ -750,6 +758,7 @@ namespace ZennoVex.Controls.DropDownControl
                 while (parent != null && parent != scrollView)
                 {
                     parent = parent.Parent;
+                    if (parent == scrollView) break;
                     if(parent is Layout parentLayout)
                         absoluteY += parentLayout.Padding.Top;
 
