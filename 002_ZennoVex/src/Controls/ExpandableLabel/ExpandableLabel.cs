@@ -112,6 +112,12 @@ namespace ZennoVex.Controls.ExpandableLabel
 
             if (oldValue != newValue)
             {
+                // The label is released from the collapsed state so the new text is measured at
+                // its full height.
+                TextView.MaxLines = 0;
+                TextView.LineBreakMode = LineBreakMode.WordWrap;
+                TextView.HeightRequest = -1;
+                TextLayout.HeightRequest = -1;
                 InvalidateLayout();
                 // Resetting the count lets the next height change of TextView measure the new text
                 // from scratch.
