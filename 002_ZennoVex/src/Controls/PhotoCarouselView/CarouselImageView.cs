@@ -76,8 +76,8 @@ namespace ZennoVex.Controls.PhotoCarouselView
                 TranslationX = 5,
                 TranslationY = -5
             };
-            AbsoluteLayout.SetLayoutBounds(indicator, new Rectangle(0, 1, 20, 20));
-            AbsoluteLayout.SetLayoutFlags(indicator, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutBounds(deleteImage, new Rectangle(0, 1, 20, 20));
+            AbsoluteLayout.SetLayoutFlags(deleteImage, AbsoluteLayoutFlags.PositionProportional);
             deleteImage.SetBinding(Button.CommandParameterProperty, "ImageId");
             if (page != null)
             {
