@@ -230,8 +230,8 @@ namespace ZennoVex.Controls.PhotoCarouselView
             // The whole rebuild runs inside this try, so any exception from the template, a cast
             // or a child change is passed to TrackError and not rethrown. The view can be left
             // part-built. The null check reads ItemsSource, which by the time this callback runs
-            // already holds newValue. A list that does not raise CollectionChanged gets no tiles:
-            // the existing children are neither cleared nor replaced. For an observable list, a
+            // already holds newValue. A list that does not raise CollectionChanged still gets its
+            // tiles but is not watched for later changes. For an observable list, a
             // change handler is attached first. Then ImageStack is cleared and one tile is built
             // per item in list order. Each tile is TileSize + 10 square, and a CarouselImageView's
             // inner image is exactly TileSize. With the default 70 that gives an 80 x 80 tile
@@ -250,6 +250,10 @@ namespace ZennoVex.Controls.PhotoCarouselView
                     // Add Collection Changed Events
                     s.CollectionChanged += (sender, args) =>
                     {
+                        // Clear Children on Collection Reset
+                        if (args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+                            ImageStack.Children.Clear();
+
                         // Recreate Children on Collection Changed
                         if (args.NewItems != null)
                         {
@@ -312,8 +316,9 @@ namespace ZennoVex.Controls.PhotoCarouselView
                         }
 
                     };
-                    // Clear Items
-                    ImageStack.Children.Clear();
+                }
+                // Clear Items
+                ImageStack.Children.Clear();
 
                     // For Each Item In New Value
                     foreach (var newItem in newValue)
@@ -341,7 +346,6 @@ namespace ZennoVex.Controls.PhotoCarouselView
                         // Add View To Children
                         ImageStack.Children.Add(view);
                     }
-                }
             }
             catch (Exception e)
             {
@@ -389,7 +393,7 @@ namespace ZennoVex.Controls.PhotoCarouselView
         private void UpdateSelectedItem()
         {
             // Set Selected Item
-            SelectedItem = SelectedIndex > -1 ? Children[SelectedIndex].BindingContext : null;
+            SelectedItem = SelectedIndex > -1 && SelectedIndex < Children.Count ? Children[SelectedIndex].BindingContext : null;
         }
 
         /// <summary>
