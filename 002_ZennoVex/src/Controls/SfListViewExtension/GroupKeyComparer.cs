@@ -27,9 +27,9 @@ namespace ZennoVex.Controls.SfListViewExtension
                     var leftKey = ((IGroupVm)leftItems.FirstOrDefault()).GroupKey;
                     var rightKey = ((IGroupVm)rightItems.FirstOrDefault()).GroupKey;
 
-                    // Never returns 0, so equal keys still get an order: keys 3 and 3 compare as
-                    // -1.
-                    return leftKey - rightKey <= 0 ? -1 : 1;
+                    // Equal keys compare as 0: keys 3 and 3 compare as
+                    // 0.
+                    return leftKey < rightKey ? -1 : leftKey > rightKey ? 1 : 0;
                 }
             }
 
