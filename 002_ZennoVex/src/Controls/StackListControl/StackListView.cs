@@ -34,6 +34,11 @@ namespace ZennoVex.Controls.StackListControl
             try
             {
                 Children.Clear();
+                if (oldValue is INotifyCollectionChanged oldNotifyCollection)
+                {
+                    oldNotifyCollection.CollectionChanged -= NotifyCollection_CollectionChanged;
+                }
+
                 if (ItemsSource == null)
                 {
                     return;
@@ -66,8 +71,8 @@ namespace ZennoVex.Controls.StackListControl
         }
 
         /// <summary>
-        /// Handles one change at a time: removes at most one child at OldStartingIndex and appends
-        /// new items at the end, whatever their index.
+        /// Handles one change at a time: removes at most one child at OldStartingIndex and inserts
+        /// new items at NewStartingIndex, appending them when that index is unknown.
         /// </summary>
         void NotifyCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
@@ -98,10 +103,19 @@ namespace ZennoVex.Controls.StackListControl
                 }
                 if (args.NewItems != null)
                 {
+                    int index = args.NewStartingIndex;
                     foreach (var item in args.NewItems)
                     {
                         View view = GetView(item);
-                        Children.Add(view);
+                        if (index >= 0 && index <= Children.Count)
+                        {
+                            Children.Insert(index, view);
+                            index++;
+                        }
+                        else
+                        {
+                            Children.Add(view);
+                        }
                     }
                 }
             }
@@ -230,7 +244,7 @@ namespace ZennoVex.Controls.StackListControl
                                   ICommand tapCommand = new Command(
                                       execute: () =>
                                       {
-                                          ((StackListView)bindable).OnItemTapped(new ItemTappedEventArgs(null, item, -1));
+                                          ((StackListView)bindable).OnItemTapped(new ItemTappedEventArgs(null, item.BindingContext, -1));
                                       });
                                   item.GestureRecognizers.Add(new TapGestureRecognizer() { Command = tapCommand });
                               }
