@@ -3,6 +3,7 @@ using Splat;
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using ZennoVex.Extensions;
 using ZennoVex.Providers.File;
 using ZennoVex.Styles;
@@ -29,15 +30,15 @@ namespace ZennoVex.Controls.WebViewExtendedControl
                 return value;
 
             int index;
-            while ((index = value.IndexOf("<script")) > -1)
+            while ((index = value.IndexOf("<script", StringComparison.OrdinalIgnoreCase)) > -1)
             {
-                int closingTagIndex = value.IndexOf("</script>");
+                int closingTagIndex = value.IndexOf("</script>", index, StringComparison.OrdinalIgnoreCase);
                 if (closingTagIndex > -1)
                 {
                     closingTagIndex += "</script>".Length;
                 }
 
-                int endTagIndex = value.IndexOf("/>");
+                int endTagIndex = value.IndexOf("/>", index, StringComparison.Ordinal);
                 if (endTagIndex > -1)
                 {
                     endTagIndex += "/>".Length;
@@ -46,10 +47,16 @@ namespace ZennoVex.Controls.WebViewExtendedControl
                         closingTagIndex = endTagIndex;
                 }
 
-                if (closingTagIndex < 0) break;
+                if (closingTagIndex < 0) closingTagIndex = value.Length;
 
                 value = value.Remove(index, closingTagIndex - index);
 
+            }
+
+            const string EVENT_HANDLER_PATTERN = @"(<[^>]*?)\son[a-z]+\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)";
+            while (Regex.IsMatch(value, EVENT_HANDLER_PATTERN, RegexOptions.IgnoreCase))
+            {
+                value = Regex.Replace(value, EVENT_HANDLER_PATTERN, "$1", RegexOptions.IgnoreCase);
             }
 
             return value;
