@@ -78,12 +78,16 @@ namespace ZennoVex.Controls.WrapLayout
 
         private void ItemsSourceChanged(BindableObject bindable, IList oldValue, IList newValue)
         {
+            if (oldValue is INotifyCollectionChanged oldNotifyCollection)
+                oldNotifyCollection.CollectionChanged -= OnNotifyCollectionOnCollectionChanged;
+
             if (ItemsSource == null || !(bindable is WrapLayoutControl myControl)) return;
 
-            if (!(newValue is INotifyCollectionChanged notifyCollection)) return;
-
-            notifyCollection.CollectionChanged -= OnNotifyCollectionOnCollectionChanged;
-            notifyCollection.CollectionChanged += OnNotifyCollectionOnCollectionChanged;
+            if (newValue is INotifyCollectionChanged notifyCollection)
+            {
+                notifyCollection.CollectionChanged -= OnNotifyCollectionOnCollectionChanged;
+                notifyCollection.CollectionChanged += OnNotifyCollectionOnCollectionChanged;
+            }
 
             _layoutViews.Clear();
             Children.Clear();
@@ -99,6 +103,12 @@ namespace ZennoVex.Controls.WrapLayout
 
         private void OnNotifyCollectionOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.Action == NotifyCollectionChangedAction.Reset)
+            {
+                _layoutViews.Clear();
+                Children.Clear();
+            }
+
             if (args.OldItems != null)
             {
                 foreach (var oldItem in args.OldItems)
@@ -293,7 +303,6 @@ namespace ZennoVex.Controls.WrapLayout
                     var childSizeReq = child.Measure(width, height);
 
                     var childWidth = childSizeReq.Request.Width;
-                    rowMaxWidth = Math.Max(rowMaxWidth, childWidth);
                     var childHeight = childSizeReq.Request.Height;
 
                     if (rowY + childHeight > height)
@@ -302,6 +311,7 @@ namespace ZennoVex.Controls.WrapLayout
                         rowX += rowMaxWidth + Spacing;
                         rowMaxWidth = 0;
                     }
+                    rowMaxWidth = Math.Max(rowMaxWidth, childWidth);
 
                     var bounds = new Rectangle(rowX, rowY, childWidth, childHeight);
                     LayoutChildIntoBoundingRegion(child, bounds);
@@ -317,7 +327,6 @@ namespace ZennoVex.Controls.WrapLayout
                     var childSizeReq = child.Measure(width, height);
 
                     var childHeight = childSizeReq.Request.Height;
-                    rowMaxHeight = Math.Max(rowMaxHeight, childHeight);
                     var childWidth = childSizeReq.Request.Width;
 
                     if (rowX + childWidth > width)
@@ -326,6 +335,7 @@ namespace ZennoVex.Controls.WrapLayout
                         rowY += rowMaxHeight + Spacing;
                         rowMaxHeight = 0;
                     }
+                    rowMaxHeight = Math.Max(rowMaxHeight, childHeight);
 
                     var bounds = new Rectangle(rowX, rowY, childWidth, childHeight);
                     LayoutChildIntoBoundingRegion(child, bounds);
