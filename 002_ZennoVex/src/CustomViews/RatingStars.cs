@@ -118,7 +118,7 @@ namespace ZennoVex.CustomViews
                     StarImages[4]
                 }
             };
-            starsStack.SetBinding(StackLayout.HorizontalOptionsProperty, "StarsHorizontalOptions");
+            starsStack.SetBinding(StackLayout.HorizontalOptionsProperty, new Binding("StarsHorizontalOptions", source: this));
             updateReviewsDisplay();
             updateStarsDisplay();
 
