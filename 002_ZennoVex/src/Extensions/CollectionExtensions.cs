@@ -134,9 +134,9 @@ namespace ZennoVex.Extensions
                 return false;
             }
 
-            Dictionary<int, T> oldDict = collection.ToDictionary(item => item.GetHashCode(), item => item);
+            List<T> remaining = new List<T>(collection);
 
-            return newData.All(newItem => oldDict.ContainsKey(newItem.GetHashCode()));
+            return newData.All(newItem => remaining.Remove(newItem));
         }
 
         public static bool IsSameCollectionOrder<TList, T>(this TList collection, IList<T> newData)
@@ -154,7 +154,10 @@ namespace ZennoVex.Extensions
                     break;
                 }
 
-                _ = Equals(collection[i], newData[i]);
+                if (!Equals(collection[i], newData[i]))
+                {
+                    return false;
+                }
             }
 
             return true;
