@@ -133,6 +133,10 @@ namespace ZennoVex.Helpers
             var navigationService = Locator.Current.GetService<INavigationService>();
 
             var pcvm = await navigationService.OpenModalAsync<PhotoCreatorViewModel>(CreatingMode.Rapid);
+            if (pcvm == null)
+            {
+                return;
+            }
             pcvm.OnTakePicture = data =>
             {
                 // Null or empty captures are dropped silently.
