@@ -50,8 +50,8 @@ namespace ZennoVex.Helpers
             _pollingCts = new CancellationTokenSource();
             var token = _pollingCts.Token;
 
-            // StartNew with an async lambda returns a Task<Task>, so the ContinueWith fires when
-            // the lambda reaches its first await, not when polling ends.
+            // StartNew with an async lambda returns a Task<Task>; Unwrap makes the ContinueWith
+            // fire when polling ends, not when the lambda reaches its first await.
             Task.Factory.StartNew(async () =>
             {
                 while (!(_pollingCts is null) && !_pollingCts.IsCancellationRequested)
@@ -91,11 +91,13 @@ namespace ZennoVex.Helpers
 
                             OnProcessIndicator?.Invoke(result as TResult);
                         }
-                        finally
+                        catch (Exception)
                         {
-                            // IsRunning is cleared after every poll, even while the loop keeps
-                            // going, so Run can start a second loop during the wait.
+                            // A failed poll counts as an error and ends polling; OnError receives
+                            // null.
                             IsRunning = false;
+                            OnError?.Invoke(default);
+                            return;
                         }
 
                         if (_pollingCts is null || _pollingCts.IsCancellationRequested)
@@ -110,7 +112,7 @@ namespace ZennoVex.Helpers
                 }
 
                 IsRunning = false;
-            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default).ContinueWith(_ => IsRunning = false, token);
+            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap().ContinueWith(_ => IsRunning = false, token);
         }
 
         public void Stop()
