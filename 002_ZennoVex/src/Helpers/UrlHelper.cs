@@ -506,7 +506,7 @@ namespace ZennoVex.Helpers
                 return;
             }
 
-            if (source.Contains("://"))
+            if (source.Contains("://") || source.StartsWith(Uri.UriSchemeMailto + ":", StringComparison.OrdinalIgnoreCase))
             {
                 return;
             }
