@@ -322,14 +322,14 @@ namespace ZennoVex.Models.Common
         }
 
         /// <summary>
-        /// The hash uses FileName only, so two attachments equal by Key but with different file
-        /// names can hash differently.
+        /// Attachments with a Key or FileName share one hash, since Equals may match them by
+        /// either field.
         /// </summary>
         public override int GetHashCode()
         {
-            if (FileName == null)
+            if (Key == null && FileName == null)
                 return base.GetHashCode();
-            return FileName.GetHashCode();
+            return 0;
         }
 
         #endregion
