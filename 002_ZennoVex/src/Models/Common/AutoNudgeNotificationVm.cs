@@ -23,9 +23,9 @@ namespace ZennoVex.Models.Common
             {
                 _count = value;
                 OnPropertyChanged(nameof(Count));
-                // The day text depends on Count, so it is refreshed with it; FullText is not
-                // raised and will not refresh.
+                // The day text and the full text depend on Count, so they are refreshed with it.
                 OnPropertyChanged(nameof(ChosenCountOfNudgeDaysText));
+                OnPropertyChanged(nameof(FullText));
             }
         }
 
