@@ -112,8 +112,14 @@ namespace ZennoVex.Models.CustomForms.Fields
             if (imageData != null)
             {
                 // A loading placeholder goes into the list at once so the user sees progress. Its
-                // ImageId also names the file, for example "<ImageId>.jpg".
-                var imageForView = new CarouselImageData { IsLoading = true };
+                // ImageId also names the file, for example "<ImageId>.jpg". Its tile reads the delete
+                // command once, when it is added; the cross shows once the upload is done.
+                var imageForView = new CarouselImageData
+                {
+                    IsLoading = true,
+                    IsShowCrossImage = false,
+                    ImageDeleteCommand = new Command(async imageIdObj => await ImageDelete(imageIdObj))
+                };
                 Attachments.Add(imageForView);
                 // The first attachment creates the group key. Later attachments reuse it so they
                 // all share one owner. Setting Value also runs the submission check.
@@ -137,6 +143,7 @@ namespace ZennoVex.Models.CustomForms.Fields
                     imageForView.IsLoading = false;
                     imageForView.Attachment = attachmentVm;
                     imageForView.OnTapped = CarouselImageOnTapped;
+                    imageForView.IsShowCrossImage = IsEnabled;
 
                     // The whole current list is sent, not just the new item, so the service gets
                     // the full set for this owner.
