@@ -49,14 +49,14 @@ namespace ZennoVex.Models.CustomForms.Fields
         {
             get
             {
-                // Current culture parsing is tried first, then the user profile's date format with
-                // invariant culture.
-                if (DateTime.TryParse(Value, out var resultDate))
+                // The user profile's date format with invariant culture is tried first, then current
+                // culture parsing.
+                if (DateTime.TryParseExact(Value, UserProfileService.Profile.DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var resultDate))
                 {
                     return resultDate;
                 }
 
-                if (DateTime.TryParseExact(Value, UserProfileService.Profile.DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out resultDate))
+                if (DateTime.TryParse(Value, out resultDate))
                 {
                     return resultDate;
                 }
@@ -72,8 +72,8 @@ namespace ZennoVex.Models.CustomForms.Fields
 
                 if (value.HasValue)
                 {
-                    // Written with the current culture's default format, which the first TryParse
-                    // in the getter reads back.
+                    // Written with the current culture's default format, which the current-culture
+                    // TryParse in the getter reads back.
                     Value = value.ToString();
                 }
 
