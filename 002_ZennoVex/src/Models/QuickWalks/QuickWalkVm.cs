@@ -97,6 +97,8 @@ namespace ZennoVex.Models.QuickWalks
                 OnPropertyChanged(nameof(IsNotCreated));
                 OnPropertyChanged(nameof(GroupName));
                 OnPropertyChanged(nameof(GroupKey));
+                OnPropertyChanged(nameof(HasDeferredActions));
+                OnPropertyChanged(nameof(TasksDetails));
             }
         }
 
