@@ -160,8 +160,8 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
             get
             {
                 // Daily schedules have no occurrence days. FrequencyOccurringSource stays null
-                // until one of the AddOccuring methods runs, so reading this before then throws.
-                if (Frequency == RecurringFrequenciesVm.Daily || !FrequencyOccurringSource.Any())
+                // until one of the AddOccuring methods runs, so reading this before then gives empty text.
+                if (Frequency == RecurringFrequenciesVm.Daily || FrequencyOccurringSource == null || !FrequencyOccurringSource.Any())
                 {
                     return string.Empty;
                 }
