@@ -128,7 +128,7 @@ namespace ZennoVex.Models.Tasks
         /// Gets a value indicating that the task is assigned to role.
         /// <see langword="true"/> if is, <see langword="false"/> otherwise.
         /// </summary>
-        public bool IsAssignedToRole => string.IsNullOrWhiteSpace(AssignedRoleName);
+        public bool IsAssignedToRole => !string.IsNullOrWhiteSpace(AssignedRoleName);
 
         /// <summary>
         /// Gets a value used as task type text.
