@@ -101,10 +101,10 @@ namespace ZennoVex.Models.Tickets
         public DateTime? ResolutionDueAt { get; set; }
         /// <summary>
         /// In the response phase the ticket is overdue only when ResponseDueIn is negative. A null
-        /// value compares false, so it does not count. After the first response, any resolved
-        /// ticket counts as overdue, and so does a negative ResolutionDueIn.
+        /// value compares false, so it does not count. After the first response, an unresolved
+        /// ticket counts as overdue when ResolutionDueIn is negative.
         /// </summary>
-        public bool IsOverdue => IsResponsePhase ? ResponseDueIn < 0 : ResolutionAt.HasValue || ResolutionDueIn < 0;
+        public bool IsOverdue => IsResponsePhase ? ResponseDueIn < 0 : !ResolutionAt.HasValue && ResolutionDueIn < 0;
 
         public DateTime? CreatedAt { get; set; }
         public bool? ExcludeFromSla { get; set; }
