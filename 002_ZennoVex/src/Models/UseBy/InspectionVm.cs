@@ -33,6 +33,7 @@ namespace ZennoVex.Models.UseBy
             this.RedeliverPropertyChanges(nameof(InspectedText), nameof(AllCount));
             this.RedeliverPropertyChanges(nameof(InspectedText), nameof(CompletedCount));
             this.RedeliverPropertyChanges(nameof(IsSubmitted), nameof(Status));
+            this.RedeliverPropertyChanges(nameof(InspectedText), nameof(Status));
         }
 
         public DateTime DueDateTime { get; set; }
