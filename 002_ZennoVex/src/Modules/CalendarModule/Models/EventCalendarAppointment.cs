@@ -38,6 +38,9 @@ namespace ZennoVex.Modules.CalendarModule.Models
         {
             // The null check comes before any parsing, because ToLower on a null status throws
             // here and the try block below does not cover it.
+            if (status == null)
+                return;
+
             status = status.ToLower();
 
             try
