@@ -56,8 +56,7 @@ namespace ZennoVex.Modules.Permissions.Services
         }
 
         /// <summary>
-        /// Appends without removing earlier entries, so repeated calls leave several entries for
-        /// one user; lookup returns the first.
+        /// Replaces any earlier entry for the same user, so each user keeps one entry.
         /// </summary>
         public async void AddNotificationPermission(PermissionModel permission)
         {
@@ -66,6 +65,7 @@ namespace ZennoVex.Modules.Permissions.Services
             {
                 permissions = new List<PermissionModel>();
             }
+            permissions.RemoveAll(p => Equals(p.UserId, permission.UserId));
             permissions.Add(permission);
             await UserKeyValueService.Insert<List<PermissionModel>>("notification_permissiosns", permissions);
             UpdateSystemAlertState();
