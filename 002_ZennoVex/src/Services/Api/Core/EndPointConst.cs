@@ -275,7 +275,7 @@ namespace ZennoVex.Services.Api.Core
         /// </summary>
         public const string Get_KnowledgeBase_KbIcon = "/Storage/GetOrgLogo?id={0}";
         // Locations
-        public const string Get_Locations_UserReporting = "api/locations/userreporting?forEdit={0}&allowManageAlllocations={1}&allowManageAlllocations={2}";
+        public const string Get_Locations_UserReporting = "api/locations/userreporting?forEdit={0}&allowManageAlllocations={1}&displayAllReportingLocationsOption={2}";
         /// <summary>
         /// updatedSinceDateTime is filled by string.Format, so a DateTime argument takes the
         /// current culture's format unless it is formatted before.
