@@ -55,9 +55,10 @@ namespace ZennoVex.Services.Api.Core.WebService.ApiClientExtensions
                     return new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
                 }
 
-                // A timeout is only recognised from the message text of a WebException; other
-                // exception types fall through to 400.
-                if (ex is WebException && ex.Message.Contains("timed out"))
+                // A timeout is recognised from the message text of a WebException or from a
+                // cancellation the caller did not request; other exception types fall through to 400.
+                if ((ex is WebException && ex.Message.Contains("timed out"))
+                    || (ex is OperationCanceledException && !cancellationToken.IsCancellationRequested))
                 {
                     await UserDialogs.Instance.AlertAsync("Request timed out.");
                     return new HttpResponseMessage(HttpStatusCode.RequestTimeout);
