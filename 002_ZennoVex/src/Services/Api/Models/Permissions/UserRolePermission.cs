@@ -62,6 +62,7 @@ namespace ZennoVex.Services.Api.Models.Permissions
 
             // Keys are matched case-sensitively, so "kb=2" does not set KB.
             O = dict.ContainsKey("O") ? dict["O"] : 0;
+            P = dict.ContainsKey("P") ? dict["P"] : 0;
             C = dict.ContainsKey("C") ? dict["C"] : 0;
             U = dict.ContainsKey("U") ? dict["U"] : 0;
             GA = dict.ContainsKey("GA") ? dict["GA"] : 0;
