@@ -71,9 +71,9 @@ namespace ZennoVex.Services.Api.Networking
 
         protected override bool TryComputeLength(out long length)
         {
-            // Always claims a known length; a missing Content-Length becomes 0.
+            // Claims a known length only when the inner content has one; otherwise length is 0.
             length = _content.Headers.ContentLength.GetValueOrDefault();
-            return true;
+            return _content.Headers.ContentLength.HasValue;
         }
 
         protected override void Dispose(bool disposing)
