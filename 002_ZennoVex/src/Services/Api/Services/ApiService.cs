@@ -306,6 +306,7 @@ namespace ZennoVex.Services.Api.Services
                     // The linked source is cancelled if the caller's token fires, and CancelAll
                     // can cancel it too.
                     linkedCancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+                    cancellationToken = linkedCancellationTokenSource.Token;
                 }
 
                 lock (_cancellationLocker)
@@ -321,7 +322,15 @@ namespace ZennoVex.Services.Api.Services
                 {
                     // Speed is measured only on success. Failed responses keep whatever the flag
                     // already holds.
-                    response.IsConnectionPerformanceAcceptable = await IsConnectionPerformanceAcceptable(response);
+                    try
+                    {
+                        response.IsConnectionPerformanceAcceptable = await IsConnectionPerformanceAcceptable(response);
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.TrackError();
+                        response.IsConnectionPerformanceAcceptable = false;
+                    }
                 }
 
                 return response;
