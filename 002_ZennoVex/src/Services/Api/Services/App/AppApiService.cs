@@ -15,6 +15,10 @@ namespace ZennoVex.Services.Api.Services.App
 {
     internal class AppApiService : ApiService, IAppApiService
     {
+        private static readonly object _writeLogTrackingLock = new object();
+        private static int _activeWriteLogCalls;
+        private static bool _savedIsTrackingFailedHttpRequest;
+
         public void SetDomainUrl(string domainUrl)
         {
             try
@@ -60,11 +64,14 @@ namespace ZennoVex.Services.Api.Services.App
 
             // Failed-request tracking is turned off for this call, likely so a failed log upload
             // does not log itself again and loop.
-            var isTrackingFailedHttpRequest = Config.IsTrackingFailedHttpRequest;
-            
             // The flag is global config, so other requests running in the meantime also go
             // untracked.
-            Config.IsTrackingFailedHttpRequest = false;
+            lock (_writeLogTrackingLock)
+            {
+                if (_activeWriteLogCalls++ == 0)
+                    _savedIsTrackingFailedHttpRequest = Config.IsTrackingFailedHttpRequest;
+                Config.IsTrackingFailedHttpRequest = false;
+            }
 
             ResponseMetaData<bool> response;
 
@@ -77,7 +84,11 @@ namespace ZennoVex.Services.Api.Services.App
             finally {
                 // Restored in finally so an exception from the call cannot leave tracking
                 // disabled.
-                Config.IsTrackingFailedHttpRequest = isTrackingFailedHttpRequest;
+                lock (_writeLogTrackingLock)
+                {
+                    if (--_activeWriteLogCalls == 0)
+                        Config.IsTrackingFailedHttpRequest = _savedIsTrackingFailedHttpRequest;
+                }
             }
             
             return response;
