@@ -61,8 +61,8 @@ namespace ZennoVex.Services.Api.Services.Common
             var response = await RunApiCallCustom<BaseResponseDto<IList<AttachmentDto>>>(() => RestWebServiceExtensions.CreatePostRequest("api/events/{0}/attachments", owningEntityId).AddBody(requestContent));
             return new ResponseMetaData<Attachment>
             {
-                ApiStateData = response.ApiStateData,
-                Response = Mapper.Map<AttachmentDto, Attachment>(response.Response.Data?[0])
+                ApiStateData = response?.ApiStateData,
+                Response = Mapper.Map<AttachmentDto, Attachment>(response?.Response?.Data?[0])
             };
         }
 
