@@ -29,10 +29,9 @@ namespace ZennoVex.Services.Api.Services.Common
             var responseMetaDataUserGroups = await this.RunApiCall<IList<SupportGroupDto>, IList<SupportGroup>>(() =>
                 RestWebServiceExtensions.CreateGetRequest("api/users/supportgroups?usergroupsonly={0}", true));
 
-            // With no user groups this returns the user-groups response, not the full list, so
-            // callers get an empty or null list here.
+            // With no user groups this returns the full list with no groups flagged.
             if (responseMetaDataUserGroups.Response is null || responseMetaDataUserGroups.Response.Count == 0)
-                return responseMetaDataUserGroups;
+                return responseMetaDataAllGroups;
 
             foreach (var group in responseMetaDataUserGroups.Response)
             {
