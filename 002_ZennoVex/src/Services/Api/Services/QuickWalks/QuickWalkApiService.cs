@@ -55,7 +55,7 @@ namespace ZennoVex.Services.Api.Services.QuickWalks
                 // The next page starts after the ids already collected, so skip advances by the
                 // count received.
                 var additionalIdsResult = await GetAllIds(mode, locationId, skip + result.Response.Count);
-                result.Response.AddRange(additionalIdsResult.Response);
+                result.Response.AddRange(additionalIdsResult.Response ?? new List<string>());
                 // The state of the last page replaces this page's state, so a failure on a later
                 // page is what the caller sees.
                 result.ApiStateData = additionalIdsResult.ApiStateData;
