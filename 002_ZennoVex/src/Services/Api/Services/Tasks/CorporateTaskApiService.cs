@@ -217,7 +217,7 @@ namespace ZennoVex.Services.Api.Services.Tasks
             return new ResponseMetaData<string>
             {
                 ApiStateData = result.ApiStateData,
-                Response = result.Response.Id.GetValueOrDefault().ToString()
+                Response = result.Response?.Id.GetValueOrDefault().ToString()
             };
         }
         /// <summary>
