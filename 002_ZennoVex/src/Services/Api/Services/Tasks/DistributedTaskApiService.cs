@@ -65,7 +65,7 @@ namespace ZennoVex.Services.Api.Services.Tasks
                 var nextResult = await GetAllFollowUpTaskIds(parentIds, skip + result.Response.Count);
                 // A failed later page can leave Response null, so only earlier pages are merged;
                 // its ApiStateData still replaces the success state.
-                result.Response.AddRange(nextResult.Response);
+                result.Response.AddRange(nextResult.Response ?? new List<string>());
                 // The last page's state wins, so a failure deep in the chain marks the whole
                 // result as failed.
                 result.ApiStateData = nextResult.ApiStateData;
