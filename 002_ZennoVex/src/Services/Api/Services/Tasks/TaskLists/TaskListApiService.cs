@@ -180,7 +180,7 @@ namespace ZennoVex.Services.Api.Services.Tasks.TaskLists
         {
             return await RunApiCall<QuickTasksStatusStatisticDto, QuickTasksStatusStatistic>(
                 () =>
-                    "/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/-1/0"
+                    "/tasks-api/api/v1/TaskList/GetQuickTaskStatusesStatistic/{0}/{1}"
                         .CreateGetRequestWithUrlPathParams(
                         type.OrdinalToString(),
                         assignedToUserId));
