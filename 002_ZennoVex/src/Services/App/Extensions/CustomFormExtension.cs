@@ -340,10 +340,10 @@ namespace ZennoVex.Services.App.Extensions
                     }
 
                     // A selected option with an empty value on a submitted field scores 0;
-                    // otherwise the option value is converted, so an unmatched id on an
-                    // unsubmitted field adds 0 through Convert.ToInt32(null).
+                    // otherwise the option value is parsed, so an unmatched id or a value that
+                    // is not a whole number adds 0.
                     int value = !string.IsNullOrEmpty(option?.Value) || !field.IsSubmitted.GetValueOrDefault()
-                        ? Convert.ToInt32(option?.Value)
+                        ? (int.TryParse(option?.Value, out int parsedValue) ? parsedValue : 0)
                         : 0;
 
                     fieldMaxScore += value;
