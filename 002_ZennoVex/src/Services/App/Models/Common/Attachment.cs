@@ -85,6 +85,11 @@ namespace ZennoVex.Services.App.Models.Common
 
         public override int GetHashCode()
         {
+            if (Key != null)
+            {
+                return Key.GetHashCode();
+            }
+
             return FileName == null
                 ? base.GetHashCode()
                 : FileName.GetHashCode();
