@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Threading;
 using Realms;
 using ZennoVex.Services.Api.Core;
 
@@ -34,6 +35,20 @@ namespace ZennoVex.Services.App.Models.DeferredActions
         /// </summary>
         public string NewStateId { get; set; }
         public string OldStateId { get; set; }
+
+        private static long _lastIdTicks;
+
+        public static string NextId()
+        {
+            long last, next;
+            do
+            {
+                last = Interlocked.Read(ref _lastIdTicks);
+                next = Math.Max(DateTime.UtcNow.Ticks, last + 1);
+            }
+            while (Interlocked.CompareExchange(ref _lastIdTicks, next, last) != last);
+            return next.ToString();
+        }
     }
 
     /// <summary>
@@ -43,9 +58,9 @@ namespace ZennoVex.Services.App.Models.DeferredActions
     {
         public DeferredAction()
         {
-            // The id comes from UTC ticks, so two actions made within the same tick get the same
-            // id.
-            Id = DateTime.UtcNow.Ticks.ToString();
+            // The id comes from UTC ticks, raised past the last id given, so actions made within
+            // the same tick still get distinct ids that keep their order.
+            Id = NextId();
         }
 
         private T _oldState;
