@@ -226,7 +226,7 @@ namespace ZennoVex.Services.App.Models.Tasks
 
             // Without a translation for this language nothing changes, and subtasks are left
             // untranslated too.
-            if (!Translations.ContainsKey(isoUser))
+            if (Translations == null || !Translations.ContainsKey(isoUser))
             {
                 return;
             }
@@ -305,7 +305,7 @@ namespace ZennoVex.Services.App.Models.Tasks
             var isoUser = userService.GetUserIsoCode();
 
             // If this language has no translation, edits are not saved into Translations.
-            if (!Translations.ContainsKey(isoUser))
+            if (Translations == null || !Translations.ContainsKey(isoUser))
             {
                 return;
             }
