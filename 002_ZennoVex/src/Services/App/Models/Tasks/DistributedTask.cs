@@ -315,6 +315,11 @@ namespace ZennoVex.Services.App.Models.Tasks
                 }
             }
 
+            if (translation == null)
+            {
+                return;
+            }
+
             // Empty translated strings keep the existing text instead of blanking it.
             if (!string.IsNullOrEmpty(translation.Title))
             {
