@@ -205,15 +205,15 @@ namespace ZennoVex.Services.App.Models.Tasks
 		/// </summary>
 		public override void SetTranslations()
 		{
-			// Unlike the other SetTranslations methods, this one does not guard a null
-			// Translations; ContainsKey would throw.
+			// Like the other SetTranslations methods, a null Translations leaves the task
+			// untranslated.
 			var isoCode = Locator.Current
 				.GetService<IUserProfileService>()
 				.GetUserIsoCode();
 
 			// With no entry for the user's language, nothing changes, and subtasks and
 			// requirements are skipped as well.
-			if (!Translations.ContainsKey(isoCode))
+			if (Translations == null || !Translations.ContainsKey(isoCode))
 			{
 				return;
 			}
