@@ -464,7 +464,7 @@ namespace ZennoVex.Services.App.Services.Common
                 return await PrepareAttachment(commentGuid, fileName, fileArray, AttachmentType.StoreVisitComment.GetTypeId(owningEntityId));
             });
 
-            AddAttachments(AttachmentType.StoreVisitComment, new Comment(), new[] { attachment });
+            await AddAttachments(AttachmentType.StoreVisitComment, new Comment { UniqueGuid = commentGuid }, new[] { attachment }, owningEntityId);
 
             return attachment;
         }
