@@ -58,7 +58,7 @@ namespace ZennoVex.Services.App.Services.Common
                     // A failed sync is expected to return null, so the cached empty list is kept.
                     if (newSupportGroups != null)
                     {
-                        supportGroups = newSupportGroups;
+                        supportGroups = onlyUserSupport ? await DataService.GetAll(onlyUserSupport) : newSupportGroups;
                     }
                 }
                 return supportGroups;
