@@ -430,9 +430,8 @@ namespace ZennoVex.Services.App.Services.CustomForms
                     continue;
                 }
 
-                // Yes is detected through the chosen item's ValueType of 2, while the removal
-                // branch below compares the raw Value to 2, so the two branches do not test the
-                // same thing.
+                // Yes is detected through the chosen item's ValueType of 2, and the removal
+                // branch below uses the same test.
                 var isYesChosen = field.ValueItems?.FirstOrDefault(x => x.Id == field.Value.ToNullableLong())?.ValueType == 2;
                 
                 if (isYesChosen && !tasks.Any())
@@ -483,7 +482,7 @@ namespace ZennoVex.Services.App.Services.CustomForms
                     
                     StringHelper.ToToast(AppStrings.FollowupTaskCreated, ToastType.Info);
                 }
-                else if (field.Value.ToLong() != 2 && tasks.Any())
+                else if (!isYesChosen && tasks.Any())
                 {
                     await DistributedTaskService.DeleteAll(tasks);
                 }
