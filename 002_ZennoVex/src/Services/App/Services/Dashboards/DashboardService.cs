@@ -261,15 +261,15 @@ namespace ZennoVex.Services.App.Services.Dashboards
         }
 
         /// <summary>
-        /// Returns null for an unknown board type; with isFlagged set that null would throw, so
-        /// only call it after the options have loaded.
+        /// Returns null for an unknown board type; with isFlagged set an empty list is returned
+        /// instead.
         /// </summary>
         public IList<TaskViewItem> GetTaskViewForTaskBoard(TaskViewTypes taskViewType, bool isFlagged = false)
         {
             var taskViews = _dashboardTaskViews.GetValueOrDefault(taskViewType);
             if (isFlagged)
             {
-                taskViews = taskViews.Where(x => x.IsFeatureAsTab).ToList();
+                taskViews = taskViews?.Where(x => x.IsFeatureAsTab).ToList() ?? new List<TaskViewItem>();
             }
 
             return taskViews;
