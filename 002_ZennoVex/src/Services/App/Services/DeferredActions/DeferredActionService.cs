@@ -216,7 +216,7 @@ namespace ZennoVex.Services.App.Services.DeferredActions
             InvalidateScheduler(CreateActionObservable(forced)).Subscribe(unit =>
             {
                 Task.Run(() => { EnqueueDeferredAction(); });
-            });
+            }, exception => { });
         }
 
         public bool IsQueueInProcessing()
