@@ -239,8 +239,13 @@ namespace ZennoVex.Services.App.Services.KnowledgeBase
                 return default!;
             }
 
-            // Only the first value of the first facet is used; First throws if that facet has no
+            // Only the first value of the first facet is used; null is returned if that facet has no
             // values.
+            if (!facets.Values.Any())
+            {
+                return default!;
+            }
+
             kbTopic = ApiMapper.Map<Api.Models.KnowledgeBase.KbFacetValueDto, KbTopic>(facets.Values.First());
 
             var articleList = await GetKbTopicsArticles(kbTopic.Id, searchText, cancellationToken);
