@@ -67,7 +67,10 @@ namespace ZennoVex.Services.App.Services
         public void Subscribe(OnApiStateChangedDelegate subscriber)
         {
             Console.WriteLine("Subscribe Service started - " + subscriber);
-            _apiStateHandlers.Add(subscriber);
+            lock (_apiStateHandlers)
+            {
+                _apiStateHandlers.Add(subscriber);
+            }
             Console.WriteLine("Subscribe Servie subscribed - " + subscriber);
             // A stale connection error is cleared first so a new subscriber is not given an
             // outdated offline state.
@@ -81,7 +84,10 @@ namespace ZennoVex.Services.App.Services
 
         public void Unsubscribe(OnApiStateChangedDelegate subscriber)
         {
-            _apiStateHandlers.Remove(subscriber);
+            lock (_apiStateHandlers)
+            {
+                _apiStateHandlers.Remove(subscriber);
+            }
             // When the last subscriber leaves, all pending API requests are cancelled.
             if (_apiStateHandlers?.Count == 0)
             {
@@ -198,7 +204,12 @@ namespace ZennoVex.Services.App.Services
                 try
                 {
                     var handled = false;
-                    foreach (var apiStateHandler in _apiStateHandlers)
+                    OnApiStateChangedDelegate[] handlers;
+                    lock (_apiStateHandlers)
+                    {
+                        handlers = _apiStateHandlers.ToArray();
+                    }
+                    foreach (var apiStateHandler in handlers)
                     {
                         if (apiStateHandler.Invoke(this, apiState))
                         {
@@ -237,7 +248,10 @@ namespace ZennoVex.Services.App.Services
         public void ResetApiState()
         {
             LastState = null;
-            _apiStateHandlers.Clear();
+            lock (_apiStateHandlers)
+            {
+                _apiStateHandlers.Clear();
+            }
         }
 
         public void ResetInternetConnectionError()
