@@ -129,17 +129,18 @@ namespace ZennoVex.Services.App.Services.QuickWalks
         private async Task<IList<MinifiedQuickWalk>> SynchronizeAll(SynchronizationMode mode, string locationId = null)
         {
             var lastUpdateDate = await RunAsync(() => DataService.GetLastUpdateDate(mode, locationId));
-            // When the stored last update date matches the one used on the previous call, nothing
-            // has changed locally since then, so the server call is skipped and an empty page is
-            // returned. That empty page counts as the end of the pages.
+            // When the previous call returned a full page and the stored last update date did not
+            // advance since then, the server call is skipped and an empty page is returned. That
+            // empty page counts as the end of the pages.
             if (lastUpdateDate != null && previousLastUpdate == lastUpdateDate)
             {
+                previousLastUpdate = null;
                 return new List<MinifiedQuickWalk>();
             }
             
             previousLastUpdate = lastUpdateDate;
             
-            return await SynchronizeAsync<IList<MinifiedQuickWalk>>(
+            var results = await SynchronizeAsync<IList<MinifiedQuickWalk>>(
                 () => ApiService.GetAll(mode, lastUpdateDate?.DateTime, locationId, SynchronizationLimit),
                 async quickWalks =>
                 {
@@ -189,6 +190,12 @@ namespace ZennoVex.Services.App.Services.QuickWalks
                     DebugService.DurationTimeTrace("QuickWalks statistic updated");
                     return DataService.GetGlobalBroadcastId();
                 });
+            if (results == null || results.Count < SynchronizationLimit)
+            {
+                previousLastUpdate = null;
+            }
+
+            return results;
         }
 
         public async Task<QuickWalk> Synchronize(string id, bool forced = false)
