@@ -140,7 +140,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
                 {
                     // customForms is null when StoreVisits is null. This loop relies on the server
                     // not sending visibility states without visits.
-                    foreach (var item in customForms)
+                    foreach (var item in customForms.Where(x => x != null))
                     {
                         var matchingDefaultState =
                             response.DefaultFieldsVisiblityState.FirstOrDefault(x => x.FormGuid == item.Guid);
@@ -617,7 +617,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
                 ?.Where(field => field.FieldType == FieldType.Attachment)
                 .Select(attachmentField => attachmentField.Value)
                 .ToList();
-            var questionEntityIds = storeVisitFields?.Where(field => field.Attachments.Any())
+            var questionEntityIds = storeVisitFields?.Where(field => field.Attachments?.Any() == true)
                 .Select(attachmentField => attachmentField.FormFieldId);
             // owningEntityIds is null when there are no form responses, so this line requires a
             // non-null list.
