@@ -85,7 +85,7 @@ namespace ZennoVex.Services.App.Services
             {
                 if (_dataChangeListeners.TryGetValue(dataChangeListenerSetId, out var dataChangeListeners))
                 {
-                    foreach (var dataChangeListener in dataChangeListeners)
+                    foreach (var dataChangeListener in dataChangeListeners.ToArray())
                     {
                         await DeliverNewData(dataChangeListener);
                     }
