@@ -207,21 +207,21 @@ namespace ZennoVex.Services.App.Services.TaskViews
                     request.Sorts.Add(new FacetValueSort
                     {
                         FieldName = "endDate",
-                        Order = options.Sorting.Order == Order.Ascending ? "desc" : "asc"
+                        Order = options.Sorting.Order == Order.Ascending ? "asc" : "desc"
                     });
                     break;
                 case TaskSortingType.WorkEffort:
                     request.Sorts.Add(new FacetValueSort
                     {
                         FieldName = "taskWorkEffortMinutes",
-                        Order = options.Sorting.Order == Order.Ascending ? "desc" : "asc"
+                        Order = options.Sorting.Order == Order.Ascending ? "asc" : "desc"
                     });
                     break;
                 case TaskSortingType.Priority:
                     request.Sorts.Add(new FacetValueSort
                     {
                         FieldName = "priorityId",
-                        Order = options.Sorting.Order == Order.Ascending ? "desc" : "asc"
+                        Order = options.Sorting.Order == Order.Ascending ? "asc" : "desc"
                     });
                     break;
             }
