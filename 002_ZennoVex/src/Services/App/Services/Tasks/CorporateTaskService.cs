@@ -269,6 +269,10 @@ namespace ZennoVex.Services.App.Services.Tasks
 				foreach (var paretntLocationId in location.ParentLocationsBreadcrumbs)
 				{
 					var parentDistributedLocation = await CallApiAsync(async () => await ApiService.GetDistributedLocation(id, paretntLocationId), isSilent: true);
+					if (parentDistributedLocation == null)
+					{
+						break;
+					}
 
 					if (parentDistributedLocation.Items?.Count > 0)
 					{
@@ -688,7 +692,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 			var statisticData = task.DistributedLocations;
 			// Runs before the tree lookup, so the statistic changes even when UpdateDistribution
 			// reports no match.
-			task.TaskStatistic.UpdateStatistic(fromStatus, toStatus);
+			task.TaskStatistic?.UpdateStatistic(fromStatus, toStatus);
 			var isDistributionChanged = statisticData.UpdateDistribution(distributedTaskId, fromStatus, toStatus);
 			if (isDistributionChanged)
 			{
@@ -893,7 +897,7 @@ namespace ZennoVex.Services.App.Services.Tasks
 		/// </summary>
 		protected override async Task SyncIdsInReferencingRecords(string localId, string entityId)
 		{
-			 var distributedTasks = await this.DistributedTaskService.GetAllByQuickWalkId(localId);
+			 var distributedTasks = await this.DistributedTaskService.GetAllByParentTaskId(localId);
 			 var corporateTask = await Get(entityId);
 			 foreach (var distributedTask in distributedTasks)
 			 {
