@@ -91,9 +91,8 @@ namespace ZennoVex.Services.App.Services.Tasks.TaskLists
         {
             var displayOptions = await GetAdvancedTaskListDisplayOptions();
 
-            // Reads Location.Id without a null check, so stored or default options with a null
-            // Location throw here.
-            return await CallApiAsync(() => ApiService.GetTasksStatistic(displayOptions.Location.Id, UserProfileService.Profile?.Id));
+            // A null Location (stored or default options) is sent as "0", as in the other requests.
+            return await CallApiAsync(() => ApiService.GetTasksStatistic(displayOptions.Location?.Id ?? "0", UserProfileService.Profile?.Id));
         }
 
         public async Task<AdvancedTasksStatusStatistic> GetAdvancedTasksStatistic()
