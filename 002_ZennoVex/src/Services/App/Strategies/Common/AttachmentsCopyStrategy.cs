@@ -69,7 +69,20 @@ namespace ZennoVex.Services.App.Strategies.Common
         protected override async Task UndoLocalAction(DeferredAction<AttachmentsActionState> action)
         {
             // Undo is the same move with the states swapped, from the new owner back to the old
-            // one.
+            // one. The uploads repointed above keep the action id of the old owner, so they are
+            // found through the old state.
+            var strategy = ResolverContainer.Resolve<IDeferredActionTypeMatcher<AttachmentsActionState>>(DeferredActionType.AttachmentsUpload.ToStrategyId());
+            var matchingActionIds = await strategy.Match(action.OldState, DeferredActionType.AttachmentsUpload);
+            var matchingActions = await DeferredActionService.GetAllByActionIds<AttachmentsActionState>(matchingActionIds);
+
+            foreach (var matchingAction in matchingActions)
+            {
+                matchingAction.OldState.Owner.UniqueGuid = action.OldState.Owner.UniqueGuid;
+                matchingAction.NewState.Owner.UniqueGuid = action.OldState.Owner.UniqueGuid;
+            }
+
+            await DeferredActionService.InsertAll(matchingActions);
+
             await AttachmentService.MoveAttachmentsLocal(action.NewState, action.OldState);
         }
 
