@@ -233,7 +233,7 @@ namespace ZennoVex.Services.App.Strategies
                     $"provided handlerId: {action.Type.ToString()}");
             }
 
-            action.ActionId = (await matcher.Match(action.NewState, action.Type)).FirstOrDefault();
+            action.ActionId = (await matcher.Match(action.NewState, action.Type))?.FirstOrDefault();
         }
 
         /// <summary>
