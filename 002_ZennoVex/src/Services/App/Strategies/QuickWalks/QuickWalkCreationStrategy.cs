@@ -185,9 +185,9 @@ namespace ZennoVex.Services.App.Strategies.QuickWalks
                 oldTask.Priority = serverTask.Priority;
                 newTask.Priority = serverTask.Priority;
             }
-            // Role and user are merged as a pair. If either one still matches the old state, the
-            // local pair wins as a whole; only when both differ does the server pair overwrite.
-            if(Equals(oldTask.AssignedRole, serverTask.AssignedRole) || Equals(oldTask.AssignedUser, serverTask.AssignedUser))
+            // Role and user are merged as a pair. If both still match the old state, the
+            // local pair wins as a whole; when either differs the server pair overwrites.
+            if(Equals(oldTask.AssignedRole, serverTask.AssignedRole) && Equals(oldTask.AssignedUser, serverTask.AssignedUser))
             {
                 serverTask.AssignedRole = newTask.AssignedRole;
                 serverTask.AssignedUser = newTask.AssignedUser;
