@@ -107,20 +107,23 @@ namespace ZennoVex.Services.App.Strategies.StoreVisits
         }
 
         /// <summary>
-        /// A server reply may be a list of visits; each is merged against the same action before
-        /// the generic base merge.
+        /// A server reply may be a list of visits; each visit with the action's id is merged against
+        /// the action before the generic base merge.
         /// </summary>
-        protected override Task MergeServerState<TServer>(DeferredAction<BaseStoreVisit> action, TServer serverState)
+        protected override async Task MergeServerState<TServer>(DeferredAction<BaseStoreVisit> action, TServer serverState)
         {
             if (serverState is IList<StoreVisit> collection)
             {
                 foreach (var visit in collection)
                 {
-                    MergeServerState(action, visit);
+                    if (Equals(visit?.Id, action?.NewState?.Id))
+                    {
+                        await MergeServerState(action, visit);
+                    }
                 }
             }
 
-            return base.MergeServerState(action, serverState);
+            await base.MergeServerState(action, serverState);
         }
 
         protected override Task MergeServerState(DeferredAction<BaseStoreVisit> action, BaseStoreVisit serverState)
