@@ -168,9 +168,15 @@ namespace ZennoVex.Services.App.Strategies.Tasks
             if (serverState is CorporateTask preDistributedTask)
             {
                 var corporateTask = await CorporateTaskService.Get(preDistributedTask.Id);
-                preDistributedTask.PercentComplete = corporateTask.PercentComplete;
+                if (corporateTask != null)
+                {
+                    preDistributedTask.PercentComplete = corporateTask.PercentComplete;
+                }
 
-                preDistributedTask.TaskStatistic?.UpdateStatistic(action.OldState.Status, action.NewState.Status);
+                if (action.OldState != null)
+                {
+                    preDistributedTask.TaskStatistic?.UpdateStatistic(action.OldState.Status, action.NewState.Status);
+                }
             }
 
             if (serverState is QuickTask quickTask)
