@@ -98,12 +98,13 @@ namespace ZennoVex.Services.App.Strategies.Tasks.Requirements
         /// </summary>
         protected override Task MergeServerState(DeferredAction<Requirement> action, Requirement serverState)
         {
-            if (action.OldState.Status == serverState.Status)
+            if (action.OldState.Status != serverState.Status)
             {
-                serverState.Status = action.NewState.Status;
+                action.NewState.Status = serverState.Status;
             }
 
             action.OldState.CopyPropertiesFrom(serverState);
+            serverState.Status = action.NewState.Status;
 
             return Task.CompletedTask;
         }
