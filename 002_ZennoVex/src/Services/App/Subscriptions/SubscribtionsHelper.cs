@@ -67,19 +67,22 @@ namespace ZennoVex.Services.App.Subscriptions
 
 
         /// <summary>
-        /// Takes no lock itself; each re-attach locks on its own, so concurrent changes to the
-        /// dictionary can break the enumeration.
+        /// Holds the lock for the whole enumeration so concurrent changes cannot break it; the
+        /// lock is re-entrant for each re-attach.
         /// </summary>
         public void ResubscribeAll(object subscriber)
         {
-            var dict = _subscriptions.GetValueOrDefault(subscriber);
-            if (dict != null)
+            lock (_syncLock)
             {
-                foreach (var kv in dict)
+                var dict = _subscriptions.GetValueOrDefault(subscriber);
+                if (dict != null)
                 {
-                    foreach (var handler in kv.Value)
+                    foreach (var kv in dict)
                     {
-                        Resubscribe(kv.Key, handler);
+                        foreach (var handler in kv.Value)
+                        {
+                            Resubscribe(kv.Key, handler);
+                        }
                     }
                 }
             }
