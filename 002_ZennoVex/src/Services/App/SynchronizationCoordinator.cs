@@ -28,9 +28,11 @@ namespace ZennoVex.Services.App
             if (_runningSynchronizationService != null)
             {
                 var item = _synchronizationList.FirstOrDefault(x => x?.Item1 == service && x?.Item2 == target);
-                // When no matching entry exists, item is null and a null entry is added; the
-                // null-conditional lookup and the null check in StartLatestAddedSynchronization
-                // tolerate that.
+                // When no matching entry exists, a new entry is created for the request.
+                if (item == null)
+                {
+                    item = Tuple.Create(service, target);
+                }
                 _synchronizationList.Remove(item);
                 _synchronizationList.Add(item);
                 _newSynchronizationAdded = true;
@@ -42,17 +44,19 @@ namespace ZennoVex.Services.App
 
         public void Pause()
         {
-            // Clearing the running service lets the next StartSynchronization start a loop
-            // straight away instead of only queueing, while the paused flag makes any loop already
-            // in flight stop at its next iteration.
+            // The running service is kept so that a StartSynchronization made while a loop is
+            // still in flight only queues, while the paused flag makes that loop stop at its next
+            // iteration and clear the running service.
             _paused = true;
-            _runningSynchronizationService = null;
         }
 
         public void Resume()
         {
             _paused = false;
-            StartLatestAddedSynchronization();
+            if (_runningSynchronizationService == null)
+            {
+                StartLatestAddedSynchronization();
+            }
         }
 
         /// <summary>
@@ -63,6 +67,7 @@ namespace ZennoVex.Services.App
         {
             if (_paused)
             {
+                _runningSynchronizationService = null;
                 return;
             }
 
@@ -84,12 +89,13 @@ namespace ZennoVex.Services.App
 
         private void StartLatestAddedSynchronization()
         {
-            // Entries stay in the list after they run, so the latest one is started again whenever
-            // a loop ends.
+            // The latest entry is taken out of the list and started when a loop ends, so each
+            // queued request runs once.
             var synchronization = _synchronizationList.LastOrDefault();
 
             if (synchronization != null)
             {
+                _synchronizationList.Remove(synchronization);
                 this.SynchronizeIteratively(synchronization.Item1, synchronization.Item2);
             }
         }
