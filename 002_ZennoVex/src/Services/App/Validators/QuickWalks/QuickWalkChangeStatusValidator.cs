@@ -45,7 +45,7 @@ namespace ZennoVex.Services.App.Validators.QuickWalks
                         validationResult.ValidationErrors.Add(QuickWalkChangeStatusErrors.QuickWalkAlreadySubmitted);
                         validationResult.IsSilent = true;
                     }
-                    else if (newState.QuickTasks?.Count <= 0)
+                    else if ((newState.QuickTasks?.Count ?? 0) <= 0)
                     {
                         validationResult.ValidationErrors.Add(QuickWalkChangeStatusErrors.QuickWalkNoTasks);
                         validationResult.IsSilent = true;
