@@ -68,7 +68,7 @@ namespace ZennoVex.Services.App.Validators.Tasks
                         validationResult.ValidationErrors.Add(SubtaskChangeStatusErrors.TaskAlreadyCompleted);
                         validationResult.IsSilent = true;
                     }
-                    else if (task.Parent?.RequireSequentialCompletionOfSubtasks == true)
+                    else if (task?.Parent?.RequireSequentialCompletionOfSubtasks == true)
                     {
                         var incompleteSubtasks = await SubtaskService.GetAllByTaskIdAndStatus(task.Id, SubtaskStatus.Open);
 
