@@ -64,6 +64,7 @@ namespace ZennoVex.Services.Data.Core
         {
             // This sets a flag that makes the next condition method combine with AndAlso.
             _andNext = true;
+            _orNext = false;
             return this;
         }
 
@@ -71,6 +72,7 @@ namespace ZennoVex.Services.Data.Core
         {
             // This sets a flag that makes the next condition method combine with OrElse.
             _orNext = true;
+            _andNext = false;
             return this;
         }
 
@@ -145,7 +147,7 @@ namespace ZennoVex.Services.Data.Core
 
                        // Queryable.OrderBy needs the key type as a generic argument, so each
                        // supported property type gets a matching typed lambda. Any other type
-                       // falls back to an object key.
+                       // gets a lambda keyed on its own property type.
                        if (member.PropertyType == typeof(DateTimeOffset))
                        {
                            elementType = typeof(DateTimeOffset);
@@ -228,8 +230,8 @@ namespace ZennoVex.Services.Data.Core
                        }
                        else
                        {
-                           elementType = typeof(object);
-                           orderByProperty = Expression.Lambda<Func<T, object>>(_orderBy, propertyExpression);
+                           elementType = member.PropertyType;
+                           orderByProperty = Expression.Lambda(_orderBy, propertyExpression);
                        }
 
                        // The generic arguments must be the element type and the same key type as
@@ -340,20 +342,15 @@ namespace ZennoVex.Services.Data.Core
             {
                 return null;
             }
-            
-            var propertyExp = Expression.Property(Expression.Parameter(typeof(T), "T"), propertyInfo);
 
             if (values.Count() > 1)
             {
                 Expression expression = null;
                 foreach (var value in values)
                 {
-                    var valueExpression = Expression.Constant(value);
-                    // With several values, each one is compared as a raw string constant, without
-                    // the type conversion used for a single value.
-                    var containsSingleValueExpression = isNotIn ?
-                        Expression.NotEqual(propertyExp, valueExpression):
-                        Expression.Equal(propertyExp, valueExpression);
+                    // With several values, each one goes through BuildEqualExpression, so it is
+                    // converted to the property type just like a single value.
+                    var containsSingleValueExpression = BuildEqualExpression(propertyName, value, isNotIn);
 
                     if (expression != null)
                     {
@@ -398,14 +395,14 @@ namespace ZennoVex.Services.Data.Core
                 // The incoming text is converted to the property's declared type, so the constant
                 // and the property type agree in Expression.Equal. "42" becomes 42 for an int
                 // property.
-                parsedValue = Convert.ChangeType(value, propertyInfo.PropertyType);
+                parsedValue = Convert.ChangeType(value, Nullable.GetUnderlyingType(propertyInfo.PropertyType) ?? propertyInfo.PropertyType);
             }
             catch (Exception e)
             {
                 Console.WriteLine("Can't change type of - " + value + " - to " + propertyInfo.PropertyType.Name);
                 e.TrackError();
             }
-            var valueExpression = Expression.Constant(parsedValue);
+            var valueExpression = Expression.Constant(parsedValue, propertyInfo.PropertyType);
             if (!isNot)
             {
                 return Expression.Equal(propertyExp, valueExpression);
@@ -489,8 +486,8 @@ namespace ZennoVex.Services.Data.Core
 
         private void HandleExpression(Expression expression)
         {
-            // Or is checked before And, so Or wins if both flags were set. Neither flag is cleared
-            // here, so every later condition is combined the same way.
+            // And() and Or() each clear the other's flag, so the last one called decides. Neither
+            // flag is cleared here, so every later condition is combined the same way.
             if (_orNext)
             {
                 Or(expression);
