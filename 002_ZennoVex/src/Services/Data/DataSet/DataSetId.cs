@@ -272,13 +272,15 @@ namespace ZennoVex.Services.Data.DataSet
         public static DataSetId FillTemplate(this DataSetTemplate template, params String[] ids) {
             var levels = template.Flattern().Reverse().ToList();
             DataSetId result = null;
+            var links = new List<KeyValuePair<DataSetId, DataSetId>>();
             for(var i = 0; ids != null && i < ids.Length - levels.Count; i++) {
                 if(ids[i] != null) {
                     var child = new DataSetId(ids[i], true);
                     if(result == null) {
                         result = child;
                     } else {
-                        child.AddChild(result);
+                        Link(links, child, result);
+                        result = child;
                     }
                 }
             }
@@ -290,17 +292,25 @@ namespace ZennoVex.Services.Data.DataSet
                 DataSetId child = dataLevel;
                 if(ids != null && ids.Length > i && ids[i] != null) {
                     var child1 = new DataSetId(ids[i], true);
-                    dataLevel.AddChild(child1);
+                    Link(links, dataLevel, child1);
                     child = child1;
                 }
                 if(result != null) {
-                    child.AddChild(result);
+                    Link(links, child, result);
                 }
                 result = dataLevel;
                
             }
             // Throws when the template has no levels and no extra ids, because result stays null.
+            foreach(var link in links) {
+                link.Key.AddChild(link.Value);
+            }
             return result.Bottom();
+        }
+
+        private static void Link(List<KeyValuePair<DataSetId, DataSetId>> links, DataSetId parent, DataSetId child) {
+            child.Parent = parent;
+            links.Add(new KeyValuePair<DataSetId, DataSetId>(parent, child));
         }
 
 
