@@ -150,31 +150,32 @@ namespace ZennoVex.Services.Data.Repositories.QuickWalks
             builder.In(nameof(QuickWalkData.Id), ids, true);
 
             var realm = await GetRealmInstanceAsync();
-            var query = builder.Build(realm);
-
             var closedInt = EnumExtensions.Ordinal(QuickWalkStatus.Closed);
 
-            switch (mode)
-            {
-                case SynchronizationMode.OnlyClosed:
-                    query = query.Where(x => x.ServerStatus == closedInt);
-                    break;
-                case SynchronizationMode.OnlyNonClosed:
-                    query = query.Where(x => x.ServerStatus != closedInt);
-                    break;
-                default:
-                    throw new ArgumentOutOfRangeException(nameof(mode), mode, null);
-            }
-
-            if (locationId != null)
-            {
-                query = query.Where(x => x.LocationId == locationId);
-            }
-
-            // The deletion has to run inside a write transaction.
+            // The deletion has to run inside a write transaction, on a query of the realm that the
+            // write hands in.
             await realm.WriteAsync(rlm =>
             {
-                DeleteAllInternal(realm, query);
+                var query = builder.Build(rlm);
+
+                switch (mode)
+                {
+                    case SynchronizationMode.OnlyClosed:
+                        query = query.Where(x => x.ServerStatus == closedInt);
+                        break;
+                    case SynchronizationMode.OnlyNonClosed:
+                        query = query.Where(x => x.ServerStatus != closedInt);
+                        break;
+                    default:
+                        throw new ArgumentOutOfRangeException(nameof(mode), mode, null);
+                }
+
+                if (locationId != null)
+                {
+                    query = query.Where(x => x.LocationId == locationId);
+                }
+
+                DeleteAllInternal(rlm, query);
             });
         }
 
