@@ -50,7 +50,7 @@ namespace ZennoVex.Services.Data.Repositories.StoreVisits
                 query = query.Where(x => !x.IsSelfVisit);
             }
 
-            // Builds the filter (ConductorRolesIndex == r1 || ... || ConductorId == userId) by
+            // Builds the filter (ConductorRolesIndex contains r1 || ... || ConductorId == userId) by
             // hand, because the number of role ids is only known at run time. With roles A and B
             // that is A || B || userId.
             if (displayingOptions.OnlyMyVisits)
@@ -67,7 +67,7 @@ namespace ZennoVex.Services.Data.Repositories.StoreVisits
                 {
                     var constant = Expression.Constant(pair);
 
-                    var equal = Expression.Equal(member, constant);
+                    var equal = Expression.Call(member, typeof(string).GetMethod(nameof(string.Contains), new[] { typeof(string) }), constant);
 
                     if (exp == null)
                     {
@@ -132,7 +132,7 @@ namespace ZennoVex.Services.Data.Repositories.StoreVisits
                 {
                     var constant = Expression.Constant(pair);
 
-                    var equal = Expression.Equal(member, constant);
+                    var equal = Expression.Call(member, typeof(string).GetMethod(nameof(string.Contains), new[] { typeof(string) }), constant);
 
                     if (exp == null)
                     {
