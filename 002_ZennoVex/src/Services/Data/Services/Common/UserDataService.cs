@@ -67,7 +67,7 @@ namespace ZennoVex.Services.Data.Services.Common
             foreach(var user in users)
             {
                 var additionalLocationIds = user.AdditionalLocationIds?.Select(x => x.ToString()) ?? new List<string>();
-                if (locationIds.Contains(user.PrimaryLocationId.ToString()) || locationIds.Intersect(additionalLocationIds).Any())
+                if (locationIds.Contains(user.PrimaryLocationId.ToString()) || (includeAdditionalLocations && locationIds.Intersect(additionalLocationIds).Any()))
                 {
                     allowedUsers.Add(user);
                     // Stops once the cap is reached, so the result keeps repository order and
