@@ -125,9 +125,9 @@ namespace ZennoVex.Services.Data.Services.DeferredActions
             // States are saved before the action record itself.
             await strategy.SaveStates(entity);
 
-            // A missing id is filled from the current UTC tick count.
+            // A missing id is filled from the current UTC tick count, kept unique per insert.
             if (string.IsNullOrEmpty(entity.Id))
-                entity.Id = DateTime.UtcNow.Ticks.ToString();
+                entity.Id = BaseDeferredAction.NextId();
 
             return await base.Insert(entity);
         }
