@@ -85,7 +85,7 @@ namespace ZennoVex.Services.Data.Services.Tasks
 
         /// <summary>
         /// Unlike ReplaceAllQuickWalkTasks, this deletes first and then inserts, as two separate
-        /// repository calls. A failure between them leaves the walk with no tasks at all.
+        /// repository calls. A failure between them leaves the walk with no non-local tasks at all.
         /// </summary>
         public async Task<DataSetId> ReplaceAllNonLocalQuickWalkTasks(IEnumerable<QuickTask> entities, string entityId)
         {
@@ -94,7 +94,7 @@ namespace ZennoVex.Services.Data.Services.Tasks
             // then covers these rows on the next replace, whatever id the mapped entities carried.
             newData.ForEach(taskData => taskData.QuickWalkId = entityId); // Assign the quickWalkId
 
-            IList<QuickTaskData> currentData = await Repository.GetAllByQuickWalkId(entityId);
+            IList<QuickTaskData> currentData = (await Repository.GetAllByQuickWalkId(entityId)).Where(x => !x.IsLocal).ToList();
             // The id must be built from the old rows before they are deleted. Afterwards they can
             // no longer be read.
             DataSetId dataSetId = GetDataSetId(currentData);
