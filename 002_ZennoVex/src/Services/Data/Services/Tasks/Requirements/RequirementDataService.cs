@@ -46,13 +46,14 @@ namespace ZennoVex.Services.Data.Services.Tasks.Requirements
 
             // Call Repository.GetAllByTaskId with taskId and store the current requirements in a local variable
             IList<RequirementData> currentData = await Repository.GetAllByTaskId(entityId);
+            // The old rows build their part of the data set id before they are deleted, so removed
+            // requirements are reported even when the list is replaced with an empty one.
+            DataSetId dataSetId = GetDataSetId(currentData);
 
             // Old rows are read first so the repository can remove exactly this task's
             // requirements before it inserts the new ones.
             await Repository.ReplaceAll(currentData, newData);
-            // Only the new rows build the data set id. If the list is replaced with an empty one,
-            // the removed requirements still produce no id from this call.
-            return GetDataSetId(newData);
+            return dataSetId.Merge(GetDataSetId(newData));
         }
     }
 }
