@@ -80,10 +80,6 @@ namespace ZennoVex.Services.Mappers.Initializers.CustomForms
                 .ForMember(dest => dest.ValueItems, opts => { opts.MapFrom(src => DeserializeObject<List<CustomFormValueItemModel>>(src.Values)); });
 
             config
-                .CreateMap<CustomFormRuleV1Dto, CustomFormRuleV1>();
-
-
-            config
                 .CreateMap<ZennoVexCommonCustomFormsCustomFieldValueSimpleDto, CustomFormPreviousAnswer>();
 
             config
