@@ -100,7 +100,7 @@ namespace ZennoVex.Services.Mappers.Initializers.StoreVisits
             // and 5, and once as full JSON that is read back later.
             config.CreateMap<Services.App.Models.StoreVisits.StoreVisit, StoreVisitData>()
                 .ForMember(dest => dest.ConductorRolesIndex, options => options.MapFrom(src => string.Join(",", src.ConductorRoles.Select(x => x.Id))))
-                .ForMember(dest => dest.ReceiverRolesJson, options => options.MapFrom(src => string.Join(",", src.ReceiverRoles.Select(x => x.Id))))
+                .ForMember(dest => dest.ReceiversRolesIndex, options => options.MapFrom(src => string.Join(",", src.ReceiverRoles.Select(x => x.Id))))
                 .ForMember(dest => dest.ReceiverTypeInt, opts => opts.MapFrom(src => src.ReceiverTypeInt))
                 .ForMember(dest => dest.ConductorTypeInt, opts => opts.MapFrom(src => src.ConductorTypeInt))
                 .ForMember(dest => dest.ConductorRolesJson, options => options.MapFrom(src => src.ConductorRoles.Serialize()))
