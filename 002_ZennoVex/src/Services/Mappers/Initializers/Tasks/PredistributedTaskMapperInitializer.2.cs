@@ -419,12 +419,12 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
                     }
                     else if (src.DistributionListType == DistributionLocations.UseSaved)
                     {
-                        // For a saved list, its Name is converted with ToLong and written into the
+                        // For a saved list, its Id is converted with ToLong and written into the
                         // existing nested DistributeToSomeLocations object. That object and its
                         // SaveAsNewDistributionList must already exist on the destination, because
                         // this step does not create them.
-                        if(!string.IsNullOrEmpty(src.SavedDistrList?.Name))
-                            dst.DistributeToSomeLocations.SaveAsNewDistributionList.LocationId = src.SavedDistrList.Name.ToLong();
+                        if(!string.IsNullOrEmpty(src.SavedDistrList?.Id))
+                            dst.DistributeToSomeLocations.SaveAsNewDistributionList.LocationId = src.SavedDistrList.Id.ToLong();
                     }
                     // Translations are rebuilt from each entry's nested Task. Entries without a
                     // Task still get a key, with a null title and description.
