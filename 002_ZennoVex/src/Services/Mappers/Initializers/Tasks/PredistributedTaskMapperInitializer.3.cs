@@ -387,9 +387,9 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
                   .ForMember(dest => dest.StoreVisitId, options => options.MapFrom(src => src.ParentStoreVisitId))
                   .ForMember(dest => dest.UniqueGuid, options => options.MapFrom(src => src.UniqueGuid))
                   .ForMember(dest => dest.NotifyRecieverOnTaskAssigned, 
-                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyQuickTaskAssigned)))
+                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyQuickTaskAssigned && x.IsSelected)))
                   .ForMember(dest => dest.NotifyCreatorOnTaskCompleted,
-                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyQuickTaskCompleted)))
+                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyQuickTaskCompleted && x.IsSelected)))
                   .ForMember(dest => dest.IsQuickWalkTask,
                              options => options.MapFrom((src, dest) => src.ParentQuickWalkId != null))
                   .ForMember(dest => dest.IsStoreVisitTask,
@@ -408,15 +408,15 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
                   .IgnoreAllUnmapped()
                   .ForMember(dest => dest.QuickWalkId, options => options.MapFrom(src => src.ParentQuickWalkId))
                   .ForMember(dest => dest.AutoNudge, 
-                            options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.AutoNudge)))
+                            options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.AutoNudge && x.IsSelected)))
                   .ForMember(dest => dest.AutoNudgeDays,
                             options => options.MapFrom((src, dest) => (src.Notifications?.FirstOrDefault(x => x.NotificationType == NotificationTypeVm.AutoNudge) as AutoNudgeNotificationVm)?.Count))
                   .ForMember(dest => dest.NotifyOwnerIfOverdue,
-                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyTaskIsOverdue)))
+                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyTaskIsOverdue && x.IsSelected)))
                   .ForMember(dest => dest.NotifyOwnerOnDistribution,
-                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyOwnerOnTaskDistribution)))
+                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyOwnerOnTaskDistribution && x.IsSelected)))
                   .ForMember(dest => dest.NotifyReceiverOnDistribution,
-                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyAssigneeOnTaskDistribution)))
+                             options => options.MapFrom((src, dest) => src.Notifications?.Any(x => x.NotificationType == NotificationTypeVm.NotifyAssigneeOnTaskDistribution && x.IsSelected)))
                   .AfterMap((src, dst) =>
                   {
                       // Only the first distribution department is copied onto the role. An id that
