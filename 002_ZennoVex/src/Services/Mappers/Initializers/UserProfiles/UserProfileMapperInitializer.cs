@@ -36,7 +36,20 @@ namespace ZennoVex.Services.Mappers.Initializers.UserProfiles
                             "Saturday" => 6,
                             _ => 0,
                         }))
-                .ReverseMap();
+                .ReverseMap()
+                .ForMember(dest => dest.StartingDayOfWeek, opt => opt.MapFrom(
+                    (src, dest) =>
+                        src.StartingDayOfWeek switch
+                        {
+                            0 => "Sunday",
+                            1 => "Monday",
+                            2 => "Tuesday",
+                            3 => "Wednesday",
+                            4 => "Thursday",
+                            5 => "Friday",
+                            6 => "Saturday",
+                            _ => "Sunday",
+                        }));
 
             config.CreateMap<UserTimeZoneDto, UserTimeZone>()
                 .IgnoreAllUnmapped()
