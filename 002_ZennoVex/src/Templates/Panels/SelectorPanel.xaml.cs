@@ -34,12 +34,12 @@ namespace ZennoVex.Templates.Panels
                                                                                                                                                      newValue));
 
         /// <summary>
-        /// The binding mode is OneWayToSource: the control pushes its selection out to the view
-        /// model, and a source value is not read back through the binding.
+        /// The binding mode is TwoWay: the control pushes its selection out to the view
+        /// model, and a source value is read back through the binding.
         /// </summary>
         public static readonly BindableProperty IsSelectedProperty = BindableProperty.Create("IsSelected", typeof(bool),
                                                                                              typeof(SelectorPanel), false,
-                                                                                             BindingMode.OneWayToSource,
+                                                                                             BindingMode.TwoWay,
                                                                                              propertyChanged:
                                                                                              (bindable, oldValue, newValue) =>
                                                                                                  ((SelectorPanel)bindable).IsSelectedPropertyChanged(bindable, (bool)oldValue,
@@ -77,11 +77,11 @@ namespace ZennoVex.Templates.Panels
                                                                                                                                            newValue));
 
         /// <summary>
-        /// The binding mode is OneWayToSource. A command bound in the usual source-to-target way is
-        /// not picked up unless it is set on the control directly.
+        /// The binding mode is OneWay. A command bound in the usual source-to-target way is
+        /// picked up by the control.
         /// </summary>
         public static readonly BindableProperty TappedCommandProperty = BindableProperty.Create("TappedCommand", typeof(ICommand),
-                                                                                                typeof(SelectorPanel), null, BindingMode.OneWayToSource);
+                                                                                                typeof(SelectorPanel), null, BindingMode.OneWay);
 
         public SelectorPanel()
         {
@@ -221,6 +221,8 @@ namespace ZennoVex.Templates.Panels
             // the new value. That raises Toggled again, but now e.Value equals IsSelected, so this
             // method is not entered a second time.
             IsSelected = IsUnselectable ? IsSelected : !IsSelected;
+            if (IsUnselectable)
+                SelectorSwitch.IsToggled = IsSelected;
 
             // The command gets the selection as it is after the change, so false means the row was
             // just cleared.
