@@ -29,11 +29,10 @@ namespace ZennoVex.TriggerActions
 
             try
             {
-                // Waits up to 1 s for a running fade to finish before starting another; this
-                // blocks the calling thread.
+                // Stops a running fade before starting another.
                 if (visual.AnimationIsRunning(FadeAnimationTrigger))
                 {
-                    mre.Wait(1000);
+                    visual.AbortAnimation(FadeAnimationTrigger);
                 }
                 
                 if (_disposed)
@@ -72,12 +71,15 @@ namespace ZennoVex.TriggerActions
                     endOpacity,
                     Easing.Linear);
 
-                animation.Commit(visual, FadeAnimationTrigger, 16, 350, null, (a, b) => mre.Set());
+                var fadeOut = FadeOut;
 
-                // Visibility is set right after Commit, not on completion, so a fade-out hides the
-                // element at once.
-                visual.IsVisible = !FadeOut;
-                visual.InputTransparent = FadeOut;
+                // Visibility is set on completion, so a fade-out hides the element once the fade ends.
+                animation.Commit(visual, FadeAnimationTrigger, 16, 350, null, (a, b) =>
+                {
+                    visual.IsVisible = !fadeOut;
+                    visual.InputTransparent = fadeOut;
+                    mre.Set();
+                });
             }
             catch (Exception e)
             {
