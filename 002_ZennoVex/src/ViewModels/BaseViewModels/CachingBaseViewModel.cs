@@ -225,15 +225,22 @@ namespace ZennoVex.ViewModels.BaseViewModels
             var newUiDataDelegate = cachedDataLoader.OnNewUiData;
             cachedDataLoader.OnNewUiData = async data =>
             {
-                // On Android, while the view is still initializing, UI data is held back 1 s, or 2
-                // s on weak devices, before delivery.
-                if (IsViewInitializing && Device.RuntimePlatform == Device.Android)
+                try
                 {
-                    await Task.Delay(Config.IsWeakPerformance ? 2000 : 1000);
-                }
+                    // On Android, while the view is still initializing, UI data is held back 1 s, or 2
+                    // s on weak devices, before delivery.
+                    if (IsViewInitializing && Device.RuntimePlatform == Device.Android)
+                    {
+                        await Task.Delay(Config.IsWeakPerformance ? 2000 : 1000);
+                    }
 
-                // A null original callback is skipped instead of throwing.
-                newUiDataDelegate?.Invoke(data);
+                    // A null original callback is skipped instead of throwing.
+                    newUiDataDelegate?.Invoke(data);
+                }
+                catch (Exception e)
+                {
+                    e.TrackError();
+                }
             };
             
             
