@@ -468,6 +468,10 @@ namespace ZennoVex.ViewModels.Calendar
                         if (newTaskState == null)
                         {
                             CalendarEventSource.Remove(task);
+                            if (SelectedCalendarItem != null && Equals(SelectedCalendarItem.Id, task.Id))
+                            {
+                                SelectedCalendarItem = null;
+                            }
                             await UpdateSplitPage();
                         }
                         else
