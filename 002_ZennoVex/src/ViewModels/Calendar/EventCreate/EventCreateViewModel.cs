@@ -352,7 +352,7 @@ namespace ZennoVex.ViewModels.Calendar.EventCreate
         {
             // If a save or attachment upload is already running, the call returns at once, so a
             // double tap cannot create the event twice.
-            if (IsLoading || IsBusy)
+            if (IsLoading || IsBusy || Images.Any(image => image.IsLoading))
             {
                 return;
             }
@@ -958,37 +958,44 @@ namespace ZennoVex.ViewModels.Calendar.EventCreate
 
             IsLoading = true;
 
-            RoleVm defaultNotifyRole = null;
-            // The roles are fetched from the server even when the chosen-roles list is used in
-            // their place.
-            IList<RoleVm> sourceNotifyForRolesList = await SynchronizeEventRoles();
-            if (EventVm.ChosenRoles.Count == 1 && EventVm.ChosenRoles.First().Id == 0)
+            try
             {
-                defaultNotifyRole = EventVm.ChosenRoles.First();
-            }
-            else
-            {
-                sourceNotifyForRolesList = EventVm.ChosenRoles;
-            }
+                RoleVm defaultNotifyRole = null;
+                // The roles are fetched from the server even when the chosen-roles list is used in
+                // their place.
+                IList<RoleVm> sourceNotifyForRolesList = await SynchronizeEventRoles();
+                if (EventVm.ChosenRoles.Count == 1 && EventVm.ChosenRoles.First().Id == 0)
+                {
+                    defaultNotifyRole = EventVm.ChosenRoles.First();
+                }
+                else
+                {
+                    sourceNotifyForRolesList = EventVm.ChosenRoles;
+                }
 
-            // SelectedValues starts from the chosen roles, not from the current notification
-            // roles.
-            await NavigationService.OpenModalAsync<MultipleItemsSelectorViewModel>(
-                new SimpleLocalSearchMultiDataProvider((args) => Task.FromResult<IEnumerable<INameDataVm>>(sourceNotifyForRolesList), defaultNotifyRole)
-                {
-                    SelectedValues = EventVm.ChosenRoles
-                },
-                initVm =>
-                {
-                    initVm.ErrorMessage = AppStrings.Error;
-                    initVm.BarTitle = AppStrings.RolesTitle;
-                    initVm.OnCloseCallback = OnNotifyRolesSelected;
-                    initVm.EmptyListPlaceholder = AppStrings.NoRoles;
-                    initVm.ClearOnDefault = true;
-                    // IsLoading is cleared inside the init callback. If the server call or the
-                    // modal opening throws first, it stays set.
-                    IsLoading = false;
-                });
+                // SelectedValues starts from the chosen roles, not from the current notification
+                // roles.
+                await NavigationService.OpenModalAsync<MultipleItemsSelectorViewModel>(
+                    new SimpleLocalSearchMultiDataProvider((args) => Task.FromResult<IEnumerable<INameDataVm>>(sourceNotifyForRolesList), defaultNotifyRole)
+                    {
+                        SelectedValues = EventVm.ChosenRoles
+                    },
+                    initVm =>
+                    {
+                        initVm.ErrorMessage = AppStrings.Error;
+                        initVm.BarTitle = AppStrings.RolesTitle;
+                        initVm.OnCloseCallback = OnNotifyRolesSelected;
+                        initVm.EmptyListPlaceholder = AppStrings.NoRoles;
+                        initVm.ClearOnDefault = true;
+                        // IsLoading is cleared inside the init callback, and again in finally if
+                        // the server call or the modal opening throws or the selector does not open.
+                        IsLoading = false;
+                    });
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
         private void OnNotifyRolesSelected(object item)
         {
