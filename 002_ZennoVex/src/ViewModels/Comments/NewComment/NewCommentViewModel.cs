@@ -532,7 +532,7 @@ namespace ZennoVex.ViewModels.Comments.NewComment
             if (SendCommentToServer)
             {
                 // Blocks double submission and saving while a photo is still uploading.
-                if (IsBusy || IsLoading)
+                if (IsBusy || IsLoading || Images.Any(x => x.IsLoading))
                 {
                     return;
                 }
