@@ -436,10 +436,9 @@ namespace ZennoVex.ViewModels.CustomForms.Viewer
 
             IList<CustomFormSectionVm> sections = null;
 
-            // Mapping and building the form run on a pool thread, so this method returns before
-            // SectionsList is filled. Callers that check SectionsList right after awaiting may
-            // still see the old contents.
-            Task.Run(() =>
+            // Mapping and building the form run on a pool thread, and this method awaits that
+            // work before returning.
+            await Task.Run(() =>
             {
                 lock (sectionslocker)
                 { 
