@@ -201,6 +201,7 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
                     if (ActivatedSection != null && section.Id != ActivatedSection.Id)
                     {
                         section.Data = null;
+                        section.IsLoaded = false;
                     }
                 }
             }
@@ -410,6 +411,7 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
                 if (Departments != null && Departments.Count > 0)
                 {
                     IsDepartmentViewAvailable = true;
+                    IsDepartmentView = SelectedDepartment == null;
                     DataUpdate();
                 }
                 else
@@ -445,9 +447,9 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
 
                 if (_location != null)
                 {
-                    // Unlike LoadTasks, department boards also filter by distLocationIds when
-                    // paging.
-                    if (TaskViewType == TaskViewTypes.LocationTasks || TaskViewType == TaskViewTypes.DepartmentTasks)
+                    // Same location filters as LoadTasks, so every page comes from the same
+                    // result set.
+                    if (TaskViewType == TaskViewTypes.LocationTasks)
                     {
                         options.SetValueFilter("distLocationIds", _location.Id);
                     }
@@ -657,17 +659,17 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
         {
             if (!IsDepartmentModeAvailable())
             {
-                Description = $"{AppStrings.at.ToLower()} {_location.Name}";
+                Description = $"{AppStrings.at.ToLower()} {_location?.Name}";
             }
             else
             {
                 if (SelectedDepartment == null)
                 {
-                    Description = $"{AppStrings.InMyDepartmentsAt.ToLower()} {Location.Name}";
+                    Description = $"{AppStrings.InMyDepartmentsAt.ToLower()} {Location?.Name}";
                 }
                 else
                 {
-                    Description = $"{AppStrings.In} {SelectedDepartment.Name} {AppStrings.at.ToLower()} {Location.Name}";
+                    Description = $"{AppStrings.In} {SelectedDepartment.Name} {AppStrings.at.ToLower()} {Location?.Name}";
                 }
             }
         }
