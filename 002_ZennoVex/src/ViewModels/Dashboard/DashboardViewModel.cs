@@ -1473,9 +1473,9 @@ namespace ZennoVex.ViewModels.Dashboard
                 return;
             }
 
-            // board.Location is dereferenced without a null check. Selecting the current location
+            // board.Location may be null when no location is set yet. Selecting the current location
             // again does nothing.
-            if (board.Location.Id == markedNameItemVm.Id)
+            if (board.Location?.Id == markedNameItemVm.Id)
             {
                 return;
             }
