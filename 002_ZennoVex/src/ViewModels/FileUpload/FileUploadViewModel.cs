@@ -218,7 +218,10 @@ public class FileUploadViewModel : CachingBaseViewModel
     {
         await base.LoadData();
         
-        await AttachmentService.SynchronizeAllAsync(AttachmentType, Owner.UniqueGuid, ParentEntityId);
+        if (Owner != null)
+        {
+            await AttachmentService.SynchronizeAllAsync(AttachmentType, Owner.UniqueGuid, ParentEntityId);
+        }
     }
     
     #region Sync functions
@@ -344,7 +347,7 @@ public class FileUploadViewModel : CachingBaseViewModel
                     return;
                 }
 
-                Device.BeginInvokeOnMainThread(() =>
+                await Device.InvokeOnMainThreadAsync(() =>
                 {
                     Attachments.RemoveAt(index);
                     // After the RemoveAt, an index equal to Count means the old item was last, so
@@ -428,7 +431,7 @@ public class FileUploadViewModel : CachingBaseViewModel
                 var attachmentVm = Mapper.Map<Attachment, AttachmentVm>(attachment);
                 // Each attachment is added to the list as soon as it is prepared, before the save
                 // below. CachedSource is set from Source so the image shows immediately.
-                _attachments.Add(attachmentVm);
+                await Device.InvokeOnMainThreadAsync(() => _attachments.Add(attachmentVm));
                 attachmentVm.CachedSource = attachmentVm.Source;
                 
                 results.Add(attachment);
