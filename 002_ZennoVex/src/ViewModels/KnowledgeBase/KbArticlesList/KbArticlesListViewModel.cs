@@ -191,8 +191,10 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbArticlesList
                     KbTitle = _kbVm.Title;
                     KbDescription = _kbVm.Description;
 
-                    var articleList = await KnowledgeBaseService.GetKbArticles(_kbVm.Id.ToString(), SearchTerm);
-                    if (articleList != null && articleList.Count > 0)
+                    var requestedTerm = SearchTerm;
+                    var articleList = await KnowledgeBaseService.GetKbArticles(_kbVm.Id.ToString(), requestedTerm);
+                    // Results for a term the user has since replaced are not shown.
+                    if (requestedTerm == SearchTerm && articleList != null && articleList.Count > 0)
                     {
                         // Assigns the backing field directly, with no change notification; the
                         // main-thread block in finally raises ArticlesSource once the loading
