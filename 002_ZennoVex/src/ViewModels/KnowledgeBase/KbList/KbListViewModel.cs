@@ -239,10 +239,12 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbList
                         }
                     }
 
+                    var searchSource = _searchSource;
+
                     // An empty knowledge-base id searches articles across all knowledge bases.
                     var articles = await KnowledgeBaseService.GetKbArticles(string.Empty, SearchTerm);
 
-                    if (articles != null && articles.Count > 0)
+                    if (articles != null && articles.Count > 0 && ReferenceEquals(searchSource, _searchSource))
                     {
                         var vms = Mapper
                             .Map<System.Collections.Generic.IList<KbArticle>,
