@@ -56,6 +56,11 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
         private CancellationTokenSource _throttleCts = new CancellationTokenSource();
 
         /// <summary>
+        /// Incremented by each load, so only the latest load applies its results.
+        /// </summary>
+        private int _loadVersion;
+
+        /// <summary>
         /// Set once the side pane has been filled, so repeated loads or taps don't push the hint
         /// page again; cleared on each load and on rotation.
         /// </summary>
@@ -228,6 +233,8 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
         {
             await base.LoadData();
 
+            var version = Interlocked.Increment(ref _loadVersion);
+
             try
             {
                 IsEmptyData = false;
@@ -266,6 +273,9 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
                         // get topics with articles
                         var topics = await KnowledgeBaseService.GetKbTopics(_kbVm.Id.ToString(), SearchTerm);
 
+                        if (version != Volatile.Read(ref _loadVersion))
+                            return;
+
                         if (topics is {Count: > 0})
                         {
                             var vms = Mapper.Map<System.Collections.Generic.IList<Services.App.Models.KnowledgeBase.KbTopic>, System.Collections.Generic.IList<KbTopicVm>>(topics).ToList();
@@ -294,6 +304,9 @@ namespace ZennoVex.ViewModels.KnowledgeBase.KbTopicsList
                 {
                     // Runs even when loading throws, so the spinner always stops and the empty
                     // state reflects whatever was loaded.
+                    if (version != Volatile.Read(ref _loadVersion))
+                        return;
+
                     if (_topicSource.Count > 0)
                     {
                         IsEmptyData = false;
