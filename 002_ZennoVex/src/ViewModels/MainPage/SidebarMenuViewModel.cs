@@ -550,12 +550,12 @@ namespace ZennoVex.ViewModels.MainPage
                 return false;
             }
 
-            // Returning true keeps the timer repeating every 3 seconds, so the flag is reset
-            // periodically rather than exactly 3 seconds after this press.
+            // Returning false makes the timer fire once, so the flag is reset 3 seconds after
+            // this press.
             Device.StartTimer(TimeSpan.FromSeconds(3), () =>
             {
                 IsRequestExitShowing = false;
-                return true;
+                return false;
             });
 
             // The flag is set on the main thread after the toast; the lock on the property guards
