@@ -257,7 +257,7 @@ namespace ZennoVex.ViewModels.News.NewsList
                 groupKey = 5;
             }
             var grouppedList = newsList
-                .GroupBy(g => g.UpdatedAt)
+                .GroupBy(g => g.UpdatedAt.Date)
                 .Select(s => new NewsItemGroup(s.Key, s)).ToList();
             var sourceList = new List<NewsItemVm>();
             foreach (var group in grouppedList)
