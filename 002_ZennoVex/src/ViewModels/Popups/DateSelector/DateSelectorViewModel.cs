@@ -415,17 +415,21 @@ namespace ZennoVex.ViewModels.Popups.DateSelector
             
             FillTimePicker();
             
-            // After filling, any wheel still empty starts at its first entry.
-            if (MultiPickerFirstSelected == null)
-                MultiPickerFirstSelected = MultiPickerFirstSource.FirstOrDefault();
-            
-            if (MultiPickerSecondSelected == null)
-                MultiPickerSecondSelected = MultiPickerSecondSource.FirstOrDefault();
-            
-            if (MultiPickerThirdSelected == null)
-                MultiPickerThirdSelected = MultiPickerThirdSource.FirstOrDefault();
+            // After filling, any wheel still empty starts at its first entry. This is posted as
+            // well, so it runs after the posted fill.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (MultiPickerFirstSelected == null)
+                    MultiPickerFirstSelected = MultiPickerFirstSource.FirstOrDefault();
+                
+                if (MultiPickerSecondSelected == null)
+                    MultiPickerSecondSelected = MultiPickerSecondSource.FirstOrDefault();
+                
+                if (MultiPickerThirdSelected == null)
+                    MultiPickerThirdSelected = MultiPickerThirdSource.FirstOrDefault();
 
-            IsMultiPickerVisible = true;
+                IsMultiPickerVisible = true;
+            });
         }
 
         private void FillTimePicker()
