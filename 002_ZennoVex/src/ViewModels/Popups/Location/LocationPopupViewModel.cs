@@ -353,7 +353,7 @@ namespace ZennoVex.ViewModels.Popups.Location
 
         /// <summary>
         /// In multi-select a location already chosen (same Id) is ignored. In single-select the
-        /// popup closes without adding to the list or invoking the update callback.
+        /// tapped location is passed to the update callback and the popup closes.
         /// </summary>
         private async void LocationSelect(object param)
         {
@@ -369,6 +369,7 @@ namespace ZennoVex.ViewModels.Popups.Location
             }
             else
             {
+                OnUpdateCallback?.Invoke(location);
                 await NavigationService.CloseAsync(this);
             }
             
