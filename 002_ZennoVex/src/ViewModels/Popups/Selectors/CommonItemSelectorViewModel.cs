@@ -314,6 +314,7 @@ namespace ZennoVex.ViewModels.Popups.Selectors
                     _itemsSource.AddRange(dataItems.Cast<INameDataVm>());
                 }
             }
+            previousSearch = null;
             SearchItems();
         }
 
@@ -374,11 +375,13 @@ namespace ZennoVex.ViewModels.Popups.Selectors
                     // The new token source is swapped in before the old one is cancelled. Each
                     // keystroke cancels the pending delay, so only the last term within the window
                     // reaches the provider.
-                    Interlocked.Exchange(ref _throttleCts, new CancellationTokenSource()).Cancel();
+                    var cts = new CancellationTokenSource();
+                    Interlocked.Exchange(ref _throttleCts, cts).Cancel();
+                    var token = cts.Token;
                     // OnlyOnRanToCompletion drops the continuation when the delay is cancelled.
                     // SearchTerm is read when the delay ends, not when it started, so the latest
                     // term is used.
-                    Task.Delay(TimeSpan.FromMilliseconds(delayTime), _throttleCts.Token)
+                    Task.Delay(TimeSpan.FromMilliseconds(delayTime), token)
                        .ContinueWith(async x =>
                         {
                             // The spinner is shown only for remote searches. Local filtering is
@@ -395,20 +398,40 @@ namespace ZennoVex.ViewModels.Popups.Selectors
                                 list = new List<INameDataVm>(_itemsSource);
                             }
 
-                            var items = await DataProvider.SearchItemsDelegate(SearchTerm, list);
-                            Device.BeginInvokeOnMainThread(() =>
+                            try
                             {
-                                if (items != null)
+                                var items = await DataProvider.SearchItemsDelegate(SearchTerm, list);
+                                if (token.IsCancellationRequested)
                                 {
-                                    OnDataModify(items.ToList());
-                                    lock (_itemSourceLocker)
-                                    {
-                                        Items = new ObservableCollection<INameDataVm>(items);
-                                    }
+                                    return;
                                 }
-                                IsNoDataFoundVisible = !items.Any();
-                                IsSearching = false;
-                            });
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    if (token.IsCancellationRequested)
+                                    {
+                                        return;
+                                    }
+                                    if (items != null)
+                                    {
+                                        var newItems = items.ToList();
+                                        OnDataModify(newItems);
+                                        lock (_itemSourceLocker)
+                                        {
+                                            Items = new ObservableCollection<INameDataVm>(newItems);
+                                        }
+                                    }
+                                    IsNoDataFoundVisible = items == null || !Items.Any();
+                                    IsSearching = false;
+                                });
+                            }
+                            catch (Exception ex)
+                            {
+                                ex.TrackError();
+                                if (!token.IsCancellationRequested)
+                                {
+                                    IsSearching = false;
+                                }
+                            }
                         }, CancellationToken.None,
                            TaskContinuationOptions.OnlyOnRanToCompletion,
                            SynchronizationContext.Current != null ?
