@@ -30,12 +30,12 @@ namespace ZennoVex.ViewModels.Popups.Selectors.DataProvider.StoreVisits
         }
 
         /// <summary>
-        /// The parameters are ignored, and the false argument to GetStoreVisitTypes is the same on
-        /// every call.
+        /// The parameters are ignored, and the stored filtering flag is passed to GetStoreVisitTypes
+        /// on every call.
         /// </summary>
         public async Task<IEnumerable<INameDataVm>> LoadData(params object[] apiCallParams)
         {
-            var storeVisitTypes = await Locator.Current.GetService<IStoreVisitService>().GetStoreVisitTypes(false);
+            var storeVisitTypes = await Locator.Current.GetService<IStoreVisitService>().GetStoreVisitTypes(_isForFiltering);
             return Mapper.Map<IList<StoreVisitTypeVm>>(storeVisitTypes);
         }
     }
