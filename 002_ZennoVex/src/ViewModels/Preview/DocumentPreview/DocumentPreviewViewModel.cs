@@ -107,10 +107,18 @@ namespace ZennoVex.ViewModels.Preview.DocumentPreview
                 {
                     IsLoading = true;
 
-                    Stream streamFile = await  _appService.GetFileStream(AttachmentModel.Url);
-                    string urlFilePath= await FileProvider.SaveFileInCache(AttachmentModel.DisplayName, streamFile);
+                    var filesLoaded = false;
+                    try
+                    {
+                        Stream streamFile = await  _appService.GetFileStream(AttachmentModel.Url);
+                        string urlFilePath= await FileProvider.SaveFileInCache(AttachmentModel.DisplayName, streamFile);
 
-                    var filesLoaded = await LoadPdfFile(urlFilePath);
+                        filesLoaded = await LoadPdfFile(urlFilePath);
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.TrackError();
+                    }
                     // A failed load shows a toast and closes the screen about a second later.
                     if (!filesLoaded)
                     {
