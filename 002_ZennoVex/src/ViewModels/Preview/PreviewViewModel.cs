@@ -79,9 +79,15 @@ namespace ZennoVex.ViewModels.Preview
             }
 
             IsLoading = true;
-            // If sharing throws, IsLoading stays true and later share taps return early.
-            await AttachmentHelper.ShareFile(AttachmentModel);
-            IsLoading = false;
+            // IsLoading is cleared even if sharing throws, so later share taps still run.
+            try
+            {
+                await AttachmentHelper.ShareFile(AttachmentModel);
+            }
+            finally
+            {
+                IsLoading = false;
+            }
         }
 
         #endregion
