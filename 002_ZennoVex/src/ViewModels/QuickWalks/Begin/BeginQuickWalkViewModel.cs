@@ -782,11 +782,11 @@ namespace ZennoVex.ViewModels.QuickWalks.Begin
                 return;
             }
             
-            // Choosing None brings back the optional placeholder and returns early, so the role is
+            // Choosing None brings back the default placeholder and returns early, so the role is
             // left as it was.
             if (department == DistributionDepartmentVm.None)
             {
-                DistributionDepartment = new DistributionDepartmentVm { Name = AppStrings.ChooseDepartmentOptional };
+                await SetDefaultDepartment();
                 return;
             }
             else
