@@ -139,8 +139,8 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
         }
 
         /// <summary>
-        /// Default of two days until the user changes it; CreateTask always writes 2 to each task
-        /// regardless of this value.
+        /// Default of two days until the user changes it; CreateTask writes this value to each
+        /// task.
         /// </summary>
         public long _autoNudgeDays = 2;
 
@@ -722,7 +722,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
                     NotifyRecieverOnTaskAssigned = !(QTRole?.Id > 0) && _notifyRecieverOnTaskAssigned,
                     NotifyCreatorOnTaskCompleted = !(QTRole?.Id > 0) && _notifyCreatorOnTaskCompleted,
                     AutoNudge = QTRole?.Id > 0 && _autoNudge,
-                    AutoNudgeDays = 2,
+                    AutoNudgeDays = _autoNudgeDays,
                     NotifyOwnerIfOverdue = QTRole?.Id > 0 && _notifyOwnerIfOverdue,
                     NotifyOwnerOnDistribution = QTRole?.Id > 0 && _notifyOwnerOnDistribution,
                     NotifyReceiverOnDistribution = QTRole?.Id > 0 && _notifyReceiverOnDistribution
