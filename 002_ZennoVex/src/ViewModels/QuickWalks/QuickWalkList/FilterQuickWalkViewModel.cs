@@ -194,8 +194,8 @@ namespace ZennoVex.ViewModels.QuickWalks.QuickWalkList
 
             var statuses = new ObservableCollection<QuickWalkFilterVm>(filters);
             // Swaps the kept filter for the matching instance from the fresh list so that Remove
-            // below finds it by reference; if no status matches, Filter becomes null.
-            QuickWalkDisplayOptions.Filter = statuses.FirstOrDefault(x => x.Value == QuickWalkDisplayOptions.Filter.Value);
+            // below finds it by reference; if no status matches, the kept filter stays as it is.
+            QuickWalkDisplayOptions.Filter = statuses.FirstOrDefault(x => x.Value == QuickWalkDisplayOptions.Filter.Value) ?? QuickWalkDisplayOptions.Filter;
 
             Device.BeginInvokeOnMainThread(() =>
             {
