@@ -95,11 +95,12 @@ namespace ZennoVex.ViewModels.QuickWalks.ToolCreator.TextCreator
                 return Task.CompletedTask;
             }
 
-            // With no receiver and not in rapid mode, the screen is closed. OnClose may then be
-            // raised again below.
+            // With no receiver and not in rapid mode, the screen is closed and nothing further
+            // is done.
             if (OnTextCreated == null && !IsRapidMode)
             {
                 OnClose?.Invoke();
+                return Task.CompletedTask;
             }
 
             OnTextCreated?.Invoke(TaskText);
