@@ -183,8 +183,8 @@ namespace ZennoVex.ViewModels.StoreVisits.Complete
 
         /// <summary>
         /// With no linked task any date is accepted, and a null date is always rejected. A missing
-        /// task start or due date becomes DateTime.MinValue, so a missing due date rejects every
-        /// date.
+        /// task start date becomes DateTime.MinValue and a missing due date DateTime.MaxValue, so
+        /// that side stays open.
         /// </summary>
         private bool CurrentSVCanBeFinished()
         {
@@ -193,7 +193,7 @@ namespace ZennoVex.ViewModels.StoreVisits.Complete
                 return true;
             }
 
-            return SelectedDate.HasValue ? SelectedDate.InRange(_storeVisit.Task.StartDate.GetValueOrDefault(), _storeVisit.Task.DueDate.GetValueOrDefault()) : false;
+            return SelectedDate.HasValue ? SelectedDate.InRange(_storeVisit.Task.StartDate.GetValueOrDefault(), _storeVisit.Task.DueDate ?? DateTime.MaxValue) : false;
         }
 
         private bool IsStoreVisitHaveLinkedTask()
