@@ -432,13 +432,21 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
 
             Task.Run(async () =>
             {
-                var displayingOptions = await StoreVisitService.GetDisplayOptionsForAllSv();
-                // The next page starts after the items already shown, e.g. 40 loaded items give
-                // Skip = 40. Math.Max keeps the value at 0 or above.
-                displayingOptions.Skip = Math.Max(0, StoreVisitSource.Count);
-                await StoreVisitService.SaveDisplayOptionsForAllSv(displayingOptions);
+                try
+                {
+                    var displayingOptions = await StoreVisitService.GetDisplayOptionsForAllSv();
+                    // The next page starts after the items already shown, e.g. 40 loaded items give
+                    // Skip = 40. Math.Max keeps the value at 0 or above.
+                    displayingOptions.Skip = Math.Max(0, StoreVisitSource.Count);
+                    await StoreVisitService.SaveDisplayOptionsForAllSv(displayingOptions);
 
-                await LoadAllStoreVisit();
+                    await LoadAllStoreVisit();
+                }
+                catch (Exception ex)
+                {
+                    ex.TrackError();
+                    IsStoreVisitMoreLoading = false;
+                }
             });
         }
 
@@ -726,7 +734,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
 
                 // When the items are the same, merging updates the existing collection and returns
                 // early. This avoids resetting grouping and the split page.
-                if (list.SequenceEqual(StoreVisitSource))
+                if (list.Count > 0 && list.SequenceEqual(StoreVisitSource))
                 {
                     StoreVisitSource.Merge(list);
                     return;
