@@ -675,7 +675,7 @@ namespace ZennoVex.ViewModels.TaskViews
             IsDataInitializing = false;
             // Ends any load: clears the busy flags, derives the empty state from the list, and
             // releases the sync handle that deferred-action notifications wait on.
-            IsDataAvailable = TaskItemSource.Count != 0;
+            IsDataAvailable = TaskItemSource?.Count > 0;
             IsRefreshing = false;
 
             OnPropertyChanged(nameof(IsTaskListUpdating));
