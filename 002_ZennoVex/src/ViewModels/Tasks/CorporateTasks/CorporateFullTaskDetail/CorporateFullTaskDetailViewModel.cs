@@ -428,7 +428,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail
                 // and the user holds one. Count == 0 binds tighter than ^.
                 isInternalCommentVisible = TaskData.Creator.Id.ToString() == UserProfileService.Profile.Id
                     || UserProfileService.Profile.RolesIds.Contains("-1")
-                    || TaskData.InternalCommentRoles.Count == 0 ^ UserProfileService.Profile.RolesIds.Intersect(TaskData.InternalCommentRoles?.Select(x => x.ToString()).ToList()).ToList().Count > 0;
+                    || (TaskData.InternalCommentRoles?.Count ?? 0) == 0 ^ UserProfileService.Profile.RolesIds.Intersect(TaskData.InternalCommentRoles?.Select(x => x.ToString()).ToList() ?? Enumerable.Empty<string>()).ToList().Count > 0;
             }
 
             // When not permitted, InternalComment is left as it was, so a value set by an earlier
