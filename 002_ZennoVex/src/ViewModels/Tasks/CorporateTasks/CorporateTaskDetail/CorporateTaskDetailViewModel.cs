@@ -299,7 +299,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
         }
 
         public bool IsDistributionDepartmentVisible =>
-            UserProfileService.Settings.UserSettings.DistributionDepartmentsEnabled && TaskData?.DistributionDepartments.Any() == true;
+            UserProfileService.Settings.UserSettings.DistributionDepartmentsEnabled && TaskData?.DistributionDepartments?.Any() == true;
 
         /// <summary>
         /// Each read creates a new LockedCommand.
@@ -1531,6 +1531,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             }
 
             bool result = false;
+            var wasWorkflowFailed = TaskData.IsWorkflowProcessFailed;
             try
             {
                 IsLoading = true;
@@ -1555,6 +1556,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskDetail
             else
             {
                 AppStrings.RecallFailure.ToToast(ToastNotifier.ToastType.Error);
+                TaskData.IsWorkflowProcessFailed = wasWorkflowFailed;
                 ShowWorkflowAlert(false);
                 Device.BeginInvokeOnMainThread(async () => await SetupToolBar());
             }
