@@ -479,6 +479,12 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
         {
             if (param is Syncfusion.ListView.XForms.ItemTappedEventArgs tappedEventArgs && tappedEventArgs.ItemData is SubtaskVm subtask)
             {
+                if (CorporateTask.AssignedRole == null)
+                {
+                    await UserDialogs.Instance.AlertAsync(AppStrings.RoleRequiredForSubtasksMessage, AppStrings.Error, AppStrings.Ok);
+                    return;
+                }
+
                 // A subtask whose role is on another level is moved to the task's role before
                 // editing.
                 if (subtask.Role?.LevelId != CorporateTask.AssignedRole.LevelId)
