@@ -399,12 +399,19 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
                     carouselImageData.IsLoading = true;
 
-                    // A copy of the old attachment is queued for deletion before AttachmentReplace
-                    // overwrites the same instance's properties; adding the instance itself would
-                    // queue the new data instead.
-                    _imagesToDelete.Add(carouselImageData.Attachment.Copy());
+                    // A copy of the old attachment is taken before AttachmentReplace overwrites the
+                    // same instance's properties, and is queued for deletion once the replacement
+                    // succeeds; adding the instance itself would queue the new data instead.
+                    var oldAttachment = carouselImageData.Attachment.Copy();
 
-                    await AttachmentReplace(carouselImageData.Attachment, data);
+                    if (!await AttachmentReplace(carouselImageData.Attachment, data))
+                    {
+                        carouselImageData.IsLoading = false;
+                        AppStrings.PhotoUploadFailed.ToToast(ToastNotifier.ToastType.Error);
+                        return;
+                    }
+
+                    _imagesToDelete.Add(oldAttachment);
                     carouselImageData.OnAllPropertiesChanged();
                     carouselImageData.OnPropertyChanged(nameof(carouselImageData.Attachment));
                     carouselImageData.Attachment.OnPropertyChanged(nameof(AttachmentVm.Source));
@@ -485,7 +492,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
             return Mapper.Map<Attachment, AttachmentVm>(attachmentDto);
         }
 
-        private async Task AttachmentReplace(AttachmentVm attachment, byte[] imageData)
+        private async Task<bool> AttachmentReplace(AttachmentVm attachment, byte[] imageData)
         {
             // The cached image for the old source is dropped first; otherwise the carousel could
             // keep showing the old picture after the replacement.
@@ -498,6 +505,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
             // Properties are copied into the existing instance so the carousel item bound to it
             // keeps its reference and only needs change notifications.
             attachment.CopyPropertiesFrom(newAttachment);
+            return newAttachment != null;
         }
         #endregion
 
