@@ -79,7 +79,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
             {
                 CorporateTask.DistributionDepartments = new ObservableCollection<DistributionDepartmentVm>();
                 var departments = await DistributionDepartmentService.GetAll();
-                CorporateTask.DistributionDepartments.Add(Mapper.Map<DistributionDepartmentVm>(departments.FirstOrDefault(x => x.Id == CorporateTask.AssignedRole.Department.Id.ToString())));
+                var roleDepartment = departments.FirstOrDefault(x => x.Id == CorporateTask.AssignedRole.Department.Id.ToString());
+                CorporateTask.DistributionDepartments.Add(roleDepartment != null ? Mapper.Map<DistributionDepartmentVm>(roleDepartment) : _emptyDepartment);
             }
             else
                 CorporateTask.DistributionDepartments = new ObservableCollection<DistributionDepartmentVm> { _emptyDepartment };
@@ -107,7 +108,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
 
             // When the ids match, the task's existing level object is reused, so the assigned role
             // shares that instance.
-            if (_corporateTask.Level.Id == data.LevelId)
+            if (_corporateTask.Level != null && _corporateTask.Level.Id == data.LevelId)
                 data.Level = _corporateTask.Level;
             CorporateTask.AssignedRole = data;
             OnPropertyChanged(nameof(SaveBtnColor));
