@@ -813,7 +813,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit.RecurringSettings
             switch (RecurringSettings.Frequency)
             {
                 case RecurringFrequenciesVm.Weekly:
-                    RecurringSettings.AddOccuringWeekly((MultiPickerFirstSelected as PickerObject<WeekDaysVm>).Data);
+                    if (MultiPickerFirstSelected is PickerObject<WeekDaysVm> weekDayItem)
+                        RecurringSettings.AddOccuringWeekly(weekDayItem.Data);
                     break;
 
                 case RecurringFrequenciesVm.Monthly:
