@@ -140,9 +140,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit.Subtask
             get => _isPriorityPopupVisible;
             set
             {
-                // The popover flag receives the previous popup state, read before the field is
-                // updated, so it trails the new value by one change.
-                IsPopoverVisible = _isPriorityPopupVisible;
+                // The popover flag receives the new popup state.
+                IsPopoverVisible = value;
                 _isPriorityPopupVisible = value;
                 OnPropertyChanged(nameof(IsPriorityPopupVisible));
             }
@@ -474,7 +473,10 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit.Subtask
         {
             var init = await NavigationService.OpenModalAsync<EditDescriptionViewModel>(SubtaskData.Description);
             // The callback is added with +=, and a null result leaves the description unchanged.
-            init.OnCloseCallback += o => { if (o != null) SubtaskData.Description = (string)o; };
+            if (init != null)
+            {
+                init.OnCloseCallback += o => { if (o != null) SubtaskData.Description = (string)o; };
+            }
         }
         #endregion
     }
