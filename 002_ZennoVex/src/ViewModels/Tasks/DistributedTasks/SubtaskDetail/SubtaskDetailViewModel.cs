@@ -212,15 +212,15 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.SubtaskDetail
                 distrSubscription = this.SubscribeOnList<Subtask, SubtaskVm>(SubtaskService, OnSubtasksChanged, newdata.Id, SubtaskService.SubtasksByTaskId);
             }
 
-            // The read-only flags are updated after the sync is awaited, so a list callback during
-            // the sync may apply the previous flags.
-            await SubtaskService.SynchronizeAllAsync(newdata.Id);
+            // The read-only flags are updated before the sync is awaited, so a list callback during
+            // the sync applies the current flags.
             var isComplete = newdata.Status == DistributedTaskStatusVm.Complete;
             // A task counts as open unless it is force-closed or its parent corporate task is
             // closed; a complete task is read-only but still reopenable.
             var isOpen = newdata.Status != DistributedTaskStatusVm.ForceClosed && newdata.Parent.Status != CorporateTaskStatusVm.Closed;
             _navigationData.IsReadOnly = !isOpen || isComplete;
             _navigationData.IsCanBeReopened = isComplete;
+            await SubtaskService.SynchronizeAllAsync(newdata.Id);
         }
 
         private void OnSubtasksChanged(IList<SubtaskVm> newdata)
@@ -237,10 +237,13 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.SubtaskDetail
         private void OnPredistributedTaskLoaded(CorporateTaskVm newdata)
         {
             IsLoading = false;
-            // A missing subtask leaves SubtaskData null, and SetData then dereferences it.
+            // A missing subtask leaves SubtaskData null, and SetData is then skipped.
             _navigationData.SubtaskData = newdata.SubTasks.FirstOrDefault(x => x.Id == _subtaskId);
             _navigationData.IsReadOnly = true;
-            SetData(_navigationData);
+            if (_navigationData.SubtaskData != null)
+            {
+                SetData(_navigationData);
+            }
         }
 
         public override void Dispose()
