@@ -87,8 +87,8 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList.Filtering
 
             // Re-points Type at the instance held in TypeFilters, matched by Value, so the later
             // Remove finds it by reference. If no freshly loaded filter has that Value, Type
-            // becomes null, and the next LoadData then throws reading Type.Value.
-            this.DisplayOptions.Type = this.TypeFilters.FirstOrDefault(x => x.Value == this.DisplayOptions.Type.Value);
+            // becomes null.
+            this.DisplayOptions.Type = this.TypeFilters.FirstOrDefault(x => x.Value == this.DisplayOptions.Type?.Value);
             Xamarin.Forms.Device.BeginInvokeOnMainThread(
                 () =>
             {
