@@ -107,10 +107,9 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList.Filtering
 			var typesList = new ObservableCollection<FilterVm<QuickTaskTypeVm>>(_initialTypeFilters);
 			
 			// The saved option is swapped for the matching instance in the new list, so the Remove
-			// calls below find it by reference. If no entry has that Value, Status becomes null,
-			// and the next load reads .Value from null.
-			DisplayOptions.Status = statusList.FirstOrDefault(x => x.Value == DisplayOptions.Status.Value);
-			DisplayOptions.Type = typesList.FirstOrDefault(x => x.Value == DisplayOptions.Type.Value);
+			// calls below find it by reference. If no entry has that Value, Status becomes null.
+			DisplayOptions.Status = statusList.FirstOrDefault(x => x.Value == DisplayOptions.Status?.Value);
+			DisplayOptions.Type = typesList.FirstOrDefault(x => x.Value == DisplayOptions.Type?.Value);
 
 			// Replacing the bound collections raises PropertyChanged, so this runs on the UI
 			// thread. LoadData is often started through Task.Run.
