@@ -115,7 +115,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList.Filtering
                 // The status list is rebuilt from the freshly loaded statistics, so the selection
                 // is swapped for the matching new instance; Remove works by reference, and an old
                 // instance would stay in the list.
-                DisplayOptions.Status = statusFiltersToDisplay.FirstOrDefault(x => x.Value == DisplayOptions.Status.Value);
+                DisplayOptions.Status = statusFiltersToDisplay.FirstOrDefault(x => x.Value == DisplayOptions.Status?.Value);
                 statusFiltersToDisplay.Remove(DisplayOptions.Status);
 
                 StatusFilters = statusFiltersToDisplay;
