@@ -368,7 +368,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList
             // The loading work is wrapped in a cold task and started on the single
             // EventLoopScheduler thread, so page loads run one after another rather than
             // interleaving.
-            var task = new Task(async () => { await PerformTaskLoading(cancellationToken); }, cancellationToken);
+            var task = new Task(async () => { await PerformTaskLoading(cancellationToken); });
             Scheduler.Schedule(() =>
             {
                 try
@@ -466,6 +466,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList
             catch (Exception exception)
             {
                 exception.TrackError();
+                LoadFinished();
             }
 
             return Task.CompletedTask;
@@ -846,7 +847,7 @@ namespace ZennoVex.ViewModels.Tasks.TaskCreationList
             // With an assignee filter set, the task must be assigned to that user or to that role.
             if (AssigneeDisplayOptions?.AssignedTo?.Id != null &&
                 newItem.AssignedUsers?.Any(x => x?.Id.ToIdString() == AssigneeDisplayOptions.AssignedTo.Id) != true &&
-                !Equals(newItem.AssignedRole.Id.ToIdString(), AssigneeDisplayOptions.AssignedTo.Id))
+                !Equals(newItem.AssignedRole?.Id.ToIdString(), AssigneeDisplayOptions.AssignedTo.Id))
             {
                 return false;
             }
