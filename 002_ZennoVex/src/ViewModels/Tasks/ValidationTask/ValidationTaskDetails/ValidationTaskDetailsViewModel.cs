@@ -674,7 +674,8 @@ namespace ZennoVex.ViewModels.Tasks.ValidationTask.ValidationTaskDetails
 
             if ((TaskDetail != null)
                 && (newItem?.IsValidated == true
-                    || (newItem?.Status != oldStatus
+                    || (oldStatus != null
+                        && newItem?.Status != oldStatus
                         && newItem?.Status == DistributedTaskStatusVm.NotComplete)))
             {
                 if (OnDataRefreshed != null)
