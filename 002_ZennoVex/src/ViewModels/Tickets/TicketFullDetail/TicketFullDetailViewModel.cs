@@ -342,10 +342,10 @@ namespace ZennoVex.ViewModels.Tickets.TicketFullDetail
                 }
                 else
                 {
-                    // Later updates are copied into the existing instance, so TicketDetail itself
-                    // never raises a change after the first load. The computed properties
-                    // redelivered from TicketDetail may therefore keep their first values.
+                    // Later updates are copied into the existing instance, so a TicketDetail change
+                    // is raised here to refresh the computed properties redelivered from it.
                     TicketDetail.CopyPropertiesFrom(ticketVm);
+                    OnPropertyChanged(nameof(TicketDetail));
                 }
 
                 IsDataAvailable = true;
