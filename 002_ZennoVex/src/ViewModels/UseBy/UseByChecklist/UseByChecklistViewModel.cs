@@ -426,16 +426,16 @@ namespace ZennoVex.ViewModels.UseBy.UseByChecklist
             // opened.
             OnCloseCallback?.Invoke(_currentCategoryId);
 
-            // The reset is queued on the main thread. It can run after the new subscriptions
-            // deliver data, which is why OnProductsLoaded also checks the category id.
+            // The reset is queued on the main thread, and the new subscriptions are made after it
+            // so that their data is never merged into the old list.
             Device.BeginInvokeOnMainThread(() =>
             {
                 ProductsList = new ObservableCollection<ProductVm>();
                 _subcategoryDictionary = new Dictionary<int, SubcategorySortType>();
-            });
 
-            inspectionSubscriber = Subscribe<Inspection, InspectionVm>(InspectionService, OnInspectionLoaded);
-            productSubscriber = SubscribeOnList<Product, ProductVm>(ProductService, OnProductsLoaded, ProductService.ProductsByInspectionIdAndCategoryId, false, InspectionId, _currentCategoryId);
+                inspectionSubscriber = Subscribe<Inspection, InspectionVm>(InspectionService, OnInspectionLoaded);
+                productSubscriber = SubscribeOnList<Product, ProductVm>(ProductService, OnProductsLoaded, ProductService.ProductsByInspectionIdAndCategoryId, false, InspectionId, _currentCategoryId);
+            });
         }
 
         private void MoveToPrevCategory()
