@@ -343,7 +343,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByInspection
 
                 DueText = $"{Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.TimeFormat)} {StringHelper.Format(AppStrings.OnDate, Inspection.DueDateTime.ToDateTimeFormat(DateTimeFormatType.DateFormat))}";
 
-                ProductCategories = new ObservableCollection<ProductCategoryVm>(Inspection.ProductCategories);
+                ProductCategories = new ObservableCollection<ProductCategoryVm>(Inspection.ProductCategories ?? Enumerable.Empty<ProductCategoryVm>());
                 IsProductCategoriesAvailable = ProductCategories.Count > 0;
                 // In landscape tablet mode the detail pane opens the first category on the first
                 // load only; an existing selection is kept.
