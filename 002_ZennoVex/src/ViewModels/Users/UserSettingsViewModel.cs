@@ -436,6 +436,13 @@ namespace ZennoVex.ViewModels.Users
 				return;
 			}
 
+			_userProfile = _userProfile ?? UserProfileService.Profile;
+			if (_userProfile == null)
+			{
+				AppStrings.Error.ToToast();
+				return;
+			}
+
 			// The success toast depends only on the wipe result. The image cache is invalidated
 			// either way.
 			if (await RealmHelper.Instance.WipeUserData())
@@ -507,9 +514,8 @@ namespace ZennoVex.ViewModels.Users
 					// cleared before the login location changes.
 					if (Locator.Current.GetService<IDashboardService>().ActiveLocation != null)
 					{
-						// LoginLocation is dereferenced without a null check. Only Profile itself
-						// is null-guarded.
-						if (Locator.Current.GetService<IDashboardService>().ActiveLocation.Id == UserProfileService.Profile?.LoginLocation.Id)
+						// Profile and LoginLocation are both null-guarded.
+						if (Locator.Current.GetService<IDashboardService>().ActiveLocation.Id == UserProfileService.Profile?.LoginLocation?.Id)
 						{
 							Locator.Current.GetService<IDashboardService>().ActiveLocation = null;
 						}
