@@ -779,10 +779,10 @@ namespace ZennoVex.Views.BaseViews
 
         View SetupPullToRefresh(View value, View refreshLayout)
         {
-            // An existing RefreshView is reused as it is. A new one is built only when none is
-            // passed in. Views that scroll on their own (ScrollView, ListView, SfListView) are
-            // placed directly, and anything else is wrapped in a ScrollView so the pull gesture
-            // has something to scroll.
+            // An existing RefreshView is reused, with its content replaced when it differs. A new
+            // one is built only when none is passed in. Views that scroll on their own
+            // (ScrollView, ListView, SfListView) are placed directly, and anything else is wrapped
+            // in a ScrollView so the pull gesture has something to scroll.
             if (refreshLayout == null || !Equals(GetRefreshableContent(refreshLayout), value))
             {
                 View content;
@@ -809,6 +809,10 @@ namespace ZennoVex.Views.BaseViews
                     // to work.
                     refreshLayout.SetBinding(RefreshView.CommandProperty, "RefreshCommand");
                     refreshLayout.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
+                }
+                else if (refreshLayout is RefreshView existingRefreshView)
+                {
+                    existingRefreshView.Content = content;
                 }
             }
 
