@@ -20,7 +20,7 @@ namespace ZennoVex.Droid.CustomRenderers
             base.OnElementChanged(e);
             if (Control != null) 
             {
-                Control.ImeOptions = (ImeAction)ImeFlags.NoExtractUi;
+                Control.ImeOptions = Control.ImeOptions | (ImeAction)ImeFlags.NoExtractUi;
             }
         }
 
