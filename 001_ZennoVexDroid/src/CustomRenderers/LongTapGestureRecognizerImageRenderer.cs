@@ -21,14 +21,13 @@ namespace ZennoVex.Droid.CustomRenderers
         protected override void OnElementChanged(ElementChangedEventArgs<CachedImage> e)
         {
             base.OnElementChanged(e);
+            view = e.NewElement as LongTappableImage;
             // Handlers are added only on first attach, so replacing the element does not stack
             // more handlers.
             if (e.OldElement == null)
             {
-                view = e.NewElement as LongTappableImage;
                 Android.Views.View control = Control;
-                // The handlers keep using the first element, because view is set only on first
-                // attach.
+                // The handlers read view when they run, so they use the current element.
                 control.LongClick += (sender, args) =>
                 {
                     view.OnLongTapped();
