@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Xamarin.Forms;
 using Xunit;
+using ZennoVex.Device;
+using ZennoVex.Models.Tickets;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -165,6 +168,11 @@ namespace ZennoVex.Tests.Droid
         public void AResolvedTicketIsReopenedAndResolvedAgain()
         {
             Tickets(_phone, "My requested tickets", "Resolved", null);
+            // Resolved three days before its due date, its row does not show its resolution as overdue (red).
+            _phone.WaitFor("]: New e-mail address for the store");
+            Assert.False(_phone.OnMain(() => Screen.CurrentPage.Descendants().OfType<Label>()
+                .Single(x => x.AutomationId == "TicketListItemResolutionDueLabel" && (x.BindingContext as TicketVm)?.Name == "New e-mail address for the store")
+                .TextColor == (Color)Application.Current.Resources["RedLightColor"]));
             OpenTicket(_phone, "New e-mail address for the store");
             Assert.Contains("TicketDetailStatusNameLabel]: Resolved", _phone.WaitFor("TicketDetailStatusNameLabel]: Resolved"));
             _phone.Do("tap TicketDetailActionButton");
