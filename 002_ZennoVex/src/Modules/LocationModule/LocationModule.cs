@@ -24,9 +24,8 @@ namespace ZennoVex.Modules.LocationModule
         {
             try
             {
-                // Values go in as "True"/"False"; the last flag is sent under the same
-                // allowManageAlllocations name, so the query carries that key twice.
-                var url = $"api/locations/userreporting?forEdit={forEdit}&allowManageAlllocations={allowManageAlllocations}&allowManageAlllocations={displayAllReportingLocationsOption}";
+                // Values go in as "True"/"False".
+                var url = $"api/locations/userreporting?forEdit={forEdit}&allowManageAlllocations={allowManageAlllocations}&displayAllReportingLocationsOption={displayAllReportingLocationsOption}";
                 var dataResponse =
                     await _webService.ApiClient.GetAsync<BaseResponseDto<IList<LocationDto>>>(url, cancellationToken);
                 // A missing payload gives null, an empty one gives an empty list.
