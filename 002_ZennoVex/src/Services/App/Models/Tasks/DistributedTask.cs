@@ -295,7 +295,7 @@ namespace ZennoVex.Services.App.Models.Tasks
                 .GetUserIsoCode();
 
             AdvancedTaskTranslation translation;
-            if (Parent.Translations.ContainsKey(isoCode))
+            if (Parent.Translations?.ContainsKey(isoCode) == true)
             {
                 translation = Parent.Translations[isoCode];
             }
