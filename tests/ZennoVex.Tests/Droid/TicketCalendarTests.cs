@@ -46,6 +46,43 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void AUserInNoSupportGroupCanStillFilterTicketsByEverySupportGroup()
+        {
+            _phone.OpenFromMenu("NavigationLogoutCell");
+            _phone.WaitFor("[UsernameInput]");
+            _phone.TypeUserName("bob");
+            _phone.Do("type PasswordInput Bob#2026");
+            // The notifications question comes with a user's first sign-in only.
+            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
+            {
+                _phone.Do("answer Nicht erlauben");
+            }
+            _phone.WaitFor("[DashboardPage]");
+            _phone.OpenFromMenu("NavigationTicketCell");
+            var screen = _phone.WaitFor("[TicketListTicketFilterLabel]");
+            _phone.Do("tap " + TapBefore(screen, "[TicketListGroupFilterLabel]"));
+            _phone.WaitFor("--- dialog");
+            _phone.Do("answer All support groups");
+            _phone.WaitFor("]: All support groups");
+            _phone.Do("tap " + TapBefore(screen, "[TicketListTicketFilterLabel]"));
+            _phone.WaitFor("[TicketFilterResetButton]");
+            _phone.WaitUntil(_ => _phone.OnMain(() => (ZennoVex.Device.Screen.CurrentPage?.BindingContext as ZennoVex.ViewModels.Tickets.TicketFilter.TicketFilterViewModel)?.IsLoading == false));
+            screen = _phone.OnMain(() => _phone.Screen.Render());
+            Assert.Contains("]: SUPPORT GROUP", screen);
+            _phone.Do("tap " + TapBefore(screen, "]: SUPPORT GROUP"));
+            screen = _phone.WaitFor("IT Helpdesk");
+            Assert.Contains("]: IT Helpdesk", screen);
+            Assert.Contains("]: Facilities", screen);
+            _phone.Do("tap PopupBarCancel");
+            _phone.WaitFor("[TicketFilterResetButton]");
+            _phone.Do("tap PopupBarCancel");
+            _phone.WaitFor("[TicketListTicketFilterLabel]");
+            _phone.OpenFromMenu("NavigationLogoutCell");
+            _phone.WaitFor("[UsernameInput]");
+            _phone.Home();
+        }
+
+        [Fact]
         public void CreatedTicketKeepsItsGroupCategoryAndHighPriorityAndIsListedAsRequested()
         {
             Tickets(_phone, "My support groups", "All open", null);
