@@ -466,18 +466,18 @@ namespace ZennoVex.Services.App.Services.Tasks
         public async Task<IList<DistributedTask>> SynchronizeAll(IList<string> parentIds, bool loadAll = false)
         {
             var lastUpdateDate = await RunAsync(() => DataService.GetLastUpdateDate(parentIds));
-            // If the last update date equals the previous call's date, an empty list is returned
-            // without calling the server. This avoids fetching the same page again. It applies
-            // only for more than one parent id and a non-null date. An empty list has a count
-            // below SynchronizationLimit, so the loop ends.
+            // If the previous call returned a full page and the last update date did not advance
+            // since then, an empty list is returned without calling the server. This avoids
+            // fetching the same page again. It applies only for more than one parent id and a
+            // non-null date. An empty list has a count below SynchronizationLimit, so the loop
+            // ends.
             if (lastUpdateDate != null && lastUpdateDate == previousLastUpdate && parentIds.Count > 1)
             {
+                previousLastUpdate = null;
                 return new List<DistributedTask>();
             }
-            // The date is recorded before the request, so a failed request still counts as seen
-            // for the next call.
             previousLastUpdate = lastUpdateDate;
-            return await SynchronizeAsync(
+            var results = await SynchronizeAsync(
                 async () => await ApiService.GetAllFollowUpTasks(parentIds, loadAll ? default : lastUpdateDate, loadAll ? int.MaxValue : SynchronizationLimit),
                 async (IList<DistributedTask> distributedTasks) =>
                 {
@@ -488,6 +488,12 @@ namespace ZennoVex.Services.App.Services.Tasks
                     await DataService.InsertAll(distributedTasks);
                     return DataService.GetGlobalBroadcastId();
                 });
+            if (results == null || results.Count < SynchronizationLimit)
+            {
+                previousLastUpdate = null;
+            }
+
+            return results;
         }
 
         public Task InsertAll(IList<DistributedTask> distributedTasks)
