@@ -40,9 +40,7 @@ namespace ZennoVex.Services.Data.Repositories.Tasks
 			var queryBuilder = new RealmQueryBuilder<DistributedTaskData>();
 			queryBuilder.In(nameof(DistributedTaskData.ParentId), parentCorporateTaskId, true);
 			var realmInstance = await GetRealmInstanceAsync();
-			// Built against a second realm fetch; the write below runs on the first instance.
-			var query = queryBuilder.Build(await GetRealmInstanceAsync());
-			await realmInstance.WriteAsync(rlm => DeleteAllInternal(rlm, query));
+			await realmInstance.WriteAsync(rlm => DeleteAllInternal(rlm, queryBuilder.Build(rlm)));
 		}
 
 		/// <summary>
@@ -53,8 +51,7 @@ namespace ZennoVex.Services.Data.Repositories.Tasks
 			var queryBuilder = new RealmQueryBuilder<DistributedTaskData>();
 			queryBuilder.In(nameof(DistributedTaskData.ParentStoreVisitId), parentSvIds);
 			var realmInstance = await GetRealmInstanceAsync();
-			var query = queryBuilder.Build(realmInstance);
-			await realmInstance.WriteAsync(rlm => DeleteAllInternal(rlm, query));
+			await realmInstance.WriteAsync(rlm => DeleteAllInternal(rlm, queryBuilder.Build(rlm)));
 		}
 
 		public async Task<IList<DistributedTaskData>> GetAllAutoCreatedByQuestionId(string questionId) =>
