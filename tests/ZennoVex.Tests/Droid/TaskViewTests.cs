@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Splat;
 using Xunit;
+using ZennoVex.Services.App.Models.Common;
+using ZennoVex.Services.App.Services.TaskViews;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -60,8 +63,10 @@ namespace ZennoVex.Tests.Droid
             _phone.OpenFromMenu("NavigationTasksCell");
             Filter("[TaskViewPageFilterLabel]", "]: DUE", "]: Next 6 days", "TextLabel]: Next 6 days");
             var first = SortByDueDate(null);
+            Assert.Equal(Ascending(), first);
             var second = SortByDueDate(first);
             Assert.NotEqual(first, second);
+            Assert.Equal(Ascending(), second);
             Reset();
         }
 
@@ -171,6 +176,12 @@ namespace ZennoVex.Tests.Droid
                 nearerFirst = screen.Contains("[TaskViewsPage]") && screen.Contains("Monthly store check") ? screen.IndexOf("Monthly store check") < screen.IndexOf("Safety audit") : null;
             }
             return nearerFirst;
+        }
+
+        /// <summary>Whether the sort order the Tasks page keeps is ascending, which lists the nearer visit first.</summary>
+        private bool? Ascending()
+        {
+            return _phone.OnMain(() => Locator.Current.GetService<ITaskViewService>().GetOptions()).Result.Sorting.Order == Order.Ascending;
         }
 
         /// <summary>The name of the last unnamed tap printed before the text's last line (the panel around it).</summary>
