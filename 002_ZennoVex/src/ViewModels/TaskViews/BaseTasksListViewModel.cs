@@ -354,6 +354,10 @@ namespace ZennoVex.ViewModels.TaskViews
 						if (taskState is null)
 						{
 							TaskItemSource.Remove(taskOld);
+							if (SelectedTaskItem != null && Equals(SelectedTaskItem.Id, taskOld.Id))
+							{
+								SelectedTaskItem = null;
+							}
 							await UpdateSplitPage();
 						}
 						else
