@@ -277,6 +277,12 @@ namespace ZennoVex.Tests.Droid
             screen = _phone.WaitUntil(x => x.Contains("[CreateEventTitleEntry]") && x.Contains("Store Manager") && x.Contains("Associate"));
             Assert.Contains("Store Manager", screen);
             Assert.Contains("Associate", screen);
+
+            // The notification switch shows the roles to notify, the chosen ones at first.
+            _phone.Do("toggle SelectorPanelSwitch_2");
+            screen = _phone.WaitFor("[Notify:]");
+            Assert.Contains("[Notify:]", screen);
+            Assert.Contains("Associate", screen.Substring(screen.IndexOf("[Notify:]")));
             _phone.WaitFor("[PopupBarSave]: Save\n");
             _phone.Do("tap PopupBarSave");
 
