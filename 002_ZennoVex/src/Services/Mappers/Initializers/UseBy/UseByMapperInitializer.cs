@@ -109,11 +109,6 @@ namespace ZennoVex.Services.Mappers.Initializers.UseBy
             config.CreateMap<ProductSubcategory, ProductSubcategoryDto>()
                 .IgnoreAllUnmapped();
 
-            // The same pair is already configured above.
-            config.CreateMap<ProductCategoryDto, ProductCategory>()
-                .IgnoreAllUnmapped()
-                .ReverseMap();
-
             config.CreateMap<ProductActionResultDto, ProductActionResult>()
                 .IgnoreAllUnmapped()
                 .ReverseMap();
