@@ -35,13 +35,6 @@ namespace ZennoVex.Services.Mappers.Initializers.Tickets
                 .ForMember(dest => dest.Priority, opts => { opts.Ignore(); })
                 .ForMember(dest => dest.PriorityString, opts => { opts.MapFrom(src => src.Priority); })
                 ;
-            config.CreateMap<Ticket, TicketDto>()
-                .ConvertUsing((ticket, ticketdto) =>
-                {
-                    var dto = new TicketDto();
-                    return dto;
-                });
-
             // Attachments are mapped to the API attachment model and sent as one serialized
             // string, not as a list.
             config.CreateMap<TicketTemplate, NewTicketDto>()
