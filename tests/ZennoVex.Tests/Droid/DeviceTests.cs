@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -35,6 +36,18 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("tap calendar_arrow_right.png");
             _phone.Do($"tap {day:yyyy-MM-dd}");
             Assert.Contains($"[{day:yyyy-MM-dd}]: 15 (selected)", _phone.WaitFor("(selected)"));
+            // A due time chosen on the wheels is what they show when they open again.
+            _phone.Do("tap DateSelectorTimeDueValueTag");
+            _phone.WaitFor("[MultiPickerSaveButton]");
+            _phone.Do("tap list#18");
+            _phone.Do("tap list_2#2");
+            _phone.Do("tap MultiPickerSaveButton");
+            _phone.WaitFor("[AssignmentLebel_2]: 18:30");
+            _phone.Do("tap DateSelectorTimeDueValueTag");
+            var wheels = _phone.WaitUntil(x => Regex.IsMatch(x, @"\[list#\d+\]: \d\d \(selected\)") && Regex.IsMatch(x, @"\[list_2#\d+\]: \d\d \(selected\)"));
+            Assert.Contains("[list#18]: 18 (selected)", wheels);
+            Assert.Contains("[list_2#2]: 30 (selected)", wheels);
+            _phone.Do("tap MultiPickerSaveButton");
             _phone.Do("tap DateSelectorSetDueButton");
 
             Assert.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), _phone.WaitUntil(x => x.Contains("=== CreateTaskPage") && x.Contains(day.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture))));
