@@ -747,15 +747,23 @@ namespace ZennoVex.ViewModels.TaskViews
 
             Task.Run(async () =>
             {
-                var options = await TaskViewService.GetOptions();
-                // Skip counts only server-loaded rows: queued tasks are inserted locally and must
-                // not shift paging, and Math.Max keeps it at zero if the list holds only queued
-                // rows. For example, 53 rows with 3 queued give Skip 50.
-                options.Skip = Math.Max(0, TaskItemSource.Count - _queuedTasks.Count);
-                options.Take = 50;
+                try
+                {
+                    var options = await TaskViewService.GetOptions();
+                    // Skip counts only server-loaded rows: queued tasks are inserted locally and must
+                    // not shift paging, and Math.Max keeps it at zero if the list holds only queued
+                    // rows. For example, 53 rows with 3 queued give Skip 50.
+                    options.Skip = Math.Max(0, TaskItemSource.Count - _queuedTasks.Count);
+                    options.Take = 50;
 
-                await TaskViewService.SaveOptions(options);
-                await LoadTasks();
+                    await TaskViewService.SaveOptions(options);
+                    await LoadTasks();
+                }
+                catch (Exception ex)
+                {
+                    ex.TrackError();
+                    IsTaskListMoreLoading = false;
+                }
             });
         }
 
