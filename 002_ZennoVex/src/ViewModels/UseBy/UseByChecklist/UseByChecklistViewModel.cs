@@ -250,7 +250,7 @@ namespace ZennoVex.ViewModels.UseBy.UseByChecklist
         {
             // No inspection, no id or no categories: loading stops and no data is shown. The
             // category state from the last load stays as it was.
-            if (newData == null || string.IsNullOrWhiteSpace(newData.Id) || newData.ProductCategories.Count == 0)
+            if (newData == null || string.IsNullOrWhiteSpace(newData.Id) || (newData.ProductCategories?.Count ?? 0) == 0)
             {
                 IsDataInitializing = false;
                 IsDataAvailable = false;
