@@ -561,6 +561,10 @@ namespace ZennoVex.ViewModels.QuickWalks.Create
             if (await CheckPermission(QuickWalkTaskType.Photo))
             {
                 var viewModel = await NavigationService.OpenModalAsync<PhotoCreatorViewModel>(CreateTaskMode);
+                if (viewModel == null)
+                {
+                    return;
+                }
 
                 viewModel.OnTakePicture = AddPhotoTask;
             }
