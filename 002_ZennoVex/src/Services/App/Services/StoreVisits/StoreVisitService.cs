@@ -666,8 +666,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
         }
         public async Task<IList<StoreVisitType>> GetStoreVisitTypes(bool isForFiltering = false)
         {
-            // The isForFiltering argument is not passed on. The request always uses false.
-            var response = await CallApiAsync(() => ApiService.GetStoreVisitTypes(false));
+            var response = await CallApiAsync(() => ApiService.GetStoreVisitTypes(isForFiltering));
 
             return response;
         }
