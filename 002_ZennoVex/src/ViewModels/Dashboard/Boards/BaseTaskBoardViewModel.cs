@@ -520,7 +520,7 @@ namespace ZennoVex.ViewModels.Dashboard.Boards
         public override void SelectView(string id)
         {
             if (string.IsNullOrWhiteSpace(id)) return;
-            var view = DashboardService.GetTaskViewForTaskBoard(TaskViewType, false).FirstOrDefault(x => x.Id == id);
+            var view = DashboardService.GetTaskViewForTaskBoard(TaskViewType, false)?.FirstOrDefault(x => x.Id == id);
             if (view == null) return;
             DashboardService.SetActiveTaskView(TaskViewType, id);
             // A view without a tab entry gets a temporary item built from the view itself.
