@@ -52,6 +52,15 @@ namespace ZennoVex.Views.BaseViews
 
             base.OnAppearing();
         }
+
+        protected override void OnDisappearing()
+        {
+            #if __ANDROID__
+                MessagingCenter.Unsubscribe<MessagingCenterAlert, AlertActions>(this, SharedGlobal.EVENT_ALERT_RECEIVER_SCANBARCODE);
+            #endif
+
+            base.OnDisappearing();
+        }
         #endregion
 
         #region Private Methods
