@@ -52,7 +52,7 @@ namespace ZennoVex.Views.CustomForms.Create {
         }
 
         void ButtonRound_OnHitEvent(object sender, EventArgs e) {
-            if (QuestionTitleEntry.Focus() || QuestionDefaultValueEntry.Focus() || QuestionDefaultValueEntry.Focus()) {
+            if (QuestionTitleEntry.IsFocused || QuestionDefaultValueEntry.IsFocused || QuestionDefaultNumberValueEntry.IsFocused) {
                 HideKeyboard();
                 ViewModel.SaveQuestionCommand.Execute(null);
             }
