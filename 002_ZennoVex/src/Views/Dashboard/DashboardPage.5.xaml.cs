@@ -102,6 +102,7 @@ namespace ZennoVex.Views.Dashboard
                 // Later additions or removals in AllBoards rebuild the whole grid through this
                 // handler.
                 viewModel.AllBoards.CollectionChanged += this.NotifyCollectionChangedEventHandler;
+                var boardIndex = 0;
 
                 foreach (var item in viewModel.AllBoards)
                 {
@@ -110,10 +111,6 @@ namespace ZennoVex.Views.Dashboard
                         Orientation = StackOrientation.Horizontal,
                         HorizontalOptions = LayoutOptions.FillAndExpand
                     };
-
-                    // Every board layout is placed in row 0, column 0.
-                    boardStackLayout.SetValue(Grid.RowProperty, 0);
-                    boardStackLayout.SetValue(Grid.ColumnProperty, 0);
 
                     var board = new BoardSection(item);
                     boardStackLayout.Children.Add(board);
@@ -124,6 +121,10 @@ namespace ZennoVex.Views.Dashboard
                     var rowColumn = viewModel.AllBoards.Count > 2
                         ? viewModel.AllBoards.Count / 2
                         : viewModel.AllBoards.Count;
+
+                    // Each board layout is placed in its own cell, filling the columns row by row.
+                    boardStackLayout.SetValue(Grid.RowProperty, boardIndex / rowColumn);
+                    boardStackLayout.SetValue(Grid.ColumnProperty, boardIndex++ % rowColumn);
 
                     // The 30-unit row spacing applies only in the multi-row case; one or two
                     // boards use no spacing.
@@ -158,6 +159,7 @@ namespace ZennoVex.Views.Dashboard
 
             if (viewModel != null)
             {
+                var boardIndex = 0;
                 foreach (var item in viewModel.AllBoards)
                 {
                     var boardStackLayout = new StackLayout()
@@ -166,15 +168,14 @@ namespace ZennoVex.Views.Dashboard
                         HorizontalOptions = LayoutOptions.FillAndExpand
                     };
 
-                    boardStackLayout.SetValue(Grid.RowProperty, 0);
-                    boardStackLayout.SetValue(Grid.ColumnProperty, 0);
-
                     var board = new BoardSection(item);
                     boardStackLayout.Children.Add(board);
 
                     var rowColumn = viewModel.AllBoards.Count > 2
                         ? viewModel.AllBoards.Count / 2
                         : viewModel.AllBoards.Count;
+                    boardStackLayout.SetValue(Grid.RowProperty, boardIndex / rowColumn);
+                    boardStackLayout.SetValue(Grid.ColumnProperty, boardIndex++ % rowColumn);
 
                     var rowSpacing = viewModel.AllBoards.Count > 2
                         ? 30
