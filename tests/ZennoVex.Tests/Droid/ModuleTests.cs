@@ -118,6 +118,8 @@ namespace ZennoVex.Tests.Droid
             var tip = _phone.WaitFor("--- dialog");
             Assert.Contains("Tip | Want to add tasks quickly? Press and hold the button to enter rapid mode.", tip);
             _phone.Do("answer " + FirstChoice(tip));
+            // On a phone the icons' grid is padded at its sides by a sixth of the page's width: 60 of 360.
+            Assert.Equal(60, _phone.OnMain(() => ((Grid)Screen.CurrentPage.Descendants().First(x => x.AutomationId == "BeginQuickWalkPhotoIcon").Parent).Padding.Left));
             _phone.Do("type BeginQuickWalkTitleEntry");
             _phone.Do("tap BeginQuickWalkTextIcon");
             Assert.Contains("A title is required to create a quick walk.", _phone.WaitFor("--- dialog"));

@@ -78,7 +78,7 @@ namespace ZennoVex.Views.QuickWalks.Begin
             // to the fixed wide padding at the end.
             if (DeviceService.IsLandscapeTabletMode || Device.Idiom == TargetIdiom.Phone)
             {
-                var normalPadding = Math.Min(width / 6, MinPadding);
+                var normalPadding = Math.Max(width / 6, MinPadding);
                 // Landscape phones have little height, so the icons and header image are shrunk to
                 // 30.
                 if (DeviceService.IsLandscapePhoneMode)
