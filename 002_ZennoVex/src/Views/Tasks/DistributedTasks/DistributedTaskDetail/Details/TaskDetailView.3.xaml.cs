@@ -34,12 +34,12 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
             base.OnBindingContextChanged();
 
             // Runs on every binding context change, including a change to null. The BindingContext
-            // must be a TaskDetailViewModel here, or this cast throws.
+            // must be null or a TaskDetailViewModel here, or this cast throws.
             obtenerDatosTarea();
 
             // _parentView is set only through Initialize. A context assigned before that call
             // updates DatosTarea but not the page title.
-            if (_parentView != null)
+            if (_parentView != null && BindingContext != null)
             {
                 _parentView.PageTitle = (BindingContext as TaskDetailViewModel).Tarea.Titulo;
             }
@@ -51,7 +51,7 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
 
         public void obtenerDatosTarea()
         {
-            DatosTarea = ((TaskDetailViewModel)BindingContext).Tarea;
+            DatosTarea = ((TaskDetailViewModel)BindingContext)?.Tarea;
         }
 
         public void ConfigurarDropDownSubtareas(bool modificar)
