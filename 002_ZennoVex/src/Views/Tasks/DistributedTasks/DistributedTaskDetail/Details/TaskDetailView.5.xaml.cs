@@ -13,7 +13,8 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
     {
         public static readonly BindableProperty ContentProperty =
             BindableProperty.Create(nameof(Content), typeof(View),
-                typeof(ContentView), null);
+                typeof(TaskDetailView), null,
+                propertyChanged: (bindable, oldValue, newValue) => ((ContentView)bindable).Content = (View)newValue);
         public View Content
         {
             get => (View)GetValue(ContentProperty);
