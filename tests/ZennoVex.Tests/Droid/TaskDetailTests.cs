@@ -358,6 +358,9 @@ namespace ZennoVex.Tests.Droid
             _phone.Do("type WorkEffortViewMinutesEntry 75");
             Assert.Contains("Please enter 59 minutes or less.", _phone.WaitFor("--- dialog"));
             _phone.Do("answer OK");
+            // Hours too many digits long for a whole number leave the page open.
+            _phone.Do("type WorkEffortViewHoursEntry 99999999999");
+            Assert.Contains("[WorkEffortPageSaveButton]", _phone.WaitFor("[WorkEffortViewHoursEntry]: 99999999999"));
             _phone.Do("type WorkEffortViewHoursEntry 1");
             _phone.Do("type WorkEffortViewMinutesEntry 30");
             _phone.Do("tap WorkEffortPageSaveButton");

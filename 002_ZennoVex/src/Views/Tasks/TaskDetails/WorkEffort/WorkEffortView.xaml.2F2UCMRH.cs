@@ -94,7 +94,7 @@ namespace ZennoVex.Views.Tasks.TaskDetails.WorkEffort
                 min = (int.Parse(m) >= 1) ? int.Parse(m) : 0;
                 hours = (int.Parse(h) >= 1) ? int.Parse(h) : 0;
             }
-            catch (FormatException e) { Console.WriteLine(e.Message);
+            catch (Exception e) when (e is FormatException || e is OverflowException) { Console.WriteLine(e.Message);
                 return 0; }
             
             return  60 * hours + min;
