@@ -3,7 +3,6 @@ using ZennoVex.Services.Navigation.Attributes;
 
 namespace ZennoVex.Views.Tickets.TicketsList {
     [Xamarin.Forms.Xaml.XamlFilePath("Views/Tickets/TicketsList/TicketsListPage.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     [Root(NavigationStack.NotDefined)]
     [Master]
     public partial class TicketsListPage : Views.BaseViews.BasePage {
