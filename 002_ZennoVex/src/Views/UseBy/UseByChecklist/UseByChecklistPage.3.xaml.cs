@@ -62,10 +62,10 @@ namespace ZennoVex.Views.UseBy.UseByChecklist
                     VerticalOptions = LayoutOptions.End,
                     HorizontalOptions = LayoutOptions.End
                 };
-                AbsoluteLayout.SetLayoutFlags(sortLayout, AbsoluteLayoutFlags.All);
+                AbsoluteLayout.SetLayoutFlags(sortLayout, AbsoluteLayoutFlags.PositionProportional);
                 // With proportional flags, X and Y of 1 pin the sort button to the right and
                 // bottom edges.
-                AbsoluteLayout.SetLayoutBounds(sortLayout, new Rectangle(1d, 1d, 1d, 1d));
+                AbsoluteLayout.SetLayoutBounds(sortLayout, new Rectangle(1d, 1d, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
                 var sortTap = new TapGestureRecognizer();
                 // Every generated header wires the same handler, so a tap on any group header runs
                 // the same sort.
