@@ -21,7 +21,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace ZennoVex.Views.UseBy.UseByInspection
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [Root(NavigationStack.NotDefined)]
     [Master]
     public partial class UseByInspectionPage : BasePage
