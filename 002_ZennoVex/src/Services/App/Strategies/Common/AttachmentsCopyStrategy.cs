@@ -45,6 +45,29 @@ namespace ZennoVex.Services.App.Strategies.Common
 
         protected override async Task PerformLocalAction(DeferredAction<AttachmentsActionState> action)
         {
+            // The repointed uploads are saved before the files move, so the queue already names
+            // the new owner when the local move completes.
+            await RepointPendingUploads(action, action.NewState.Owner.UniqueGuid);
+
+            await AttachmentService.MoveAttachmentsLocal(action.OldState, action.NewState);
+        }
+
+        protected override async Task UndoLocalAction(DeferredAction<AttachmentsActionState> action)
+        {
+            // Undo is the same move with the states swapped, from the new owner back to the old
+            // one.
+            await RepointPendingUploads(action, action.OldState.Owner.UniqueGuid);
+
+            await AttachmentService.MoveAttachmentsLocal(action.NewState, action.OldState);
+        }
+
+        /// <summary>
+        /// The uploads still queued for the copy's old state are pointed at ownerGuid and saved.
+        /// A repointed upload keeps the action id of the old owner, so undo finds it through the
+        /// old state too.
+        /// </summary>
+        private async Task RepointPendingUploads(DeferredAction<AttachmentsActionState> action, string ownerGuid)
+        {
             // Looks up the upload strategy's matcher by its strategy id, so pending uploads are
             // found with the same rules that upload actions use for matching.
             var strategy = ResolverContainer.Resolve<IDeferredActionTypeMatcher<AttachmentsActionState>>(DeferredActionType.AttachmentsUpload.ToStrategyId());
@@ -53,37 +76,12 @@ namespace ZennoVex.Services.App.Strategies.Common
 
             foreach (var matchingAction in matchingActions)
             {
-                // Both states are repointed, so a later upload, or its undo, targets the new owner
-                // rather than the one being copied from.
-                matchingAction.OldState.Owner.UniqueGuid = action.NewState.Owner.UniqueGuid;
-                matchingAction.NewState.Owner.UniqueGuid = action.NewState.Owner.UniqueGuid;
-            }
-
-            // The repointed uploads are saved before the files move, so the queue already names
-            // the new owner when the local move completes.
-            await DeferredActionService.InsertAll(matchingActions);
-
-            await AttachmentService.MoveAttachmentsLocal(action.OldState, action.NewState);
-        }
-
-        protected override async Task UndoLocalAction(DeferredAction<AttachmentsActionState> action)
-        {
-            // Undo is the same move with the states swapped, from the new owner back to the old
-            // one. The uploads repointed above keep the action id of the old owner, so they are
-            // found through the old state.
-            var strategy = ResolverContainer.Resolve<IDeferredActionTypeMatcher<AttachmentsActionState>>(DeferredActionType.AttachmentsUpload.ToStrategyId());
-            var matchingActionIds = await strategy.Match(action.OldState, DeferredActionType.AttachmentsUpload);
-            var matchingActions = await DeferredActionService.GetAllByActionIds<AttachmentsActionState>(matchingActionIds);
-
-            foreach (var matchingAction in matchingActions)
-            {
-                matchingAction.OldState.Owner.UniqueGuid = action.OldState.Owner.UniqueGuid;
-                matchingAction.NewState.Owner.UniqueGuid = action.OldState.Owner.UniqueGuid;
+                // Both states are repointed, so a later upload, or its undo, targets that owner.
+                matchingAction.OldState.Owner.UniqueGuid = ownerGuid;
+                matchingAction.NewState.Owner.UniqueGuid = ownerGuid;
             }
 
             await DeferredActionService.InsertAll(matchingActions);
-
-            await AttachmentService.MoveAttachmentsLocal(action.NewState, action.OldState);
         }
 
         protected override async Task PerformServerAction(DeferredAction<AttachmentsActionState> action,

@@ -150,32 +150,12 @@ namespace ZennoVex.Services.Data.Repositories.QuickWalks
             builder.In(nameof(QuickWalkData.Id), ids, true);
 
             var realm = await GetRealmInstanceAsync();
-            var closedInt = EnumExtensions.Ordinal(QuickWalkStatus.Closed);
 
             // The deletion has to run inside a write transaction, on a query of the realm that the
             // write hands in.
             await realm.WriteAsync(rlm =>
             {
-                var query = builder.Build(rlm);
-
-                switch (mode)
-                {
-                    case SynchronizationMode.OnlyClosed:
-                        query = query.Where(x => x.ServerStatus == closedInt);
-                        break;
-                    case SynchronizationMode.OnlyNonClosed:
-                        query = query.Where(x => x.ServerStatus != closedInt);
-                        break;
-                    default:
-                        throw new ArgumentOutOfRangeException(nameof(mode), mode, null);
-                }
-
-                if (locationId != null)
-                {
-                    query = query.Where(x => x.LocationId == locationId);
-                }
-
-                DeleteAllInternal(rlm, query);
+                DeleteAllInternal(rlm, InSynchronizationScope(builder.Build(rlm), mode, locationId));
             });
         }
 
@@ -190,6 +170,15 @@ namespace ZennoVex.Services.Data.Repositories.QuickWalks
             var query = builder.Build(realm)
                 .Where(x => !x.IsDeleted);
 
+            return InSynchronizationScope(query, mode, locationId).AsEnumerable().Select(x => x.Id).ToList();
+        }
+
+        /// <summary>
+        /// The walks of the sync scope: closed or not closed as mode says, and of locationId when
+        /// it is given.
+        /// </summary>
+        private static IQueryable<QuickWalkData> InSynchronizationScope(IQueryable<QuickWalkData> query, SynchronizationMode mode, string locationId)
+        {
             var closedInt = EnumExtensions.Ordinal(QuickWalkStatus.Closed);
 
             switch (mode)
@@ -209,7 +198,7 @@ namespace ZennoVex.Services.Data.Repositories.QuickWalks
                 query = query.Where(x => x.LocationId == locationId);
             }
 
-            return query.AsEnumerable().Select(x => x.Id).ToList();
+            return query;
         }
     }
 }
