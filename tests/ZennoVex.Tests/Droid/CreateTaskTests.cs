@@ -108,14 +108,7 @@ namespace ZennoVex.Tests.Droid
                 foreach (var (name, password, notNow, today) in new[] { ("bob", "Bob#2026", "Nicht erlauben", "]: Heute"), ("dave", "Dave#2026", "Don't allow", "]: Today") })
                 {
                     _phone.OpenFromMenu("NavigationLogoutCell");
-                    _phone.WaitFor("[UsernameInput]");
-                    _phone.TypeUserName(name);
-                    _phone.Do("type PasswordInput " + password);
-                    // The notifications question comes with a user's first sign-in only.
-                    if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
-                    {
-                        _phone.Do("answer " + notNow);
-                    }
+                    _phone.SignInAs(name, password, notNow);
                     Assert.Contains("]: My open tasks", _phone.WaitFor("]: My open tasks"));
                     _phone.Do("tap " + TapBefore(_phone.WaitFor(today), today));
                     Assert.Contains("]: Restock the test aisle", _phone.WaitFor("]: Restock the test aisle"));

@@ -26,15 +26,7 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("[NavigationNewsCell]", alices);
 
             // bob may not use store visits, news or use-by.
-            _phone.WaitFor("[UsernameInput]");
-            _phone.TypeUserName("bob");
-            _phone.Do("type PasswordInput Bob#2026");
-            // The notifications question comes with a user's first sign-in only.
-            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
-            {
-                _phone.Do("answer Nicht erlauben");
-            }
-            _phone.WaitFor("[DashboardPage]");
+            _phone.SignInAs("bob", "Bob#2026", "Nicht erlauben");
             var bobs = _phone.OpenFromMenu("NavigationLogoutCell");
             Assert.Contains("[NavigationTasksCell]", bobs);
             Assert.DoesNotContain("[NavigationStoreVisitCell]", bobs);

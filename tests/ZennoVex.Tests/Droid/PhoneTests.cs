@@ -223,6 +223,22 @@ namespace ZennoVex.Tests.Droid
         }
 
         /// <summary>
+        /// A user signed in from the sign-in screen, the notifications question answered with notNow where it
+        /// comes (a user's first sign-in only); the dashboard then.
+        /// </summary>
+        public string SignInAs(string name, string password, string notNow)
+        {
+            WaitFor("[UsernameInput]");
+            TypeUserName(name);
+            Do("type PasswordInput " + password);
+            if (WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
+            {
+                Do("answer " + notNow);
+            }
+            return WaitFor("[DashboardPage]");
+        }
+
+        /// <summary>
         /// A user's name typed on the sign-in screen once the screen has put in the first stored user's name (it
         /// does so a moment after it shows, where a user is stored), and again if that came later.
         /// </summary>

@@ -90,14 +90,7 @@ namespace ZennoVex.Tests.Droid
         public void ADepartmentManagersDepartmentsBoardListsTheDepartmentsAndADepartmentsTasks()
         {
             _phone.OpenFromMenu("NavigationLogoutCell");
-            _phone.WaitFor("[UsernameInput]");
-            _phone.TypeUserName("dave");
-            _phone.Do("type PasswordInput Dave#2026");
-            // The notifications question comes with a user's first sign-in only.
-            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
-            {
-                _phone.Do("answer Don't allow");
-            }
+            _phone.SignInAs("dave", "Dave#2026", "Don't allow");
             try
             {
                 _phone.WaitFor("DashboardSectionItemTitleLabel_5");

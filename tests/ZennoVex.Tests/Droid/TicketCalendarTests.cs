@@ -49,15 +49,7 @@ namespace ZennoVex.Tests.Droid
         public void AUserInNoSupportGroupCanStillFilterTicketsByEverySupportGroup()
         {
             _phone.OpenFromMenu("NavigationLogoutCell");
-            _phone.WaitFor("[UsernameInput]");
-            _phone.TypeUserName("bob");
-            _phone.Do("type PasswordInput Bob#2026");
-            // The notifications question comes with a user's first sign-in only.
-            if (_phone.WaitFor("--- dialog", "[DashboardPage]").Contains("--- dialog"))
-            {
-                _phone.Do("answer Nicht erlauben");
-            }
-            _phone.WaitFor("[DashboardPage]");
+            _phone.SignInAs("bob", "Bob#2026", "Nicht erlauben");
             _phone.OpenFromMenu("NavigationTicketCell");
             var screen = _phone.WaitFor("[TicketListTicketFilterLabel]");
             _phone.Do("tap " + TapBefore(screen, "[TicketListGroupFilterLabel]"));
