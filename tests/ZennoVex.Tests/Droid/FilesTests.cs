@@ -44,7 +44,7 @@ namespace ZennoVex.Tests.Droid
             var bases = _phone.WaitFor("Store Operations");
             _phone.Do($"tap {Regex.Match(bases, @"item \[(\S+)\]:\s*label \[KbItemTitleLabel\S*\]: Store Operations").Groups[1].Value}");
             // A topic tapped before the list has settled is let go, as a finger's would be; it is tapped again.
-            _phone.TapUntil(() => _phone.Do($"tap {Regex.Match(_phone.WaitFor("Opening and closing"), @"tap \[(\S+)\]\s*label \[KbTopicCellTitleLabel\S*\]: Opening and closing").Groups[1].Value}"), x => x.Contains("[KbTopicCellArticleTitleLabel]"));
+            _phone.TapUntil(() => Menu.TapNear(_phone, "]: Opening and closing"), x => x.Contains("[KbTopicCellArticleTitleLabel]"));
             _phone.Do("tap KbTopicCellArticleTitleLabel");
             // The export icon shows once the article has loaded.
             _phone.WaitUntil(x => x.Contains("[KbArticleDetailKbTitleLabel]") && x.Contains("[NavigationBarToolBarItemIcon]"));
