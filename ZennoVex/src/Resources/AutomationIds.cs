@@ -6,7 +6,7 @@ namespace ZennoVex.Resources
     public static partial class AutomationIds
     {
         /// <summary>
-        /// Starts each id of this piece; the ids of AutomationIds.2.cs have none.
+        /// Starts each id of this piece; the ids of AutomationIds.Screens.cs have none.
         /// </summary>
         private const string AutomationIdPrefix = "";
 
