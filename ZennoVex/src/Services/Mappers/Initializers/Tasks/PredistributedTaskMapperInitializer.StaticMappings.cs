@@ -24,7 +24,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
         {
             // Only the Api -> App mappings are registered here; the recurring-task and quick-task
             // mappings are registered only when their own Configure methods are called.
-            Map5WayComplex();
+            MapStatisticsAndShortTask();
         }
 
         #endregion
@@ -37,7 +37,7 @@ namespace ZennoVex.Services.Mappers.Initializers.Tasks
         /// Registers two mappings in one call: statistic rows become per-location records, and a
         /// full corporate task becomes its short DTO.
         /// </summary>
-        private static void Map5WayComplex()
+        private static void MapStatisticsAndShortTask()
         {
             // Builds a fresh Location from the three flat statistic fields; LocationId is
             // converted with ToString because Location.Id holds a string.
