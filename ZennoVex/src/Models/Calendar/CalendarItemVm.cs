@@ -36,7 +36,7 @@ namespace ZennoVex.Models.Calendar
         /// <summary>
         /// Date-based check only: due today is not yet passed.
         /// </summary>
-        public bool IsDueDatePassed => ((DateTime)EndDate.Date).IsDayPassed();
+        public bool IsDueDatePassed => EndDate.Date.IsDayPassed();
 
         /// <summary>
         /// One date when start and end fall on the same day, otherwise "start - end".

@@ -132,7 +132,7 @@ namespace ZennoVex.Services.App.Services.Account
             {
                 // A non-SUPPORTED level returns early. In that case LoginUrl and the AppService
                 // flags keep their previous values.
-                var supportLevel = (AppSupportLevel)result.AppSupportLevel.ConvertToEnum<AppSupportLevel>();
+                var supportLevel = result.AppSupportLevel.ConvertToEnum<AppSupportLevel>();
                 if (supportLevel != AppSupportLevel.SUPPORTED)
                     return supportLevel;
 

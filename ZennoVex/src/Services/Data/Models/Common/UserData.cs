@@ -239,7 +239,7 @@ namespace ZennoVex.Services.Data.Models.Common
                 {
                     if (this.IsManaged)
                     {
-                        _AdditionalLocationIds = (IList<Int64>)this.GetListValue<Int64>("AdditionalLocationIds");
+                        _AdditionalLocationIds = this.GetListValue<Int64>("AdditionalLocationIds");
                     }
                     else
                     {
