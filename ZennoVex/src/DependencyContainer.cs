@@ -184,21 +184,18 @@ namespace ZennoVex
 
         private static IList<Attachment> ReserveAttachmentsList()
         {
-            var attachments = new List<Attachment>
+            return new List<Attachment>
             {
                 new Attachment()
             };
-
-            return attachments;
         }
 
         private static IList<SelnerioAttachmentDto> ReservSelnerioAttachmentsList()
         {
-            var attachments = new List<SelnerioAttachmentDto>
+            return new List<SelnerioAttachmentDto>
             {
                 new SelnerioAttachmentDto()
             };
-            return attachments;
         }
 
         /// <summary>

@@ -12,9 +12,7 @@ namespace ZennoVex.Helpers
         {
             if (source == null) return null;
 
-            var mb = source.Length / 1024.0 / 1024.0;
-
-            return mb;
+            return source.Length / 1024.0 / 1024.0;
         }
     }
 }

@@ -152,8 +152,7 @@ namespace ZennoVex.Helpers
             Utility.ThrowIfNull(objClassType, "objType");
 
             XmlSerializer ser = new XmlSerializer(objClassType);
-            object obj = ser.Deserialize(reader);
-            return obj;
+            return ser.Deserialize(reader);
         }
     }
 }

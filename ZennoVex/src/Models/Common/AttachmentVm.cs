@@ -269,7 +269,7 @@ namespace ZennoVex.Models.Common
         /// </summary>
         public AttachmentVm Copy()
         {
-            var res = new AttachmentVm
+            return new AttachmentVm
             {
                 Id = _id,
                 Source = _source,
@@ -281,8 +281,6 @@ namespace ZennoVex.Models.Common
                 IsPdf = _isPdf,
                 DisplayName = DisplayName
             };
-
-            return res;
         }
 
         public ZennoVexApiModelsAttachmentModel ConvertToDto()

@@ -371,7 +371,7 @@ namespace ZennoVex.Models.CustomForms.Fields
         /// </summary>
         public CustomFormFieldDto ConvertToDto()
         {
-            var dto = new CustomFormFieldDto
+            return new CustomFormFieldDto
             {
                 Name = _title,
                 PreselectedText = _value,
@@ -381,8 +381,6 @@ namespace ZennoVex.Models.CustomForms.Fields
                 Size = (int)FieldSize.Large,
                 CustomGuid = global::System.Guid.NewGuid(),
             };
-
-            return dto;
         }
 
         /// <summary>

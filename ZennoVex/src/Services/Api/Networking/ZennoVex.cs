@@ -338,9 +338,7 @@ namespace ZennoVex.Services.Api.Networking
             // path. An absolute url replaces the base entirely.
             var uri = new Uri(baseUri, url);
             var absoluteUri = uri.AbsoluteUri;
-            var request = new ZennoVexHttpRequestMessage(method, absoluteUri);
-
-            return request;
+            return new ZennoVexHttpRequestMessage(method, absoluteUri);
         }
 
         /// <summary>

@@ -452,8 +452,7 @@ namespace ZennoVex.Services.Data.Core {
 
         private byte[] GetEncryptionKey(string name) {
             using (var sha512 = new SHA512Managed()) {
-                var result = sha512.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name));
-                return result;
+                return sha512.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name));
             }
         }
 

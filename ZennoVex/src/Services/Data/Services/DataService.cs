@@ -73,9 +73,7 @@ namespace ZennoVex.Services.Data.Services
             {
                 return await ExecuteAndMapOne(async () =>
                 {
-                    var task = await Repository.Get(id);
-
-                    return task;
+                    return await Repository.Get(id);
                 });
             }
             catch (Exception exception)
@@ -135,8 +133,7 @@ namespace ZennoVex.Services.Data.Services
             {
                 return await ExecuteAndMapList(async () =>
                 {
-                    var list = await Repository.GetAll(id);
-                    return list;
+                    return await Repository.GetAll(id);
                 });
             }
             catch (Exception exception)

@@ -262,9 +262,8 @@ namespace ZennoVex.Services.Api.Services.Account
         public async Task<ResponseMetaData<NotificationPrimaryLocationDto>> PushNotificationAddPrimaryLocation(string registrationToken, string locationId, string provider)
         {
             var requestModel = new PushNotificationPrimaryLocationRequest { RegistrationToken = registrationToken, ProviderType = provider, LocationId = locationId };
-            var result = await
+            return await
                 RunApiCall<NotificationPrimaryLocationDto>(() => RestWebServiceExtensions.CreatePostRequest("api/pushnotification/locregistration/add").AddBody(requestModel));
-            return result;
         }
 
         public async Task<ResponseMetaData<bool>> PushNotificationChangePrimaryLocation(string registrationToken, string locationId, string provider)

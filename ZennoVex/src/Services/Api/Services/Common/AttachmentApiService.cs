@@ -155,8 +155,7 @@ namespace ZennoVex.Services.Api.Services.Common
             {
                 return null;
             }
-            var response = await RunApiCallSelnerio<IList<SelnerioAttachmentDto>, IList<Attachment>>(() => RestWebServiceExtensions.CreatePostRequest("core/services/media/asset/upload").AddBody(requestContent));
-            return response;
+            return await RunApiCallSelnerio<IList<SelnerioAttachmentDto>, IList<Attachment>>(() => RestWebServiceExtensions.CreatePostRequest("core/services/media/asset/upload").AddBody(requestContent));
         }
 
         public async Task<ResponseMetaData<IList<Attachment>>> GetGalleryAttachments(string entityType)

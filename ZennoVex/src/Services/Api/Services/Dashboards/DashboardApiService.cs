@@ -53,26 +53,22 @@ namespace ZennoVex.Services.Api.Services.Dashboards
             // separately by LoadActivityItems.
             var countResponse = await RunApiCall<ActivityNotificationCountDto>(() => RestWebServiceExtensions.CreateGetRequest("api/notifications/mobile/count"));
 
-            var result = new ResponseMetaData<bool>
+            return new ResponseMetaData<bool>
             {
                 ApiStateData = countResponse.ApiStateData,
                 Response = countResponse.Response?.NewCount > 0
             };
-
-            return result;
         }
 
         public async Task<ResponseMetaData<IList<ActivityFeedItemVm>>> LoadActivityItems()
         {
             var activitiesResponse = await RunApiCall<ActivityNotifications>(() => RestWebServiceExtensions.CreateGetRequest("api/notifications/mobile/all"));
 
-            var result = new ResponseMetaData<IList<ActivityFeedItemVm>>
+            return new ResponseMetaData<IList<ActivityFeedItemVm>>
             {
                 ApiStateData = activitiesResponse.ApiStateData,
                 Response = Mapper.Map<IList<ActivityItemDto>, IList<ActivityFeedItemVm>>(activitiesResponse.Response?.ActivityItems)
             };
-
-            return result;
         }
 
         public async Task<ResponseMetaData<bool>> MarkAsReadActivity(string id)
@@ -81,26 +77,22 @@ namespace ZennoVex.Services.Api.Services.Dashboards
             // issued it.
             var readResponse = await RunApiCall<string>(() => RestWebServiceExtensions.CreatePutRequest("api/notifications/mobile/{0}/isread", id));
 
-            var result = new ResponseMetaData<bool>
+            return new ResponseMetaData<bool>
             {
                 ApiStateData = readResponse.ApiStateData,
                 Response = string.Compare(readResponse?.Response, "ok", StringComparison.OrdinalIgnoreCase) == 0
             };
-
-            return result;
         }
 
         public async Task<ResponseMetaData<bool>> MarkAllAsRead()
         {
             var readResponse = await RunApiCall<string>(() => RestWebServiceExtensions.CreatePutRequest("api/notifications/mobile/isreadall"));
 
-            var result = new ResponseMetaData<bool>
+            return new ResponseMetaData<bool>
             {
                 ApiStateData = readResponse.ApiStateData,
                 Response = string.Compare(readResponse?.Response, "ok", StringComparison.OrdinalIgnoreCase) == 0
             };
-
-            return result;
         }
 
         public async Task<ResponseMetaData<IList<ToolVm>>> LoadTools(bool isActive)
@@ -109,13 +101,11 @@ namespace ZennoVex.Services.Api.Services.Dashboards
             // always 0, so no paging, search or category filter is applied from here.
             var toolsResponse = await RunApiCall<OrgToolsListDto>(() => RestWebServiceExtensions.CreateGetRequest("api/orgtools/filteredlist?isactive={0}&searchkeyword={1}&skip={2}&take={3}&categoryId=0", isActive, null, 0, 0));
 
-            var result = new ResponseMetaData<IList<ToolVm>>
+            return new ResponseMetaData<IList<ToolVm>>
             {
                 ApiStateData = toolsResponse.ApiStateData,
                 Response = Mapper.Map<IList<OrgToolDto>, IList<ToolVm>>(toolsResponse.Response?.Tools)
             };
-
-            return result;
         }
 
         public async Task<ResponseMetaData<IList<ToolCategoryVm>>> LoadToolCategories()

@@ -208,12 +208,11 @@ namespace ZennoVex.Services.Api.Services.Tickets
             var response = await RunApiCallCustom<LongResponse>(() =>
                 RestWebServiceExtensions.CreatePostRequest("api/tickets").AddBody(
                     Mapper.Map<TicketTemplate, NewTicketDto>(ticketModel)));
-            var responseMetaData = new ResponseMetaData<long>
+            return new ResponseMetaData<long>
             {
                 ApiStateData = response.ApiStateData,
                 Response = response.Response?.Data ?? default
             };
-            return responseMetaData;
         }
 
         public async Task<ResponseMetaData<NewTicketSupportData>> GetNewTicketSupportData()

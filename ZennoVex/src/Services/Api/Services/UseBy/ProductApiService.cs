@@ -23,12 +23,10 @@ namespace ZennoVex.Services.Api.Services.UseBy
                 LastModificationDate = lastModificationDate
             };
             
-            var response = await RunApiCall<ProductActionResultDto, ProductActionResult>(() =>
+            return await RunApiCall<ProductActionResultDto, ProductActionResult>(() =>
                 RestWebServiceExtensions.CreatePutRequest("/useby/v1/Inspections/{0}/products/{1}",
                         product.InspectionId, product.ProductId)
                     .AddBody(requestContent));
-
-            return response;
         }
 
         public async Task<ResponseMetaData<Product>> AddProductToInspection(string inspectionId, string productId)

@@ -106,10 +106,8 @@ namespace ZennoVex.Services.Api.Services.UserProfiles
         [Obsolete]
         public async Task<ResponseMetaData<TempOrgSettingsDto>> GetTempOrgSettingsAsync()
         {
-            var result = await RunApiCallCustom<TempOrgSettingsDto>(
+            return await RunApiCallCustom<TempOrgSettingsDto>(
                 () => RestWebServiceExtensions.CreateGetRequest("searchapi/organization"));
-         
-            return result;
         }
 
         public async Task<ResponseMetaData<IList<UserNotification>>> GetNotificationsAsync()

@@ -728,23 +728,17 @@ namespace ZennoVex.Services.App.Services.Account
 
         public async Task<NotificationPrimaryLocationDto> PushNotificationAddPrimaryLocation(string registrationToken, string locationId)
         {
-            var response = await CallApiAsync(async () => await ApiService.PushNotificationAddPrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
-
-            return response;
+            return await CallApiAsync(async () => await ApiService.PushNotificationAddPrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
         }
 
         public async Task<bool> PushNotificationChangePrimaryLocation(string registrationToken, string locationId)
         {
-            var response = await CallApiAsync(async () => await ApiService.PushNotificationChangePrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
-
-            return response;
+            return await CallApiAsync(async () => await ApiService.PushNotificationChangePrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
         }
 
         public async Task<bool> PushNotificationDeletePrimaryLocation(string registrationToken, string locationId)
         {
-            var response = await CallApiAsync(async () => await ApiService.PushNotificationDeletePrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
-
-            return response;
+            return await CallApiAsync(async () => await ApiService.PushNotificationDeletePrimaryLocation(registrationToken, locationId, GetDefaultNameForNotificationServer()), null, true);
         }
 
         /// <summary>

@@ -58,8 +58,7 @@ namespace ZennoVex.Services.App.Services.Calendar
         {
             return await CallApiAsync(async () =>
             {
-                var response = await ApiService.GetCalendarEvent(id);
-                return response;
+                return await ApiService.GetCalendarEvent(id);
             }, ignoreErrors: true);
         }
 
@@ -68,8 +67,7 @@ namespace ZennoVex.Services.App.Services.Calendar
             // The cancellationToken is not passed to the API call.
             return await CallApiAsync(async () =>
             {
-                var attachmentsResult = await ApiService.GetCalendarEventAttachments(id);
-                return attachmentsResult;
+                return await ApiService.GetCalendarEventAttachments(id);
             }, ignoreErrors: true);
         }
 

@@ -95,9 +95,7 @@ namespace ZennoVex.Services.App.Services.Common
             // PrimaryAdditionalChildrenLocationIds.
             var locationIds = await GetAllUsersLocationIds();
 
-            bool result = locationIds.Contains(id);
-
-            return result;
+            return locationIds.Contains(id);
         }
 
         public async Task<IList<Location>> GetWithChild(string id, bool isAllHierarchy = true)
@@ -114,9 +112,7 @@ namespace ZennoVex.Services.App.Services.Common
         {
             return await this.RunAsync<IList<Location>>(async () =>
             {
-                var result = await DataService.GetAll();
-
-                return result;
+                return await DataService.GetAll();
             });
         }
 

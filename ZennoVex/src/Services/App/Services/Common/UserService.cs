@@ -227,8 +227,7 @@ namespace ZennoVex.Services.App.Services.Common
             // get impersonated users api call starts from here
             return await CallApiAsync(async () =>
             {
-                var impersonatedUsersResult = await ApiService.GetImpersonateUsersList(searchParam);
-                return impersonatedUsersResult;
+                return await ApiService.GetImpersonateUsersList(searchParam);
             }, ignoreErrors: true);
         }
 

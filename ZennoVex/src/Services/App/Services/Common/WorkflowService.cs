@@ -24,8 +24,7 @@ namespace ZennoVex.Services.App.Services.Common
 			return await CallApiAsync(async () => 
 			{
 				// retrieve the status - this goes against the workflow service.
-				var corporateStatusResult = await ApiService.GetTaskWorkflow(entityType, id);
-				return corporateStatusResult;
+				return await ApiService.GetTaskWorkflow(entityType, id);
 			}, ignoreErrors: true);
 		}
 	}

@@ -552,9 +552,7 @@ namespace ZennoVex.Services.App.Services.QuickWalks
         private QuickWalkFilter GenerateFilter(IList<QuickWalk> quickWalks, QuickWalkStatus status)
         {
             var count = quickWalks.Count(x => x.Status == status);
-            var filter = new QuickWalkFilter {Value = status, Count = count};
-
-            return filter;
+            return new QuickWalkFilter {Value = status, Count = count};
         }
 
         /// <summary>

@@ -229,8 +229,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
             var response = await CallApiAsync(() => ApiService.GetAllStoreVisitList(options));
             if (response?.Items?.Count > 0)
             {
-                var storeVisitList = ApiMapper.Map<IList<StoreVisitDetailsDto>, IList<StoreVisit>>(response.Items);
-                return storeVisitList;
+                return ApiMapper.Map<IList<StoreVisitDetailsDto>, IList<StoreVisit>>(response.Items);
             }
 
             return null;
@@ -666,23 +665,17 @@ namespace ZennoVex.Services.App.Services.StoreVisits
         }
         public async Task<IList<StoreVisitType>> GetStoreVisitTypes(bool isForFiltering = false)
         {
-            var response = await CallApiAsync(() => ApiService.GetStoreVisitTypes(isForFiltering));
-
-            return response;
+            return await CallApiAsync(() => ApiService.GetStoreVisitTypes(isForFiltering));
         }
 
         public async Task<IList<User>> GetConductors(long id,string search)
         {
-            var response = await CallApiAsync(() => ApiService.GetConductors(id,search));
-
-            return response;
+            return await CallApiAsync(() => ApiService.GetConductors(id,search));
         }
 
         public async Task<IList<StoreVisitConductorUserRole>> GetConductorsUserRole(long id,string search)
         {
-            var response = await CallApiAsync(() => ApiService.GetConductorsUserRole(id, search));
-
-            return response;
+            return await CallApiAsync(() => ApiService.GetConductorsUserRole(id, search));
         }
     }
 }

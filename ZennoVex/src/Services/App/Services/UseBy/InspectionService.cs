@@ -230,10 +230,8 @@ namespace ZennoVex.Services.App.Services.UseBy
                 return new List<Product>();
             }
 
-            var result = await CallApiAsync(async () =>
+            return await CallApiAsync(async () =>
                 await ApiService.SearchProducts(inspectionId, value), null, true);
-
-            return result;
         }
 
         /// <summary>

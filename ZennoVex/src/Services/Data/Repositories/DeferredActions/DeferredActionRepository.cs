@@ -102,12 +102,10 @@ namespace ZennoVex.Services.Data.Repositories.DeferredActions
         public async System.Threading.Tasks.Task<IList<DeferredActionData>> GetAllByActionIds(IList<string> actionIds)
         {
             var realm = await GetRealmInstanceAsync();
-            var query = new RealmQueryBuilder<DeferredActionData>()
+            return new RealmQueryBuilder<DeferredActionData>()
                                 .In(nameof(DeferredActionData.ActionId), actionIds)
                                 .Build(realm)
                                 .ToList();
-
-            return query;
         }
     }
 }

@@ -168,8 +168,7 @@ namespace ZennoVex.Services.Data.Services.DeferredActions
                 newAction.Id = oldDomainEntity.Id;
             }
 
-            var result = await Insert(newAction);
-            return result;
+            return await Insert(newAction);
         }
 
         public async Task<BaseDeferredAction> GetFirstForReplace(string actionId, string currentId)
