@@ -129,7 +129,7 @@ namespace ZennoVex.Services.App.Services.Common
 
                 // The second argument is passed to the deferred-action queue unchanged. It is
                 // 432000, the same value used for deletions below.
-                return await DeferredActionService.EnqueueDeferredAction(deferredAction, 432000L);
+                return await DeferredActionService.EnqueueDeferredAction(deferredAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
             });
 
             return comment;
@@ -298,7 +298,7 @@ namespace ZennoVex.Services.App.Services.Common
                         Type = DeferredActionType.CommentDelete
                     };
 
-                return await DeferredActionService.EnqueueDeferredAction(deferredAction, 432000L);
+                return await DeferredActionService.EnqueueDeferredAction(deferredAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
             });
 
             return deferredComment != null;

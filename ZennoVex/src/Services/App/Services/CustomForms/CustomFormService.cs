@@ -287,7 +287,7 @@ namespace ZennoVex.Services.App.Services.CustomForms
                     return customFormAction;
 
                 // 432000 seconds is five days; the same value is used for task forms below.
-                return await DeferredActionService.EnqueueDeferredAction(customFormAction, 432000L);
+                return await DeferredActionService.EnqueueDeferredAction(customFormAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
             });
         }
 
@@ -354,7 +354,7 @@ namespace ZennoVex.Services.App.Services.CustomForms
                     Replaceable = true
                 };
 
-                return await DeferredActionService.EnqueueDeferredAction(customFormAction, 432000L);
+                return await DeferredActionService.EnqueueDeferredAction(customFormAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
             });
         }
 

@@ -21,7 +21,7 @@ namespace ZennoVex.Services.App.Services.DeferredActions
         /// <summary>
         /// Default expiry is 432000 seconds, which is 5 days (5 × 86400).
         /// </summary>
-        Task<DeferredAction<T>> EnqueueDeferredAction<T>(DeferredAction<T> action, long expiresInSeconds = 432000) where T : IEntity;
+        Task<DeferredAction<T>> EnqueueDeferredAction<T>(DeferredAction<T> action, long expiresInSeconds = DeferredActionService.DefaultExpiresInSeconds) where T : IEntity;
         /// <summary>
         /// Checks the queue against each action's expiry as set when it was enqueued.
         /// </summary>

@@ -338,7 +338,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
                         Type = DeferredActionType.StoreVisitDeleting
                     };
                     // 432000 is the delay passed to the queue for this deferred action.
-                    return await DeferredActionService.EnqueueDeferredAction(deferredAction, 432000L);
+                    return await DeferredActionService.EnqueueDeferredAction(deferredAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
                 }
 
                 return null;
@@ -382,7 +382,7 @@ namespace ZennoVex.Services.App.Services.StoreVisits
                         Type = DeferredActionType.StoreVisitChangeStatus,
                         Replaceable = true
                     };
-                    return await DeferredActionService.EnqueueDeferredAction(deferredAction, 432000L);
+                    return await DeferredActionService.EnqueueDeferredAction(deferredAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
                 }
 
                 return null;

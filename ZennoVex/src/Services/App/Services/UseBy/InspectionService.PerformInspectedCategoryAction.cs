@@ -80,7 +80,7 @@ namespace ZennoVex.Services.App.Services.UseBy
                     };
 
                     // 432000 seconds is five days (5 × 86400).
-                    await DeferredActionService.EnqueueDeferredAction(deferredAction, 432000);
+                    await DeferredActionService.EnqueueDeferredAction(deferredAction, DeferredActions.DeferredActionService.DefaultExpiresInSeconds);
 
                     return deferredAction;
                 });
