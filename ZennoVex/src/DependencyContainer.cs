@@ -111,15 +111,15 @@ namespace ZennoVex
         private static bool CompilerHints()
         {
             var x = new StoreVisitsSynchronizationDto();
-            var att = new StoreVisitsData();
+            var storeVisitsData = new StoreVisitsData();
 
             // Comparisons like this only combine values so the constructed objects are read; the
             // resulting bool is never used by a caller.
-            var blnAreCorr = x.MiscData?.Count == att.MiscData?.Count;
+            var blnAreCorr = x.MiscData?.Count == storeVisitsData.MiscData?.Count;
 
-            var lll = ReservSelnerioAttachmentsList();
-            var yyy = ReserveAttachmentsList();
-            blnAreCorr = blnAreCorr && lll.Count == yyy.Count;
+            var selnerioAttachments = ReservSelnerioAttachmentsList();
+            var attachments = ReserveAttachmentsList();
+            blnAreCorr = blnAreCorr && selnerioAttachments.Count == attachments.Count;
 
             // these lines are vital in order to compile generics
             var corporateTask = new CorporateTask();

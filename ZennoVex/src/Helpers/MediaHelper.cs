@@ -45,14 +45,14 @@ namespace ZennoVex.Helpers
             var mode = await AskMediaMode();
             if (mode == MediaMode.Photo)
             {
-                var pcvm = await navigationService.OpenModalAsync<PhotoCreatorViewModel>(null, vmInit =>
+                var photoCreatorViewModel = await navigationService.OpenModalAsync<PhotoCreatorViewModel>(null, vmInit =>
                 {
                     vmInit.IsSwitchCameraAvailable = isSwitchCameraAvailable;                 
                 });
                 // If the modal does not open, neither callback is ever invoked.
-                if (pcvm != null)
+                if (photoCreatorViewModel != null)
                 {
-                    pcvm.OnTakePicture = imageData =>
+                    photoCreatorViewModel.OnTakePicture = imageData =>
                     {
                         // Resizing is skipped for null or empty data.
                         if (imageData?.Length > 0)
@@ -132,12 +132,12 @@ namespace ZennoVex.Helpers
             }
             var navigationService = Locator.Current.GetService<INavigationService>();
 
-            var pcvm = await navigationService.OpenModalAsync<PhotoCreatorViewModel>(CreatingMode.Rapid);
-            if (pcvm == null)
+            var photoCreatorViewModel = await navigationService.OpenModalAsync<PhotoCreatorViewModel>(CreatingMode.Rapid);
+            if (photoCreatorViewModel == null)
             {
                 return;
             }
-            pcvm.OnTakePicture = data =>
+            photoCreatorViewModel.OnTakePicture = data =>
             {
                 // Null or empty captures are dropped silently.
                 if (data != null && data.Any())
@@ -145,7 +145,7 @@ namespace ZennoVex.Helpers
                     onAttachmentCallback.Invoke(data);
                 }
             };
-            pcvm.OnCloseCallback = param => {
+            photoCreatorViewModel.OnCloseCallback = param => {
                 onCloseCallback?.Invoke(param);
             };;
         }

@@ -94,7 +94,7 @@ namespace ZennoVex.Models.StoreVisits.SvQuestion
         /// Equality and hashing go by Id alone, so two instances with the same Id count as one in
         /// sets and lookups. GetHashCode throws when Id is null.
         /// </summary>
-        public override bool Equals(object obj) => obj is StoreVisitSectionVm svsvm && Equals(Id, svsvm.Id);
+        public override bool Equals(object obj) => obj is StoreVisitSectionVm otherSection && Equals(Id, otherSection.Id);
         public override int GetHashCode() => Id.GetHashCode();
     }
 }

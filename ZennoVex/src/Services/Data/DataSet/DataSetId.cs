@@ -26,9 +26,9 @@ namespace ZennoVex.Services.Data.DataSet
                     reference = new ReferenceAttribute();
                 }
                 if(reference != null && prop.CanRead) {
-                    var reff = prop.GetValue(data);
-                    if(reff != null) {
-                        reference.Value = reff.ToString();
+                    var propertyValue = prop.GetValue(data);
+                    if(propertyValue != null) {
+                        reference.Value = propertyValue.ToString();
                         references.Add(reference);
                     }
                 }

@@ -378,11 +378,11 @@ namespace ZennoVex.Services.App.Services.CustomForms
             // guid present in several sections ends on the last match.
             foreach (var section in customForm.Sections)
             {
-                foreach (var cff in section.Fields)
+                foreach (var sectionField in section.Fields)
                 {
-                    if (cff.Guid != fieldGuid)
+                    if (sectionField.Guid != fieldGuid)
                         continue;
-                    field = cff;
+                    field = sectionField;
                     break;
                 }
             }

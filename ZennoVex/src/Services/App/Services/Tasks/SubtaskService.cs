@@ -137,11 +137,11 @@ namespace ZennoVex.Services.App.Services.Tasks
 
                     var newState = new SubtasksActionState();
 
-                    foreach (var state1 in state.Subtasks)
+                    foreach (var oldSubtask in state.Subtasks)
                     {
                         // The new state changes copies, so the old state keeps the values from
                         // before the change.
-                        var item = state1.Copy();
+                        var item = oldSubtask.Copy();
                         item.Status = status;
                         item.IsValidationNeeded = isValidationNeeded;
                         newState.Subtasks.Add(item);
