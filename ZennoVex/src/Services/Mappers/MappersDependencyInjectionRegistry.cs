@@ -203,7 +203,7 @@ namespace ZennoVex.Services.Mappers
             Locator.CurrentMutable.RegisterConstant(taskViewInitializer, typeof(IDataMapperInitializer));
             #endregion
 
-            #region VIMEW MODEL MAPPERS
+            #region VIEW MODEL MAPPERS
             // View-model registrations add to the profile, user and deferred-action entries from
             // the first pass.
             Locator.CurrentMutable.RegisterConstant(distributionDepartmentInitializer, typeof(IViewModelMapperInitializer));

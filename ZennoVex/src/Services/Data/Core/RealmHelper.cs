@@ -111,7 +111,7 @@ namespace ZennoVex.Services.Data.Core {
             return null;
         }
 
-        #region CringeCotrolling
+        #region RealmControlling
 
         /// <summary>
         /// Setting up the config and opening the store are separate steps. A failure in either one

@@ -181,8 +181,8 @@ namespace ZennoVex.Services.Api.Services.Account
 
             var serverNameElement = rgx.Match(response).Value;
 
-            var starndNameElementWithMonkeyBars = serverNameElement.Replace("<div>", "").Replace("</div>", "").Replace("<br />", "");
-            return starndNameElementWithMonkeyBars.Trim();
+            var serverName = serverNameElement.Replace("<div>", "").Replace("</div>", "").Replace("<br />", "");
+            return serverName.Trim();
         }
 
         public async Task<ResponseMetaData<string>> GetOneTimeToken(string userId)
