@@ -6,7 +6,7 @@ using Xunit;
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
-    /// The side menu, the dashboard's boards and the task views, from the seeded server (issue 20).
+    /// The side menu, the dashboard's boards and the task views, from the seeded server.
     /// </summary>
     [Collection("Phone")]
     public class DashboardTests

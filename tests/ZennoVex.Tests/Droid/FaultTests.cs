@@ -12,7 +12,7 @@ using ZennoVex.ViewModels.Preview.ImagePreview;
 namespace ZennoVex.Tests.Droid
 {
     /// <summary>
-    /// The faults that stopped many modules at once (issue 18), each seen through the screens.
+    /// The faults that stopped many modules at once, each seen through the screens.
     /// </summary>
     [Collection("Phone")]
     public class FaultTests

@@ -9,7 +9,7 @@ using ZennoVex.Services.App.Services.TaskViews;
 
 namespace ZennoVex.Tests.Droid
 {
-    /// <summary>The options of a task view change what the Tasks page lists (issue 20).</summary>
+    /// <summary>The options of a task view change what the Tasks page lists.</summary>
     [Collection("Phone")]
     public class TaskViewTests
     {
