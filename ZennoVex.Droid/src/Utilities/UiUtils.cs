@@ -45,7 +45,7 @@ namespace ZennoVex.Droid.Utilities
                 fontPath = fontFamily.Substring(0, index);
             }
 
-            return Typeface.CreateFromAsset(((Context)Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity).Assets, fontPath);
+            return Typeface.CreateFromAsset(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Assets, fontPath);
         }
     }
 }

@@ -124,12 +124,12 @@ namespace ZennoVex.Server.Routes
                 paged = paged.Take(take);
             }
 
-            return new JsonArray(paged.Select(x => (JsonNode)x.DeepClone()).ToArray());
+            return new JsonArray(paged.Select(x => x.DeepClone()).ToArray());
         }
 
         public static JsonArray Clone(System.Collections.Generic.IEnumerable<JsonObject> items)
         {
-            return new JsonArray(items.Select(x => (JsonNode)x.DeepClone()).ToArray());
+            return new JsonArray(items.Select(x => x.DeepClone()).ToArray());
         }
     }
 }

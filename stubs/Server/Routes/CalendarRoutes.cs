@@ -107,7 +107,7 @@ namespace ZennoVex.Server.Routes
                         return Results.BadRequest();
                     }
 
-                    var locationIds = (body["locations"] as JsonArray)?.OfType<JsonObject>().Select(x => (JsonNode)x["id"]?.DeepClone()).ToArray()
+                    var locationIds = (body["locations"] as JsonArray)?.OfType<JsonObject>().Select(x => x["id"]?.DeepClone()).ToArray()
                         ?? new JsonNode[] { user["primaryLocationId"]?.DeepClone() };
                     var calendarEvent = store.Add("events", new JsonObject
                     {

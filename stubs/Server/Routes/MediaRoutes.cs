@@ -139,7 +139,7 @@ namespace ZennoVex.Server.Routes
         {
             var form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
             var uploads = new System.Collections.Generic.List<(IFormFile File, byte[] Bytes)>();
-            foreach (var file in form?.Files ?? (IFormFileCollection)new FormFileCollection())
+            foreach (var file in form?.Files ?? new FormFileCollection())
             {
                 using var memory = new MemoryStream();
                 await file.CopyToAsync(memory);
@@ -168,7 +168,7 @@ namespace ZennoVex.Server.Routes
                     var saved = uploads.Select(upload =>
                     {
                         var extension = Path.GetExtension(upload.File.FileName).TrimStart('.');
-                        return (JsonNode)store.Add("ticketAttachments", new JsonObject
+                        return store.Add("ticketAttachments", new JsonObject
                         {
                             ["ticketId"] = id,
                             ["fileName"] = upload.File.FileName,

@@ -46,7 +46,7 @@ namespace ZennoVex.Droid.CustomRenderers.DrawingControls {
 			if ((Height - Width) > 0) {
 				width = Width;
 				left = 0;
-				top = (int)(Height - Width) / 2;
+				top = (Height - Width) / 2;
 			}
 
 			circlePath.AddArc(left + border, top + border, width + left - border, width + top - border, startAngle, sweepAngle);

@@ -125,13 +125,13 @@ namespace ZennoVex.Droid.CustomRenderers.GradientContentView
                     {
                         GradientDrawable.SetColors(new int[]
                          { Android.Graphics.Color.White,Android.Graphics.Color.White });
-                        GradientDrawable.SetStroke((int)UnitsExtensions.DpToPixels(1), new Android.Graphics.Color(146, 146, 146));
+                        GradientDrawable.SetStroke(UnitsExtensions.DpToPixels(1), new Android.Graphics.Color(146, 146, 146));
                     }
                     else
                     {
                         GradientDrawable.SetColors(new int[]
                                       { new Android.Graphics.Color(146, 146, 146), new Android.Graphics.Color(146, 146, 146)});
-                        GradientDrawable.SetStroke((int)UnitsExtensions.DpToPixels(1), new Android.Graphics.Color(146, 146, 146));
+                        GradientDrawable.SetStroke(UnitsExtensions.DpToPixels(1), new Android.Graphics.Color(146, 146, 146));
                     }
                 }
                 else

@@ -19,7 +19,7 @@ namespace ZennoVex.Droid.Providers.Config
         {
             try
             {
-                var activity = (Activity)Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
+                var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
                 var restrictionsManager = (RestrictionsManager)activity.GetSystemService(Context.RestrictionsService);
 
                 if (restrictionsManager == null)
@@ -58,7 +58,7 @@ namespace ZennoVex.Droid.Providers.Config
 
             try
             {
-                var activity = (Activity)Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
+                var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
                 // Here a null manager is not checked. It throws and ends in the catch, giving
                 // false.
                 var restrictionsManager = (RestrictionsManager)activity.GetSystemService(Context.RestrictionsService);

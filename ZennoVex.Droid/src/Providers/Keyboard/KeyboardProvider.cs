@@ -91,7 +91,7 @@ namespace ZennoVex.Droid.Providers.Keyboard
             if (imm != null)
             {
                 Java.Lang.Reflect.Method method = imm.Class.GetMethod("getInputMethodWindowVisibleHeight");
-                return (int)MiscUtils.PixelToDp(activity, (float)(float)method.Invoke(imm));
+                return (int)MiscUtils.PixelToDp(activity, (float)method.Invoke(imm));
             }
 
             return 0;

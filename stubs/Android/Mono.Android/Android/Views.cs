@@ -1146,7 +1146,7 @@ namespace Android.Views
             return DecorView.FindViewById(id);
         }
 
-        public View CurrentFocus => (DecorView as ViewGroup)?.FindFocus();
+        public View CurrentFocus => DecorView?.FindFocus();
     }
 
     public interface IMenuItem : IJavaObject
