@@ -39,8 +39,7 @@ namespace ZennoVex.Droid.Utilities
             // The focused look is the normal background desaturated to 0.3. Saturate also sets its
             // alpha to 76 (255 × 0.3 = 76.5, truncated).
             var shapeF = GenerateShape(UiUtils.Saturate(bgNormal, 0.3f), strokeColor, strokeThickness, strokeRadius, isLeftRounded, isRightRounded);
-            var drawable = GenerateSelector(shape, shapeP, shapeF);
-            return drawable;
+            return GenerateSelector(shape, shapeP, shapeF);
         }
     }
 }

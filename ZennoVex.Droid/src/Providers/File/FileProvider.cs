@@ -268,8 +268,7 @@ namespace ZennoVex.Droid.Providers.File
             {
                 Directory.CreateDirectory(attachmentsFolder);
             }
-            var path = Path.Combine(attachmentsFolder, fileName);
-            return path;
+            return Path.Combine(attachmentsFolder, fileName);
         }
 
         /// <summary>
@@ -282,8 +281,7 @@ namespace ZennoVex.Droid.Providers.File
             {
                 Directory.CreateDirectory(attachmentsFolder);
             }
-            var path = Path.Combine(attachmentsFolder, fileName);
-            return path;
+            return Path.Combine(attachmentsFolder, fileName);
         }
 
         private async Task<Bitmap> GetImageFromImageSource(ImageSource imageSource)

@@ -112,8 +112,7 @@ namespace ZennoVex.Droid.Providers.SpeechToText
                     if (con[maxIndex] < con[i])
                         maxIndex = i;
                 }
-                var matche = matches[maxIndex];
-                SpeachResults?.Invoke(matche);
+                SpeachResults?.Invoke(matches[maxIndex]);
             }
             else
             {
