@@ -14,7 +14,7 @@ namespace ZennoVex.Droid.Effects
         protected override void OnAttached()
         {
             // Elevation and TranslationZ exist only from API level 21.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 // Container is used when the effect is on an element that has no native control.
                 var control = this.Control ?? this.Container;
@@ -28,7 +28,7 @@ namespace ZennoVex.Droid.Effects
 
         protected override void OnDetached()
         {
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 try
                 {

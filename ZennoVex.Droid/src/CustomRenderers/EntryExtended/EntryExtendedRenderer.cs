@@ -70,7 +70,7 @@ namespace ZennoVex.Droid.CustomRenderers.EntryExtended {
                 EntryForms element = (EntryForms)Element;
                 // API 29 and later expose a public setter for the cursor drawable, and older
                 // versions need the private TextView field instead.
-                if ((int) Build.VERSION.SdkInt >= 29) {
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Q) {
                     if (element.CursorColor == Xamarin.Forms.Color.Black) {
                         Control.SetTextCursorDrawable(Resource.Drawable.text_cursor_normal);
                     } else if (element.CursorColor.R == 1 && element.CursorColor.G == 1 && element.CursorColor.B == 1) {

@@ -160,7 +160,7 @@ namespace ZennoVex.Droid.CustomRenderers.WebViewAuth
             {
                 Control.SetWebViewClient(new CookieWebViewClient(Element as WebViewAuthView));
 
-                if ((int) global::Android.OS.Build.VERSION.SdkInt >= 21)
+                if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
                     CookieManager.Instance.SetAcceptThirdPartyCookies(Control, true);
                 else
                     CookieManager.Instance.SetAcceptCookie(true);

@@ -57,7 +57,7 @@ namespace ZennoVex.Droid.CustomRenderers.WebViewExtendedControl
                         
                         // API 21 and later use the per-WebView third-party cookie switch; older
                         // versions only have the global accept-cookie flag.
-                        if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+                        if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
                         {
                             global::Android.Webkit.CookieManager.Instance.SetAcceptThirdPartyCookies(Control, true);
                         }
