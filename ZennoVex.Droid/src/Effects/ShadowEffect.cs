@@ -18,8 +18,8 @@ namespace ZennoVex.Droid.Effects
             {
                 // Container is used when the effect is on an element that has no native control.
                 var control = this.Control ?? this.Container;
-                var via = (float)ZennoVex.Effects.ViewEffects.GetShadowSize(Element);
-                control.Elevation = via;
+                var shadowSize = (float)ZennoVex.Effects.ViewEffects.GetShadowSize(Element);
+                control.Elevation = shadowSize;
                 // The total Z height is the element's shadow size plus 20; for example a size of 4
                 // gives 24.
                 control.TranslationZ = 20;

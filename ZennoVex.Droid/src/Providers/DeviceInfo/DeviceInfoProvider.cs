@@ -132,12 +132,12 @@ namespace ZennoVex.Droid.Providers.DeviceInfo
         /// </summary>
         public override System.Drawing.PointF GetCoordinates(VisualElement view)
         {
-            Android.Views.View stll = Xamarin.Forms.Platform.Android.Platform.GetRenderer(view).View;
+            Android.Views.View nativeView = Xamarin.Forms.Platform.Android.Platform.GetRenderer(view).View;
             int[] corLoc = new int[2];
 
             // Getting screen density to calculate dimension regardless of screen size
-            float density = stll.Context.Resources.DisplayMetrics.Density;
-            stll.GetLocationInWindow(corLoc);
+            float density = nativeView.Context.Resources.DisplayMetrics.Density;
+            nativeView.GetLocationInWindow(corLoc);
 
             // Density indepedent pixels (normalized to medium density)
             // ((loc[0] - windowPaddingSize.X) / density)  
@@ -158,12 +158,12 @@ namespace ZennoVex.Droid.Providers.DeviceInfo
 
             if (_titleBarHeight < 0)
             {
-                Android.Graphics.Rect rectgle = new Android.Graphics.Rect();
+                Android.Graphics.Rect visibleFrame = new Android.Graphics.Rect();
                 var window = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Window;
-                window?.DecorView?.GetWindowVisibleDisplayFrame(rectgle);
-                _titleBarHeight = rectgle.Top;
+                window?.DecorView?.GetWindowVisibleDisplayFrame(visibleFrame);
+                _titleBarHeight = visibleFrame.Top;
                 _titleBarHeight = (window?.FindViewById(Android.Resource.Id.Content)?.Top ?? 0) - _titleBarHeight;
-                x = rectgle.Left;
+                x = visibleFrame.Left;
             }
 
             return new PointF(x, _titleBarHeight);

@@ -331,12 +331,12 @@ namespace ZennoVex.Droid.Providers.File
 
         private void ListFiles(Java.IO.File file)
         {
-            var l = file.ListFiles();
-            foreach (var vairable in l)
+            var children = file.ListFiles();
+            foreach (var child in children)
             {
-                if (vairable.IsDirectory)
+                if (child.IsDirectory)
                 {
-                    ListFiles(vairable);
+                    ListFiles(child);
                 }
             }
         }
