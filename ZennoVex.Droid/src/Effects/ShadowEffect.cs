@@ -14,12 +14,12 @@ namespace ZennoVex.Droid.Effects
         protected override void OnAttached()
         {
             // Elevation and TranslationZ exist only from API level 21.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 // Container is used when the effect is on an element that has no native control.
                 var control = this.Control ?? this.Container;
-                var via = (float)ZennoVex.Effects.ViewEffects.GetShadowSize(Element);
-                control.Elevation = via;
+                var shadowSize = (float)ZennoVex.Effects.ViewEffects.GetShadowSize(Element);
+                control.Elevation = shadowSize;
                 // The total Z height is the element's shadow size plus 20; for example a size of 4
                 // gives 24.
                 control.TranslationZ = 20;
@@ -28,7 +28,7 @@ namespace ZennoVex.Droid.Effects
 
         protected override void OnDetached()
         {
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 try
                 {

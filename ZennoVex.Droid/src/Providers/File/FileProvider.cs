@@ -268,8 +268,7 @@ namespace ZennoVex.Droid.Providers.File
             {
                 Directory.CreateDirectory(attachmentsFolder);
             }
-            var path = Path.Combine(attachmentsFolder, fileName);
-            return path;
+            return Path.Combine(attachmentsFolder, fileName);
         }
 
         /// <summary>
@@ -282,8 +281,7 @@ namespace ZennoVex.Droid.Providers.File
             {
                 Directory.CreateDirectory(attachmentsFolder);
             }
-            var path = Path.Combine(attachmentsFolder, fileName);
-            return path;
+            return Path.Combine(attachmentsFolder, fileName);
         }
 
         private async Task<Bitmap> GetImageFromImageSource(ImageSource imageSource)
@@ -333,12 +331,12 @@ namespace ZennoVex.Droid.Providers.File
 
         private void ListFiles(Java.IO.File file)
         {
-            var l = file.ListFiles();
-            foreach (var vairable in l)
+            var children = file.ListFiles();
+            foreach (var child in children)
             {
-                if (vairable.IsDirectory)
+                if (child.IsDirectory)
                 {
-                    ListFiles(vairable);
+                    ListFiles(child);
                 }
             }
         }
