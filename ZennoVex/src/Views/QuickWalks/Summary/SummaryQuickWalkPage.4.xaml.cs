@@ -1,9 +1,0 @@
-using ZennoVex.Views.BaseViews;
-using Xamarin.Forms.Xaml;
-namespace ZennoVex.Views.QuickWalks.Summary
-{
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SummaryQuickWalkPage : BasePage
-    {
-    }
-}
