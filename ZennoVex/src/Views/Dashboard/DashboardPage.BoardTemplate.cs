@@ -143,8 +143,8 @@ namespace ZennoVex.Views.Dashboard
         sectionLayout.HorizontalOptions = LayoutOptions.Center;
         sectionLayout.Spacing = 0d;
 
-        // hb is the template that produces each section view inside the horizontal row.
-        var sectionTemplate = new hb();
+        // SectionTileTemplate is the template that produces each section view inside the horizontal row.
+        var sectionTemplate = new SectionTileTemplate();
         // The nested section template gets this card's section template, section layout and grid
         // ahead of our own ancestors, so its resource lookup checks the nearest elements first.
         var sectionTemplateParents = new object[parentValues.Length + 3];
@@ -211,7 +211,7 @@ namespace ZennoVex.Views.Dashboard
     /// The section template of a board card: parentValues[1] is the card's section layout, which
     /// each section tile's tap binding takes as its source.
     /// </summary>
-    private sealed class hb
+    private sealed class SectionTileTemplate
     {
       internal object[] parentValues;
       internal DashboardPage root;
