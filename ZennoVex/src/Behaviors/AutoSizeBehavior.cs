@@ -50,7 +50,7 @@ namespace ZennoVex.Behaviors
             }
 
             var itemHeight = 60d;
-            var proposedHeight = itemHeight * (_ListView.ItemsSource as IEnumerable).GetCount();
+            var proposedHeight = itemHeight * _ListView.ItemsSource.GetCount();
 
             SetHeight(proposedHeight);
         }

@@ -362,7 +362,7 @@ namespace ZennoVex.Controls.PhotoCarouselView
         /// <summary>
         /// Gets or sets the selected item
         /// </summary>
-        public object SelectedItem { get => (object)GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
 
         /// <summary>
         /// Updates the selected index

@@ -66,7 +66,7 @@ namespace ZennoVex.Templates.Chips
             {
                 return;
             }
-            chipsTagView.TextView.Style = (Style) newValue;
+            chipsTagView.TextView.Style = newValue;
         }
 
         public Style TextStyle

@@ -158,10 +158,10 @@ namespace ZennoVex.Views.StoreVisits.StoreVisitList
 
             if (scrollHeight > 0)
             {
-                ((ScrollView) SvListView.GetScrollView())
+                SvListView.GetScrollView()
                     .ScrollToAsync(0, scrollHeight,
                         animate &&
-                        ((ScrollView) SvListView.GetScrollView()).Height * SCROLL_TO_THRESHOLD > scrollHeight);
+                        SvListView.GetScrollView().Height * SCROLL_TO_THRESHOLD > scrollHeight);
             }
         }
 

@@ -107,8 +107,7 @@ namespace ZennoVex.Views.KnowledgeBase.KbList.KbListSearch
                 {
                     // Hack. Clear the selected item to
                     // prevent going to highlight the selected items when navigating back
-                    ((System.Collections.ObjectModel.ObservableCollection<Object>)
-                        KbListSearchViewListView.SelectedItems).Clear();
+                    KbListSearchViewListView.SelectedItems.Clear();
                 });
             }
         }
