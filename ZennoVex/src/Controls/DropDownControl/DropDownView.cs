@@ -233,9 +233,9 @@ namespace ZennoVex.Controls.DropDownControl
                         // Each following entry moves up by the height of the removed row.
                         for (int i = index+ 1; i < _detailViews.Count; i++)
                         {
-                            double h1 = _detailViews[index].Item1.Height;
+                            double removedHeight = _detailViews[index].Item1.Height;
                             var tup = _detailViews[i];
-                            _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 - h1);
+                            _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 - removedHeight);
                             if (IsExpanded)
                             {
                                 _detailViews[i].Item1.TranslationY = _detailViews[i].Item2;
@@ -283,9 +283,9 @@ namespace ZennoVex.Controls.DropDownControl
                         // inserted row.
                         for (int i = listIndex; i < _detailViews.Count; i++)
                         {
-                            double h1 = dynamicView.Height;
+                            double insertedHeight = dynamicView.Height;
                             var tup = _detailViews[i];
-                            _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 + h1);
+                            _detailViews[i] = new Tuple<View, double>(tup.Item1, tup.Item2 + insertedHeight);
                             if (IsExpanded)
                             {
                                 _detailViews[i].Item1.TranslationY = _detailViews[i].Item2;

@@ -61,11 +61,11 @@ namespace ZennoVex.Views.KnowledgeBase.KbList.KbListSearch
             KbListSearchViewListView.DataSource.GroupDescriptors.Add(new GroupDescriptor()
             {
                 PropertyName = "GroupKey",
-                KeySelector = (object obj1) =>
+                KeySelector = (object item) =>
                 {
                     // Items that are not IGroupVm get a null key, so they all fall into one group
                     // together.
-                    if (obj1 is IGroupVm groupVm)
+                    if (item is IGroupVm groupVm)
                         return groupVm.GroupName;
                     return null;
                 },
