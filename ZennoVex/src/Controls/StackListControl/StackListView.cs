@@ -258,8 +258,7 @@ namespace ZennoVex.Controls.StackListControl
         {
             if (ItemTemplate is DataTemplateSelector templateSelector)
             {
-                var template = templateSelector.SelectTemplate(item, this);
-                return template;
+                return templateSelector.SelectTemplate(item, this);
             }
 
             return ItemTemplate;

@@ -445,8 +445,7 @@ namespace ZennoVex.ViewModels.Calendar.EventCreate
 
         private PriorityDescription[] SynchronizePriorities()
         {
-            var response = UserProfileService.Settings.Priorities.Where(x => x.IsActive).ToArray();
-            return response;
+            return UserProfileService.Settings.Priorities.Where(x => x.IsActive).ToArray();
         }
 
         #endregion

@@ -638,8 +638,7 @@ namespace ZennoVex.ViewModels.QuickWalks.Summary
             UserService.SynchronizeAll();
             // SynchronizeAll is not awaited, so this read uses whatever assignees are stored for
             // the walk's location at that time.
-            var avalaibleAssignees = Mapper.Map<IList<UserVm>>(await UserService.GetAllManagedAssignees(QuickWalk.LocationId));
-            return avalaibleAssignees;
+            return Mapper.Map<IList<UserVm>>(await UserService.GetAllManagedAssignees(QuickWalk.LocationId));
         }
 
         /// <summary>
