@@ -15,6 +15,7 @@ using ZennoVex.Models.Tasks.CorporateTasks;
 using ZennoVex.Models.TaskViews;
 using ZennoVex.Resources;
 using ZennoVex.Services;
+using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Models.DeferredActions;
 using ZennoVex.Services.App.Models.Tasks;
 using ZennoVex.Services.App.Models.TaskViews;
@@ -540,7 +541,7 @@ namespace ZennoVex.ViewModels.TaskViews
 
                 // A page of 50 rows matches the Take set in ClearData and LoadMoreData; a shorter
                 // page means the server has nothing more to load.
-                IsTaskListMoreLoadAvailable = data?.Count >= 50;
+                IsTaskListMoreLoadAvailable = data?.Count >= ElasticFacet.PAGE_SIZE;
             }
             catch (Exception ex)
             {
@@ -716,7 +717,7 @@ namespace ZennoVex.ViewModels.TaskViews
             if (options != null)
             {
                 options.Skip = 0;
-                options.Take = 50;
+                options.Take = ElasticFacet.PAGE_SIZE;
                 options.SearchText = isCleanSearch ? string.Empty : SearchTerm;
 
                 await TaskViewService.SaveOptions(options);
@@ -754,7 +755,7 @@ namespace ZennoVex.ViewModels.TaskViews
                     // not shift paging, and Math.Max keeps it at zero if the list holds only queued
                     // rows. For example, 53 rows with 3 queued give Skip 50.
                     options.Skip = Math.Max(0, TaskItemSource.Count - _queuedTasks.Count);
-                    options.Take = 50;
+                    options.Take = ElasticFacet.PAGE_SIZE;
 
                     await TaskViewService.SaveOptions(options);
                     await LoadTasks();

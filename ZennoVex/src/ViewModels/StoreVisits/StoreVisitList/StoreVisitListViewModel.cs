@@ -317,7 +317,7 @@ namespace ZennoVex.ViewModels.StoreVisits.StoreVisitList
                     IsDataAvailable = true;
                     // A full page is taken to be 20 items; a shorter page means the server has no
                     // more, so load-more is turned off.
-                    IsStoreVisitMoreLoadAvailable = svList.Count >= 20;
+                    IsStoreVisitMoreLoadAvailable = svList.Count >= StoreVisitsDisplayingOptions.SV_ALL_PAGE_SIZE;
                     IsDataInitializing = false;
                     OnPropertyChanged(nameof(IsStoreVisitUpdating));
                 });
