@@ -545,7 +545,7 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit.RecurringSettings
             RecurringSettings.DisrtibutionDateFrequency = (MultiPickerSecondSelected as PickerObject<RecurringFrequenciesVm>).Data;
             // The bool tells whether the distribution offset is counted from the start date or
             // from the due date.
-            RecurringSettings.IsStartDate = (bool)(MultiPickerThirdSelected as PickerObject<bool>).Data;
+            RecurringSettings.IsStartDate = (MultiPickerThirdSelected as PickerObject<bool>).Data;
         }
         #endregion
 
