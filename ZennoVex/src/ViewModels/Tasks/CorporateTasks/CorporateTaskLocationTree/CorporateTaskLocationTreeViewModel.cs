@@ -434,8 +434,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 		        return null;
 	        }
 
-	        var distributedLocationVm = Mapper.Map<DistributedLocation, DistributedLocationVm>(distributedLocationService);
-	        return distributedLocationVm;
+	        return Mapper.Map<DistributedLocation, DistributedLocationVm>(distributedLocationService);
         }
 
 		async void LocationSelect(object param)

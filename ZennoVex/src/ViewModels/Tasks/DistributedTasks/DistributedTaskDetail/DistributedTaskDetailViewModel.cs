@@ -1189,8 +1189,7 @@ namespace ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail
                     {
                         // An update counts as successful only when data came back and the
                         // requirement status change returned a result.
-                        var success = param != null && await RequirementService.ChangeStatus(requirementItem.Id) != null;
-                        return success;
+                        return param != null && await RequirementService.ChangeStatus(requirementItem.Id) != null;
                     };
                 });
         }
