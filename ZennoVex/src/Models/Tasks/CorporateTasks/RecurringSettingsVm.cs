@@ -436,8 +436,8 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
                 FrequencyOccurringSource = new ObservableCollection<FrequencyOccurringItem>();
             }
 
-            var test = FrequencyOccurringSource.FirstOrDefault(x => x.WeekDay == (int)weekDay);
-            if (test != null)
+            var existing = FrequencyOccurringSource.FirstOrDefault(x => x.WeekDay == (int)weekDay);
+            if (existing != null)
             {
                 return;
             }
@@ -464,8 +464,8 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
 
             // Duplicate detection runs after the Last adjustment, so two inputs that map to the
             // same entry are stored once.
-            var test = FrequencyOccurringSource.FirstOrDefault(x => x.MonthDay == (int)day && x.WeekDay == (int)weekDay);
-            if (test != null)
+            var existing = FrequencyOccurringSource.FirstOrDefault(x => x.MonthDay == (int)day && x.WeekDay == (int)weekDay);
+            if (existing != null)
             {
                 return;
             }
@@ -489,8 +489,8 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
                 day = DayOfMonthVm.Last;
             }
 
-            var test = FrequencyOccurringSource.FirstOrDefault(x => x.MonthDay == (int)day && x.WeekDay == (int)weekDay && x.Month == (int)month);
-            if (test != null)
+            var existing = FrequencyOccurringSource.FirstOrDefault(x => x.MonthDay == (int)day && x.WeekDay == (int)weekDay && x.Month == (int)month);
+            if (existing != null)
             {
                 return;
             }

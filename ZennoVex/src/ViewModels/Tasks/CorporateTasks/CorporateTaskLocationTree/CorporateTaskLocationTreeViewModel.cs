@@ -428,13 +428,13 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateTaskLocationTree
 	        {
 		        return null;
 	        }
-	        DistributedLocation distributedLocationService = await CorporateTaskService.GetDistributedLocation(_taskId, id, isParentLocationRefresh);
-	        if (distributedLocationService == null)
+	        DistributedLocation distributedLocation = await CorporateTaskService.GetDistributedLocation(_taskId, id, isParentLocationRefresh);
+	        if (distributedLocation == null)
 	        {
 		        return null;
 	        }
 
-	        return Mapper.Map<DistributedLocation, DistributedLocationVm>(distributedLocationService);
+	        return Mapper.Map<DistributedLocation, DistributedLocationVm>(distributedLocation);
         }
 
 		async void LocationSelect(object param)

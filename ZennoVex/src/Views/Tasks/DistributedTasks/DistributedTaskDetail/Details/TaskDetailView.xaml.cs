@@ -63,11 +63,11 @@ namespace ZennoVex.Views.Tasks.DistributedTasks.DistributedTaskDetail.Details
         {
             // Only the first child of the subtask drop-down is searched, and only two logical
             // levels below it, so a SwipeView nested any deeper stays open.
-            var des = DistributedTaskSubtaskDropDown.Children.FirstOrDefault();
-            var party = des?.LogicalChildren.FirstOrDefault()?.LogicalChildren;
-            if (party != null)
+            var firstChild = DistributedTaskSubtaskDropDown.Children.FirstOrDefault();
+            var grandchildren = firstChild?.LogicalChildren.FirstOrDefault()?.LogicalChildren;
+            if (grandchildren != null)
             {
-                foreach (var view in party)
+                foreach (var view in grandchildren)
                 {
                     if (view is SwipeView swipe)
                     {
