@@ -96,7 +96,7 @@ namespace ZennoVex.Models.Tasks.CorporateTasks
             // shows 0.
             PercentComplete = Math.Round(Data.PercentComplete ?? 0.0, 1);
             // Scope 0 means location-based; any other value is labelled as individual.
-            DistributedScopeLabel = Data.DistributionScope == 0
+            DistributedScopeLabel = Data.DistributionScope == (int)DistributionType.Location
                 ? AppStrings.Location
                 : AppStrings.Individual;
             RoleName = Data.Role?.Name;

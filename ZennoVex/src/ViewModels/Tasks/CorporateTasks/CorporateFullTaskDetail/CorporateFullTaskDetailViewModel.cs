@@ -391,7 +391,7 @@ namespace ZennoVex.ViewModels.Tasks.CorporateTasks.CorporateFullTaskDetail
 
             // Scope 0 is shown as distribution by location; every other value is shown as
             // individual.
-            DistributedScopeLabel = TaskData.DistributionScope == 0 ? AppStrings.Location : AppStrings.Individual;
+            DistributedScopeLabel = TaskData.DistributionScope == DistributionTypeVm.Location ? AppStrings.Location : AppStrings.Individual;
 
             Department = TaskData.CorporateDepartment?.Name ?? "-";
             if (TaskData.DistributionDepartments != null && TaskData.DistributionDepartments.Any())
