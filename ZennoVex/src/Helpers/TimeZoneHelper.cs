@@ -15,39 +15,35 @@ namespace ZennoVex.Helpers
                 case 0:
                     return 0;
 
-                // The negative cases return one hour less than seconds divided by 3600, from
-                // -39600 down to -12 through -14400 down to -5.
                 case -39600:
-                    return -12;
-
-                case -36000:
                     return -11;
 
-                case -32400:
+                case -36000:
                     return -10;
 
-                case -28800:
+                case -32400:
                     return -9;
 
-                case -25200:
+                case -28800:
                     return -8;
 
-                case -21600:
+                case -25200:
                     return -7;
 
-                case -18000:
+                case -21600:
                     return -6;
 
-                case -14400:
+                case -18000:
                     return -5;
 
-                // Unlike the other cases, these are not plain seconds divided by 3600: -12600
-                // gives -3.5 and -10800 gives -4.
+                case -14400:
+                    return -4;
+
                 case -12600:
                     return -3.5;
 
                 case -10800:
-                    return -4;
+                    return -3;
 
                 case -7200:
                     return -2;
@@ -79,9 +75,8 @@ namespace ZennoVex.Helpers
                 case 19800:
                     return 5.5;
 
-                // 20700 seconds is 5.75 hours, but the value returned is 5.7.
                 case 20700:
-                    return 5.7;
+                    return 5.75;
 
                 case 21600:
                     return 6;

@@ -28,5 +28,17 @@ namespace ZennoVex.Tests.Foundations
             Assert.Equal(2.0, new byte[2 * 1024 * 1024].GetSizeInMB());
             Assert.Null(((byte[])null).GetSizeInMB());
         }
+
+        [Theory]
+        [InlineData(-39600, -11)]
+        [InlineData(-14400, -4)]
+        [InlineData(-10800, -3)]
+        [InlineData(-12600, -3.5)]
+        [InlineData(19800, 5.5)]
+        [InlineData(20700, 5.75)]
+        public void TimeZoneOffsetInSecondsGivesHours(double seconds, double hours)
+        {
+            Assert.Equal(hours, TimeZoneHelper.ToWindowsTimeZoneOffset(seconds));
+        }
     }
 }
