@@ -35,5 +35,14 @@ namespace ZennoVex.Tests.Api
             Assert.Equal(statusCode, error.StatusCode);
             Assert.Equal("failed", error.Message);
         }
+
+        [Fact]
+        public void MetaInfoSendsTheExpirationDateHeader()
+        {
+            ZennoVex.Services.Api.Extensions.UserAgentRequestExtension.Version ??= "1.0";
+            var request = new ZennoVexHttpRequestMessage(System.Net.Http.HttpMethod.Post, "https://127.0.0.1/api").AddMetaInfo(new RequestMetaInfo { RequestId = "1" });
+
+            Assert.True(request.Headers.Contains("PE-Expiration-Date"));
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace ZennoVex.Services.Api.Networking
         /// </summary>
         public const string HeaderKeyRequestId = "PE-Request-Id";
         public const string HeaderKeyRequestDate = "PE-Request-Date";
-        public const string HeaderKeyExpirationDate = "PE-Epiration-Date";
+        public const string HeaderKeyExpirationDate = "PE-Expiration-Date";
         public const string JsonContentType = "application/json";
 
         static string BaseUrl
