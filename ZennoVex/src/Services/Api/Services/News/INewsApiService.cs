@@ -20,7 +20,7 @@ namespace ZennoVex.Services.Api.Services.News
         Task<ResponseMetaData<IList<Comment>>> GetComments(string id);
 
         /// <summary>
-        /// The id here is the id of the comment that gets the file.
+        /// The id here is the id of the news article the comment is written on.
         /// </summary>
         Task<ResponseMetaData<Attachment>> AddAttachmentToComment(string id, byte[] file, string fileName);
     }

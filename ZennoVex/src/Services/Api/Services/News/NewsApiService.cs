@@ -112,8 +112,8 @@ namespace ZennoVex.Services.Api.Services.News
         }
         
         /// <summary>
-        /// The upload always goes to the articles attachments route, so the id must be an article
-        /// id, and the part is always labelled image/jpeg whatever the bytes are.
+        /// The upload goes to the news article's attachments route, so the id must be the news
+        /// article id, and the part is always labelled image/jpeg whatever the bytes are.
         /// </summary>
         public async Task<ResponseMetaData<Attachment>> AddAttachmentToComment(string id, byte[] file, string fileName)
         {
@@ -124,7 +124,7 @@ namespace ZennoVex.Services.Api.Services.News
             requestContent.Add(imageContent, "image", fileName);
 
             var response = await RunApiCall<IList<AttachmentDto>, IList<Attachment>>(() =>
-                RestWebServiceExtensions.CreatePostRequest("api/articles/{0}/attachments", id)
+                RestWebServiceExtensions.CreatePostRequest("api/newsarticles/{0}/attachments", id)
                     .AddBody(requestContent)
             );
 
