@@ -83,6 +83,19 @@ namespace ZennoVex.Tests.Droid
             var screen = _phone.WaitFor("ChipsTagName_3]: Software");
             Assert.Contains("entry [CreateTicketTitleEntry]:  (Ticket subject (required))", screen);
             Assert.Contains("editor [CreateTicketDescriptionEditor]:  (Ticket description (required))", screen);
+            // Hardware asks for its form; the group picked again resets the category to None, which asks for none.
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Hardware");
+            _phone.Do("tap list#1");
+            _phone.WaitFor("[CreateTicketMoreInformationRequiredLabel]");
+            _phone.Do("tap CreateTicketGroupTag");
+            _phone.WaitFor("[SelectorCircleItemNameLabel]");
+            _phone.Do("tap list#0");
+            Assert.DoesNotContain("[CreateTicketMoreInformationRequiredLabel]", _phone.WaitUntil(x => x.Contains("ChipsTagName_3]: None") && !x.Contains("[CreateTicketMoreInformationRequiredLabel]")));
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Software");
+            _phone.Do("tap list#2");
+            _phone.WaitFor("ChipsTagName_3]: Software");
             _phone.Do("tap CreateTicketPriorityTag");
             screen = _phone.WaitFor("]: Urgent");
             _phone.Do("tap " + FirstTapBefore(screen, "]: High"));

@@ -747,10 +747,10 @@ namespace ZennoVex.ViewModels.Tickets.TicketCreate
 
             SupportGroup = supportGroupVM;
 
-            // Not awaited; CanSeeCustomForm is updated later. It is checked with the current
-            // Category before ResetCategories resets it.
-            CheckCustomFormRequirement();
+            // Not awaited; CanSeeCustomForm is updated later. It is checked with the new group's
+            // Category, so ResetCategories runs first.
             ResetCategories();
+            CheckCustomFormRequirement();
         }
 
         /// <summary>
