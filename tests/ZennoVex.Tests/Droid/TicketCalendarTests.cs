@@ -149,6 +149,14 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("You are about to remove this follower.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer Yes");
             Assert.Contains("Followers\n  label [CircleViewTextLabel_3]: 1", _phone.WaitFor("CircleViewTextLabel_3]: 1"));
+            // Followed from the ticket's menu, the ticket's menu then offers to unfollow it.
+            _phone.Do("tap NavigationBarToolBarItemIcon_3");
+            Assert.Contains("Follow ticket", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Follow ticket");
+            _phone.WaitFor("Followers\n  label [CircleViewTextLabel_3]: 2");
+            _phone.Do("tap NavigationBarToolBarItemIcon_3");
+            Assert.Contains(" Unfollow ", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
 
             _phone.Do("tap " + TapBefore(screen, "]: Comments"));
             Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentPage]"));

@@ -523,8 +523,9 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
 
         private bool AlreadyFollowThisTicketBySelf()
         {
-            // Profile ids are strings, so each follower id is converted before comparing.
-            return FollowersList.Any(follower => UserProfileService.Profile.Id.Equals(follower.Id.ToString()));
+            // Reads the ticket's own followers, since FollowersList is replaced only later on the
+            // main thread. Profile ids are strings, so each follower id is converted before comparing.
+            return (TicketDetail?.Followers ?? new List<FollowerVm>()).Any(follower => UserProfileService.Profile.Id.Equals(follower.Id.ToString()));
         }
 
         public string TicketNumberHeader =>
