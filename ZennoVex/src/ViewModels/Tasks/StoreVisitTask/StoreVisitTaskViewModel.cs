@@ -31,8 +31,8 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
         public new StoreVisitTaskItem TaskDetail => base.TaskDetail as StoreVisitTaskItem;
 
         /// <summary>
-        /// The linked visit is read and written from background continuations, such as the Task.Run
-        /// callback in ScheduleStoreVisit, so access to the field is locked.
+        /// The linked visit is read and written from background continuations, so access to the
+        /// field is locked.
         /// </summary>
         private readonly object _linkedStoreVisitLocker = new object();
 
@@ -230,9 +230,9 @@ namespace ZennoVex.ViewModels.Tasks.StoreVisitTask
                 vm.MaxDate = TaskDetail?.DueDate ?? System.DateTime.MaxValue;
                 vm.OnCreated = (StoreVisit storeVisit, bool shouldOpened) =>
                 {
-                    // OnCreated does not wait for this work; linking runs in the background, and
-                    // IsBusy and panel updates are set from that thread.
-                    Task.Run(async () =>
+                    // OnCreated does not wait for this work; it is queued to the main thread, since
+                    // it sets IsBusy, the panel and navigates.
+                    Xamarin.Forms.Device.InvokeOnMainThreadAsync(async () =>
                     {
                         System.Console.WriteLine("OnCreated started");
 
