@@ -83,6 +83,19 @@ namespace ZennoVex.Tests.Droid
             var screen = _phone.WaitFor("ChipsTagName_3]: Software");
             Assert.Contains("entry [CreateTicketTitleEntry]:  (Ticket subject (required))", screen);
             Assert.Contains("editor [CreateTicketDescriptionEditor]:  (Ticket description (required))", screen);
+            // Hardware asks for its form; the group picked again resets the category to None, which asks for none.
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Hardware");
+            _phone.Do("tap list#1");
+            _phone.WaitFor("[CreateTicketMoreInformationRequiredLabel]");
+            _phone.Do("tap CreateTicketGroupTag");
+            _phone.WaitFor("[SelectorCircleItemNameLabel]");
+            _phone.Do("tap list#0");
+            Assert.DoesNotContain("[CreateTicketMoreInformationRequiredLabel]", _phone.WaitUntil(x => x.Contains("ChipsTagName_3]: None") && !x.Contains("[CreateTicketMoreInformationRequiredLabel]")));
+            _phone.Do("tap CreateTicketCategoryTag");
+            _phone.WaitFor("Software");
+            _phone.Do("tap list#2");
+            _phone.WaitFor("ChipsTagName_3]: Software");
             _phone.Do("tap CreateTicketPriorityTag");
             screen = _phone.WaitFor("]: Urgent");
             _phone.Do("tap " + FirstTapBefore(screen, "]: High"));
@@ -136,6 +149,14 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("You are about to remove this follower.", _phone.WaitFor("--- dialog (confirm)"));
             _phone.Do("answer Yes");
             Assert.Contains("Followers\n  label [CircleViewTextLabel_3]: 1", _phone.WaitFor("CircleViewTextLabel_3]: 1"));
+            // Followed from the ticket's menu, the ticket's menu then offers to unfollow it.
+            _phone.Do("tap NavigationBarToolBarItemIcon_3");
+            Assert.Contains("Follow ticket", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Follow ticket");
+            _phone.WaitFor("Followers\n  label [CircleViewTextLabel_3]: 2");
+            _phone.Do("tap NavigationBarToolBarItemIcon_3");
+            Assert.Contains(" Unfollow ", _phone.WaitFor("--- dialog"));
+            _phone.Do("answer Cancel");
 
             _phone.Do("tap " + TapBefore(screen, "]: Comments"));
             Assert.Contains("[CommentPage]", _phone.WaitFor("[CommentPage]"));
