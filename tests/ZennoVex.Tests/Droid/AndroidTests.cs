@@ -7,7 +7,9 @@ using Xamarin.Forms.Platform.Android;
 using Xunit;
 using ZennoVex.Device;
 using ZennoVex.Droid.CustomRenderers;
+using ZennoVex.Controls.CameraViewControl;
 using ZennoVex.Droid.CustomRenderers.ButtonRoundControl;
+using ZennoVex.Droid.CustomRenderers.CameraViewControl;
 using ZennoVex.Providers.DeviceInfo;
 using ZennoVex.Views.BaseViews.Fragments;
 using AndroidContext = Android.Content.Context;
@@ -67,6 +69,19 @@ namespace ZennoVex.Tests.Droid
             var camera = Regex.Match(_phone.WaitFor("--- dialog"), @"answer: (.+?) /").Groups[1].Value;
             _phone.Do($"answer {camera}");
             _phone.WaitFor("[quickwalk_rapid_camera.png]");
+            // Turned to landscape either way, the preview turns by a quarter.
+            _phone.OnMain(() =>
+            {
+                var preview = ((CameraViewRenderer)Platform.GetRenderer(Descendants(Screen.CurrentPage).OfType<CameraView>().First())).Control;
+                var texture = preview.GetChildAt(0).FindViewById<Android.Views.TextureView>(ZennoVex.Droid.Resource.Id.texture_view);
+                foreach (var (rotation, degrees) in new[] { (Android.Views.SurfaceOrientation.Rotation90, -90f), (Android.Views.SurfaceOrientation.Rotation270, 90f), (Android.Views.SurfaceOrientation.Rotation0, 0f) })
+                {
+                    preview.OnRealOrientationChanged(rotation);
+                    preview.Measure(Android.Views.MeasureSpec.MakeMeasureSpec(360, Android.Views.MeasureSpecMode.Exactly), Android.Views.MeasureSpec.MakeMeasureSpec(640, Android.Views.MeasureSpecMode.Exactly));
+                    Assert.Equal(degrees, texture.Transform.Rotation);
+                }
+                return 0;
+            });
 
             _phone.Do("photo android-test-shelf.jpg");
             _phone.Do("tap quickwalk_rapid_camera.png");

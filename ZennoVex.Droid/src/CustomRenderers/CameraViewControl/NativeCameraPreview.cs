@@ -496,8 +496,8 @@ namespace ZennoVex.Droid.CustomRenderers.CameraViewControl
 				matrix.SetRectToRect(viewRect, bufferRect, Matrix.ScaleToFit.Fill);
 				float scale = System.Math.Max(viewHeight / (float)texWidth, viewWidth / (float)texHeight);
 				matrix.PostScale(scale, scale, cX, cY);
-				// The subtraction of 2 degrees from the quarter-turn rotation is kept as is.
-				matrix.PostRotate((90 * ((int)rotation)) - 2, cX, cY);
+				// A quarter turn back for Rotation90 (-90) and forward for Rotation270 (90).
+				matrix.PostRotate(90 * ((int)rotation - 2), cX, cY);
 
 			}
 			else if ((SurfaceOrientation.Rotation180 == rotation))
