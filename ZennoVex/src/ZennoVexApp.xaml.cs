@@ -102,6 +102,16 @@ namespace ZennoVex
         {
             Console.WriteLine("OnResume");
 
+            DeviceService.DisplayInfo = DeviceDisplay.MainDisplayInfo;
+            if (Device.RuntimePlatform == Device.iOS)
+            {
+                DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
+            }
+            else
+            {
+                Locator.Current.GetService<IDeviceInfoProvider>().MainDisplayInfoChanged += OnMainDisplayInfoChanged;
+            }
+
             // A missing profile service (null result) is treated the same as an expired session.
             // An expired session logs out through AccountService.Logout, which starts the sign-in
             // flow itself, so it is started here only without a profile service.
@@ -111,19 +121,8 @@ namespace ZennoVex
                 {
                     Coordinator.Instance.Logout();
                 }
-                // Returning here skips re-subscribing to display changes, so after a logout no
-                // display handler is attached.
+                // Display info and the display handler are already back for the sign-in pages.
                 return;
-            }
-
-            DeviceService.DisplayInfo = DeviceDisplay.MainDisplayInfo;
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                DeviceDisplay.MainDisplayInfoChanged += OnMainDisplayInfoChanged;
-            }
-            else
-            {
-                Locator.Current.GetService<IDeviceInfoProvider>().MainDisplayInfoChanged += OnMainDisplayInfoChanged;
             }
 
             //for fix cuurent bug with page clipping

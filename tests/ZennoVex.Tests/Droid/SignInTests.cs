@@ -166,6 +166,8 @@ namespace ZennoVex.Tests.Droid
                 AnswerSessionExpired();
             });
             Assert.Single(Regex.Matches(log, "OnAppearing : SimpleAuthPage"));
+            // The display info is back for the sign-in pages.
+            Assert.True(_phone.OnMain(() => ZennoVex.Services.Utilities.Device.DeviceService.DisplayInfo.HasValue));
             _phone.Home();
         }
 
