@@ -111,9 +111,8 @@ namespace ZennoVex.Droid.Providers.Navigation
                 // taken.
                 if (activity == null) return; 
 
-                // Taken here and released in the finally of PerformTransaction, or earlier by the
-                // pushed fragment through AwaitNavigation; this keeps one navigation on screen at
-                // a time.
+                // Taken here and released in the finally of PerformTransaction (or here when it
+                // never runs); this keeps one navigation on screen at a time.
                 await _signal.WaitAsync();
 
                 activity.RunOnUiThread(async () =>
@@ -374,10 +373,10 @@ namespace ZennoVex.Droid.Providers.Navigation
                                 fragmentTransaction.Replace(container.Id, fragment, action.Page.GetPageId());
                                 fragmentTransaction.AddToBackStack(action.Page.GetPageId());
                                 fragmentTransaction.CommitAllowingStateLoss();
-                                // The semaphore is handed to the fragment, so the next transaction
-                                // waits until this page has finished its navigation and not just
-                                // until the commit returns.
-                                await fragment.AwaitNavigation(_signal);
+                                // The fragment gets a semaphore of its own to release on resume, so
+                                // the next transaction waits until this page has finished its
+                                // navigation and not just until the commit returns.
+                                await fragment.AwaitNavigation(new SemaphoreSlim(0, 1));
                                 break;
                             }
                         case NavigationActionType.Pop:
@@ -464,8 +463,8 @@ namespace ZennoVex.Droid.Providers.Navigation
             }
             finally
             {
-                // Releases only while the semaphore is still taken, so a release already done by
-                // the pushed fragment is not repeated and the count never goes above one.
+                // Releases the semaphore taken in Execute; only this transaction releases it, so
+                // the count never goes above one.
                 if (_signal.CurrentCount == 0)
                     _signal.SafeRelease();
             }
