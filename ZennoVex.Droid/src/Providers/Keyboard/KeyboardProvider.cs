@@ -52,7 +52,7 @@ namespace ZennoVex.Droid.Providers.Keyboard
             });
         }
 
-        public async void ShowKeyboard()
+        public void ShowKeyboard()
         {
             var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
             var imm = activity?.GetSystemService(Android.Content.Context.InputMethodService)
@@ -61,8 +61,6 @@ namespace ZennoVex.Droid.Providers.Keyboard
             {
                 imm.ShowSoftInput(activity.CurrentFocus, Android.Views.InputMethods.ShowFlags.Forced);
 
-                // Waits 500 ms so the keyboard has time to appear before its height is read.
-                await System.Threading.Tasks.Task.Delay(500);
                 int keyboardHeight = GetKeyboardHeight();
 
                 KeyboardShowing?.Invoke(this, new KeyboardHeightEventArgs(keyboardHeight));
