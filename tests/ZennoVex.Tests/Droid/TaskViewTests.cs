@@ -5,7 +5,9 @@ using System.Threading;
 using Splat;
 using Xunit;
 using ZennoVex.Services.App.Models.Common;
+using ZennoVex.Services.App.Services.Common;
 using ZennoVex.Services.App.Services.TaskViews;
+using ZennoVex.Services.Data.Services.Common;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -84,6 +86,18 @@ namespace ZennoVex.Tests.Droid
             Assert.DoesNotContain("Rearrange the winter display", high);
             Reset();
             Assert.Contains("Rearrange the winter display", _phone.WaitFor("Rearrange the winter display"));
+        }
+
+        /// <summary>A later departments sync asks for the changes since its stored date and keeps the departments left out.</summary>
+        [Fact]
+        public void ALaterDepartmentsSyncKeepsTheDepartmentsItsAnswerLeavesOut()
+        {
+            var departments = Locator.Current.GetService<IDistributionDepartmentService>();
+            Assert.NotEmpty(departments.SynchronizeAll().Result);
+            // Stored by an earlier answer and unchanged since, so the next answer leaves it out.
+            Locator.Current.GetService<IDistributionDepartmentDataService>().Insert(new DistributionDepartment { Id = "kept-department", Name = "Kept department" }).Wait();
+            departments.SynchronizeAll().Wait();
+            Assert.Contains("Kept department", departments.GetAll().Result.Select(x => x.Name));
         }
 
         [Fact]

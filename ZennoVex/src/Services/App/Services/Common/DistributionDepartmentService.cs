@@ -41,9 +41,10 @@ namespace ZennoVex.Services.App.Services.Common
                     {
                         IList<DistributionDepartment> oldModels = await DataService.GetAll();
 
-                        // Each sync replaces the whole local set rather than merging, so
-                        // departments dropped on the server do not linger.
-                        if (oldModels.Any()) await DataService.DeleteAll(oldModels);
+                        // A full answer (no stored date yet) replaces the whole local set, so
+                        // departments dropped on the server do not linger; a later answer holds only
+                        // the departments changed since the date, which the insert below updates in place.
+                        if (oldModels.Any() && lastUpdateDate == default) await DataService.DeleteAll(oldModels);
 
                         // Sorting before insert keeps the stored order alphabetical; callers still
                         // sort again on read.
