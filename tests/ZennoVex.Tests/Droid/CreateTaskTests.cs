@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Threading;
+using Splat;
 using Xunit;
 
 namespace ZennoVex.Tests.Droid
@@ -321,6 +323,34 @@ namespace ZennoVex.Tests.Droid
             Assert.Contains("]: Edited in a test", list);
             Assert.DoesNotContain("]: Edit me in a test", list);
             Assert.Equal(counted, tasksTab.Match(list).Value);
+
+            // Edited offline, then taken out of the queue: the stored task is back as it was.
+            OpenListed("Edited in a test");
+            _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited in a test");
+            var network = System.IO.Path.Combine(Android.Content.Context.DataFolder, "network");
+            System.IO.File.WriteAllText(network, "None");
+            try
+            {
+                _phone.Do("tap NavigationBarToolBarItemIcon_2");
+                _phone.WaitFor("--- dialog");
+                _phone.Do("answer Edit");
+                _phone.WaitFor("[PopupBarSave]: Save");
+                _phone.Do("type CreateTaskTitleEntry Edited offline in a test");
+                _phone.Do("tap PopupBarSave");
+                _phone.WaitFor("[CorporateTaskDetailTitleLabel]: Edited offline in a test");
+                _phone.OpenFromMenu("NavigationQueuedJobsCell", "]: Edited offline in a test");
+                _phone.Do("tap close_icon_gray.png");
+                _phone.WaitFor("--- dialog (confirm)");
+                _phone.Do("answer OK");
+                _phone.WaitUntilSent();
+            }
+            finally
+            {
+                System.IO.File.WriteAllText(network, "Internet");
+            }
+            var titles = Locator.Current.GetService<ZennoVex.Services.Data.Services.Tasks.ICorporateTaskDataService>().GetAll().Result.Select(x => x.Title).ToList();
+            Assert.Contains("Edited in a test", titles);
+            Assert.DoesNotContain("Edited offline in a test", titles);
         }
 
         [Fact]

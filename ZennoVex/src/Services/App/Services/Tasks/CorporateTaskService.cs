@@ -348,7 +348,8 @@ namespace ZennoVex.Services.App.Services.Tasks
 				var deferredAction = new DeferredAction<CorporateTask>
 				{
 					NewState = task,
-					OldState = default(CorporateTask),
+					// The stored version before the edit, which an undo puts back.
+					OldState = await DataService.Get(task.Id),
 					Type = DeferredActionType.CorporateTaskEdit
 				};
 				return await DeferredActionService.EnqueueDeferredAction(

@@ -66,9 +66,14 @@ namespace ZennoVex.Services.App.Strategies.Tasks
 			}
 		}
 
+		/// <summary>
+		/// The edited task goes back to the version stored before the edit; a task that had none is
+		/// removed.
+		/// </summary>
 		protected override async Task UndoLocalAction(DeferredAction<CorporateTask> action)
 		{
 			await CorporateTaskService.Delete(action.NewState);
+			await CorporateTaskService.Insert(action.OldState);
 		}
 
 		protected override async Task<bool> HandleError(DeferredAction<CorporateTask> action, ApiErrorInfo apiErrorInfo)
