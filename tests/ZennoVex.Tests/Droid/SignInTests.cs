@@ -153,6 +153,27 @@ namespace ZennoVex.Tests.Droid
             _phone.Home();
         }
 
+        /// <summary>A progress reset (as signing out does) while a show is still pending leaves the indicator off.</summary>
+        [Fact]
+        public void AProgressResetWhileItsShowIsPendingLeavesTheIndicatorOff()
+        {
+            var progress = new ZennoVex.Services.Utilities.Progress.ProgressService();
+            var raised = new System.Collections.Concurrent.ConcurrentQueue<bool>();
+            EventHandler<bool> handler = (sender, shown) => { if (sender == progress) raised.Enqueue(shown); };
+            ZennoVex.Services.Utilities.Progress.ProgressService.OnProgressStateChanged += handler;
+            try
+            {
+                progress.OnProgressStarted();
+                progress.ResetProgress();
+                _phone.WaitUntil(_ => raised.Count == 2);
+                Assert.Equal(new[] { false, false }, raised);
+            }
+            finally
+            {
+                ZennoVex.Services.Utilities.Progress.ProgressService.OnProgressStateChanged -= handler;
+            }
+        }
+
         [Fact]
         public void ASessionExpiredInTheBackgroundEndsOnResumeAndTheSignInScreenOpensOnce()
         {

@@ -82,7 +82,9 @@ namespace ZennoVex.Services.Utilities.Progress {
 
 						Xamarin.Forms.Device.BeginInvokeOnMainThread(
 							() => {
-								OnProgressStateChanged?.Invoke(this, progressToPost);
+								// A show that lands after the count fell back to zero (a finish or
+								// ResetProgress meanwhile) posts false, so no indicator stays up.
+								OnProgressStateChanged?.Invoke(this, progressToPost && IsProgress);
 							});
 					});
 			} catch ( Exception e ) {
