@@ -55,6 +55,8 @@ namespace ZennoVex.Services.Utilities.Progress {
 		/// </summary>
 		private async void InvalidateProgress() {
 			bool progressToPost;
+			Task previousTask;
+			var postTask = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 			lock (_mutex) {
 				switch (_progressCount) {
 					case 0:
@@ -66,17 +68,21 @@ namespace ZennoVex.Services.Utilities.Progress {
 					default:
 						return;
 				}
+				// Taken and replaced under the lock that picked the value, so concurrent calls chain
+				// one after another in that order and none awaits the same post as another.
+				previousTask = _lastTask;
+				_lastTask = postTask.Task;
 			}
 
 			try {
 
 				// Awaiting the previous post keeps a quick start/finish pair from arriving as
 				// hide-then-show.
-				if (_lastTask != null) {
-					await _lastTask;
+				if (previousTask != null) {
+					await previousTask;
 				}
 
-				_lastTask = Task.Run(
+				await Task.Run(
 					async () => {
 						await Task.Delay(500);
 
@@ -89,6 +95,8 @@ namespace ZennoVex.Services.Utilities.Progress {
 					});
 			} catch ( Exception e ) {
 				e.TrackError();
+			} finally {
+				postTask.SetResult(true);
 			}
 		}
 
