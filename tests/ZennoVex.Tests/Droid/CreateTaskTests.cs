@@ -130,6 +130,43 @@ namespace ZennoVex.Tests.Droid
         }
 
         [Fact]
+        public void TodayPickedOnTheDueDatePickerIsNotOverdueInAZoneBehindUtc()
+        {
+            _phone.Home();
+            _phone.WaitFor("]: Today");
+            var zone = System.Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                System.Environment.SetEnvironmentVariable("TZ", "America/New_York");
+                System.TimeZoneInfo.ClearCachedData();
+                _phone.Do("tap DashboardNewTaskButton");
+                _phone.WaitFor("[CreateTaskAssignedRoleTag]");
+                var page = _phone.OnMain(() => ZennoVex.Device.Screen.CurrentPage.BindingContext) as ZennoVex.ViewModels.Tasks.CreateEdit.CreateTaskViewModel;
+                // A task with no start date: the due date picker lets every day be picked.
+                _phone.OnMain(() => page.CorporateTask.StartDate = null);
+                _phone.OnMain(() => typeof(ZennoVex.ViewModels.Tasks.CreateEdit.CreateTaskViewModel).GetMethod("DueDateOpenPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, null));
+                var today = System.DateTime.Today;
+                // Tomorrow picked first, as the page's due date holds today already.
+                _phone.WaitFor($"[{today.AddDays(1):yyyy-MM-dd}]");
+                _phone.Do($"tap {today.AddDays(1):yyyy-MM-dd}");
+                _phone.Do($"tap {today:yyyy-MM-dd}");
+                _phone.Do("tap DateSelectorSetDueButton");
+                _phone.WaitFor("=== CreateTaskPage");
+                Assert.Equal(today, _phone.OnMain(() => page.CorporateTask.DueDate?.Date));
+                Assert.False(_phone.OnMain(() => page.CorporateTask.IsOverdue));
+                _phone.Do("tap PopupBarCancel");
+                _phone.WaitFor("--- dialog (confirm)");
+                _phone.Do("answer Yes");
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("TZ", zone);
+                System.TimeZoneInfo.ClearCachedData();
+                _phone.Home();
+            }
+        }
+
+        [Fact]
         public void TheCreationListFiltersItsTasksByTypeAndSortsThemOnItsOwnPages()
         {
             _phone.Home();

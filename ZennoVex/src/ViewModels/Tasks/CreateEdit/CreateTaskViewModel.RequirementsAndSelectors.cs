@@ -433,9 +433,10 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                     {
                         paramDateTime = DateTime.SpecifyKind(paramDateTime, DateTimeKind.Utc);
                         CorporateTask.DueDate = paramDateTime;
-                        // Overdue is judged by local calendar day: a due date earlier than today,
-                        // in local time, is overdue; due today is not.
-                        CorporateTask.IsOverdue = CorporateTask.DueDate.GetValueOrDefault(DateTime.Now).ToLocalTime().Date < DateTime.Now.Date;
+                        // Overdue is judged by calendar day: a picked day (only relabelled UTC
+                        // above, so not shifted) earlier than today's local date is overdue; due
+                        // today is not.
+                        CorporateTask.IsOverdue = CorporateTask.DueDate.GetValueOrDefault(DateTime.Now).Date < DateTime.Now.Date;
                     }
                 };
             }
