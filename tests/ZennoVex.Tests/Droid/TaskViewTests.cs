@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Splat;
 using Xunit;
 using ZennoVex.Services.App.Models.Common;
 using ZennoVex.Services.App.Services.TaskViews;
+using ZennoVex.ViewModels.TaskViews;
 
 namespace ZennoVex.Tests.Droid
 {
@@ -130,6 +132,21 @@ namespace ZennoVex.Tests.Droid
                 _phone.WaitFor("[UsernameInput]");
                 _phone.Home();
             }
+        }
+
+        [Fact]
+        public void AShownTasksUpdateLeavesTheTasksPagesSavedSearchAndPageSize()
+        {
+            _phone.OpenFromMenu("NavigationTasksCell");
+            _phone.WaitFor("Count the cash registers");
+            var page = _phone.OnMain(() => ZennoVex.Device.Screen.CurrentPage.BindingContext) as TaskViewsViewModel;
+            var id = _phone.OnMain(() => page.TaskItemSource.First(x => x.Title == "Count the cash registers").Id);
+            var before = _phone.OnMain(() => Locator.Current.GetService<ITaskViewService>().GetOptions()).Result;
+            // As the page does when a task it shows was changed: its state read again.
+            ((System.Threading.Tasks.Task)typeof(TaskViewsViewModel).GetMethod("OnTaskUpdated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { id, null })).Wait();
+            var after = _phone.OnMain(() => Locator.Current.GetService<ITaskViewService>().GetOptions()).Result;
+            Assert.Equal(before.SearchText, after.SearchText);
+            Assert.Equal(before.Take, after.Take);
         }
 
         /// <summary>The Tasks page's options opened once it shows the text, the option's value chosen (its panel then shows it) and applied.</summary>

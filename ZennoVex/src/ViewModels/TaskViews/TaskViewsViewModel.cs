@@ -251,12 +251,15 @@ namespace ZennoVex.ViewModels.TaskViews
                 await Task.Delay(2000);
 
                 var existItem = TaskItemSource?.FirstOrDefault(x => Equals(x.Id, updatedTaskId));
+                // A copy of the saved options, put back once the task's state has been read.
+                var savedOptions = await TaskViewService.GetOptions();
 
                 if (existItem != null)
                 {
                     var options = await TaskViewService.GetOptions();
-                    // The saved search text is set to the updated task's title with every
-                    // bracketed part removed, and paging is reset to the first 100 rows.
+                    // For reading the task's state, the saved search text is set to the updated
+                    // task's title with every bracketed part removed, and paging is reset to the
+                    // first 100 rows.
                     options.SearchText = Regex.Replace(existItem.Title, @"\[(.*?)\]", "");
                     options.Skip = 0;
                     options.Take = 100;
@@ -265,6 +268,7 @@ namespace ZennoVex.ViewModels.TaskViews
                 }
 
                 var actualTaskData = await TaskViewService.GetActualState(updatedTaskId);
+                await TaskViewService.SaveOptions(savedOptions);
                 await base.OnTaskUpdated(updatedTaskId, Mapper.Map<TaskViewTask, TaskViewTaskVm>(actualTaskData));
             }
             catch (Exception ex)
