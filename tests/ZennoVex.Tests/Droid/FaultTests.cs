@@ -104,9 +104,14 @@ namespace ZennoVex.Tests.Droid
         [Fact]
         public void AnImagePreviewOpensOnItsPage()
         {
+            // Opened over a task's detail with that page as its pop target, it takes the detail's place.
             _phone.Home();
-            _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<ImagePreviewViewModel>("https://127.0.0.1/preview-test.png"));
+            Menu.TapNear(_phone, ": Count the cash registers");
+            _phone.WaitFor("[DistributedTaskDetailPage]");
+            _phone.OnMain(() => Locator.Current.GetService<INavigationService>().OpenAsync<ImagePreviewViewModel>("https://127.0.0.1/preview-test.png", popToVm: typeof(ZennoVex.ViewModels.Tasks.DistributedTasks.DistributedTaskDetail.DistributedTaskDetailViewModel)));
             Assert.Contains("[ImagePreviewPage]", _phone.WaitFor("[ImagePreviewPage]"));
+            _phone.Do("back");
+            Assert.Contains("[DashboardPage]", _phone.WaitUntil(x => !x.Contains("[ImagePreviewPage]") && !x.Contains("[DistributedTaskDetailPage]")));
         }
     }
 

@@ -53,8 +53,7 @@ namespace ZennoVex.Services.Navigation
         public async Task<TViewModel> OpenAsync<TViewModel>(object parameter = null, Action<TViewModel> initCallback = null, bool asRoot = false, bool fullScreen = false, Type popToVm = null)
             where TViewModel : BaseViewModel
         {
-            // popToVm is accepted but not forwarded, so this overload never pops before opening.
-            var result = await OpenAsync(typeof(TViewModel), parameter, vm => initCallback?.Invoke(vm as TViewModel), asRoot, fullScreen);
+            var result = await OpenAsync(typeof(TViewModel), parameter, vm => initCallback?.Invoke(vm as TViewModel), asRoot, fullScreen, popToVm);
 
             return result as TViewModel;
         }
