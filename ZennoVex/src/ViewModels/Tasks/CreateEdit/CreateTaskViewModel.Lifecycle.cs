@@ -348,7 +348,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 if(predistrTask.DistributionDepartments?.Any(x => x?.Id == null) == true)
                     predistrTask.DistributionDepartments?.Clear();
                 // When CreateTaskAutomatically is false the mapped task goes to OnUpdateCallback
-                // and nothing is sent to the service here.
+                // once and no task is sent to the service here; the attachments are still added
+                // below, as the quick walk editors read them back by the task's guid.
                 if (CreateTaskAutomatically)
                 {
                     // Recurring tasks upload attachments before the task is saved; other tasks
@@ -383,7 +384,8 @@ namespace ZennoVex.ViewModels.Tasks.CreateEdit
                 {
                     if (!IsRecurringTask)
                         await AddAttachments(AttachmentType.CorporateTask, Mapper.Map<CorporateTaskVm, CorporateTask>(CorporateTask));
-                    OnUpdateCallback?.Invoke(CorporateTask);
+                    if (CreateTaskAutomatically)
+                        OnUpdateCallback?.Invoke(CorporateTask);
                     // A three-second pause runs before the screen closes with the saved task as
                     // its result.
                     await Task.Delay(3000);
