@@ -96,11 +96,13 @@ namespace ZennoVex.Helpers
                 case 39600:
                     return 11;
 
+                case 43200:
+                    return 12;
+
                 case 46800:
                     return 13;
 
-                // Any offset without its own case, including 43200, throws, so each supported
-                // offset needs its own case.
+                // Any offset without its own case throws, so each supported offset needs its own case.
                 default:
                     throw new Exception("New offset need to be updated here");
             }

@@ -36,6 +36,7 @@ namespace ZennoVex.Tests.Foundations
         [InlineData(-12600, -3.5)]
         [InlineData(19800, 5.5)]
         [InlineData(20700, 5.75)]
+        [InlineData(43200, 12)]
         public void TimeZoneOffsetInSecondsGivesHours(double seconds, double hours)
         {
             Assert.Equal(hours, TimeZoneHelper.ToWindowsTimeZoneOffset(seconds));
