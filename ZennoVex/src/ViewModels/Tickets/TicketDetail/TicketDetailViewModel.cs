@@ -498,7 +498,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
             {
                 // Old-storage attachments carry no display data of their own, so non-images get an
                 // icon and every item gets a URL built from the ticket id.
-                if (UserProfileService.Settings.UserSettings.ApiUsage.SupportTicketAttachmentType == SupportTicketAttachmentType.ZennoVexOldStorage)
+                if (UserProfileService.Settings.UserSettings?.ApiUsage?.SupportTicketAttachmentType == SupportTicketAttachmentType.ZennoVexOldStorage)
                 {
                     foreach (AttachmentVm attach in attachments)
                     {
@@ -1071,7 +1071,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
                 });
         }
 
-        private void ChangeSupportGroupForTicket(object param)
+        private async void ChangeSupportGroupForTicket(object param)
         {
             if (!(param is SupportGroupVm group))
             {
@@ -1081,8 +1081,7 @@ namespace ZennoVex.ViewModels.Tickets.TicketDetail
             try
             {
                 _needToReloadData = true;
-                // Not awaited, so the success toast does not wait for the result.
-                TicketService.ChangeSupportGroup(TicketDetail?.Id, group.Id);
+                await TicketService.ChangeSupportGroup(TicketDetail?.Id, group.Id);
                 StringHelper.ToToast(AppStrings.Successful, ToastNotifier.ToastType.Info);
             }
             catch (Exception e)
