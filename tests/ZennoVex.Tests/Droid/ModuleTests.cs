@@ -239,6 +239,20 @@ namespace ZennoVex.Tests.Droid
                 var queued = Task.Run(() => queue.GetAllByStrategyId<QuickWalk>(DeferredActionType.QuickWalkDelete.ToStrategyId())).Result.Single(x => x.NewState.Id == second);
                 Assert.Equal("Module walk, second", queued.NewState.Title);
                 Assert.Equal("Module walk second task", Assert.Single(queued.NewState.QuickTasks).Title);
+                // A walk begun offline waits as a create whose old state keeps its tasks as saved, not yet set open.
+                BeginTextWalk("Module walk, offline");
+                AddTextTask("Module walk offline task");
+                _phone.Do("tap CreateQuickWalkCreateButton");
+                _phone.WaitFor("[SummaryQuickWalkTextButton]");
+                var created = Task.Run(() => queue.GetAllByStrategyId<QuickWalk>(DeferredActionType.QuickWalkCreation.ToStrategyId())).Result.Single(x => x.NewState.Title == "Module walk, offline");
+                Assert.Equal(Services.App.Models.Tasks.QuickTaskStatus.NotComplete, Assert.Single(created.NewState.QuickTasks).Status);
+                Assert.Equal(Services.App.Models.Tasks.QuickTaskStatus.None, Assert.Single(created.OldState.QuickTasks).Status);
+                _phone.WaitFor("[NavigationBarToolBarItemIcon_2]");
+                _phone.Do("tap NavigationBarToolBarItemIcon_2");
+                _phone.WaitFor("--- dialog");
+                _phone.Do("answer Delete quick walk");
+                _phone.Do("answer OK");
+                _phone.WaitFor("[QuickWalkListCreateButton]");
             }
             finally
             {

@@ -594,7 +594,7 @@ namespace ZennoVex.Services.App.Services.QuickWalks
             var quickWalk = await base.GetDeferredActionState(id, actionId);
             if (quickWalk != null)
             {
-                quickWalk.QuickTasks = (await QuickTaskService.GetAllByQuickWalkId(quickWalk.Id)).ToList();
+                quickWalk.QuickTasks = await QuickTaskService.GetAllQuickWalkTasksDeferredActionStates(quickWalk.Id, actionId);
             }
 
             return quickWalk;
